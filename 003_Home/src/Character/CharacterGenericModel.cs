@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Character
+{
+	public class CharacterGenericModel : MonoBehaviour
+	{
+
+	}
+}

@@ -1,0 +1,4 @@
+using MsgPack.Serialization;
+namespace Dalnomex.Api
+{
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using octdata;
+
+namespace Dalnomex.Api {
+	/// <summary>
+	/// Three floats in x, y, z order.
+	/// </summary>
+	[System.Serializable]
+	public class QuestStartStageModelAngleResponseData {
+		[MsgPack.Serialization.MessagePackMember(0)]
+		public float x;
+		[MsgPack.Serialization.MessagePackMember(1)]
+		public float y;
+		[MsgPack.Serialization.MessagePackMember(2)]
+		public float z;
+	}
+}

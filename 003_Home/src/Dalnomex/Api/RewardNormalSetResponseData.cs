@@ -1,0 +1,24 @@
+using System;
+using MsgPack.Serialization;
+using UnityEngine;
+
+namespace Dalnomex.Api
+{
+    /// <summary>
+    /// レスポンスパラメータ
+    /// </summary>
+    [Serializable]
+    public class RewardNormalSetResponseData
+    {
+        /**
+         * SETID
+         */
+        [MessagePackMember(0)]
+        public string set_id;
+        /**
+         * 当選確率
+         */
+        [MessagePackMember(1)]
+        public float probability;
+    }
+}

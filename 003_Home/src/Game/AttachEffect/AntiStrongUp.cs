@@ -1,0 +1,25 @@
+using UnityEngine;
+
+namespace Game.AttachEffect
+{
+    /// <summary>
+    /// 強力耐性アップ
+    /// </summary>
+    public class AntiStrongUp : DefParameterUpBase
+    {
+        /// <summary>
+        /// A negative value reports ENHANCE and a positive one reports WEAKENING; release effects
+        /// use this flag when picking targets.
+        /// </summary>
+        public override AttachEffectBase.EffectFlag effectFlag
+        {
+            get { return isNegative ? EffectFlag.ENHANCE : EffectFlag.WEAKENING; }
+        }
+
+        public override void PreAttack(AttachEffectTempData temp)
+        {
+            // Adds the signed value to the strong-resistance probability.
+            temp.targetCharacter.speciality.antiStrongProbability += effectInfo.signedValue;
+        }
+    }
+}

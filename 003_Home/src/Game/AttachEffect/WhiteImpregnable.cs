@@ -1,0 +1,11 @@
+using DalnomexResourceDefine = Dalnomex.ResourceDefine;
+
+namespace Game.AttachEffect
+{
+    public class WhiteImpregnable : ImpregnableBase
+    {
+#region ImpregnableBase
+        protected override System.Nullable<GameEnum.Attribute> targetAttribute { get { return GameEnum.Attribute.WHITE; } }
+#endregion
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace Game
+{
+	/// <summary>
+	/// Damage multiplier applied for one weapon type.
+	/// </summary>
+	[Serializable]
+	public class BattleCharacterWeaponCoefficientData
+	{
+		public GameEnum.WeaponType type;
+
+		public float value;
+	}
+}

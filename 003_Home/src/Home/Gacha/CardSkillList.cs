@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Home.Gacha
+{
+	/// <summary>
+	/// No members.
+	/// </summary>
+	public class CardSkillList : TalsaRa.MonoBehaviourExtend
+	{
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace MultiPlatformWebView
+{
+    /// <summary>
+    /// キーコード受信時のコールバック
+    /// </summary>
+    public delegate void ReceivedKeyCode(IWebView webView, int keyCode);
+}

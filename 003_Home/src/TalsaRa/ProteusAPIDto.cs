@@ -1,0 +1,9 @@
+namespace TalsaRa
+{
+	public class ProteusAPIDto: ResponseDtoBase
+	{
+		public ProteusAPIDto()
+		{
+		}
+	}
+}
