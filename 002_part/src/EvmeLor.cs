@@ -111,9 +111,9 @@ public sealed class EvmeLor : TypeModel {
     WriteInt32List(7, data.tagid, writer);
     WriteInt32List(8, data.dependencie, writer);
     Data.State state = data.state;
-    // RequestQueued (wire value 0) is never written, so a reader missing field 9 keeps the state a
+    // NONE (wire value 0) is never written, so a reader missing field 9 keeps the state a
     // new Data starts with.
-    if (state != Data.State.RequestQueued) {
+    if (state != Data.State.NONE) {
       // The header for field 9 as a varint is (9 << 3) | 0 = 72, which fits in one byte.
       ProtoWriter.WriteFieldHeader(9, WireType.Variant, writer);
       WriteStateValue(state, writer);
@@ -213,11 +213,11 @@ public sealed class EvmeLor : TypeModel {
   /// </summary>
   private static void WriteStateValue(Data.State state, ProtoWriter writer) {
     switch (state) {
-      case Data.State.RequestQueued:
-      case Data.State.FindStore:
-      case Data.State.Downloaded:
-      case Data.State.Completed:
-      case Data.State.error:
+      case Data.State.NONE:
+      case Data.State.ADD:
+      case Data.State.UPDATE:
+      case Data.State.LATEST:
+      case Data.State.DELETE:
         ProtoWriter.WriteInt32((int)state, writer);
         break;
       default:
@@ -231,15 +231,15 @@ public sealed class EvmeLor : TypeModel {
     // Wire values 0 to 4 map to the members in order, and any other value throws.
     switch (value) {
       case 0:
-        return Data.State.RequestQueued;
+        return Data.State.NONE;
       case 1:
-        return Data.State.FindStore;
+        return Data.State.ADD;
       case 2:
-        return Data.State.Downloaded;
+        return Data.State.UPDATE;
       case 3:
-        return Data.State.Completed;
+        return Data.State.LATEST;
       case 4:
-        return Data.State.error;
+        return Data.State.DELETE;
       default:
         reader.ThrowEnumException(typeof(Data.State), value);
         return default(Data.State);
