@@ -1,9 +1,7 @@
 using UnityEngine;
-using Bitmap;
 using CAB;
 using TalsaRa;
 using Network;
-using Miscellaneous;
 
 /// <summary>
 /// Body of a suspension or warning notice: message, support hint and an optional period.

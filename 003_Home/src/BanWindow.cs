@@ -1,11 +1,7 @@
 using UnityEngine;
 using System;
-using Bitmap;
 using Network;
-using Native;
-using VRS;
 using TalsaRa;
-using Deferred;
 
 public class BanWindow : TalsaRa.MonoBehaviourExtend {
 

@@ -2,7 +2,6 @@ using System;
 using TalsaRa;
 using TalsaRa.InvokeExtension;
 using Game;
-using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using TalsaRa;
-using Effectively.UI;
 using Loading;
 using Network;
 using Dalnomex.Api;

@@ -2,11 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using TalsaRa;
-using CAData.Editor;
 using Dalnomex.Api;
 using Network;
-using SmartPhoneConstants;
-using ConstValue;
 
 /// <summary>
 /// Each condition kind is an array, and each check passes when its array is null. Every kind listed

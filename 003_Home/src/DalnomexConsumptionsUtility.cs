@@ -1,5 +1,4 @@
 using UnityEngine;
-using SmartPhoneConstants;
 using Dalnomex.Api;
 using Network;
 

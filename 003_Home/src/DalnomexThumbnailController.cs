@@ -5,7 +5,6 @@ using Dalnomex;
 using Dalnomex.Api;
 using Network;
 using UnityEngine;
-using UnityLibrary;
 
 /// <summary>
 /// Root thumbnail that owns one shared base texture, a background sprite and at most one overlay

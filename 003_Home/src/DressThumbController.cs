@@ -1,13 +1,13 @@
 using TalsaRa;
 using Network;
 using UnityEngine;
-using DalnomexThumbnailController;
+using static DalnomexThumbnailController;
 
 /// <summary>
 /// Costume thumbnail. It shows the costume icon with an optional character face and opens a detail
 /// popup for the costume on request.
 /// </summary>
-public class DressThumbController : MonoBehaviourExtend, IThumbnailController
+public class DressThumbController : MonoBehaviourExtend, DalnomexThumbnailController.IThumbnailController
 {
 	#region consts
 
@@ -161,5 +161,5 @@ public class DressThumbController : MonoBehaviourExtend, IThumbnailController
 		window.Open();
 	}
 
-	GameObject IThumbnailController.gameObject { get { return gameObject; } }
+	GameObject DalnomexThumbnailController.IThumbnailController.gameObject { get { return gameObject; } }
 }

@@ -1,12 +1,12 @@
 using TalsaRa;
 using Network;
 using UnityEngine;
-using DalnomexThumbnailController;
+using static DalnomexThumbnailController;
 
 /// <summary>
 /// Exchange material thumbnail with an optional quantity label and a detail popup.
 /// </summary>
-public class ExchangeMaterialThumbController : MonoBehaviourExtend, IThumbnailController
+public class ExchangeMaterialThumbController : MonoBehaviourExtend, DalnomexThumbnailController.IThumbnailController
 {
 	/// <summary>
 	/// assetName is this prefix plus the material id. For id 12, that gives img_item_12.
@@ -133,5 +133,5 @@ public class ExchangeMaterialThumbController : MonoBehaviourExtend, IThumbnailCo
 		window.Open();
     }
 
-	GameObject IThumbnailController.gameObject { get { return gameObject; } }
+	GameObject DalnomexThumbnailController.IThumbnailController.gameObject { get { return gameObject; } }
 }

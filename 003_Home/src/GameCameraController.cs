@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using TalsaRa;
-using CardboardSDK;
 
 public class GameCameraController : MonoBehaviourExtend
 {

@@ -388,8 +388,17 @@ public class GameDefine {
 
     #region ホストURL
 
-    public static string HTML_HOST { get { return "http://game-server.example/page/"; } }
-    public static string API_HOST { get { return "http://game-server.example"; } }
+    public static string HTML_HOST { get { return HostSetting("GAME_HTML_HOST", "http://game-server.example/page/"); } }
+    public static string API_HOST { get { return HostSetting("GAME_API_HOST", "http://game-server.example"); } }
+
+    /// <summary>
+    /// A host set in the environment variable of that name (a local server for runs and tests)
+    /// takes the place of the built-in one.
+    /// </summary>
+    public static string HostSetting(string name, string defaultHost) {
+        string host = Environment.GetEnvironmentVariable(name);
+        return string.IsNullOrEmpty(host) ? defaultHost : host;
+    }
     public static string OfficialSiteURL { get { return "http://webevent.example/GameVoteEvent/AGSEvent?PVAD=pvsite"; } }
     public static string TweetAPIUrl { get { return "http://twitter.com/intent/tweet?text="; } }
     //** App StoreのURL */

@@ -1,4 +1,3 @@
-using CardboardSDK;
 using UnityEngine;
 
 public class GyroManager

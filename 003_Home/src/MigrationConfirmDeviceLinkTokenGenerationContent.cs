@@ -1,5 +1,4 @@
 using TalsaRa;
-using Effectively.UI;
 using UnityEngine;
 using Loading;
 using Dalnomex;

@@ -1,4 +1,3 @@
-using Effectively.UI;
 using Network;
 using System;
 using System.Collections;

@@ -5,7 +5,6 @@ using System.Reflection;
 using Network;
 using UnityEngine;
 using TalsaRa;
-using TalsaRa.Localize;
 using MsgPack;
 using Evvivia;
 

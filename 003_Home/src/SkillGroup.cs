@@ -90,7 +90,7 @@ public class SkillGroup : MonoBehaviour
 		};
 
 		_executeButton.onClick = OnExec;
-		_effectTypeLabel.text = AttachEffect.AttachEffectType.ATK.ToString();
+		_effectTypeLabel.text = Game.AttachEffect.AttachEffectType.ATK.ToString();
 
 		CreateCharacterSkillData();
 	}

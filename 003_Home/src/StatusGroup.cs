@@ -54,7 +54,7 @@ public class StatusGroup : MonoBehaviour
 
 		StringBuilder sb = new StringBuilder();
 		// Each attached effect is listed by its runtime type name, e.g. "[TypeA][TypeB]".
-		foreach (AttachEffect.AttachEffectBase effect in info.attachEffects)
+		foreach (Game.AttachEffect.AttachEffectBase effect in info.attachEffects)
 		{
 			sb.Append("[" + effect.GetType().ToString() + "]");
 		}

@@ -2,7 +2,6 @@ using UnityEngine;
 using CAB.Bridge;
 using CAB.DTO;
 using System.Runtime.CompilerServices;
-using CAB.Util;
 
 namespace CAB {
     /// <summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using TalsaRa;
 using Network;
-using GameDeclaration;
 using UnityEngine;
 using UnityEngine.Assertions;
 

@@ -117,7 +117,7 @@ namespace Evvivia
                 Internal._downloader = Internal.EvviviaGameObject.AddComponent<Loader.Downloader>();
                 DownloadExecutor = Internal._downloader;
 
-                Internal._loadExecutor = Internal.EvviviaGameObject.AddComponent<Loader.LoadExecutor>();
+                Internal._loadExecutor = Internal.EvviviaGameObject.AddComponent<Loader.EvviviaLoadExecutor>();
                 LoadExecutor = Internal._loadExecutor;
 
                 _assetBundleManager = Internal.EvviviaGameObject.AddComponent<Asset.AssetBundleManager>();
@@ -593,7 +593,7 @@ namespace Evvivia
             public static EvviviaAPI _evviviaAPI = null;
             public static Data.DataManager _dataManager = null;
             public static Downloader _downloader = null;
-            public static LoadExecutor _loadExecutor = null;
+            public static EvviviaLoadExecutor _loadExecutor = null;
             public static ICachingInternal _caching = null;
 
             /// <summary>

@@ -1,4 +1,3 @@
-using CAStateMachine;
 using UnityEngine;
 using Game.Log;
 

@@ -1,5 +1,4 @@
 using System;
-using CAStateMachine;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

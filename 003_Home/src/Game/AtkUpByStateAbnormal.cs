@@ -1,4 +1,3 @@
-using CAStateMachine;
 using System.Linq;
 using UnityEngine;
 using Game.Log;

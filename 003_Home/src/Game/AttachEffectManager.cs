@@ -5,8 +5,7 @@ using UnityEngine;
 using TalsaRa;
 
 using GameEnum;
-
-using BattleDefine;
+using static Game.BattleDefine;
 
 namespace Game
 {
@@ -339,7 +338,7 @@ namespace Game
 		/// <summary>
 		/// ターンをスキップするかを判定
 		/// </summary>
-		public static bool CheckTurnSkip(global::BattleCharacterInfo info)
+		public static bool CheckTurnSkip(BattleCharacterInfo info)
 		{
             // Either STOP or SLEEP is enough to skip the turn. Permanent effects are ignored
             // because of how CheckFlag builds the flag.
@@ -350,7 +349,7 @@ namespace Game
 		/// <summary>
 		/// 混乱判定をするかを確認
 		/// </summary>
-		public static bool CheckConfusion(global::BattleCharacterInfo info)
+		public static bool CheckConfusion(BattleCharacterInfo info)
 		{
             AttachEffectBase.EffectFlag flag = AttachEffectBase.EffectFlag.CONFUSION;
 			return (CheckFlag(info, flag));
@@ -359,7 +358,7 @@ namespace Game
 		/// <summary>
 		/// 混乱しているか判定する
 		/// </summary>
-		public static bool IsConfusionTurn(global::BattleCharacterInfo info)
+		public static bool IsConfusionTurn(BattleCharacterInfo info)
 		{
             if(info == null)
             {
@@ -506,7 +505,7 @@ namespace Game
 		/// <summary>
 		/// キャラクター情報を直接渡し存在するエフェクトを確認してフラグに沿っているかを確認する
 		/// </summary>
-		public static bool CheckFlag(global::BattleCharacterInfo info, AttachEffectBase.EffectFlag checkFlag)
+		public static bool CheckFlag(BattleCharacterInfo info, AttachEffectBase.EffectFlag checkFlag)
 		{
             if(info == null)
             {
@@ -704,8 +703,8 @@ namespace Game
 		/// </summary>
 		public static bool CheckTarget(
 			CharacterSituation targetCharacter,
-			global::BattleCharacterSkillInfo skill,
-			global::BattleCharacterSkillEffectInfo effect,
+			BattleCharacterSkillInfo skill,
+			BattleCharacterSkillEffectInfo effect,
 			int targetIndex,
 			bool includeSubParemeters = false)
 		{
@@ -731,7 +730,7 @@ namespace Game
 		/// <summary>
 		/// SideEffectを除いたスキルが対象としているメインターゲットかどうかを確認する
 		/// </summary>
-		private static bool _CheckMainTarget(global::BattleCharacterInfo targetCharacter, global::BattleCharacterSkillInfo skill, global::BattleCharacterSkillEffectInfo effect, int targetIndex, bool includeSubParemeters)
+		private static bool _CheckMainTarget(BattleCharacterInfo targetCharacter, BattleCharacterSkillInfo skill, BattleCharacterSkillEffectInfo effect, int targetIndex, bool includeSubParemeters)
 		{
 			return _CheckMainTarget(
 				new CharacterSituation(targetCharacter),
@@ -777,12 +776,12 @@ namespace Game
 		/// <summary>
 		/// SideEffectを除いた、スキルの対象となるが、メインのターゲットからは決められていない側のターゲットを確認する
 		/// </summary>
-		private static bool _CheckAnotherSideTarget(global::BattleCharacterInfo targetCharacter, global::BattleCharacterSkillInfo skill, global::BattleCharacterSkillEffectInfo effect, int targetIndex, bool includeSubParemeters)
+		private static bool _CheckAnotherSideTarget(BattleCharacterInfo targetCharacter, BattleCharacterSkillInfo skill, BattleCharacterSkillEffectInfo effect, int targetIndex, bool includeSubParemeters)
 		{
 			return _CheckAnotherSideTarget(new CharacterSituation(targetCharacter), skill, effect, targetIndex, includeSubParemeters);
 		}
 
-		private static bool _CheckAnotherSideTarget(CharacterSituation targetCharacter, global::BattleCharacterSkillInfo skill, global::BattleCharacterSkillEffectInfo effect, int targetIndex, bool includeSubParemeters)
+		private static bool _CheckAnotherSideTarget(CharacterSituation targetCharacter, BattleCharacterSkillInfo skill, BattleCharacterSkillEffectInfo effect, int targetIndex, bool includeSubParemeters)
 		{
 			if(NullSafe.HasNullWithWarning(
 				"AttachEffectManager.CheckTarget ", targetCharacter, effect) == true)
@@ -819,7 +818,7 @@ namespace Game
 		/// <summary>
 		/// メインターゲット情報かサブターゲット情報かを判定し対象が存在するかを確認する
 		/// </summary>
-		private static bool _CheckTargetCategory(CharacterSituation targetCharacter, global::BattleCharacterSkillEffectInfo effect, int targetIndex, bool includeSubParemeters)
+		private static bool _CheckTargetCategory(CharacterSituation targetCharacter, BattleCharacterSkillEffectInfo effect, int targetIndex, bool includeSubParemeters)
 		{
 			if(targetCharacter == null || effect == null)
 			{
@@ -863,7 +862,7 @@ namespace Game
 		/// <summary>
 		/// キャラクターの属性情報がAttributeと一致しているかを確認する
 		/// </summary>
-		private static bool _CheckAttributes(global::BattleCharacterInfo character, Attribute attr, bool includeSubParemeters)
+		private static bool _CheckAttributes(BattleCharacterInfo character, Attribute attr, bool includeSubParemeters)
 		{
 			if (character.mainAttribute == attr)
 			{
@@ -889,7 +888,7 @@ namespace Game
 		/// <summary>
 		/// スキルに必要な発動属性が存在するか判定する
 		/// </summary>
-		public static bool CanSelectSkillTarget(global::BattleCharacterInfo targetCharacter, global::BattleCharacterSkillInfo skill)
+		public static bool CanSelectSkillTarget(BattleCharacterInfo targetCharacter, BattleCharacterSkillInfo skill)
 		{
 			if(NullSafe.HasNullWithWarning("AttachEffectManager.IsEffectiveSkill ", targetCharacter, skill))
 			{
@@ -977,7 +976,7 @@ namespace Game
 		/// <summary>
 		/// スキルの対象として対象を選択することが可能かどうかを確認する
 		/// </summary>
-		public static bool HasEffectiveTarget(global::BattleCharacterSkillInfo skill, ICollection<BattleCharacterInfo> characterList)
+		public static bool HasEffectiveTarget(BattleCharacterSkillInfo skill, ICollection<BattleCharacterInfo> characterList)
 		{
 			if(skill == null || characterList == null || characterList.Count == 0)
 			{
@@ -998,9 +997,9 @@ namespace Game
 		/// <summary>
 		/// スキルの対象として選択できる対象リストを抜粋しコレクションに割り当てる
 		/// </summary>
-		public static List<global::BattleCharacterInfo> FindSelectableTarget(global::BattleCharacterSkillInfo skill, List<global::BattleCharacterInfo> characterList)
+		public static List<BattleCharacterInfo> FindSelectableTarget(BattleCharacterSkillInfo skill, List<BattleCharacterInfo> characterList)
 		{
-			var result = new List<global::BattleCharacterInfo>();
+			var result = new List<BattleCharacterInfo>();
 
 			if(skill == null || characterList == null || characterList.Count == 0)
 			{
@@ -1023,19 +1022,19 @@ namespace Game
 		/// <summary>
 		/// スキルの対象として選択できる対象リストを抜粋しコレクションに割り当てる
 		/// </summary>
-		public static List<global::BattleCharacterInfo> FindSelectableTarget(
-			global::BattleCharacterSkillInfo skill,
-			global::BattleCharacterSkillEffectInfo skillEffect,
-			List<global::BattleCharacterInfo> characterList)
+		public static List<BattleCharacterInfo> FindSelectableTarget(
+			BattleCharacterSkillInfo skill,
+			BattleCharacterSkillEffectInfo skillEffect,
+			List<BattleCharacterInfo> characterList)
 		{
 			// A null skill is not checked here, and it is rejected further down by the null check
 			// in CanSelectSkillTarget.
 			if(skillEffect == null || characterList == null)
 			{
-				return new List<global::BattleCharacterInfo>();
+				return new List<BattleCharacterInfo>();
 			}
 
-			var result = new List<global::BattleCharacterInfo>();
+			var result = new List<BattleCharacterInfo>();
 			var characterLength = characterList.Count;
 			for(int characterIndex = 0 ; characterIndex < characterLength ; characterIndex++)
 			{
@@ -1567,7 +1566,7 @@ namespace Game
 
 		public class CharacterSituation
 		{
-			public global::BattleCharacterInfo character;
+			public BattleCharacterInfo character;
 			/// <summary>
 			/// The constructor never sets these HP fields, so they stay 0 unless they are assigned
 			/// after construction.
@@ -1577,7 +1576,7 @@ namespace Game
 
 			public int characterIndex { get{ return character.index; }}
 
-			public CharacterSituation(global::BattleCharacterInfo character)
+			public CharacterSituation(BattleCharacterInfo character)
 			{
 				this.character = character;
 			}

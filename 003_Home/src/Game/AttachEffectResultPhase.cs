@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using DebugString;
 using TalsaRa;
 using TalsaRa.InvokeExtension;
 using CSwing;
@@ -430,7 +429,7 @@ namespace Game
 
 			if (Wave != null)
 			{
-				Wave.UpdateBossDamageLabel(immediately: true);
+				Wave.UpdateBossDamageLabel(withAnimation: false);
 			}
 		}
 

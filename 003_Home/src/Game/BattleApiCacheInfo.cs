@@ -1,6 +1,3 @@
-using EasyAssetStreaming;
-using Message;
-using SGEatRate;
 using UnityEngine;
 
 namespace Game

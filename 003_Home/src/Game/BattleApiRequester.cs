@@ -4,12 +4,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using TalsaRa;
 using TalsaRa.InvokeExtension;
-using TalsaRa.NetworkUtility;
 using TalsaRa.Proteus;
 using Network;
 using Dalnomex.Api;
 using CAB.DTO;
-using CAB.DTO.Map;
 using JsonFx.Json;
 
 namespace Game
@@ -229,50 +227,19 @@ namespace Game
 
             List< QuestEndWavesDto > waves = new List< QuestEndWavesDto >();
 
-            // 劣化AIにあわせて次のwaveを持っていたら体力を取得するだけのダミーを追加する
-            for( int i = battleInfo.executeInfo.waveInfo.number; i < battleInfo.waveInfo.count; i++ )
-            {
-                var waveInfo = battleInfo.fixedInfo.wave.Wave_1;
-                switch( i )
-                {
-                case 1:
-                    waveInfo = battleInfo.fixedInfo.wave.Wave_2;
-                    break;
-                case 2:
-                    waveInfo = battleInfo.fixedInfo.wave.Wave_3;
-                    break;
-                default:
-                    LoggerManager.logger.LogError( "Where is WAVE_4??????" );
-                    break;
-                }
-                var enemyKeys = new Dictionary< int, string >();
-                foreach( var ene in waveInfo.waveEnemies )
-                {
-                    // Dictionary.Add throws if two enemies share an index.
-                    enemyKeys.Add( ene.index, ene.GetGlidActionKey().ToString() );
-                }
-
-                waves.Add( new QuestEndWavesDto(){ enemies = new List< QuestEndCharacterDto >(), enemy_action_keys = enemyKeys } );
-            }
-
-            int currentWaveNum = 0;
-
-            var wave = new QuestEndWavesDto();
-            // The current wave, with full enemy data, is added after the placeholders.
-            waves.Add( wave );
-            currentWaveNum = battleInfo.executeInfo.waveInfo.number;
-
-            // お邪魔敵なので、200対応の設定をこちらで入れてあげる
-            wave.enemies = new List< QuestEndCharacterDto >();
-            wave.enemy_action_keys = new Dictionary< int, string >();
-            foreach( var ene in battleInfo.waveInfo.waveEnemies )
-            {
-                wave.enemies.Add( ene.ToEnemyDto() );
-                wave.enemy_action_keys.Add( ene.index, ene.GetGlidActionKey().ToString() );
-            }
-
+            // Each wave reached so far (up to the current one) sends its enemy ids in order.
             var executeInfo = battleInfo.executeInfo;
             var battleFixedInfo = battleInfo.fixedInfo;
+            for( int i = 0; i <= executeInfo.waveInfo.waveCount && i < battleFixedInfo.waves.Count; i++ )
+            {
+                var wave = new QuestEndWavesDto();
+                wave.enemies = new List< string >();
+                foreach( var ene in battleFixedInfo.waves[ i ].enemies )
+                {
+                    wave.enemies.Add( ene.enemyId );
+                }
+                waves.Add( wave );
+            }
 
             List<BattleCharacterInfo> temp = new List<BattleCharacterInfo>();
             temp.AddRange( executeInfo.GetAllyCharacter() );
@@ -283,14 +250,17 @@ namespace Game
             List< int > currentHps = new List<int>();
             temp.ForEach( (c) => { currentHps.Add( c.currentHp ); } );
 
+            var playingInfo = executeInfo.userPlayingInfo;
             var connection = new QuestEndConnection(
-                battleFixedInfo.token, currentWaveNum, currentHps, waves,
+                battleFixedInfo.stageId, battleFixedInfo.token, waves,
+                playingInfo.damageMax, playingInfo.damageAverage, executeInfo.turnCount,
+                playingInfo.bossDamageMax, playingInfo.bossDamageSum, playingInfo.playerCommandCount,
+                currentHps, playingInfo.GetZkStonePoint(),
                 ( QuestEndResponseDto response, MissionCheckResponseDto mission ) => { return response != null && response.status != null; },
                 ( key ) =>
                 {
                     return _BattleEndCacheKeyHandler( battleInfo, key );
                 });
-
             yield return connection;
 
             if( !connection.IsSuccess )
@@ -301,6 +271,8 @@ namespace Game
             }
 
             LoggerManager.logger.Log( "success! DoQuestEnd" );
+            DalnomexDataManager.Instance.UpdateQuestEnd(
+                new QuestEndInfo( connection.questEnd, connection.missionCheck, connection.preDto, battleFixedInfo.background, battleFixedInfo.characters, playingInfo, battleFixedInfo.loginTime, battleFixedInfo.nextLoginTime, battleFixedInfo.situation.returnStamina ));
 
             InvocationHelper.InvokeSafe( onComplete, true);
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Network.SchemeDefine;
 using UnityEngine;
 using Game.AttachEffect;
 using GameEnum;
@@ -588,7 +587,7 @@ namespace Game
             }
         }
 
-        public List<BattleCharacterInfo> GetAllyCharacter(int playerIndex)
+        public List<BattleCharacterInfo> GetAllyCharacter(int playerIndex = 0)
         {
             return GetCharacter(character => character.playerIndex == playerIndex);
         }
@@ -616,12 +615,12 @@ namespace Game
             return GetCharacter(character => character.playerIndex != playerIndex && selector(character), fromWaveCharacters);
         }
 
-        public bool HasAliveAlly(int playerIndex)
+        public bool HasAliveAlly(int playerIndex = 0)
         {
             return GetAllyCharacter(playerIndex, character => !character.isDie).Count > 0;
         }
 
-        public bool HasAliveEnemy(int playerIndex)
+        public bool HasAliveEnemy(int playerIndex = 0)
         {
             // Checks wave characters, so dead or inactive boss forms also count toward whether
             // enemies are alive.
@@ -755,7 +754,7 @@ namespace Game
         public BattleBigBossInfo FindBigBossInfo(BattleCharacterInfo character)
         {
             // Returns null for characters that don't belong to a big boss.
-            if (!character.IsBigBossIndex())
+            if (!BattleUtility.IsBigBossIndex(character))
                 return null;
 
             return FindBigBossInfoByBigBossIndex(character.bigBossReference.bigBossIndex);

@@ -146,7 +146,7 @@ namespace Game
         /// 管理対象モデル情報のクリア
         /// </summary>
         /// <param name="isUser"></param>
-        public void ClearManagedModelIdSet(bool isUser)
+        public void ClearManagedModelIdSet(bool isUser = false)
         {
             if (isUser) _managedUserModelIdSet.Clear();
             else _managedAnotherModelIdSet.Clear();
@@ -449,13 +449,15 @@ namespace Game
         /// </summary>
         /// <param name="info"></param>
         /// <param name="motionSelector"></param>
-        /// <param name="delay"></param>
+        /// <param name="duration">再生中のモーションの長さ（この後に切り替える）</param>
+        /// <param name="delay">さらに待つ時間</param>
         /// <param name="transition"></param>
         /// <param name="onComplete"></param>
         public void PlayMotionDelay(BattleCharacterInfo info,
             Func<BattleResourceManager.CharacterMotionType> motionSelector,
-            float delay,
-            float transition,
+            float duration,
+            float delay = 0.0f,
+            float transition = 0.0f,
             Action<BattleCharacterInfo> onComplete = null)
         {
             if (info == null)
@@ -466,7 +468,7 @@ namespace Game
             }
 
             // deley call
-            _DelayCall(BattleUtility.GetModel(info), delay, () =>
+            _DelayCall(BattleUtility.GetModel(info), duration + delay, () =>
             {
                 BattleResourceManager.CharacterMotionType step = motionSelector.InvokeSafe();
                 MotionDefine damageMotion = BattleResourceManager.Instance.GetMotionDefine(info, step);
@@ -591,7 +593,7 @@ namespace Game
         /// <summary>
         /// モーション再生
         /// </summary>
-        public float PlayMotion(BattleCharacterInfo info, BattleResourceManager.CharacterMotionType motionType, MotionDefine motion, float transition, bool resetCameraScale, Action<BattleCharacterInfo> onComplete = null)
+        public float PlayMotion(BattleCharacterInfo info, BattleResourceManager.CharacterMotionType motionType, MotionDefine motion, float transition = 0.0f, bool resetCameraScale = false, Action<BattleCharacterInfo> onComplete = null)
         {
             if (info == null)
             {
@@ -665,7 +667,7 @@ namespace Game
         /// 
         /// 寝た状態で開始や復活演出に使用
         /// </summary>
-        public float PlayCharacterMotion(BattleCharacterInfo info, BattleResourceManager.CharacterMotionType motionType, float transition, float delay)
+        public float PlayCharacterMotion(BattleCharacterInfo info, BattleResourceManager.CharacterMotionType motionType, float transition = 0.0f, float delay = 0.0f)
         {
             var motion = BattleResourceManager.Instance.GetMotionDefine(info, motionType);
             if (motion == null)
@@ -818,7 +820,7 @@ namespace Game
         /// <summary>
         /// アセットローダーの破棄
         /// </summary>
-        public void ClearFXAssetLoaders(bool enemyOnly, bool withReleaseCache)
+        public void ClearFXAssetLoaders(bool enemyOnly, bool withReleaseCache = false)
         {
             List<KeyValuePair<string, FXEntry>> releaseList = new List<KeyValuePair<string, FXEntry>>();
 

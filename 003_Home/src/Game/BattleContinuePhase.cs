@@ -15,6 +15,30 @@ namespace Game
 			return StartCoroutine (_Execute (wave, executeInfo, checksumAction, updatesumAction));
 		}
 
+		/// <summary>
+		/// Revives every fallen ally at full health and counts the continue (each one also grants
+		/// another turn limit), with the checksum checked before and sealed after; the revive key
+		/// is cleared so a later defeat asks again. Then plays the revival and removes itself.
+		/// </summary>
+		private IEnumerator _Execute (BattleWave wave, BattleExecuteInfo executeInfo, Action checksumAction, Action updatesumAction)
+		{
+			if (checksumAction != null) {
+				checksumAction ();
+			}
+			var continueCharacterList = executeInfo.GetAllyCharacter (0, c => c.isDie);
+			foreach (var character in continueCharacterList) {
+				character.Resurrection (character.totalHealth);
+			}
+			executeInfo.userPlayingInfo.CountUpContinue ();
+			executeInfo.apiCacheInfo.UpdateReviveCacheKey (null);
+			if (updatesumAction != null) {
+				updatesumAction ();
+			}
+
+			yield return _PlayContinueEffects (wave, continueCharacterList);
+			_TearDown ();
+		}
+
 		private IEnumerator _PlayContinueEffects (BattleWave wave, List<BattleCharacterInfo> continueCharacterList)
 		{
 			if (Utility.IsNullOrEmpty (continueCharacterList)) {

@@ -62,6 +62,27 @@ namespace Game
 			return BattleDataUtility.CloneCollection<List<TValue>, TValue>(collection);
 		}
 
+		/// <summary>
+		/// Copies the collection into a new one of the same kind, cloning each element; null
+		/// elements stay null and a null collection gives null.
+		/// </summary>
+		public static TCollection CloneCollection<TCollection, TValue>(TCollection collection)
+			where TCollection : ICollection<TValue>, new()
+			where TValue : IParameterizedClonable<TValue>
+		{
+			if (collection == null)
+			{
+				return default(TCollection);
+			}
+
+			var result = new TCollection();
+			foreach (TValue value in collection)
+			{
+				result.Add(value == null ? value : value.Clone());
+			}
+			return result;
+		}
+
 		public enum HashType
 		{
 			MD5,

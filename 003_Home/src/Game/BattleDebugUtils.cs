@@ -1,6 +1,5 @@
 namespace Game
 {
-	using Game.Data;
 	using JsonFx.Json;
 	using System.IO;
 	using System.Text;

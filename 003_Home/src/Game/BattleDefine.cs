@@ -411,7 +411,7 @@ namespace Game
             return duration < 1f / 60f;
         }
 
-        public static string GetCompatibilitySpriteName(Compatibility compatibility, string formatSpriteName)
+        public static string GetCompatibilitySpriteName(Compatibility compatibility, string formatSpriteName = "")
         {
             // The compatibility suffix is appended to the caller's prefix, for example a prefix
             // plus "good". Compatibility values absent from the map go through GetSafe.
@@ -568,7 +568,7 @@ namespace Game
         /// </summary>
         /// <param name="modelIndex"></param>
         /// <returns></returns>
-        public static Vector3 GetCharacter2DPosition(int modelIndex, bool isUser, bool ignoreAnimationPosition, bool isBigBossChild)
+        public static Vector3 GetCharacter2DPosition(int modelIndex, bool isUser, bool ignoreAnimationPosition = false, bool isBigBossChild = false)
         {
             // Returns zero when no model exists for the index, instead of looking up a missing
             // entry.
@@ -671,7 +671,7 @@ namespace Game
             return IsSpecialSkillMotion(motion.name, isBigBoss);
         }
 
-        public static bool IsSpecialSkillMotion(string resourceId, bool isBigBoss)
+        public static bool IsSpecialSkillMotion(string resourceId, bool isBigBoss = false)
         {
             // A big boss never counts as using a special skill. For other characters, resourceId
             // must not be null.

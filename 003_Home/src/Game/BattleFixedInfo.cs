@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using EasyAssetStreaming;
-using Message;
 using UnityEngine;
 
 namespace Game

@@ -1,5 +1,3 @@
-using EasyAssetStreaming;
-using Message;
 using SG2;
 using UnityEngine;
 

@@ -50,7 +50,7 @@ namespace Game
 		protected void Reset()
 		{
 			logDirectory = "Assets/Log";
-			fileName = SceneManager.GetActiveScene().name + ".csv";
+			fileName = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + ".csv";
 		}
 
 		protected override void OnDestroy()

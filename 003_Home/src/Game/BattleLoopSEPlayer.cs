@@ -48,7 +48,7 @@ namespace Game
                         break;
                     }
                     BattleCharacterInfo current = enumerator.Current;
-                    using (List<global::Game.AttachEffect.AttachEffectBase>.Enumerator enumerator2 = current.attachEffects.GetEnumerator())
+                    using (IEnumerator<global::Game.AttachEffect.AttachEffectBase> enumerator2 = current.attachEffects.GetEnumerator())
                     {
                         while (true)
                         {
@@ -185,7 +185,7 @@ namespace Game
                         continue;
                     }
                     loadingCount++;
-                    BattleUtility.LoadSE(this, se, delegate (Tuple<string, AssetLoader, AudioClip> loaded) {
+                    BattleUtility.LoadSE(this, se, delegate (global::Tuple<string, AssetLoader, AudioClip> loaded) {
                         loadingCount--;
                         // A failed load, or one whose id was released while pending, destroys its
                         // loader and is not cached.

@@ -890,6 +890,23 @@ namespace Game
         }
 
         /// <summary>
+        /// Load before the waves: builds the stage once the asset system is ready and waits for
+        /// it. The characters are loaded by each wave as it starts.
+        /// </summary>
+        private IEnumerator Load()
+        {
+            if (!Evvivia.SetupHelper.Instance.IsReady)
+            {
+                yield return new WaitUntil(() => Evvivia.SetupHelper.Instance.IsReady);
+            }
+
+            BattleBackgroundInfo backgroundInfo = battleFixedInfo.background;
+            _stage.CreateBasicStage(backgroundInfo.backgroundResourceId, backgroundInfo.centerPosition, backgroundInfo.angles, backgroundInfo.characterMotionPosition, backgroundInfo.characterMotionAngles, null);
+
+            yield return new WaitWhile(() => _stage.IsLoading);
+        }
+
+        /// <summary>
         /// Result-only load for a battle saved as ended. It builds the stage and all fixed
         /// characters while PreDownloadAll runs in parallel, then waits for the characters, the
         /// stage, and the downloads, in that order.

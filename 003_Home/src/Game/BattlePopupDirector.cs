@@ -2,7 +2,6 @@ using System;
 using TalsaRa;
 using TalsaRa.InvokeExtension;
 using UnityEngine;
-using UnityExtend;
 
 namespace Game
 {
@@ -139,7 +138,7 @@ namespace Game
                 // The handler is read now, so onCloseMenu subscribers added after the menu opens
                 // are not called by this window.
                 this._pauseWindow.frame.OnCloseAction = this.onCloseMenu;
-                BattleUtility.StopEffectByLayer(BattleEffectManager.BattleEffectLayer.EnemyCutin, true);// 敵カットイン撮られ防止
+                BattleUtility.StopEffectByLayer(5, true);// 敵カットイン撮られ防止
                 return this._pauseWindow.Open();
             }
         }

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Game.Log;
 using TalsaRa;
-using TalsaRa.ActionExtend;
-using TalsaRa.ApiRequester;
 using TalsaRa.InvokeExtension;
 using GameEnum;
 

@@ -1,5 +1,3 @@
-using EasyAssetStreaming;
-using Message;
 using UnityEngine;
 
 namespace Game

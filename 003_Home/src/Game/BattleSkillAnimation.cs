@@ -461,7 +461,7 @@ namespace Game
 			GameCameraController.Instance.customFovWeight	= 0.0f;
 			
 			
-			if ( _skill.target == BattleTargetGroup.ENEMY && !BattleDefine.IsNonWeaponMotion( motion.name ) )
+			if ( _skill.target == GameEnum.BattleTargetGroup.ENEMY && !BattleDefine.IsNonWeaponMotion( motion.name ) )
 			{
 				List<int> activeModelIndexList = new List<int>();
 				activeModelIndexList.Add( actorModel.modelIndex );
@@ -524,7 +524,7 @@ namespace Game
 			
 			float damageEventTime = BattleCharacterModelManager.Instance.FindEventTime( BattleDefine.MotionEventName.ON_DAMAGE, motion );
 			// 先に敵の被ダメモーション
-			if ( _skill.target == BattleTargetGroup.ENEMY && !BattleDefine.IsNonWeaponMotion( motion.name ) )
+			if ( _skill.target == GameEnum.BattleTargetGroup.ENEMY && !BattleDefine.IsNonWeaponMotion( motion.name ) )
 			{
                 for (int i = 0; i < _targets.Count; i++)
                 {

@@ -1,5 +1,3 @@
-using EasyAssetStreaming;
-using Message;
 
 namespace Game
 {

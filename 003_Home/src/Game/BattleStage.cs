@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 
 using TalsaRa;
-using TalsaRa.Utility;
 using TalsaRa.InvokeExtension;
 
 namespace Game

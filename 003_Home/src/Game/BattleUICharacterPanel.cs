@@ -6,7 +6,6 @@ using UnityEngine;
 using DG.Tweening;
 using Game.AttachEffect;
 using TalsaRa;
-using DebugString;
 
 namespace Game
 {

@@ -224,7 +224,7 @@ namespace Game
         {
             if (_ScreenShaker == null) return;
             // Keeps shaking until StopShake3DTexture is called.
-            _ScreenShaker.ShakeUntilStop(pos => _main3DTexture.transform.localPosition = pos, strength);
+            _ScreenShaker.ShakeUntilStop(pos => _main3DTexture.transform.localPosition = pos, strength, null);
         }
 
         public void StopShake3DTexture()
@@ -264,19 +264,19 @@ namespace Game
         }
 
         /// <summary>フェードインを行う</summary>
-        public Tween FadeIn(Color color, float time, System.Action endAction = null)
+        public Tween FadeIn(Color color, float time = 0.3f, System.Action endAction = null)
         {
             return _FadeInWidget(_fadeSprite, color, time, endAction);
         }
 
         /// <summary>フェードアウトを行う</summary>
-        public Tween FadeOut(Color color, float time, System.Action endAction = null)
+        public Tween FadeOut(Color color, float time = 0.3f, System.Action endAction = null)
         {
             return _FadeOutWidget(_fadeSprite, color, time, endAction);
         }
 
         /// <summary>保持しているスクリーンショットを破棄する</summary>
-        public Tween HideScreenshot(Color color, float time, System.Action endAction = null)
+        public Tween HideScreenshot(Color color, float time = 0.3f, System.Action endAction = null)
         {
             // "FadeIn" here drives alpha to 0, so the screenshot disappears and is then turned off
             // before the caller's action runs.
@@ -297,7 +297,7 @@ namespace Game
             return StartCoroutine(routine);
         }
 
-        public Tween ShowScreenshot(Color color, float time, System.Action endAction = null)
+        public Tween ShowScreenshot(Color color, float time = 0.3f, System.Action endAction = null)
         {
             // Takes the new colour but keeps the current alpha, so the fade continues from where
             // it is.

@@ -2,11 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using TalsaRa;
-using DalnomexCustomStructures;
-using DalnomexServerResponse;
-using DalnomexModel;
 using DG.Tweening;
-using TalsaRa.GameSystem;
 
 namespace Game
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using TalsaRa;
-using TalsaRa.GameSystem;
 using DG.Tweening;
 
 namespace Game

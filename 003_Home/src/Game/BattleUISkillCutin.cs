@@ -7,7 +7,6 @@ using UnityEngine.Rendering;
 using TalsaRa;
 using TalsaRa.InvokeExtension;
 using Game.AttachEffect;
-using Game.Battle;
 
 namespace Game
 {

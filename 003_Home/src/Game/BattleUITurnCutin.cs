@@ -2,7 +2,6 @@ using System.Collections;
 using TalsaRa;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Experimental.Director;
 
 namespace Game
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using TalsaRa;
-using TalsaRa.GameSystem;
 
 namespace Game
 {

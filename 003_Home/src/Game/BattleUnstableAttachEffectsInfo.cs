@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using EasyAssetStreaming;
 using Game.AttachEffect;
-using Message;
-using SGEatRate;
 using UnityEngine;
 
 namespace Game
@@ -109,7 +106,7 @@ namespace Game
 			}
 			int num = this._data.unstableAttachEffects.Length;
 			int num2 = 0;
-			while (num2 < num && this._data.unstableAttachEffects[num2] != null && this._data.unstableAttachEffects[num2].type != default(AttachEffectData.Type))
+			while (num2 < num && this._data.unstableAttachEffects[num2] != null && this._data.unstableAttachEffects[num2].type != default(AttachEffect.AttachEffectType))
 			{
 				num2++;
 			}

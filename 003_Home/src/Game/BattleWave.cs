@@ -2,14 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using AssemblyCSharp;
 using TalsaRa;
-using TalsaRa.Extension;
 using TalsaRa.InvokeExtension;
 using DG.Tweening;
 using DG.Tweening.Core;
 using Game.Log;
-using Game.Protocol;
 using UnityEngine;
 
 namespace Game

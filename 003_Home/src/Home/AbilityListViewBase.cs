@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using TalsaRa;
 using DG.Tweening;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 using UnityEngine;
 
 namespace Home

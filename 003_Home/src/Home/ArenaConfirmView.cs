@@ -4,8 +4,6 @@ using DG.Tweening;
 using Network;
 using System.Linq;
 using System.Collections.Generic;
-using SceneModule;
-using Modules.Announce;
 using GameEnum;
 
 namespace Home

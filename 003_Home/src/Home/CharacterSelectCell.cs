@@ -74,7 +74,7 @@ namespace Home
             _loader.Unload();
         }
 
-        public virtual void SetupView(CharacterInfo cInfo, System.Action<string> onSelect)
+        public virtual void SetupView(Network.CharacterInfo cInfo, System.Action<string> onSelect)
         {
             _characterId = cInfo.characterId;
             _onCharacterDecide = onSelect;
@@ -82,7 +82,7 @@ namespace Home
             UpdateView(cInfo);
         }
 
-        protected virtual void UpdateView(CharacterInfo cInfo)
+        protected virtual void UpdateView(Network.CharacterInfo cInfo)
         {
             _loader.LoadAsset(DalnomexResourceDefine.Image.GetCharacterFace(cInfo.assetId), null);
             _emblem.spriteName = DalnomexResourceDefine.Image.GetTeamIcon(cInfo.team);

@@ -83,7 +83,7 @@ namespace Home
             _disableCollider += () => c.SetActiveCollider(false);
         }
 
-        protected T CreateCharacterCell<T>(CharacterInfo cInfo, CharacterSelectCell.ViewType viewType = CharacterSelectCell.ViewType.INTIMACY, int favNum = -1) where T : MonoBehaviourExtend, ICharacterSelectCell
+        protected T CreateCharacterCell<T>(Network.CharacterInfo cInfo, CharacterSelectCell.ViewType viewType = CharacterSelectCell.ViewType.INTIMACY, int favNum = -1) where T : MonoBehaviourExtend, ICharacterSelectCell
         {
             GameObject cell = Instantiate(_cellPrefab) as GameObject;
             T c = cell.GetComponent<T>();

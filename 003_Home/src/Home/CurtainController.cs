@@ -3,7 +3,7 @@ using UnityEngine;
 
 using DG.Tweening;
 
-using DalnomexResourceDefine;
+using static Dalnomex.ResourceDefine;
 
 namespace Home
 {

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using TalsaRa;
 using DG.Tweening;
 using Dalnomex.Api;
-using DalnomexAccessLog;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 using Network;
 using UnityEngine;
 

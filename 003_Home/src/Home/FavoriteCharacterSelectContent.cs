@@ -1,5 +1,4 @@
 using Network;
-using CommonRequestData;
 using TalsaRa;
 using UnityEngine;
 
@@ -10,7 +9,7 @@ namespace Home
 		/// <summary>
 		/// Builds the cell in intimacy view, then adds the favourite panel for the given number.
 		/// </summary>
-		protected T CreateCharacterCell<T>(CharacterInfo cInfo, int number) where T : MonoBehaviourExtend, ICharacterSelectCell
+		protected T CreateCharacterCell<T>(Network.CharacterInfo cInfo, int number) where T : MonoBehaviourExtend, ICharacterSelectCell
 		{
 			T newCell = base.CreateCharacterCell<T>(cInfo, CharacterSelectCell.ViewType.INTIMACY);
 			newCell.SetFavoritePanel(number);

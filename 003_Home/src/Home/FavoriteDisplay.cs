@@ -1,5 +1,4 @@
 using TalsaRa;
-using DalnomexAccessLog;
 using Dalnomex.Api;
 using Network;
 using System.Collections;
@@ -17,8 +16,8 @@ namespace Home
         [SerializeField] private FavoriteView _favoriteView;
         [SerializeField] private CharacterSelectWindow _selectWindow;
         
-        private List<CharacterInfo> _initCharacterInfoList;
-        private List<CharacterInfo> _editCharacterInfoList;
+        private List<Network.CharacterInfo> _initCharacterInfoList;
+        private List<Network.CharacterInfo> _editCharacterInfoList;
         private DalnomexCommonWindowBase _window;
 
 
@@ -84,7 +83,7 @@ namespace Home
             //MEMO: 現在のお気に入りに入っているキャラidを取得
             List<string> editedCharIDs = new List<string>();
             // Empty slots are passed as null so the select window gets one entry per slot.
-            foreach(CharacterInfo one in _editCharacterInfoList) {
+            foreach(Network.CharacterInfo one in _editCharacterInfoList) {
                 editedCharIDs.Add(one == null ? null : one.characterId);
             }
 
@@ -156,7 +155,7 @@ namespace Home
 
         private void InitFavoriteList() {
             FavoriteListInfo favoriteList = DalnomexDataManager.GetFavoriteList();
-            _initCharacterInfoList = new List<CharacterInfo>();
+            _initCharacterInfoList = new List<Network.CharacterInfo>();
 
             // A list flagged as actually empty is treated like no list.
             if(favoriteList != null && !favoriteList.isActuallyEmpty) {
@@ -174,7 +173,7 @@ namespace Home
             }
             // This is a shallow copy, so the edit list can be reordered without touching the saved
             // list.
-            _editCharacterInfoList = new List<CharacterInfo>(_initCharacterInfoList);
+            _editCharacterInfoList = new List<Network.CharacterInfo>(_initCharacterInfoList);
             _favoriteView.SetActiveConfirmButton(false);
         }
 
@@ -185,7 +184,7 @@ namespace Home
             //キャラ配置に変更があるかどうかをチェック
             if(IsEditedList()) {
                 var charIdList = new List<string>();
-                foreach(CharacterInfo one in _editCharacterInfoList) {
+                foreach(Network.CharacterInfo one in _editCharacterInfoList) {
                     // Empty slots are dropped, so the server gets only the packed ids.
                     // IsOrderError ensures no gaps were between them.
                     if(one != null) {
@@ -208,7 +207,7 @@ namespace Home
                 // The saved list is rebuilt from the stored data after the request, and the edit
                 // copy is reset to match.
                 FavoriteListInfo favoriteList = DalnomexDataManager.GetFavoriteList();
-                _initCharacterInfoList = new List<CharacterInfo>();
+                _initCharacterInfoList = new List<Network.CharacterInfo>();
 
                 if(favoriteList != null && !favoriteList.isActuallyEmpty) {
                     foreach(FavoriteInfo one in favoriteList.list) {
@@ -223,7 +222,7 @@ namespace Home
                         _initCharacterInfoList.Add(null);
                     }
                 }
-                _editCharacterInfoList = new List<CharacterInfo>(_initCharacterInfoList);
+                _editCharacterInfoList = new List<Network.CharacterInfo>(_initCharacterInfoList);
                 this.manager.SwitchCancelAction = null;
 
                 //お気に入りが更新されたので、モデルをすべて破棄

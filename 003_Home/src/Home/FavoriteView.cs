@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 
 namespace Home
 {
@@ -36,7 +36,7 @@ namespace Home
         /// お気に入りキャラを設定する
         /// </summary>
         /// <param name="characterInfoList"></param>
-        public void SetView(List<CharacterInfo> characterInfoList)
+        public void SetView(List<Network.CharacterInfo> characterInfoList)
         {
             // Loops over every slot up to the maximum, not over the list, so slots beyond the list
             // are reset to the empty state instead of keeping an earlier character.
@@ -105,7 +105,7 @@ namespace Home
             }
         }
 
-        private void SetFullCharacter(CharacterInfo info)
+        private void SetFullCharacter(Network.CharacterInfo info)
         {
             SetFullCharacterTexture(info);
             if (info != null)
@@ -124,7 +124,7 @@ namespace Home
             }
         }
 
-        private void SetFaceCharacter(CharacterInfo info, int index)
+        private void SetFaceCharacter(Network.CharacterInfo info, int index)
         {
             SetFaceCharacterTexture(info, index);
             if (info != null)
@@ -148,7 +148,7 @@ namespace Home
             }
         }
 
-        private void SetFullCharacterTexture(CharacterInfo info)
+        private void SetFullCharacterTexture(Network.CharacterInfo info)
         {
             // An empty slot loads a common asset rather than leaving the previous character's
             // image.
@@ -165,7 +165,7 @@ namespace Home
             );
         }
 
-        private void SetFaceCharacterTexture(CharacterInfo info, int index)
+        private void SetFaceCharacterTexture(Network.CharacterInfo info, int index)
         {
             if (index < _charaFaces.Length)
             {

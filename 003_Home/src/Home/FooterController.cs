@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 
 namespace Home
 {

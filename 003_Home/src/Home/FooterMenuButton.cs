@@ -1,6 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 using Network;
 
 namespace Home

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Loading;
-using Dalnomex.Net.API;
 
 namespace Home
 {

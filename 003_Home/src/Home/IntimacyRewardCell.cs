@@ -1,7 +1,6 @@
 using System;
 using TalsaRa;
 using UnityEngine;
-using CommonData.MasterData.Enum;
 
 namespace Home
 {

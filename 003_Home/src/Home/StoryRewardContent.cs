@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using TalsaRa;
 using UnityEngine;
-using Mai.List;
 
 namespace Home
 {

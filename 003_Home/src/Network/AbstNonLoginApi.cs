@@ -352,6 +352,14 @@ namespace Network
 
 
             /// <summary>
+            /// Hands the received dto to the game's response method.
+            /// </summary>
+            protected override void OnSuccess()
+            {
+                settingResponse.OnSuccess(data);
+            }
+
+            /// <summary>
             /// Empty override: errors are swallowed here instead of going to the base handler.
             /// </summary>
             protected override void OnError()

@@ -377,6 +377,34 @@ namespace Network
 
 
 
+    public abstract class AbstractDalnomexApiConnection<T1> : AbstractDalnomexApiConnection where T1: class
+    {
+        public delegate bool ConnectionSuccess(T1 dto);
+
+        protected T1 _ResponseDto { get; set; }
+
+        protected AbstractDalnomexApiConnection<T1>.ConnectionSuccess _ConnectionSuccess;
+
+        public AbstractDalnomexApiConnection()
+        {
+        }
+
+        public AbstractDalnomexApiConnection(AbstractDalnomexApiConnection<T1>.ConnectionSuccess connectionSuccess)
+        {
+            this._ConnectionSuccess = connectionSuccess;
+        }
+
+        protected override bool OnConnectionSuccess(MonoBehaviour executer)
+        {
+            // The store update runs first; a null callback counts as success.
+            if (!base.OnConnectionSuccess(executer) || (this._ConnectionSuccess != null && !this._ConnectionSuccess(this._ResponseDto)))
+            {
+                return false;
+            }
+            return true;
+        }
+    }
+
     public abstract class AbstractDalnomexApiConnection<T1, T2> : AbstractDalnomexApiConnection<T1> where T1: class where T2: class
     {
         public delegate bool ConnectionSuccess(T1 dto, T2 dto2);
@@ -434,6 +462,136 @@ namespace Network
             // Same order as the two-parameter version: store update and base checks first, then
             // this callback with all three responses.
             if (!base.OnConnectionSuccess(executer) || (this._ConnectionSuccess != null && !this._ConnectionSuccess(this._ResponseDto, this._ResponseDto2, this._ResponseDto3)))
+            {
+                return false;
+            }
+            return true;
+        }
+    }
+
+    public abstract class AbstractDalnomexApiConnection<T1, T2, T3, T4> : AbstractDalnomexApiConnection<T1, T2, T3> where T1: class where T2: class where T3: class where T4: class
+    {
+        public delegate bool ConnectionSuccess(T1 dto, T2 dto2, T3 dto3, T4 dto4);
+        protected T4 _ResponseDto4 { get; set; }
+
+        protected AbstractDalnomexApiConnection<T1, T2, T3, T4>.ConnectionSuccess _ConnectionSuccess;
+
+        public AbstractDalnomexApiConnection()
+        {
+        }
+
+        public AbstractDalnomexApiConnection(AbstractDalnomexApiConnection<T1, T2, T3, T4>.ConnectionSuccess connectionSuccess)
+        {
+            this._ConnectionSuccess = connectionSuccess;
+        }
+
+        protected override bool OnConnectionSuccess(MonoBehaviour executer)
+        {
+            if (!base.OnConnectionSuccess(executer) || (this._ConnectionSuccess != null && !this._ConnectionSuccess(this._ResponseDto, this._ResponseDto2, this._ResponseDto3, this._ResponseDto4)))
+            {
+                return false;
+            }
+            return true;
+        }
+    }
+
+    public abstract class AbstractDalnomexApiConnection<T1, T2, T3, T4, T5> : AbstractDalnomexApiConnection<T1, T2, T3, T4> where T1: class where T2: class where T3: class where T4: class where T5: class
+    {
+        public delegate bool ConnectionSuccess(T1 dto, T2 dto2, T3 dto3, T4 dto4, T5 dto5);
+        protected T5 _ResponseDto5 { get; set; }
+
+        protected AbstractDalnomexApiConnection<T1, T2, T3, T4, T5>.ConnectionSuccess _ConnectionSuccess;
+
+        public AbstractDalnomexApiConnection()
+        {
+        }
+
+        public AbstractDalnomexApiConnection(AbstractDalnomexApiConnection<T1, T2, T3, T4, T5>.ConnectionSuccess connectionSuccess)
+        {
+            this._ConnectionSuccess = connectionSuccess;
+        }
+
+        protected override bool OnConnectionSuccess(MonoBehaviour executer)
+        {
+            if (!base.OnConnectionSuccess(executer) || (this._ConnectionSuccess != null && !this._ConnectionSuccess(this._ResponseDto, this._ResponseDto2, this._ResponseDto3, this._ResponseDto4, this._ResponseDto5)))
+            {
+                return false;
+            }
+            return true;
+        }
+    }
+
+    public abstract class AbstractDalnomexApiConnection<T1, T2, T3, T4, T5, T6> : AbstractDalnomexApiConnection<T1, T2, T3, T4, T5> where T1: class where T2: class where T3: class where T4: class where T5: class where T6: class
+    {
+        public delegate bool ConnectionSuccess(T1 dto, T2 dto2, T3 dto3, T4 dto4, T5 dto5, T6 dto6);
+        protected T6 _ResponseDto6 { get; set; }
+
+        protected AbstractDalnomexApiConnection<T1, T2, T3, T4, T5, T6>.ConnectionSuccess _ConnectionSuccess;
+
+        public AbstractDalnomexApiConnection()
+        {
+        }
+
+        public AbstractDalnomexApiConnection(AbstractDalnomexApiConnection<T1, T2, T3, T4, T5, T6>.ConnectionSuccess connectionSuccess)
+        {
+            this._ConnectionSuccess = connectionSuccess;
+        }
+
+        protected override bool OnConnectionSuccess(MonoBehaviour executer)
+        {
+            if (!base.OnConnectionSuccess(executer) || (this._ConnectionSuccess != null && !this._ConnectionSuccess(this._ResponseDto, this._ResponseDto2, this._ResponseDto3, this._ResponseDto4, this._ResponseDto5, this._ResponseDto6)))
+            {
+                return false;
+            }
+            return true;
+        }
+    }
+
+    public abstract class AbstractDalnomexApiConnection<T1, T2, T3, T4, T5, T6, T7> : AbstractDalnomexApiConnection<T1, T2, T3, T4, T5, T6> where T1: class where T2: class where T3: class where T4: class where T5: class where T6: class where T7: class
+    {
+        public delegate bool ConnectionSuccess(T1 dto, T2 dto2, T3 dto3, T4 dto4, T5 dto5, T6 dto6, T7 dto7);
+        protected T7 _ResponseDto7 { get; set; }
+
+        protected AbstractDalnomexApiConnection<T1, T2, T3, T4, T5, T6, T7>.ConnectionSuccess _ConnectionSuccess;
+
+        public AbstractDalnomexApiConnection()
+        {
+        }
+
+        public AbstractDalnomexApiConnection(AbstractDalnomexApiConnection<T1, T2, T3, T4, T5, T6, T7>.ConnectionSuccess connectionSuccess)
+        {
+            this._ConnectionSuccess = connectionSuccess;
+        }
+
+        protected override bool OnConnectionSuccess(MonoBehaviour executer)
+        {
+            if (!base.OnConnectionSuccess(executer) || (this._ConnectionSuccess != null && !this._ConnectionSuccess(this._ResponseDto, this._ResponseDto2, this._ResponseDto3, this._ResponseDto4, this._ResponseDto5, this._ResponseDto6, this._ResponseDto7)))
+            {
+                return false;
+            }
+            return true;
+        }
+    }
+
+    public abstract class AbstractDalnomexApiConnection<T1, T2, T3, T4, T5, T6, T7, T8> : AbstractDalnomexApiConnection<T1, T2, T3, T4, T5, T6, T7> where T1: class where T2: class where T3: class where T4: class where T5: class where T6: class where T7: class where T8: class
+    {
+        public delegate bool ConnectionSuccess(T1 dto, T2 dto2, T3 dto3, T4 dto4, T5 dto5, T6 dto6, T7 dto7, T8 dto8);
+        protected T8 _ResponseDto8 { get; set; }
+
+        protected AbstractDalnomexApiConnection<T1, T2, T3, T4, T5, T6, T7, T8>.ConnectionSuccess _ConnectionSuccess;
+
+        public AbstractDalnomexApiConnection()
+        {
+        }
+
+        public AbstractDalnomexApiConnection(AbstractDalnomexApiConnection<T1, T2, T3, T4, T5, T6, T7, T8>.ConnectionSuccess connectionSuccess)
+        {
+            this._ConnectionSuccess = connectionSuccess;
+        }
+
+        protected override bool OnConnectionSuccess(MonoBehaviour executer)
+        {
+            if (!base.OnConnectionSuccess(executer) || (this._ConnectionSuccess != null && !this._ConnectionSuccess(this._ResponseDto, this._ResponseDto2, this._ResponseDto3, this._ResponseDto4, this._ResponseDto5, this._ResponseDto6, this._ResponseDto7, this._ResponseDto8)))
             {
                 return false;
             }

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using CAB;
 using TalsaRa;
-using Loader.Error;
 
 namespace Network
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using TalsaRa;
-using Loader.Error;
 
 
 namespace Network

@@ -1,10 +1,8 @@
 using System;
 using CAB;
 using CAB.DTO;
-using DALNOMEX.Network;
 using UnityEngine;
 using TalsaRa;
-using Common;
 
 namespace Network
 {

@@ -1,7 +1,6 @@
 using System;
 using CAB;
 using CAB.DTO;
-using DALNOMEX.Network;
 
 namespace Network
 {

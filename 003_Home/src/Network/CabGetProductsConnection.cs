@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using CAB;
 using CAB.DTO;
-using DALNOMEX.Network;
 using UnityEngine;
 using TalsaRa;
-using Common;
 
 namespace Network
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using CAB;
 using CAB.DTO;
-using DALNOMEX.Network;
 
 namespace Network
 {

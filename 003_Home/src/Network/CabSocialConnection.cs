@@ -148,7 +148,7 @@ public class CabSocialCreateMigrationConnection : CabSocialBaseConnection
 /// <summary>
 /// Overrides no connect step, so it runs whatever the base class does by default.
 /// </summary>
-public class CabSocialGetUserSignatureConnection : PlatformConnection
+public abstract class CabSocialGetUserSignatureConnection : PlatformConnection
 {
 	public CabSocialGetUserSignatureConnection(Action<bool> onfinished, NextStepOnErrorHandler handler ,bool interrupt = false)
 		: base(onfinished)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using DownLoader;
 using System.Collections.Generic;
 
 namespace Network

@@ -35,6 +35,14 @@ namespace Network
 
 
 
+        /// <summary>
+        /// Hands the received dto to the game's response method.
+        /// </summary>
+        protected override void OnSuccess()
+        {
+            _response.OnSuccess(data);
+        }
+
         protected override void OnError()
 
         {

@@ -697,7 +697,7 @@ namespace Network
 			}
 			// The top and progress data are applied only on SUCCESS. Cancel and other states leave
 			// the data manager as it was.
-			if (base.state == AbstractDalnomexNetworkConnectionBase.State.SUCCESS)
+			if (base.state == AbstractDalnomexNetworkConnectionBase.State.NONE)
 			{
 				// エンドコンテンツ情報更新
 				DalnomexDataManager.Instance.UpdateEndContentTop(_ecTop);

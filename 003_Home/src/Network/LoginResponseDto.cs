@@ -9,8 +9,8 @@ namespace Network
     public class LoginResponseDto : ProteusAPIDto
     {
         /// <summary>
-        /// Success flag returned by the login API.
+        /// Success flag returned by the login API (a field, so the JSON reader fills it).
         /// </summary>
-        public bool success { get; set; }
+        public bool success;
     }
 }

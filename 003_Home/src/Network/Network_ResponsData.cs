@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using TalsaRa;
-using TalsaRa.Util;
 using GameEnum;
 
 using Dalnomex.Api;

@@ -107,7 +107,7 @@ namespace Network
 
 			// Sends immediately from the constructor; the cache key handler must already be set by
 			// then.
-			Execute(delayUpdate: false);
+			Execute(true, false);
 		}
 
 		public override IEnumerator Connection(MonoBehaviour executer)
@@ -121,7 +121,7 @@ namespace Network
 			}
 
 			//APIが成功
-			if (state == State.SUCCESS)
+			if (state == State.NONE)
 			{
 			}
 			else

@@ -21,7 +21,7 @@ namespace Network
 				_ResponseDto = dto;
 			}));
 
-			Execute(delayUpdate: false);
+			Execute(false, false);
 		}
 
 		/// <summary>
@@ -37,7 +37,7 @@ namespace Network
 			}
 
 			//APIが成功
-			if (state == State.SUCCESS)
+			if (state == State.NONE)
 			{
 			}
 			else

@@ -35,7 +35,7 @@ namespace Network
 			SetUpdateableApi(UpdateableApi.UserBase | UpdateableApi.UserQuartz |
 												UpdateableApi.UserStage);
 
-			Execute(delayUpdate: false);
+			Execute(true, false);
 		}
 
 		public override IEnumerator Connection(MonoBehaviour executer)
@@ -48,7 +48,7 @@ namespace Network
 			}
 
 			//APIが成功
-			if (state == State.SUCCESS)
+			if (state == State.NONE)
 			{
 			}
 			else

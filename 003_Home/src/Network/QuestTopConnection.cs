@@ -35,7 +35,7 @@ namespace Network
 					_ResponseDto2 = dto;
 				}));
 			}
-			Execute(delayUpdate: false);
+			Execute(false, false);
 		}
 
 		public override IEnumerator Connection(MonoBehaviour executer)
@@ -50,7 +50,7 @@ namespace Network
 			}
 
 			//APIが成功
-			if (state == State.SUCCESS)
+			if (state == State.NONE)
 			{
 			}
 			else

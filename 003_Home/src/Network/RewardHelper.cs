@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Dalnomex.Common.Extension;
 using Dalnomex.Api;
 
 namespace Network

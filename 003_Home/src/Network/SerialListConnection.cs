@@ -20,7 +20,7 @@ namespace Network
 				_ResponseDto = dto;
 			}));
 
-			Execute(delayUpdate: false);
+			Execute(false, false);
 		}
 
 		/// <summary>
@@ -36,7 +36,7 @@ namespace Network
 			}
 
 			//APIが成功
-			if (state == State.SUCCESS)
+			if (state == State.NONE)
 			{
 			}
 			else

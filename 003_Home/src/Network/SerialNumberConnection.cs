@@ -19,7 +19,7 @@ namespace Network
 			{
 				_ResponseDto = dto;
 			}, UPDATABLE_API_ID));
-			Execute(delayUpdate: false);
+			Execute(true, false);
 		}
 
 		/// <summary>
@@ -39,7 +39,7 @@ namespace Network
 			}
 
 			//APIが成功
-			if (state == State.SUCCESS)
+			if (state == State.NONE)
 			{
 				Debug.Log(_ResponseDto.message);
 			}

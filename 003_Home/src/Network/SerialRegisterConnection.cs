@@ -29,7 +29,7 @@ namespace Network
 			{
 				_ResponseDto = dto;
 			}, UPDATABLE_API_ID));
-			Execute(delayUpdate: false);
+			Execute(true, false);
 		}
 
 		public override IEnumerator Connection(MonoBehaviour executer)
@@ -42,7 +42,7 @@ namespace Network
 			}
 
 			//APIが成功
-			if (state == State.SUCCESS)
+			if (state == State.NONE)
 			{
 			}
 			else

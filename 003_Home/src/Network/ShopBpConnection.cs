@@ -23,7 +23,7 @@ namespace Network
 			// The price is paid in quartz, so both tables must be reread.
 			SetUpdateableApi(UpdateableApi.UserBase | UpdateableApi.UserQuartz);
 
-			Execute(delayUpdate: false);
+			Execute(true, false);
 		}
 
 		public override IEnumerator Connection(MonoBehaviour executer)
@@ -36,7 +36,7 @@ namespace Network
 			}
 
 			//APIが成功
-			if (state == State.SUCCESS)
+			if (state == State.NONE)
 			{
 			}
 			else

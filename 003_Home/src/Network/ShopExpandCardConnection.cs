@@ -22,7 +22,7 @@ namespace Network
 
 			SetUpdateableApi(UpdateableApi.UserQuartz);
 
-			Execute(delayUpdate: false);
+			Execute(true, false);
 		}
 
 		/// <summary>
@@ -38,7 +38,7 @@ namespace Network
 			}
 
 			//APIが成功
-			if (state == State.SUCCESS)
+			if (state == State.NONE)
 			{
 			}
 			else

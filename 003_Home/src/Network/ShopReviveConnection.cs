@@ -27,7 +27,7 @@ namespace Network
 			// Only quartz is refreshed, since reviving spends it.
 			SetUpdateableApi(UpdateableApi.UserQuartz);
 
-			Execute(delayUpdate: false);
+			Execute(true, false);
 		}
 
 		public override IEnumerator Connection(MonoBehaviour executer)
@@ -40,7 +40,7 @@ namespace Network
 			}
 
 			//APIが成功
-			if (state == State.SUCCESS)
+			if (state == State.NONE)
 			{
 			}
 			else

@@ -23,7 +23,7 @@ namespace Network
 
 			SetUpdateableApi(UpdateableApi.UserBase | UpdateableApi.UserQuartz);
 
-			Execute(delayUpdate: false);
+			Execute(true, false);
 		}
 
 		/// <summary>
@@ -39,7 +39,7 @@ namespace Network
 			}
 
 			//APIが成功
-			if (state == State.SUCCESS)
+			if (state == State.NONE)
 			{
 			}
 			else

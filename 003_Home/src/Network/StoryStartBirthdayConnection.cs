@@ -19,7 +19,7 @@ namespace Network
 				_ResponseDto = dto;
 			}));
 
-			Execute(delayUpdate: false);
+			Execute(true, false);
 		}
 
 		/// <summary>
@@ -35,7 +35,7 @@ namespace Network
 			}
 
 			//APIが成功
-			if (state == State.SUCCESS)
+			if (state == State.NONE)
 			{
 			}
 			else

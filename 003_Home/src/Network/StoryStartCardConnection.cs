@@ -29,7 +29,7 @@ namespace Network
 
 			SetUpdateableApi(UpdateableApi.UserCharacters);
 
-			Execute(delayUpdate: false);
+			Execute(true, false);
 		}
 	}
 }

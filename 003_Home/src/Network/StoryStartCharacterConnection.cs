@@ -37,7 +37,7 @@ namespace Network
 
 			SetUpdateableApi(UpdateableApi.UserCharacters);
 
-			Execute(delayUpdate: false);
+			Execute(true, false);
 		}
 	}
 }

@@ -27,7 +27,7 @@ namespace Network
 
 			SetUpdateableApi(UpdateableApi.UserVoice);
 
-			Execute(delayUpdate: false);
+			Execute(true, false);
 		}
 
 		/// <summary>

@@ -34,7 +34,7 @@ namespace Network
 				SetUpdateableApi(UpdateableApi.UserQuartz | UpdateableApi.ItemList);
 			}
 
-			Execute(delayUpdate: false);
+			Execute(true, false);
 		}
 
 		public override IEnumerator Connection(MonoBehaviour executer)
@@ -47,7 +47,7 @@ namespace Network
 			}
 
 			//APIが成功
-			if (state == State.SUCCESS)
+			if (state == State.NONE)
 			{
 				//更新
 				if (_ecProgress != null)

@@ -27,7 +27,7 @@ namespace Network
 				}, UPDATABLE_API_ID2));
 			}
 
-			Execute(delayUpdate: false);
+			Execute(true, false);
 		}
 	}
 }

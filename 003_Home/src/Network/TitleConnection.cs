@@ -559,7 +559,7 @@ public class TitleConnection : AbstractDalnomexApiConnection
     public void Execute()
     {
         // Runs without a loading indicator and cannot be cancelled.
-        Execute(isShowLoading: false, isEnableCancel: false);
+        Execute(false, false);
     }
 
     public override IEnumerator Connection(MonoBehaviour executer)

@@ -3,7 +3,6 @@ using UnityEngine;
 using Dalnomex.Api;
 
 namespace Network {
-	public delegate void UpdateTrainingInfoHandler(Dalnomex.Api.UserTrainingTrainingResponseData dto);
 
 	/// <summary>
 	/// Owns the user's running trainings and raises an event for each entry on update.

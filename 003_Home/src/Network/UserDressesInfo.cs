@@ -1,5 +1,4 @@
 using UnityEngine;
-using DalnomexAPI.ApiServers.user;
 using System.Collections.Generic;
 
 namespace Network

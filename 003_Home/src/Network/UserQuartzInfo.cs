@@ -1,4 +1,3 @@
-using Network.CommonHeader;
 
 namespace Network
 {

@@ -1,6 +1,5 @@
 using System;
 
-using Network.CommonHeader;
 
 namespace Network
 {

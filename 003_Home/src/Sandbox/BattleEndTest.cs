@@ -5,7 +5,6 @@ using Network;
 using System.Collections.Generic;
 using DebugUtil;
 using Dalnomex.Api;
-using TalsaRa.NetworkUtility;
 
 namespace Sandbox
 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Buzz.Network;
 using TalsaRa;
 using Game;
 using Game.AttachEffect;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Game.View;
-using GameEnum.BattleModeMenu;
 using System.Collections.Generic;
 using Game;
 

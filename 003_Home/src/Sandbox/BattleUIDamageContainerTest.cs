@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using TalsaRa;
 using Game;
-using Buzz.Network;
 using UnityEngine;
 using Game.AttachEffect;
 
@@ -114,7 +113,7 @@ namespace Sandbox
                     }
                     else if (value.value > 0)
                     {
-                        this.damageUi.RegisterDamage(value.value, value.isCritical, value.compatibility, value.attribute.GetDamageColor());
+                        this.damageUi.RegisterDamage(value.value, value.isCritical, value.compatibility, GameEnumExtend.GetDamageColor(value.attribute));
                     }
                 }
 
@@ -165,7 +164,7 @@ namespace Sandbox
                 }
                 else if (value.value > 0)
                 {
-                    this.damageUi.RegisterDamage(value.value, value.isCritical, value.compatibility, value.attribute.GetDamageColor());
+                    this.damageUi.RegisterDamage(value.value, value.isCritical, value.compatibility, GameEnumExtend.GetDamageColor(value.attribute));
                 }
 
                 playCount++;

@@ -1,6 +1,5 @@
 using TalsaRa;
 using Game;
-using Buzz.Network;
 using UnityEngine;
 
 namespace Sandbox

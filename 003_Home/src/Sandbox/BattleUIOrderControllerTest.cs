@@ -28,7 +28,7 @@ public class BattleUIOrderControllerTest : MonoBehaviour {
 		// Sorted by ascending index, this becomes the initial turn order.
 		characters.Sort((c0, c1) => c0.index - c1.index);
 		yield return 0;
-		orderController.PlayOrder(battleInfo.fixedInfo, null, characters);
+		orderController.PlayOrder(battleInfo.fixedInfo, null, characters, 0);
     }
 
     private void Update()

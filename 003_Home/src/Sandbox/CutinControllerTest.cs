@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Game;
-using Buzz.Network;
 using TalsaRa;
 
 namespace Sandbox

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using TalsaRa;
 using Game.AttachEffect;
 using UnityEngine;
-using Buzz.Network;
 
 namespace Sandbox
 {

@@ -661,6 +661,7 @@ namespace TalsaRa
 				dataList.Add( data ) ;
 			}
 			AudioGroupDefine	define	= AudioGroupDefine.CreateInstance<AudioGroupDefine>() ;
+			define.name = groupName ;
 			define.hideFlags = HideFlags.NotEditable | HideFlags.HideAndDontSave ;
 			// The list is injected through reflection into the non-public field "_audio". Renaming
 			// that field makes GetField return null and SetValue throw.

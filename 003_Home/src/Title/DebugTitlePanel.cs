@@ -8,8 +8,6 @@ using System;
 using TalsaRa;
 using CAB;
 using Network;
-using SmartLocalization;
-using Cryptography;
 using DebugUtil;
 using Dalnomex.Api;
 

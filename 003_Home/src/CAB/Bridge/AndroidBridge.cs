@@ -1,14 +1,10 @@
 using UnityEngine;
 using System;
 using System.Security.Cryptography;
-using DeviceType = CAB.DTO.GetAdvertisingId.DeviceType;
-using AdStorage = CAB.DTO.Advertise.ADVERTISE_STORAGE;
-using AdType = CAB.DTO.Advertise.ADVERTISE_TYPE;
 using ActionLog = CAB.DTO.ActionLog;
 using System.Collections.Generic;
 using CAB.DTO;
 using System.Collections;
-using CAB.Util;
 using System.Linq;
 
 namespace CAB.Bridge {

@@ -18,7 +18,7 @@ namespace Dalnomex.Api
 		public global::Dalnomex.Api.AbilityEnhanceAfterResponseData after;
 		/// <summary> 消費情報 </summary>
 		[MsgPack.Serialization.MessagePackMember(4)]
-		public global::ConsumptionDto consumptions;
+		public global::Dalnomex.Api.ConsumptionDto consumptions;
 	}
 
 	/// <summary> 自身以外のスーパーキャラクターの能力の加護を付与するリクエストレスポンスDTO、付与後の能力データファイルレスポンスデータ </summary>
@@ -129,7 +129,7 @@ namespace Dalnomex.Api
 		public global::Dalnomex.Api.AbilityResetAfterResponseData after;
 		/// <summary> 消費情報 </summary>
 		[MsgPack.Serialization.MessagePackMember(1)]
-		public global::ConsumptionDto consumptions;
+		public global::Dalnomex.Api.ConsumptionDto consumptions;
 	}
 
 	/// <summary> 自身のスーパーキャラクターの能力の加護を消去するリクエストレスポンスDTO、リセット後の能力データレスポンスデータ </summary>
@@ -183,7 +183,7 @@ namespace Dalnomex.Api
 	{
 		/// <summary> 報酬情報 </summary>
 		[MsgPack.Serialization.MessagePackMember(0)]
-		public global::RewardDto rewards;
+		public global::Dalnomex.Api.RewardDto rewards;
 	}
 
 	/// <summary> 自身以外のスーパーキャラクターの能力の装填リクエストレスポンスDTO </summary>

@@ -15,10 +15,10 @@ namespace Dalnomex.Api
 		public global::Dalnomex.Api.ArenaEndCharacterResponseData[] character;
 		/// <summary> 昇格報酬 </summary>
 		[MsgPack.Serialization.MessagePackMember(3)]
-		public global::RewardDto promotion_rewards;
+		public global::Dalnomex.Api.RewardDto promotion_rewards;
 		/// <summary> バトル報酬 </summary>
 		[MsgPack.Serialization.MessagePackMember(4)]
-		public global::RewardDto battle_rewards;
+		public global::Dalnomex.Api.RewardDto battle_rewards;
 		/// <summary> ライバルのレスポンス値 </summary>
 		[MsgPack.Serialization.MessagePackMember(5)]
 		public global::Dalnomex.Api.ArenaEndRivalResponseData rival;

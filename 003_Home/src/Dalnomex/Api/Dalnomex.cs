@@ -1,7 +1,6 @@
  using System;
  using MsgPack.Serialization;
  using System.Runtime.CompilerServices;
- using pbds = FutureNavi;
  
 namespace Dalnomex.Api
 {

@@ -109,28 +109,4 @@ namespace Dalnomex.Api
         
     }
 
-    /// <summary>
-    /// Normal lineups reuse the arena banner and gacha types, so a change to those types affects
-    /// both lists.
-    /// </summary>
-    [Serializable]
-    public class GachaListNormalResponseData {
-
-        /// <summary>
-        /// [ 02 - 通常画面に表示するためガチャの情報 ]ガチャラインナップのID
-        /// </summary>
-        [MessagePackMember(0)]
-        public string gacha_series_id;
-        /// <summary>
-        /// [ 02 - 通常画面に表示するためガチャの情報 ]ガチャ画面に表示されるバナーの情報
-        /// </summary>
-        [MessagePackMember(1)]
-        public GachaListArenaBannersResponseData[] banners;
-        /// <summary>
-        /// [ 02 - 通常画面に表示するためガチャの情報 ]配信中ガチャの情報
-        /// </summary>
-        [MessagePackMember(2)]
-        public GachaListArenaGachasResponseData[] gachas;
-        
-    }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using octdata;
 
 namespace Dalnomex.Api {
 	/// <summary>

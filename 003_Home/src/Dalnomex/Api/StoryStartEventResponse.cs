@@ -1,7 +1,6 @@
 using System;
 using TalsaRa.Proteus;
 using Dalnomex.Api;
-using Dalnomex.Constants;
 using MsgPack.Serialization;
 using TalsaRa;
 

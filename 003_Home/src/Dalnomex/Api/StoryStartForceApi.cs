@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using TalsaRa.Proteus;
 using Dalnomex.Api;
-using Dalnomex.Constants;
 using MsgPack.Serialization;
 using TalsaRa;
 

@@ -18,7 +18,7 @@ namespace Dalnomex.Api
 		public string description;
 		/// <summary> 前提条件 </summary>
 		[MsgPack.Serialization.MessagePackMember(4)]
-		public global::ConditionDto conditions;
+		public global::Dalnomex.Api.ConditionDto conditions;
 		/// <summary> 画像ID </summary>
 		[MsgPack.Serialization.MessagePackMember(5)]
 		public string asset_id;

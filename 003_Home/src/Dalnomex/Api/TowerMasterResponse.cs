@@ -112,7 +112,7 @@ namespace Dalnomex.Api
 		public string name;
 		/// <summary> 報酬情報 </summary>
 		[MsgPack.Serialization.MessagePackMember(1)]
-		public global::RewardDto rewards;
+		public global::Dalnomex.Api.RewardDto rewards;
 		/// <summary> 報酬の閾値情報 </summary>
 		[MsgPack.Serialization.MessagePackMember(2)]
 		public global::Dalnomex.Api.TowerRankRewardThresholdResponseData threshold;

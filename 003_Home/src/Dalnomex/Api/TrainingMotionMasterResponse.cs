@@ -28,7 +28,7 @@ namespace Dalnomex.Api
 		public string[] voices;
 		/// <summary> 前提条件 </summary>
 		[MsgPack.Serialization.MessagePackMember(4)]
-		public global::ConditionDto conditions;
+		public global::Dalnomex.Api.ConditionDto conditions;
 
 		/// <summary>
 		/// 構築前に実行される処理.

@@ -40,7 +40,7 @@ namespace Dalnomex.Api
 		public bool is_reward;
 		/// <summary> 前提条件 </summary>
 		[MsgPack.Serialization.MessagePackMember(8)]
-		public global::ConditionDto conditions;
+		public global::Dalnomex.Api.ConditionDto conditions;
 
 		/// <summary>
 		/// 構築前に実行される処理.

@@ -2,14 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Evvivia;
-using Evvivia.Collection;
-using Evvivia.Database;
-using Evvivia.Extensions;
-using Evvivia.Model;
 using Evvivia.Data;
 using Evvivia.Loader;
-using Evvivia.Config;
-using Evvivia.Log;
 
 namespace Evvivia.Asset
 {

@@ -261,7 +261,7 @@ namespace Evvivia.Caching
 				foreach(var dir in di.GetDirectories())
 					FileUtil.DeleteAllFiles(dir);
 
-				_initialDirectories = di.GetDirectories("*", SearchOption.TopDirectoryOnly);
+				_initialDirectories = di.GetDirectories("*", SearchOption.AllDirectories);
 				for(int i = 0, len = _initialDirectories.Length ; i < len ; i++) {
 					if(_initialDirectories == null)
 						break;

@@ -8,7 +8,6 @@ using Evvivia.Util;
 using Evvivia.Loader;
 
 using UnityEngine.Experimental.Networking;
-using Evvivia.Statistics;
 
 namespace Evvivia.Loader
 {

@@ -66,7 +66,7 @@ namespace Evvivia.Network
 							yield break;
 						}
 						string errCode;
-						DownloadErrorCode.ConvertErrorCode (_req, out errCode);
+						DownloadErrorCode.ConvertErrorCode ((int)_req.responseCode, out errCode);
 						SetResult (_req.downloadHandler as T, new Error (errCode, 
 							                                    "Download error: url='{0}', status={1}, description='{2}'", 
 							                                    url, 

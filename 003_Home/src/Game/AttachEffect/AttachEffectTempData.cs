@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using UnityEngine;
 using TalsaRa;
 using TalsaRa.InvokeExtension;
-using Extension;
 
 namespace Game.AttachEffect {
 	/// <summary>

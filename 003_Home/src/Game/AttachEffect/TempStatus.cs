@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using TalsaRa.InvokeExtension;
-using Extension;
 
 namespace Game.AttachEffect {
 	/// <summary>

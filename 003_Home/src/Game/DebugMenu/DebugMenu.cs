@@ -6,7 +6,6 @@ namespace Game.DebugMenu
 
 	using GameEnum;
 
-	using MiniJSON;
 
 	using UnityEngine;
 

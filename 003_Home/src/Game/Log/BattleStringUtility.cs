@@ -1,5 +1,4 @@
 using TalsaRa;
-using DebugString;
 using Game.AttachEffect;
 using System;
 using System.Collections.Generic;
@@ -386,7 +385,7 @@ namespace Game.Log
             sb.Appends("Effects...(Type,Value,RemainTurn)");
             sb.AppendLine();
             // With no characters, only the header row is returned.
-            if (TalsaRa.Utility.IsNullOrEmpty(characters))
+            if (global::Utility.IsNullOrEmpty(characters))
             {
                 return sb;
             }
@@ -431,7 +430,7 @@ namespace Game.Log
         /// <param name="verbose">詳細表示の場合は<c>true</c>.</param>
         /// <returns>バッファ内容.</returns>
         public static CsvStringBuilder CreateSkillLog(int turn, BattleCharacterSkillInfo skill,
-            bool withHeader, bool verbose)
+            bool withHeader, bool verbose = false)
         {
             if (skill == null) { return null; }
             var sb = new CsvStringBuilder();
@@ -514,7 +513,7 @@ namespace Game.Log
 
         public static CsvStringBuilder CreateWavesLog(CsvStringBuilder sb, ICollection<BattleWaveInfo> waves)
         {
-            if (TalsaRa.Utility.IsNullOrEmpty(waves))
+            if (global::Utility.IsNullOrEmpty(waves))
             {
                 return null;
             }
@@ -539,7 +538,7 @@ namespace Game.Log
                             sb.AppendLine();
                             // The enemies are mapped to their characters before logging; each wave
                             // gets its own header row.
-                            var list = TalsaRa.Utility.ConvertList(wave.enemies, we => we.character, true, true);
+                            var list = global::Utility.ConvertList(wave.enemies, we => we.character, true, true);
                             CreateCharactersLog(sb, list, true);
                             waveCount++;
                         }

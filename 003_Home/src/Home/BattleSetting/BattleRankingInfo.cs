@@ -6,7 +6,7 @@ using Network;
 using TalsaRa;
 using DG.Tweening;
 using MessagePack;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 using Dalnomex.Api;
 using System.Linq;
 

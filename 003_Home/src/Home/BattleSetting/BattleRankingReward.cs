@@ -5,7 +5,7 @@ using Network;
 using TalsaRa;
 using DG.Tweening;
 using MessagePack;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 using Dalnomex.Api;
 using Home.Tower;
 

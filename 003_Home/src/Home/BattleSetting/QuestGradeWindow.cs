@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Network;
+using Home.Quest;
 using TalsaRa;
 using DG.Tweening;
 

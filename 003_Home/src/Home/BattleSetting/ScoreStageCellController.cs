@@ -2,12 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using TalsaRa;
-using Config;
 using DG.Tweening;
 using GameEnum;
-using Home.MissionSetting;
-using Home.Serial;
-using Home.Common;
 
 namespace Home.BattleSetting
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UI;
 using Network;
 using System;
 

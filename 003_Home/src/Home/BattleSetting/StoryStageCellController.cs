@@ -1,11 +1,6 @@
 using UnityEngine;
 using TalsaRa;
 using GameEnum;
-using Settings;
-using Home.Common;
-using Home.Serial;
-using Home.MissionSetting;
-using Config;
 
 
 namespace Home.BattleSetting

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Network;
-using Dalnomex.Master;
-using Dalnomex.Data;
 using Dalnomex.Api;
 using DG.Tweening;
 using TalsaRa;

@@ -7,7 +7,7 @@ using GameEnum;
 using Network;
 using Home.CardDetail;
 using TalsaRa;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 using UnityEngine;
 
 namespace Home.Card

@@ -7,10 +7,8 @@ using Spine.Unity;
 using Spine;
 using Network;
 using TalsaRa;
-using TalsaRa.LunaUnity;
 using DG.Tweening;
 using Dalnomex;
-using HomeUtility;
 
 namespace Home.Card
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using Network;
 using Dalnomex.Api;
 using Home.Quest;
-using HomeUtility;
 
 namespace Home.Card
 {

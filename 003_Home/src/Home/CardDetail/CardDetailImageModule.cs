@@ -1,7 +1,5 @@
 using DG.Tweening;
 using Dalnomex.Api;
-using Dalnomex.Master;
-using Dalnomex.Data;
 using Network;
 using System;
 using System.Collections;

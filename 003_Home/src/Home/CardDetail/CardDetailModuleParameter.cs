@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Network;
-using Dalnomex.Master;
 using TalsaRa;
 
 namespace Home.CardDetail

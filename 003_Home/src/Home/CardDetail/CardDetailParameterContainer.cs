@@ -2,7 +2,7 @@ using UnityEngine;
 using TalsaRa;
 using Network;
 using DG.Tweening;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 
 namespace Home.CardDetail
 {

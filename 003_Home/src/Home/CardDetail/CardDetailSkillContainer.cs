@@ -5,7 +5,6 @@ using TalsaRa;
 
 using DG.Tweening;
 
-using Quest;
 
 using UnityEngine;
 

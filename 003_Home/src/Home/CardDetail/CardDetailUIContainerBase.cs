@@ -2,7 +2,7 @@ using UnityEngine;
 
 using TalsaRa;
 using DG.Tweening;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 
 namespace Home.CardDetail
 {

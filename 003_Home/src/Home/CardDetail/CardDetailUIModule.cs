@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using TalsaRa;
 using DG.Tweening;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 
 namespace Home.CardDetail
 {

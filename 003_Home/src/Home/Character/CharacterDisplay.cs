@@ -1,8 +1,8 @@
 using TalsaRa;
 using DG.Tweening;
-using Dress;
 using GameEnum;
 using Dalnomex.Api;
+using Home.Storymap;
 using Network;
 using System.Collections;
 using UnityEngine;

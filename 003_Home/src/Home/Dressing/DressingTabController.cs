@@ -3,7 +3,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using DG.Tweening;
 using GameEnum;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 
 namespace Home.Dressing
 {

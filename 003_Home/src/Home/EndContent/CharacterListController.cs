@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using TalsaRa;
 using Dalnomex;
-using Dalnomex.AssetImport;
 using Network;
 using System.Collections.Generic;
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using TalsaRa;
 using Dalnomex;
+using Network;
 
 namespace Home.EndContent
 {

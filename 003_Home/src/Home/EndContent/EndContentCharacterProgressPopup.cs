@@ -1,6 +1,7 @@
 using UnityEngine;
 using TalsaRa;
 using Dalnomex;
+using Network;
 using System.Collections.Generic;
 
 namespace Home.EndContent

@@ -1,6 +1,6 @@
 using TalsaRa;
 using DG.Tweening;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 using Spine.Unity;
 using System.Collections;
 using UnityEngine;

@@ -350,7 +350,7 @@ namespace Home.EndContent
 				return false;
 			}
 
-			CharacterInfo chara = DalnomexDataManager.GetMaster().GetCharacterInfo(ecInfo.characterId);
+			Network.CharacterInfo chara = DalnomexDataManager.GetMaster().GetCharacterInfo(ecInfo.characterId);
 			if(chara == null)
 			{
 				return false;

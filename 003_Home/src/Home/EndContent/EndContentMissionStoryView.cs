@@ -1,12 +1,9 @@
 using UnityEngine;
 using System;
 using TalsaRa;
-using TalsaRa.Development;
 using TalsaRa.InvokeExtension;
 using Network;
 using Dalnomex;
-using Dalnomex.AssetImport;
-using TalsaRa.UnityExtend;
 
 namespace Home.EndContent
 {

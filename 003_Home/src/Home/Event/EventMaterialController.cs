@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using TalsaRa;
 using TalsaRa.InvokeExtension;
 
-using Element;
 using Network;
 using System.Collections.ObjectModel;
 

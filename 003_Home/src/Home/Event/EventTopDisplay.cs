@@ -2,11 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using AppAdvisory.Extension;
-using AppAdvisory.Scene.GachaRateIndication;
-using AppAdvisory.Scene.ExchangeList.Shop;
-using AppAdvisory.Scene.MemoriaExchange;
-using AppAdvisory.Scene.MemoriaExchange.Shop;
 
 namespace Home.Event {
 	public class EventTopDisplay : HomeDisplayBase {

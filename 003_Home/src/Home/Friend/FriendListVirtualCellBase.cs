@@ -1,3 +1,4 @@
+using Network;
 using TalsaRa;
 
 namespace Home.Friend

@@ -1,6 +1,5 @@
 using Home.Card;
 using Home.CardDetail;
-using Home.GameArena;
 using Home.Profile;
 using Dalnomex.Api;
 using Network;

@@ -1,3 +1,4 @@
+using Network;
 using System;
 using TalsaRa;
 using TalsaRa.InvokeExtension;

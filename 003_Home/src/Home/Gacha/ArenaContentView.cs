@@ -2,11 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Gacha;
 using Loading;
 using Dalnomex;
-using Dalnomex.Button;
-using Dalnomex.Network;
 using TalsaRa;
 
 namespace Home.Gacha

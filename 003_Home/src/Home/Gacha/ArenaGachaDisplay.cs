@@ -3,10 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Loading;
 using Dalnomex;
-using Dalnomex.Network;
-using Dalnomex.Common;
+using Network;
 using Home;
-using Dalnomex.Button;
 using TalsaRa;
 
 namespace Home.Gacha

@@ -4,9 +4,8 @@ using System.Collections.Generic;
 using TalsaRa;
 using Network;
 using Home;
-using Home.Window;
 using Home.Event;
-using DalnomexResourceDefine.SE;
+using static Dalnomex.ResourceDefine.SE;
 
 namespace Home.Gacha
 {

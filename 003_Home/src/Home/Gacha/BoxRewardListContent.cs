@@ -2,7 +2,7 @@ using TalsaRa;
 using DG.Tweening;
 using System.Collections;
 using UnityEngine;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 
 namespace Home.Gacha
 {

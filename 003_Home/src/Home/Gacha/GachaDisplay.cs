@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using TalsaRa;
-using TalsaRa.CAWebView;
 
 using UnityEngine;
 using DG.Tweening;

@@ -3,11 +3,8 @@ using System.Collections;
 using Spine;
 using Spine.Unity;
 using Dalnomex;
-using Dalnomex.Button;
-using Dalnomex.Common;
-using Dalnomex.Network;
-using HomeCommon.Widget;
 using TalsaRa;
+using Network;
 using DG.Tweening;
 
 namespace Home.Gacha

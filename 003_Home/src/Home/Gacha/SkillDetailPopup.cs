@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using TalsaRa;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 using Dalnomex;
 using DG.Tweening;
 using Network;

@@ -469,7 +469,7 @@ namespace Home.GachaAnimation
 			list.Add(DalnomexResourceDefine.Motion.GAHCA_ANIME_DALNOMEX_END_LP);
 
 			foreach (CardInfo card in cardInfos) {
-				CharacterInfo character = DalnomexDataManager.GetMaster().GetCharacterInfo(card.characterId);
+				Network.CharacterInfo character = DalnomexDataManager.GetMaster().GetCharacterInfo(card.characterId);
 
 				// ドレスのロードを行う
 				var prefabNames = new Dictionary<GameEnum.DressType, string>();

@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using TalsaRa;
 using DG.Tweening;
 using Dalnomex.Api;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 using UnityEngine;
 
 namespace Home.GiftBox {

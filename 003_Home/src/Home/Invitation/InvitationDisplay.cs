@@ -4,7 +4,6 @@ using Dalnomex;
 using Network;
 using Dalnomex.Api;
 using UnityEngine;
-using Utage;
 
 namespace Home.Invitation
 {

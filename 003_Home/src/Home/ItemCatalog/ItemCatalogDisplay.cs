@@ -6,7 +6,6 @@ using Dalnomex.Api;
 using Network;
 using Home.EndContent;
 using GameEnum;
-using Home.EventMenu;
 
 
 namespace Home.ItemCatalog

@@ -5,7 +5,6 @@ using GameEnum;
 using Dalnomex.Api;
 using UnityEngine;
 using Network;
-using ModuleEnum;
 
 
 namespace Home.ItemCatalog

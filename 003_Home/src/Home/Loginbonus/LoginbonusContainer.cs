@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using TalsaRa;
-using TalsaRa.Page;
 using TalsaRa.InvokeExtension;
 using Spine.Unity;
 using Dalnomex.Api;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using TalsaRa;
 
 using Network;
-using Common2;
 using Home.Information;
 
 namespace Home.Loginbonus

@@ -3,7 +3,7 @@ using TalsaRa;
 using TalsaRa.InvokeExtension;
 using DG.Tweening;
 using GameEnum;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 using Network;
 using UnityEngine;
 

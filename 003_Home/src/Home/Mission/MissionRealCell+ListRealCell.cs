@@ -1,8 +1,6 @@
 using UnityEngine;
 using GameEnum;
-using BT.Lib;
 using TalsaRa;
-using Network = BT.Network;
 
 namespace Home.Mission
 {

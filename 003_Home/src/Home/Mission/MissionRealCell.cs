@@ -1,13 +1,12 @@
 using UnityEngine;
 using TalsaRa;
-using Network = BT.Network;
 
 namespace Home.Mission
 {
 	public partial class MissionRealCell : ListRealCellBase
 	{
 		[SerializeField] MissionCellCommon cellCommon;
-		[SerializeField] MissionCellNormal cellNormal;
+		[SerializeField] MissionCellComplete cellNormal;
 		[SerializeField] UIWidget container;
 		[SerializeField] UIWidget _alphaWidget;
 

@@ -2,8 +2,6 @@ using TalsaRa;
 using Loading;
 using Dalnomex.Api;
 using Network;
-using PopupTutorial;
-using PushNotification;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

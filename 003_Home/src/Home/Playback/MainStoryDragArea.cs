@@ -2,10 +2,9 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using DG.Tweening;
-using Deprecated;
 using TalsaRa;
 using Network;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 
 namespace Home.Playback
 {

@@ -4,7 +4,6 @@ namespace Home.Quest
     using DG.Tweening;
     using Game;
     using GameEnum;
-    using GameMessage;
     using Dalnomex.Api;
     using Network;
     using System;

@@ -1,5 +1,4 @@
 using TalsaRa;
-using Home.Bingo;
 using Network;
 using UnityEngine;
 

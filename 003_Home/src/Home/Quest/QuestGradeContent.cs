@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using Home.Quest;
 using UnityEngine;
+using TalsaRa;
 
 namespace Home.Quest
 {

@@ -1,6 +1,5 @@
 using TalsaRa;
 
-using Cute;
 
 using Network;
 

@@ -5,7 +5,6 @@ using DG.Tweening;
 using GalleTec;
 
 using TalsaRa;
-using TalsaRa.ServerCommon;
 using Dalnomex.Api;
 using GameEnum;
 using Network;

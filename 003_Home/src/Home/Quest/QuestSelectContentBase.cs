@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using TalsaRa;
 using DG.Tweening;
 using Network;
-using GameProgress;
-using Extensions;
 using Home.BattleSetting;
 
 namespace Home.Quest

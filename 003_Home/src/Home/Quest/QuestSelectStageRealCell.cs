@@ -1,4 +1,3 @@
-using Battle;
 using TalsaRa;
 using Home.BattleSetting;
 using UnityEngine;

@@ -9,7 +9,6 @@ using System.Collections.ObjectModel;
 using Home.Event;
 using Home.Tower;
 using UnityEngine;
-using UI.DalnomexDialog;
 
 namespace Home.Quest
 {

@@ -4,7 +4,7 @@ using Network;
 
 namespace Home.Storymap
 {
-	public class CharacterInfoView : MonoBehaviourExtend
+	public class CharacterInfoView : Home.Character.CharacterViewBase
 	{
 		[SerializeField]
 		private UISprite _charaEmblem;

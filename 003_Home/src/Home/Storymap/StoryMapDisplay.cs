@@ -5,7 +5,6 @@ using Network;
 using TalsaRa;
 using Dalnomex.Api;
 using DG.Tweening;
-using DalnomexCommonDefine;
 
 namespace Home.Storymap
 {

@@ -4,7 +4,6 @@ using UnityEngine;
 using Dalnomex.Api;
 using GameEnum;
 using Home.BattleSetting;
-using Home.Common;
 using Home.Gacha;
 
 namespace Home.Tower

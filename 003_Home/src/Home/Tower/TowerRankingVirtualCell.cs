@@ -1,7 +1,6 @@
 using UnityEngine;
 using TalsaRa;
 using Network;
-using CommonRequestData;
 
 namespace Home.Tower
 {

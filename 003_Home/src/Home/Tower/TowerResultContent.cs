@@ -4,6 +4,7 @@ using Network;
 using TalsaRa;
 using Home.BattleSetting;
 using Home.Event;
+using Home.Quest;
 
 namespace Home.Tower
 {

@@ -1,5 +1,4 @@
 using TalsaRa;
-using CommonRequestData;
 using Network;
 using System;
 using UnityEngine;

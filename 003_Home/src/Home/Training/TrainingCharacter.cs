@@ -4,7 +4,6 @@ using System.Collections;
 using TalsaRa.InvokeExtension;
 using System.Collections.Generic;
 using DG.Tweening;
-using DalnomexDalnomex.Extension;
 
 
 namespace Home.Training

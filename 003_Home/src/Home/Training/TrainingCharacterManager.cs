@@ -1,5 +1,5 @@
 using TalsaRa;
-using TalsaRa.ExtendIO;
+using Character;
 using TalsaRa.InvokeExtension;
 using DG.Tweening;
 using Home.Character;

@@ -96,7 +96,7 @@ namespace Home.Training
 		}
 
 		/// <summary> スレッド生成 </summary>
-		private TrainingDragDropCharacter CreateThmbnail(CharacterInfo character, bool isTraining)
+		private TrainingDragDropCharacter CreateThmbnail(Network.CharacterInfo character, bool isTraining)
 		{
 			var thumbnail = Instantiate(_prefab);
 			thumbnail.Initialize(character, isTraining);

@@ -8,7 +8,7 @@ namespace Home.Training
     using UnityEngine;
 
     using DG.Tweening;
-    using DalnomexCommonAnimation;
+    using static DalnomexCommonAnimation;
 
     /// <summary>
     /// Builds one button per cheer entry. It also holds the single-selection lock shared by all

@@ -1,6 +1,5 @@
 using TalsaRa;
 using TalsaRa.InvokeExtension;
-using TalsaRa.JsonExtension;
 using JsonFx.Json;
 using Dalnomex;
 using Dalnomex.Api;

@@ -42,13 +42,13 @@ namespace Home.Training {
 		// キャラクターID
 		public string characterId { get; private set; }
 	
-		public void Initialize(CharacterInfo info, bool isTraining)
+		public void Initialize(Network.CharacterInfo info, bool isTraining)
 		{
 			characterId = info.characterId;
 			UpdateView(info, isTraining);
 		}
 
-		public void UpdateView(CharacterInfo info, bool isTraining)
+		public void UpdateView(Network.CharacterInfo info, bool isTraining)
 		{
 			_thumbnail.SetupView(info);
 			// Reads the state from before this update; on first setup it is ENABLED, so the tag is

@@ -2,7 +2,6 @@ using TalsaRa;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Elix;
 using Dalnomex.Api;
 using Network;
 using UnityEngine;

@@ -76,7 +76,7 @@ namespace Home.Training
 
             if (status.isTraining || status.isComplete)
             {
-                CharacterInfo master = DalnomexDataManager.GetMaster().GetCharacterInfo(status.CharacterId);
+                Network.CharacterInfo master = DalnomexDataManager.GetMaster().GetCharacterInfo(status.CharacterId);
                 // Looks up the master record by character id; a missing record throws here.
                 _loader.LoadAsset(DalnomexResourceDefine.Image.GetCharacterFace(master.assetId));
                 _characterFace.gameObject.SetActive(true);

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using TalsaRa;
 using DG.Tweening;
-using Home.Candy;
 using Loading;
 using Dalnomex;
 using Dalnomex.Api;

@@ -1,6 +1,6 @@
 using TalsaRa;
 using DG.Tweening;
-using DalnomexCommonAnimation;
+using static DalnomexCommonAnimation;
 using System;
 using System.Collections;
 using System.Collections.Generic;

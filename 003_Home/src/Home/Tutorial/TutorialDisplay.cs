@@ -7,7 +7,6 @@ using TalsaRa;
 using Home.Character;
 using Dalnomex;
 using Dalnomex.Api;
-using Gyro;
 
 // ホーム：チュートリアル
 namespace Home.Tutorial
@@ -268,7 +267,7 @@ namespace Home.Tutorial
 			yield return connection;
 
 			// キャラクター3D、イントロ、ボイス
-			foreach (CharacterInfo chara in DalnomexDataManager.GetMaster().characterList)
+			foreach (Network.CharacterInfo chara in DalnomexDataManager.GetMaster().characterList)
 			{
 				// Only ZMix characters are used in the tutorial, so only their assets are fetched.
 				if (chara.team == GameEnum.TeamSeries.ZMix)
@@ -346,9 +345,9 @@ namespace Home.Tutorial
 
 			this._charaSelectView.SetConfirmButton(OnFavoriteConfirm);
 
-			List<CharacterInfo> characters = new List<CharacterInfo>();
+			List<Network.CharacterInfo> characters = new List<Network.CharacterInfo>();
 			// キャラクターセレクト
-			foreach (CharacterInfo chara in DalnomexDataManager.GetMaster().characterList)
+			foreach (Network.CharacterInfo chara in DalnomexDataManager.GetMaster().characterList)
 			{
 				if (chara.team == GameEnum.TeamSeries.ZMix)
 				{
@@ -359,7 +358,7 @@ namespace Home.Tutorial
 			yield return this.StartCoroutine(this._charaSelectView.SetView(characters));
 		}
 
-		private void OnFavoriteConfirm( CharacterInfo info )
+		private void OnFavoriteConfirm( Network.CharacterInfo info )
 		{
 			this._charaSelectView.SetActiveCharacterTouch( false );
 			InputManager.Instance.FlickCallback -= OnFlickEvent;

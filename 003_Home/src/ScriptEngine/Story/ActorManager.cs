@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace ScriptEngine.Story
 {
-	using Custom.GameData;
-	using CharacterModelData;
 
 	public class ActorManager : AbstractManager<StoryEngine>
 	{

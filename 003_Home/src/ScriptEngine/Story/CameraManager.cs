@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace ScriptEngine.Story
 {
-	using Custom.GameData;
 
 	public class CameraManager : AbstractManager<StoryEngine>
 	{

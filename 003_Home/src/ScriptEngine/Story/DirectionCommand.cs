@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using ScriptEngine;
-using ScriptEngine.UI;
 
 namespace ScriptEngine.Story {
 	/// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UTJ;
 using ScriptEngine;
 
 namespace ScriptEngine.Story {

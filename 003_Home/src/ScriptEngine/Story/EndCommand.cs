@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Prirora;
 using ScriptEngine;
 
 namespace ScriptEngine.Story {

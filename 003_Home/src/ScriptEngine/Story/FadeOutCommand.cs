@@ -1,5 +1,4 @@
 using UnityEngine;
-using Prirora;
 using ScriptEngine;
 
 namespace ScriptEngine.Story {

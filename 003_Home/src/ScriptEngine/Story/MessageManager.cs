@@ -1,4 +1,3 @@
-using ScriptEngine.UI;
 using UnityEngine;
 using UnityEngine.Events;
 

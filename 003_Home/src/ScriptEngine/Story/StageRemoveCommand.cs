@@ -1,6 +1,6 @@
 namespace ScriptEngine.Story
 {
-    using AbstractCommand;
+    using static AbstractCommand;
 
     /// <summary>
     /// 3D背景の削除

@@ -2,7 +2,7 @@ namespace ScriptEngine.Story
 {
     using System.Collections.Generic;
 
-    using AbstractCommand;
+    using static AbstractCommand;
 
     using UnityEngine;
 

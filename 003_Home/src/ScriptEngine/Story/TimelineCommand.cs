@@ -3,7 +3,7 @@ namespace ScriptEngine.Story
     using System.Collections;
     using System.Collections.Generic;
 
-    using AbstractCommand;
+    using static AbstractCommand;
 
     /// <summary>
     /// タイムライン制御

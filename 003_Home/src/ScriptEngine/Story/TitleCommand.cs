@@ -2,7 +2,7 @@ namespace ScriptEngine.Story
 {
     using System.Collections;
 
-    using AbstractCommand;
+    using static AbstractCommand;
 
     /// <summary>
     /// タイトルの表示

@@ -1,6 +1,6 @@
 namespace ScriptEngine.Story
 {
-    using AbstractCommand;
+    using static AbstractCommand;
 
     /// <summary>
     /// 待機

@@ -1,0 +1,9 @@
+namespace GameEnum
+{
+    public enum AbilityEffectValueType
+    {
+        NONE,
+        FIXED,
+        RATE,
+    }
+}

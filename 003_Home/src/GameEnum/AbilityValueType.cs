@@ -1,0 +1,8 @@
+namespace GameEnum
+{
+    public enum AbilityValueType
+    {
+        FIXED,
+        RATE,
+    }
+}

@@ -1,0 +1,10 @@
+namespace GameEnum
+{
+    public enum AreaEventDisplayType
+    {
+        NORMAL,
+        EVENT,
+        DAILY,
+        KEY_DAILY,
+    }
+}

@@ -1,0 +1,12 @@
+namespace GameEnum
+{
+    public enum AreaType
+    {
+        NORMAL,
+        EVENT,
+        TOWER,
+        EC,
+        TUTORIAL,
+        UNKNOWN,
+    }
+}

@@ -1,0 +1,14 @@
+namespace GameEnum
+{
+    /// <summary>
+    /// In the order of GameDefine.ALL_ATTRIBUTES.
+    /// </summary>
+    public enum Attribute
+    {
+        RED,
+        BLUE,
+        GREEN,
+        WHITE,
+        BLACK,
+    }
+}

@@ -1,0 +1,9 @@
+namespace GameEnum
+{
+    public enum BanType
+    {
+        NORMAL,
+        WARN,
+        BAN,
+    }
+}

@@ -1,0 +1,9 @@
+namespace GameEnum
+{
+    public enum BattleEndType
+    {
+        WIN,
+        LOSE,
+        DRAW,
+    }
+}

@@ -1,0 +1,9 @@
+namespace GameEnum
+{
+    public enum BattleState
+    {
+        START,
+        MAIN,
+        END,
+    }
+}

@@ -1,0 +1,11 @@
+namespace GameEnum
+{
+    public enum BattleType
+    {
+        STORY,
+        EVENT,
+        TOWER,
+        ARENA,
+        TUTORIAL,
+    }
+}

@@ -1,0 +1,10 @@
+namespace GameEnum
+{
+    public enum BattleVoiceType
+    {
+        OTHER,
+        CRITICAL,
+        SPECIAL,
+        INTIMACY,
+    }
+}

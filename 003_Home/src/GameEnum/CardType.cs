@@ -1,0 +1,10 @@
+namespace GameEnum
+{
+    public enum CardType
+    {
+        ATTACK,
+        DEFENSE,
+        HEALTH,
+        SUPPORT,
+    }
+}

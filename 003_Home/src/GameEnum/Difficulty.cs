@@ -1,0 +1,9 @@
+namespace GameEnum
+{
+    public enum Difficulty
+    {
+        NORMAL,
+        HARD,
+        HELL,
+    }
+}

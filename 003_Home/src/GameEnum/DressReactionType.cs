@@ -1,0 +1,12 @@
+namespace GameEnum
+{
+    public enum DressReactionType
+    {
+        NORMAL,
+        LOVE,
+        LIKE,
+        HATE,
+        EMBARRASSED,
+        SPECIAL,
+    }
+}

@@ -1,0 +1,9 @@
+namespace GameEnum
+{
+    public enum EventType
+    {
+        NORMAL,
+        DAILY,
+        BIG_BOSS,
+    }
+}

@@ -1,0 +1,12 @@
+namespace GameEnum
+{
+    public enum ExchangeType
+    {
+        ITEM,
+        LUNA,
+        SELL_POINT,
+        POINT,
+        EVENT,
+        EC,
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEnum
+{
+    public enum GachaLabelColor
+    {
+        ORANGE,
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameEnum
+{
+    public enum GachaSeriesAppearanceType
+    {
+        NORMAL,
+        MIDDLE,
+    }
+}

@@ -1,0 +1,12 @@
+namespace GameEnum
+{
+    public enum GachaType
+    {
+        NONE,
+        TICKET,
+        ARENA,
+        COMBINE,
+        COMPLEX_LIMITED,
+        LIMITED_COUNT,
+    }
+}

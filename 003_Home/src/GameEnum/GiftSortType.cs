@@ -1,0 +1,8 @@
+namespace GameEnum
+{
+    public enum GiftSortType
+    {
+        NEW,
+        EXPIRATION,
+    }
+}

@@ -1,0 +1,10 @@
+namespace GameEnum
+{
+    public enum GiftType
+    {
+        ALL,
+        CARD,
+        ABILITY,
+        OTHER,
+    }
+}

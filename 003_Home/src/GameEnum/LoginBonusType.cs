@@ -1,0 +1,9 @@
+namespace GameEnum
+{
+    public enum LoginBonusType
+    {
+        NORMAL,
+        BEGINNER,
+        EVENT,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Network
+{
+	/// <summary>
+	/// イベントチャプター情報インターフェース
+	/// </summary>
+	public interface IEventChapterInfo
+	{
+	}
+}

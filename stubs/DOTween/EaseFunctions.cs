@@ -1,0 +1,98 @@
+// Stands in for DOTween's easing (DG.Tweening.Core.Easing): maps elapsed time to a 0..1 factor per Ease type.
+using System;
+
+namespace DG.Tweening
+{
+    internal static class EaseFunctions
+    {
+        const float HalfPi = (float)(Math.PI / 2.0);
+        const float Back = 1.70158f;
+
+        public static float Evaluate(Ease ease, float time, float duration)
+        {
+            if (duration <= 0f) return 1f;
+            float t = time / duration;
+            if (t < 0f) t = 0f;
+            if (t > 1f) t = 1f;
+            return Evaluate(ease, t);
+        }
+
+        public static float Evaluate(Ease ease, float t)
+        {
+            switch (ease)
+            {
+                case Ease.Linear: return t;
+                case Ease.InSine: return 1f - (float)Math.Cos(t * HalfPi);
+                case Ease.OutSine: return (float)Math.Sin(t * HalfPi);
+                case Ease.InOutSine: return -0.5f * ((float)Math.Cos(Math.PI * t) - 1f);
+                case Ease.InQuad: return t * t;
+                case Ease.Unset:
+                case Ease.OutQuad: return t * (2f - t);
+                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
+                case Ease.InCubic: return t * t * t;
+                case Ease.OutCubic: return 1f - Pow(1f - t, 3);
+                case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - Pow(-2f * t + 2f, 3) / 2f;
+                case Ease.InQuart: return Pow(t, 4);
+                case Ease.OutQuart: return 1f - Pow(1f - t, 4);
+                case Ease.InOutQuart: return t < 0.5f ? 8f * Pow(t, 4) : 1f - Pow(-2f * t + 2f, 4) / 2f;
+                case Ease.InQuint: return Pow(t, 5);
+                case Ease.OutQuint: return 1f - Pow(1f - t, 5);
+                case Ease.InOutQuint: return t < 0.5f ? 16f * Pow(t, 5) : 1f - Pow(-2f * t + 2f, 5) / 2f;
+                case Ease.InExpo: return t <= 0f ? 0f : (float)Math.Pow(2, 10 * t - 10);
+                case Ease.OutExpo: return t >= 1f ? 1f : 1f - (float)Math.Pow(2, -10 * t);
+                case Ease.InOutExpo:
+                    if (t <= 0f) return 0f;
+                    if (t >= 1f) return 1f;
+                    return t < 0.5f ? (float)Math.Pow(2, 20 * t - 10) / 2f : (2f - (float)Math.Pow(2, -20 * t + 10)) / 2f;
+                case Ease.InCirc: return 1f - (float)Math.Sqrt(1f - t * t);
+                case Ease.OutCirc: return (float)Math.Sqrt(1f - (t - 1f) * (t - 1f));
+                case Ease.InOutCirc:
+                    return t < 0.5f
+                        ? (1f - (float)Math.Sqrt(1f - 4f * t * t)) / 2f
+                        : ((float)Math.Sqrt(1f - Pow(-2f * t + 2f, 2)) + 1f) / 2f;
+                case Ease.InBack: return (Back + 1f) * t * t * t - Back * t * t;
+                case Ease.OutBack: { float u = t - 1f; return 1f + (Back + 1f) * u * u * u + Back * u * u; }
+                case Ease.InOutBack:
+                {
+                    float c = Back * 1.525f;
+                    return t < 0.5f
+                        ? (Pow(2f * t, 2) * ((c + 1f) * 2f * t - c)) / 2f
+                        : (Pow(2f * t - 2f, 2) * ((c + 1f) * (t * 2f - 2f) + c) + 2f) / 2f;
+                }
+                case Ease.InElastic:
+                    if (t <= 0f || t >= 1f) return t;
+                    return -(float)(Math.Pow(2, 10 * t - 10) * Math.Sin((t * 10 - 10.75) * (2 * Math.PI / 3)));
+                case Ease.OutElastic:
+                    if (t <= 0f || t >= 1f) return t;
+                    return (float)(Math.Pow(2, -10 * t) * Math.Sin((t * 10 - 0.75) * (2 * Math.PI / 3)) + 1);
+                case Ease.InOutElastic:
+                    if (t <= 0f || t >= 1f) return t;
+                    return t < 0.5f
+                        ? -(float)(Math.Pow(2, 20 * t - 10) * Math.Sin((20 * t - 11.125) * (2 * Math.PI / 4.5))) / 2f
+                        : (float)(Math.Pow(2, -20 * t + 10) * Math.Sin((20 * t - 11.125) * (2 * Math.PI / 4.5))) / 2f + 1f;
+                case Ease.InBounce: return 1f - OutBounce(1f - t);
+                case Ease.OutBounce: return OutBounce(t);
+                case Ease.InOutBounce: return t < 0.5f ? (1f - OutBounce(1f - 2f * t)) / 2f : (1f + OutBounce(2f * t - 1f)) / 2f;
+                case Ease.INTERNAL_Zero: return 1f;
+                default: return t;
+            }
+        }
+
+        static float Pow(float v, int n)
+        {
+            float r = 1f;
+            for (int i = 0; i < n; i++) r *= v;
+            return r;
+        }
+
+        static float OutBounce(float t)
+        {
+            const float n = 7.5625f, d = 2.75f;
+            if (t < 1f / d) return n * t * t;
+            if (t < 2f / d) { t -= 1.5f / d; return n * t * t + 0.75f; }
+            if (t < 2.5f / d) { t -= 2.25f / d; return n * t * t + 0.9375f; }
+            t -= 2.625f / d;
+            return n * t * t + 0.984375f;
+        }
+    }
+}

@@ -1,0 +1,229 @@
+// Stands in for the engine's serialization-driven copying: Instantiate copies serialized fields and remaps references
+// inside the copied tree; new components get serialized defaults ("" strings, empty arrays/lists, nested [Serializable]
+// objects); objects made by the stand-in (scene roots, prefabs) get a fresh blank child for each null field of a
+// component or GameObject type, so a screen's code runs without its scene or art.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+    internal static class Cloner
+    {
+        static readonly HashSet<string> s_GameAssemblies = new HashSet<string> { "Game", "Game.Tests", "Assembly-CSharp", "Assembly-CSharp-firstpass", "Player" };
+        static readonly Dictionary<(Type, bool), FieldInfo[]> s_Fields = new Dictionary<(Type, bool), FieldInfo[]>();
+        static readonly HashSet<Type> s_EngineBases = new HashSet<Type> { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(ScriptableObject), typeof(object) };
+
+        internal static bool IsGameType(Type t) => s_GameAssemblies.Contains(t.Assembly.GetName().Name);
+
+        /// <summary>The fields the engine would serialize for this type (for stand-in types: all data fields).</summary>
+        internal static FieldInfo[] SerializedFields(Type type)
+        {
+            lock (s_Fields)
+            {
+                if (s_Fields.TryGetValue((type, false), out var r)) return r;
+                var list = new List<FieldInfo>();
+                for (var t = type; t != null && !s_EngineBases.Contains(t); t = t.BaseType)
+                {
+                    bool game = IsGameType(t);
+                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                        if (f.Name.Contains("k__BackingField") && game) continue;
+                        if (game && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                        if (!Serializable(f.FieldType, 0)) continue;
+                        list.Add(f);
+                    }
+                }
+                r = list.ToArray();
+                s_Fields[(type, false)] = r;
+                return r;
+            }
+        }
+        static bool Serializable(Type t, int depth)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+            if (t.IsValueType) return t.Namespace != null && t.Namespace.StartsWith("UnityEngine") || t.IsSerializable;
+            if (depth > 1) return false;
+            if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType(), depth + 1);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0], depth + 1);
+            return t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericTypeDefinition && !(typeof(IDictionary).IsAssignableFrom(t));
+        }
+
+        static object NewInstance(Type t)
+        {
+            try { return Activator.CreateInstance(t, true); }
+            catch { return RuntimeHelpers.GetUninitializedObject(t); }
+        }
+
+        // ---- serialized defaults ----
+        internal static void InitSerializedDefaults(object o) => InitDefaults(o, 0);
+        static void InitDefaults(object o, int depth)
+        {
+            if (o == null || depth > 7) return;
+            var type = o.GetType();
+            if (!IsGameType(type)) return;
+            foreach (var f in SerializedFields(type))
+            {
+                if (!IsGameType(f.DeclaringType)) continue;
+                var ft = f.FieldType;
+                if (ft.IsValueType || typeof(Object).IsAssignableFrom(ft)) continue;
+                object v;
+                try { v = f.GetValue(o); } catch { continue; }
+                if (v != null) { if (depth < 7 && ft.IsClass && ft.IsSerializable && !ft.IsArray && !(v is IList) && ft != typeof(string)) InitDefaults(v, depth + 1); continue; }
+                if (ft == typeof(string)) v = "";
+                else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
+                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = NewInstance(ft);
+                else if (depth < 7 && ft != type) { v = NewInstance(ft); InitDefaults(v, depth + 1); }
+                else continue;
+                try { f.SetValue(o, v); } catch { }
+            }
+        }
+
+        // ---- Instantiate ----
+        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+        {
+            if (ReferenceEquals(original, null) || original.m_Destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (!(original is GameObject) && !(original is Component))
+            {
+                Object copy;
+                if (original is ScriptableObject)
+                {
+                    copy = (Object)NewInstance(original.GetType());
+                    CopyFields(original, copy, new Dictionary<Object, Object>());
+                    Messages.Call(copy, "Awake"); Messages.Call(copy, "OnEnable");
+                }
+                else copy = original.CloneAsset();
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
+            var srcGo = original as GameObject ?? ((Component)original).gameObject;
+            var map = new Dictionary<Object, Object>();
+            GameObject clone;
+            EngineLoop.Suspended++;
+            int assets = EngineLoop.CreatingAssets;
+            EngineLoop.CreatingAssets = 0;
+            try
+            {
+                clone = CloneTree(srcGo, map);
+                clone.RawName = srcGo.RawName + "(Clone)";
+                foreach (var kv in map)
+                    if (kv.Key is Component src && !(kv.Key is Transform)) CopyFields(src, kv.Value, map);
+                    else if (kv.Key is RectTransform rt) CopyFields(rt, kv.Value, map);
+                if (parent != null) clone.transform.SetParent(parent, worldPositionStays);
+                if (position.HasValue) clone.transform.position = position.Value;
+                if (rotation.HasValue) clone.transform.rotation = rotation.Value;
+                if (srcGo.m_IsAsset) FillBlankFields(clone, 0);
+            }
+            finally { EngineLoop.Suspended--; EngineLoop.CreatingAssets = assets; }
+            if (EngineLoop.Suspended == 0) EngineLoop.Propagate(clone);
+            return original is GameObject ? clone : map[original];
+        }
+
+        static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
+        {
+            var g = new GameObject(src.RawName, false);
+            g.m_ActiveSelf = src.m_ActiveSelf; g.layer = src.layer; g.tag = src.tag; g.isStatic = src.isStatic;
+            map[src] = g;
+            var st = src.transform;
+            if (st.GetType() != typeof(Transform)) g.AddComponent(st.GetType());
+            g.transform.m_LocalPosition = st.m_LocalPosition; g.transform.m_LocalRotation = st.m_LocalRotation; g.transform.m_LocalScale = st.m_LocalScale;
+            map[st] = g.transform;
+            foreach (var c in src.m_Components.ToArray())
+            {
+                if (c is Transform || c.m_Destroyed) continue;
+                Component nc;
+                EngineLoop.s_Constructing = g;
+                try { nc = (Component)NewInstance(c.GetType()); }
+                finally { EngineLoop.s_Constructing = null; }
+                g.Attach(nc);
+                if (c is Behaviour b) ((Behaviour)nc).m_Enabled = b.m_Enabled;
+                map[c] = nc;
+            }
+            foreach (var ch in st.m_Children.ToArray())
+            {
+                var cg = CloneTree(ch.m_GameObject, map);
+                cg.transform.m_Parent = g.transform;
+                g.transform.m_Children.Add(cg.transform);
+            }
+            return g;
+        }
+
+        static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth = 0)
+        {
+            foreach (var f in SerializedFields(src.GetType()))
+            {
+                object v;
+                try { v = f.GetValue(src); } catch { continue; }
+                if (CloneValue(v, map, depth, out var nv)) { try { f.SetValue(dst, nv); } catch { } }
+            }
+        }
+        static bool CloneValue(object v, Dictionary<Object, Object> map, int depth, out object result)
+        {
+            result = v;
+            if (v == null || v is string || v.GetType().IsValueType) return true;
+            if (v is Object o) { if (map.TryGetValue(o, out var m)) result = m; return true; }
+            if (depth > 7) return false;
+            var t = v.GetType();
+            if (v is Array a)
+            {
+                var na = Array.CreateInstance(t.GetElementType(), a.Length);
+                for (int i = 0; i < a.Length; i++) { var e = a.GetValue(i); na.SetValue(CloneValue(e, map, depth + 1, out var ne) ? ne : e, i); }
+                result = na; return true;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var src = (IList)v; var nl = (IList)Activator.CreateInstance(t, src.Count);
+                foreach (var e in src) nl.Add(CloneValue(e, map, depth + 1, out var ne) ? ne : e);
+                result = nl; return true;
+            }
+            if (t.IsClass && t.IsSerializable && !(v is Delegate) && !(v is IDictionary))
+            {
+                var n = NewInstance(t);
+                CopyFields(v, n, map, depth + 1);
+                result = n; return true;
+            }
+            return false;
+        }
+
+        // ---- blank children for null component / GameObject fields ----
+        internal static void FillBlankFields(GameObject root, int depth)
+        {
+            if (depth > 2) return;
+            foreach (var c in root.GetComponentsInChildren<Component>(true))
+            {
+                if (c == null || !IsGameType(c.GetType())) continue;
+                FillObject(c, c.gameObject, depth, 0);
+            }
+        }
+        static void FillObject(object o, GameObject owner, int depth, int nest)
+        {
+            foreach (var f in SerializedFields(o.GetType()))
+            {
+                if (!IsGameType(f.DeclaringType)) continue;
+                var ft = f.FieldType;
+                object v;
+                try { v = f.GetValue(o); } catch { continue; }
+                if (typeof(GameObject) == ft || typeof(Component).IsAssignableFrom(ft))
+                {
+                    if (v is Object uo && !uo.m_Destroyed) continue;
+                    if (ft != typeof(GameObject) && ft.IsAbstract) continue;
+                    if (ft == o.GetType() || ft.IsAssignableFrom(o.GetType()) && depth > 0) continue;
+                    var child = new GameObject(f.Name);
+                    child.transform.SetParent(owner.transform, false);
+                    Object made;
+                    if (ft == typeof(GameObject)) made = child;
+                    else if (ft == typeof(Transform)) made = child.transform;
+                    else made = child.AddComponent(ft);
+                    if (made == null) continue;
+                    try { f.SetValue(o, made); } catch { continue; }
+                    if (made is Component mc && IsGameType(mc.GetType())) FillBlankFields(child, depth + 1);
+                }
+                else if (v != null && nest < 3 && ft.IsClass && ft.IsSerializable && !(v is string) && !(v is IList) && IsGameType(ft))
+                    FillObject(v, owner, depth, nest + 1);
+            }
+        }
+    }
+}
