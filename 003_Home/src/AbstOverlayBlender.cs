@@ -50,7 +50,7 @@ public abstract class AbstOverlayBlender : TalsaRa.MonoBehaviourExtend
     float additionalAlpha,
     Vector2 additionalPosition,
     Vector2 additionalScale,
-    float additionalRotation
+    float additionalRotation = 0f
     )
   {
     Vector2 positionValue = overlayBasePosition + additionalPosition;

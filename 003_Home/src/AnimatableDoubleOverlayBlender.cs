@@ -1,4 +1,5 @@
 using UnityEngine;
+using DG.Tweening;
 
 //----- 再生時間を持つ OverlayBlender
 //----- overlayを2個同時再現することが可能

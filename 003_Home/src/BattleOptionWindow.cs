@@ -32,7 +32,7 @@ public class BattleOptionWindow : DalnomexCommonWindowBase
         // Needs _optionContentBattleGroup, which SetOptionContentBattleGroup assigns just above.
         SetAnchorPoint();
         _optionContentBattleGroup.SetActiveBaseParts(false);
-        AddContents(go);
+        this.AddContents(go);
         _optionContentBattleGroup.GetComponent<UIWidget>().SetAnchor(base.gameObject);
         _optionContentBattleGroup.MoveRelativePosition(RELATIVE_POSITION);
 

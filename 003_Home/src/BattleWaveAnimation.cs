@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using DG.Tweening;
 
 /// <summary>バトルのウェーブのアニメーション</summary>
 public class BattleWaveAnimation : MonoBehaviour

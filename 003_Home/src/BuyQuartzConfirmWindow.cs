@@ -28,7 +28,7 @@ public class BuyQuartzConfirmWindow : DalnomexCommonWindowBase
 		base.OnAwake();
 
         _content = BuyQuartzConfirmContent.Create( gameObject );
-        SetWindowSize( WindowSize.SIZE_S )
+        this.SetWindowSize( WindowSize.SIZE_S )
             .SetTitle( Localize.Get( "shop.buy_quartz_confirm.title" ) )
             .SetContentsAnchor( _content.gameObject );
 	}

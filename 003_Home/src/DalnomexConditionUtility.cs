@@ -93,7 +93,7 @@ public static class DalnomexConditionUtility
 	public static bool CheckCondition( ConditionDayTermResponseData[] conditions )
 	{
 		if ( conditions != null ) {
-			var term = TalsaRa.GameDefine.GetDayTerm();
+			var term = GameDefine.GetDayTerm();
 
 			foreach ( ConditionDayTermResponseData condition in conditions ) {
 				if ( Array.Exists( condition.list, ( element ) => ( term == element.day_term ) ) == false ) {

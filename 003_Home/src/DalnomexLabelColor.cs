@@ -217,6 +217,11 @@ public class DalnomexLabelColor : MonoBehaviour
 		DAMAGE_BLACK = 124,
 		DAMAGE_WHITE = 125,
 		DAMAGE_HEAL = 126,
+		DAMAGE_MISS = 131,
+
+		//CHECK BUTTON
+		HIT_GRAY = 132,
+		LINK_BLUE = 133,
 
 		//文字
 		NORMAL_WHITE3 = 127,
@@ -309,10 +314,12 @@ public class DalnomexLabelColor : MonoBehaviour
 			case ColorType.NORMAL_WHITE1:
 			case ColorType.NORMAL_WHITE2:
 			case ColorType.NORMAL_GRAY:
+			case ColorType.HIT_GRAY:
 			case ColorType.NORMAL_WHITE4:
 			case ColorType.NORMAL_WHITE5:
 			//strong
 			case ColorType.STRONG_BLUE:
+			case ColorType.LINK_BLUE:
 			case ColorType.STRONG_ORANGE:
 			//danger
 			case ColorType.DANGER_PINK1:
@@ -371,6 +378,7 @@ public class DalnomexLabelColor : MonoBehaviour
 				break;
 
 			case ColorType.DAMAGE_COMMON:
+			case ColorType.DAMAGE_MISS:
 			case ColorType.DAMAGE_RED:
 			case ColorType.DAMAGE_BLUE:
 			case ColorType.DAMAGE_GREEN:
@@ -421,10 +429,12 @@ public class DalnomexLabelColor : MonoBehaviour
             break;
         case ColorType.NORMAL_GRAY:
         case ColorType.NORMAL_GRAY_NUM:
+        case ColorType.HIT_GRAY:
             uiLabel.color = COLOR_COMMON_GRAY;
             break;
         case ColorType.STRONG_BLUE:
         case ColorType.STRONG_BLUE_NUM:
+        case ColorType.LINK_BLUE:
             uiLabel.color = COLOR_STRONG_BLUE;
             break;
         case ColorType.STRONG_ORANGE:
@@ -532,6 +542,7 @@ public class DalnomexLabelColor : MonoBehaviour
 			uiLabel.effectDistance = Vector2.one * 2f;
 			break;
 		case ColorType.DAMAGE_COMMON:
+		case ColorType.DAMAGE_MISS:
 			uiLabel.applyGradient = true;
 			uiLabel.gradientTop = new Color32(127, 127, 127, 255);
 			uiLabel.gradientBottom = new Color32(191, 191, 191, 255);

@@ -205,7 +205,7 @@ public class DalnomexQualityManager : MonoBehaviourExtendSingleton<DalnomexQuali
         int targetFPS = defaultFPS;
 
         //VRモードの場合は60fpsにする
-        if (GameCameraController.HasInstance && GameCameraController.Instance.GetVRMode() != GameCameraUIController.VRMode.NONE)
+        if (GameCameraController.HasInstance && GameCameraController.Instance.GetVRMode() != GameCameraController.VRMode.NONE)
         {
             height = defaultHeight;
             width = Mathf.RoundToInt((float)height * aspect);

@@ -447,7 +447,7 @@ public class DalnomexThumbnailController : MonoBehaviourExtend
 	/// </summary>
 	public void UpdateCard( string cardId )
 	{
-		var cardInfo = Dalnomex.DalnomexDataManager.GetMaster().GetCardInfo( cardId );
+		var cardInfo = DalnomexDataManager.GetMaster().GetCardInfo( cardId );
 		this.UpdateCard( cardInfo );
 	}
 
@@ -881,7 +881,7 @@ public class DalnomexThumbnailController : MonoBehaviourExtend
 	/// </summary>
 	public void UpdateItem( string itemId, ItemExtendThumbController.ExtendItemParam extendParam = null )
 	{
-		var itemInfo = Dalnomex.DalnomexDataManager.GetMaster().GetItemInfo( itemId );
+		var itemInfo = DalnomexDataManager.GetMaster().GetItemInfo( itemId );
 		this.UpdateItem( itemInfo, extendParam );
 	}
 
@@ -920,7 +920,7 @@ public class DalnomexThumbnailController : MonoBehaviourExtend
 	/// <param name="itemId">Item identifier.</param>
 	public void UpdateItemBase( string itemId )
 	{
-		var itemInfo = Dalnomex.DalnomexDataManager.GetMaster().GetItemInfo( itemId );
+		var itemInfo = DalnomexDataManager.GetMaster().GetItemInfo( itemId );
 		var itemController = this.CreateOrGetSubController<ItemExtendThumbController>( DalnomexThumbnailController.ThumbType.ITEM, ItemExtendThumbController.Create );
 		this.ActiveThumbType( DalnomexThumbnailController.ThumbType.ITEM );
 		this.ActiveBackground( false );

@@ -36,12 +36,12 @@ public class GalletecConfig
     /// <summary>
     /// opencto 版本控制 測試機連線IP URL
     /// </summary>
-    public const string TEST_ASSETBUNDLE_EVVIVIA_SERVER_CONNECT_URL = "http://203.0.113.214:8080/";
+    public static string TEST_ASSETBUNDLE_EVVIVIA_SERVER_CONNECT_URL { get { return GameDefine.HostSetting("GAME_ASSET_HOST", "http://203.0.113.214:8080/"); } }
 
     /// <summary>
     /// opencto 版本控制 正式IP URL
     /// </summary>
-    public const string RELEASE_ASSETBUNDLE_EVVIVIA_SERVER_CONNECT_URL = "http://assets.example/";
+    public static string RELEASE_ASSETBUNDLE_EVVIVIA_SERVER_CONNECT_URL { get { return GameDefine.HostSetting("GAME_ASSET_HOST", "http://assets.example/"); } }
 
     /// <summary>
     /// opencto 版本控制 測試發佈遊戲版號

@@ -202,6 +202,20 @@ public class GameDefine {
 	/// (1,0) is 20 and (4,2) is 70. The dictionary is public and mutable, so any caller can change
 	/// the caps.
 	/// </summary>
+	//** カードの進化段階(MAX_CARD_LEVELの2つ目のキー) */
+	public enum CardPhase {
+		PHASE_1 = 0,
+		PHASE_2 = 1,
+		PHASE_3 = 2,
+	}
+
+	//** 効果ランク(アイコンの大きさ: 小・中・大) */
+	public enum RankLevel {
+		DOWN = 1,
+		EQUAL = 2,
+		UP = 3,
+	}
+
 	public static Dictionary<int, Dictionary<int, int>> MAX_CARD_LEVEL = new Dictionary<int, Dictionary<int, int>>() {
 		{ 1, new Dictionary<int, int>() { { 0, 20 }, { 1, 30 }, { 2, 40 }, } },
 		{ 2, new Dictionary<int, int>() { { 0, 30 }, { 1, 40 }, { 2, 50 }, } },

@@ -22,7 +22,7 @@ public static class GameEnumExtend
 	/// <returns>The parse.</returns>
 	/// <param name="type">Type.</param>
 	/// <typeparam name="T">The 1st type parameter.</typeparam>
-	public static T Parse<T>(string type)
+	public static T Parse<T>(this string type)
 		where T : struct, System.IConvertible, System.IFormattable, System.IComparable
 	{
 		// Name-based enum conversion. A name the enum lacks, or a null string, is logged and turns
@@ -47,7 +47,7 @@ public static class GameEnumExtend
 	/// <returns>The parse.</returns>
 	/// <param name="type">Type.</param>
 	/// <typeparam name="T">The 1st type parameter.</typeparam>
-	public static T Parse<T>(int type)
+	public static T Parse<T>(this int type)
 		where T : struct, System.IConvertible, System.IFormattable, System.IComparable
 	{
 		// Enum.ToObject does not check that the number is a defined member. For example, 99

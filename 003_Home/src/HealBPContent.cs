@@ -54,7 +54,7 @@ public class HealBPContent : RecoverItemContent
         UpdateSmallThumb(_itemInfo.itemId);
         _itemNameVal.text = string.Format(Localize.Get("item_catalog.recover_item_window.bp.message"), _itemInfo.name);
 
-        Network.UserInfo userInfo = DalnomexDataManager.GetUser();
+        Network.IUserInfo userInfo = DalnomexDataManager.GetUser();
         _beforeBPcount = userInfo.bpCount;
         UpdateArenaEnergy(_energyBeforeIconsImg, _beforeBPcount);
         // The preview starts with one item already counted, so the "after" icons and stock show

@@ -47,7 +47,7 @@ public class HealStaminaContent : RecoverItemContent
         UpdateSmallThumb(_itemInfo.itemId);
         _itemNameVal.text = string.Format(Localize.Get("item_catalog.recover_item_window.stamina.message"), _itemInfo.name);
 
-        Network.UserInfo userInfo = DalnomexDataManager.GetUser();
+        Network.IUserInfo userInfo = DalnomexDataManager.GetUser();
         // GetUser is dereferenced here without a null check.
         _energyBeforeVal.text = userInfo.lifeCount.ToString();
         _energyAfterVal.text = CalcAfterUseItem(userInfo.lifeCount, _itemInfo.effect.value).ToString();

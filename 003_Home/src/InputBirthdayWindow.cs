@@ -38,7 +38,7 @@ public class InputBirthdayWindow : DalnomexCommonWindowBase
 
         _content = InputBirthdayContent.Create(gameObject);
 
-        SetWindowSize(WindowSize.SIZE_M, 610)
+        this.SetWindowSize(WindowSize.SIZE_M, 610)
             .SetTitle(Localize.Get("shop.check_birthday.title"))
             .AddButton(ButtonType.DOUBLE_CANCEL, _OnClickCancel)
             .AddButton(ButtonType.DOUBLE_OK, _OnClickSubmit)

@@ -17,7 +17,7 @@ public class ObjectCarrierTest : MonoBehaviour
         yield return 0;
         yield return 0;
         // The scene loads only after two frames have passed since collection.
-        SceneManager.LoadScene("Blank");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Blank");
         yield return 0;
     }
 }

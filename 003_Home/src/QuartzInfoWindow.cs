@@ -30,7 +30,7 @@ public class QuartzInfoWindow : DalnomexCommonWindowBase
         // The content is attached to baseSprite rather than to the window root, unlike the other
         // windows.
         _content = QuartzInfoContent.Create( baseSprite.gameObject );
-        SetWindowSize( WindowSize.SIZE_S )
+        this.SetWindowSize( WindowSize.SIZE_S )
             .SetTitle( Localize.Get( "shop.quartz_status.title" ) )
             .SetContentsAnchor( _content.gameObject );
 	}

@@ -16,6 +16,8 @@ public class ShopAddSlot : MonoBehaviourExtend
 		ERROR,
 		CANCEL,
 		SUCCESS,
+		/// <summary>画面遷移した(呼び出し元は何もしない)</summary>
+		CHANGE_SCENE,
 	}
 	#region PRIVATE PROPERTIES
 	/// <summary>

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Network;
+using Dalnomex.Api;
 
 /// <summary>
 /// Runs the whole purchase flow: load the product list, show the packs, confirm, buy through the
@@ -21,7 +22,9 @@ public class ShopBuyQuartz : TalsaRa.MonoBehaviourExtend
     #region local valiable
     public enum ResultState
     {
-        ERROR, CANCEL, SUCCESS
+        ERROR, CANCEL, SUCCESS,
+        /// <summary>画面遷移した(呼び出し元は何もしない)</summary>
+        CHANGE_SCENE
         
     }
 
@@ -255,7 +258,7 @@ public class ShopBuyQuartz : TalsaRa.MonoBehaviourExtend
             Count++;
         }
         
-        GalleTec.API.iOSIAPInit(ProductArray);
+        GalleTec.API.iOSIAPInit(ProductArray, null);
 
         foreach (var data in _billingInfo.BillingListInfoList)
         {
@@ -375,10 +378,10 @@ public class ShopBuyQuartz : TalsaRa.MonoBehaviourExtend
     {
         _resultState = ResultState.SUCCESS;
 
-        var window = CreateCommonWindow(_parent);
+        var window = DalnomexCommonWindowBase.CreateCommonWindow(_parent);
         window.OnCloseAction = _CloseAllWindow;
         window
-            .SetWindowSize(WindowSize.SIZE_S)
+            .SetWindowSize(DalnomexCommonWindowBase.WindowSize.SIZE_S)
             .SetTitle(Localize.Get("shop.buy_quartz_complete.title"))
             .SetMessage(Localize.Get("shop.buy_quartz_complete.message"))
             .Open();
@@ -392,10 +395,10 @@ public class ShopBuyQuartz : TalsaRa.MonoBehaviourExtend
     {
         _resultState = ResultState.ERROR;
 
-        var window = CreateCommonWindow(_parent);
+        var window = DalnomexCommonWindowBase.CreateCommonWindow(_parent);
         window.OnCloseAction = _CloseAllWindow;
         window
-            .SetWindowSize(WindowSize.SIZE_S)
+            .SetWindowSize(DalnomexCommonWindowBase.WindowSize.SIZE_S)
             .SetTitle(Localize.Get("error_connect.title"))
             .SetMessage(message)
             .Open();
@@ -405,14 +408,14 @@ public class ShopBuyQuartz : TalsaRa.MonoBehaviourExtend
     {
         _resultState = ResultState.ERROR;
 
-        var window = CreateCommonWindow(_parent);
+        var window = DalnomexCommonWindowBase.CreateCommonWindow(_parent);
         window.OnCloseAction = () =>
         {
             _CloseAllWindow();
             DalnomexErrorUtility.ReturnToTitleScene();
         };
         window
-            .SetWindowSize(WindowSize.SIZE_S)
+            .SetWindowSize(DalnomexCommonWindowBase.WindowSize.SIZE_S)
             .SetTitle(Localize.Get("error_connect.title"))
             .SetMessage(message)
             .Open();
@@ -420,10 +423,10 @@ public class ShopBuyQuartz : TalsaRa.MonoBehaviourExtend
 
     void _OpenBetaPopup()
     {
-        var window = CreateCommonWindow(_parent);
+        var window = DalnomexCommonWindowBase.CreateCommonWindow(_parent);
         window.OnCloseAction = _CloseAllWindow;
         window
-            .SetWindowSize(WindowSize.SIZE_M)
+            .SetWindowSize(DalnomexCommonWindowBase.WindowSize.SIZE_M)
             .SetTitle(Localize.Get("openbeta.limit_function.title"))
             .SetMessage(Localize.Get("openbeta.limit_function.message"))
             .Open();

@@ -30,7 +30,9 @@ public class ShopRecoverEnergy : TalsaRa.MonoBehaviourExtend{
 	{
 		ERROR,
 		CANCEL,
-		SUCCESS
+		SUCCESS,
+		/// <summary>画面遷移した(呼び出し元は何もしない)</summary>
+		CHANGE_SCENE,
 	}
 	
 	/// <summary>回復ウィンドウを開く</summary>

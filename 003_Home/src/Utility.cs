@@ -254,7 +254,7 @@ public static class Utility
 	/// <returns>The list.</returns>
 	/// <param name="source"></param>
 	/// <typeparam name="EnumType"></typeparam>
-	public static List<EnumType> ToList<EnumType>(EnumType source) where EnumType : struct, IConvertible, IFormattable, IComparable
+	public static List<EnumType> ToList<EnumType>(this EnumType source) where EnumType : struct, IConvertible, IFormattable, IComparable
 	{
 		Int64 sourceValue = Convert.ToInt64(source);
 		Array values = Enum.GetValues(typeof(EnumType));
@@ -428,7 +428,7 @@ public static class Utility
 	/// <summary>
 	/// 指定したリスト内の値にデリゲートを実行して、戻り値を新しいリストにして返します
 	/// </summary>
-	public static List<R> ConvertList<S, R>(IList<S> sources, Func<S, R> creation, bool excludeNullSource = true, bool excludeNullValue = true)
+	public static List<R> ConvertList<S, R>(this IList<S> sources, Func<S, R> creation, bool excludeNullSource = true, bool excludeNullValue = true)
 	{
 		if (creation == null)
 		{
@@ -456,7 +456,7 @@ public static class Utility
 	/// <param name="excludeNullValue">Exclude null value.</param>
 	/// <typeparam name="S">The 1st type parameter.</typeparam>
 	/// <typeparam name="R">The 2nd type parameter.</typeparam>
-	public static List<R> ConvertList<S, R>(IList<S> sources, Func<int, S, R> creation, bool excludeNullSource = true, bool excludeNullValue = true)
+	public static List<R> ConvertList<S, R>(this IList<S> sources, Func<int, S, R> creation, bool excludeNullSource = true, bool excludeNullValue = true)
 	{
 		if (creation == null)
 		{
@@ -494,7 +494,7 @@ public static class Utility
 		return results;
 	}
 
-	public static List<R> ConvertToList<S, R>(ICollection<S> sources, Func<S, R> creation, bool excludeNullSource = true, bool excludeNullValue = true)
+	public static List<R> ConvertToList<S, R>(this ICollection<S> sources, Func<S, R> creation, bool excludeNullSource = true, bool excludeNullValue = true)
 	{
 		if (creation == null)
 		{
@@ -693,7 +693,7 @@ public static class Utility
 	/// <summary>
 	/// 配列が null か空かを返す
 	/// </summary>
-	public static bool IsNullOrEmpty<T>(T[] args)
+	public static bool IsNullOrEmpty<T>(this T[] args)
 	{
 		return args == null || args.Length == 0;
 	}
@@ -701,7 +701,7 @@ public static class Utility
 	/// <summary>
 	/// コレクションが null か空かを返す
 	/// </summary>
-	public static bool IsNullOrEmpty<T>(ICollection<T> collection)
+	public static bool IsNullOrEmpty<T>(this ICollection<T> collection)
 	{
 		return collection == null || collection.Count == 0;
 	}
@@ -711,7 +711,7 @@ public static class Utility
 	/// </summary>
 	/// <param name="collection">The collection.</param>
 	/// <typeparam name="T">The 1st type parameter.</typeparam>
-	public static T RandomPick<T>(IList<T> collection)
+	public static T RandomPick<T>(this IList<T> collection)
 	{
 		if (IsNullOrEmpty(collection))
 		{
@@ -725,7 +725,7 @@ public static class Utility
 	/// <summary>
 	/// 指定したリストの中身から、指定した数をランダムに返す(重複なし)
 	/// </summary>
-	public static List<T> RandomPick<T>(IList<T> collection, int pickCount)
+	public static List<T> RandomPick<T>(this IList<T> collection, int pickCount)
 	{
 		if (IsNullOrEmpty(collection))
 		{
@@ -791,7 +791,7 @@ public static class Utility
 	/// <typeparam name="T">Tweenの型</typeparam>
 	/// <param name="tween">ターゲットを設定したいTween</param>
 	/// <param name="target">ターゲットに指定したいオブジェクト</param>
-	public static T SetTargetAndReleaseAction<T>(T tween, System.Object target) where T : DG.Tweening.Tween
+	public static T SetTargetAndReleaseAction<T>(this T tween, System.Object target) where T : DG.Tweening.Tween
 	{
 		if (tween == null)
 		{
@@ -1041,7 +1041,7 @@ public static class Utility
 	/// </summary>
 	/// <param name="executor">StartCoroutine を呼びたいコンポーネント</param>
 	/// <param name="method">実行したいメソッド</param>
-	public static Coroutine StartCoroutineIfExist(MonoBehaviour executor, IEnumerator method)
+	public static Coroutine StartCoroutineIfExist(this MonoBehaviour executor, IEnumerator method)
 	{
 		if (executor == null || method == null)
 		{

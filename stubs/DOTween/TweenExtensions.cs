@@ -115,6 +115,13 @@ namespace DG.Tweening
             return includeLoops ? t.FullPosition : t.position;
         }
 
+        /// <summary>Something a coroutine can yield on until the tween is killed.</summary>
+        public static YieldInstruction WaitForKill(this Tween t)
+        {
+            DOTweenComponent c = TweenManager.EnsureComponent();
+            return c.StartCoroutine(c.WaitForKill(t));
+        }
+
         /// <summary>Something a coroutine can yield on until the tween is completed or killed.</summary>
         public static YieldInstruction WaitForCompletion(this Tween t)
         {

@@ -10,6 +10,12 @@ namespace DG.Tweening
             return t;
         }
 
+        public static T SetEase<T>(this T t, UnityEngine.AnimationCurve animCurve) where T : Tween
+        {
+            if (t != null) t.easeCurve = animCurve;
+            return t;
+        }
+
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         {
             if (t == null || !t.active || t.startupDone) return t;
@@ -145,6 +151,13 @@ namespace DG.Tweening
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
         {
             if (s != null && s.active && !s.startupDone && callback != null) s.DoAppendCallback(callback);
+            return s;
+        }
+
+        /// <summary>Puts a callback at the very start of the sequence, before anything else there.</summary>
+        public static Sequence PrependCallback(this Sequence s, TweenCallback callback)
+        {
+            if (s != null && s.active && !s.startupDone && callback != null) s.PrependCallback(callback);
             return s;
         }
 

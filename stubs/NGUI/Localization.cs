@@ -160,8 +160,7 @@ public static class Localization
 public class UILocalize : MonoBehaviour
 {
     public string key;
-    bool mStarted;
-
+    [System.NonSerialized] bool mStarted;
     public string value
     {
         set

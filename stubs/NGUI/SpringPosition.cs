@@ -14,8 +14,7 @@ public class SpringPosition : MonoBehaviour
     public bool updateScrollView;
     public OnFinished onFinished;
 
-    Transform mTrans;
-
+    [System.NonSerialized] Transform mTrans;
     void Start()
     {
         mTrans = transform;

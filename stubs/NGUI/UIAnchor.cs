@@ -13,9 +13,8 @@ public class UIAnchor : MonoBehaviour
     public Vector2 relativeOffset = Vector2.zero;
     public Vector2 pixelOffset = Vector2.zero;
 
-    Transform mTrans;
-    bool mStarted;
-
+    [System.NonSerialized] Transform mTrans;
+    [System.NonSerialized] bool mStarted;
     void Awake()
     {
         mTrans = transform;

@@ -15,6 +15,10 @@ public abstract class UIBasicSprite : UIWidget
     [SerializeField] protected bool mInvert;
     [SerializeField] protected Flip mFlip = Flip.Nothing;
 
+    [SerializeField] protected bool mApplyGradient;
+    [SerializeField] protected Color mGradientTop = Color.white;
+    [SerializeField] protected Color mGradientBottom = new Color(0.7f, 0.7f, 0.7f);
+
     public AdvancedType centerType = AdvancedType.Sliced;
     public AdvancedType leftType = AdvancedType.Sliced;
     public AdvancedType rightType = AdvancedType.Sliced;
@@ -36,6 +40,10 @@ public abstract class UIBasicSprite : UIWidget
     }
 
     public bool invert { get { return mInvert; } set { if (mInvert != value) { mInvert = value; MarkAsChanged(); } } }
+
+    public bool applyGradient { get { return mApplyGradient; } set { if (mApplyGradient != value) { mApplyGradient = value; MarkAsChanged(); } } }
+    public Color gradientTop { get { return mGradientTop; } set { if (mGradientTop != value) { mGradientTop = value; MarkAsChanged(); } } }
+    public Color gradientBottom { get { return mGradientBottom; } set { if (mGradientBottom != value) { mGradientBottom = value; MarkAsChanged(); } } }
 
     public virtual float pixelSize { get { return 1f; } }
 
@@ -73,6 +81,13 @@ public abstract class UIBasicSprite : UIWidget
         }
 
         Color32 c = drawingColor;
+        Color32 top = c, bottom = c;
+        if (mApplyGradient)
+        {
+            Color dc = c;
+            top = dc * mGradientTop;
+            bottom = dc * mGradientBottom;
+        }
         verts.Add(new Vector3(v.x, v.y));
         verts.Add(new Vector3(v.x, v.w));
         verts.Add(new Vector3(v.z, v.w));
@@ -81,6 +96,9 @@ public abstract class UIBasicSprite : UIWidget
         uvs.Add(new Vector2(u0, v1));
         uvs.Add(new Vector2(u1, v1));
         uvs.Add(new Vector2(u1, v0));
-        for (int i = 0; i < 4; i++) cols.Add(c);
+        cols.Add(bottom);
+        cols.Add(top);
+        cols.Add(top);
+        cols.Add(bottom);
     }
 }

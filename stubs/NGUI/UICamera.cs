@@ -67,8 +67,7 @@ public class UICamera : MonoBehaviour
     public bool useKeyboard = true;
     public bool useController = true;
     public float dragThreshold = 4f;
-    Camera mCam;
-
+    [System.NonSerialized] Camera mCam;
     public Camera cachedCamera { get { if (mCam == null) mCam = GetComponent<Camera>(); return mCam; } }
 
     public static Camera mainCamera
@@ -155,8 +154,10 @@ public class UICamera : MonoBehaviour
         sTouch.last = go;
         currentTouch = sTouch;
         currentTouchID = 0;
-        current = eventHandler;
-        currentCamera = current != null ? current.cachedCamera : null;
+        UICamera forLayer = go != null ? FindCameraForLayer(go.layer) : null;
+        current = forLayer != null ? forLayer : eventHandler;
+        // The camera that sees the object (its UI camera, else any camera drawing its layer).
+        currentCamera = current != null ? current.cachedCamera : (go != null ? NGUITools.FindCameraForLayer(go.layer) : null);
         if (go != null)
         {
             Vector3 p = go.transform.position;

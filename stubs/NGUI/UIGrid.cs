@@ -23,10 +23,9 @@ public class UIGrid : UIWidgetContainer
     public OnReposition onReposition;
     public System.Comparison<Transform> onCustomSort;
 
-    protected bool mReposition;
-    protected bool mInitDone;
-    protected UIPanel mPanel;
-
+    [System.NonSerialized] protected bool mReposition;
+    [System.NonSerialized] protected bool mInitDone;
+    [System.NonSerialized] protected UIPanel mPanel;
     public bool repositionNow { set { if (value) { mReposition = true; enabled = true; } } }
 
     /// <summary>The children the grid places: all of them, or only active ones when hideInactive; sorted as set.</summary>

@@ -80,11 +80,10 @@ public class UILabel : UIWidget
     [SerializeField] float mFloatSpacingY;
     [SerializeField] bool mMultiline = true;
 
-    Vector2 mCalculatedSize = Vector2.zero;
-    string mProcessedText;
-    bool mShouldBeProcessed = true;
-    bool mTruncated;
-
+    [System.NonSerialized] Vector2 mCalculatedSize = Vector2.zero;
+    [System.NonSerialized] string mProcessedText;
+    [System.NonSerialized] bool mShouldBeProcessed = true;
+    [System.NonSerialized] bool mTruncated;
     public string text
     {
         get { return mText; }

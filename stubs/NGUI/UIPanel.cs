@@ -28,9 +28,8 @@ public class UIPanel : UIRect
     [SerializeField] int mDepth;
     [SerializeField] int mSortingOrder;
     [SerializeField] Vector2 mClipOffset = Vector2.zero;
-    bool mRebuild;
-    Vector3[] mCorners = new Vector3[4];
-
+    [System.NonSerialized] bool mRebuild;
+    [System.NonSerialized] Vector3[] mCorners = new Vector3[4];
     /// <summary>One above the highest depth of any panel.</summary>
     public static int nextUnusedDepth
     {
@@ -118,6 +117,9 @@ public class UIPanel : UIRect
             return new Vector4(0f, 0f, size.x, size.y);
         }
     }
+
+    public float width { get { return GetViewSize().x; } }
+    public float height { get { return GetViewSize().y; } }
 
     public Vector2 GetViewSize()
     {

@@ -25,6 +25,7 @@ public abstract class UIRect : MonoBehaviour
 
         public void Set(Transform target, float relative, float absolute)
         {
+            if (this.target != target) rect = null;
             this.target = target;
             this.relative = relative;
             this.absolute = Mathf.FloorToInt(absolute + 0.5f);
@@ -49,12 +50,12 @@ public abstract class UIRect : MonoBehaviour
     public AnchorPoint topAnchor = new AnchorPoint(1f);
     public AnchorUpdate updateAnchors = AnchorUpdate.OnUpdate;
 
-    protected GameObject mGo;
-    protected Transform mTrans;
-    protected UIRect mParent;
-    protected bool mParentFound;
-    protected bool mStarted;
-    protected bool mAnchorsCached;
+    [System.NonSerialized] protected GameObject mGo;
+    [System.NonSerialized] protected Transform mTrans;
+    [System.NonSerialized] protected UIRect mParent;
+    [System.NonSerialized] protected bool mParentFound;
+    [System.NonSerialized] protected bool mStarted;
+    [System.NonSerialized] protected bool mAnchorsCached;
     [System.NonSerialized] public float finalAlpha = 1f;
 
     public GameObject cachedGameObject { get { if (mGo == null) mGo = gameObject; return mGo; } }

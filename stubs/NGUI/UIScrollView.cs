@@ -3,6 +3,7 @@
 // the visible window stays in place. Springs move it over frames.
 using UnityEngine;
 
+[RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
     public enum Movement { Horizontal, Vertical, Unrestricted, Custom }
@@ -28,14 +29,13 @@ public class UIScrollView : MonoBehaviour
     public OnDragNotification onMomentumMove;
     public OnDragNotification onStoppedMoving;
 
-    protected Transform mTrans;
-    protected UIPanel mPanel;
-    protected bool mPressed;
-    protected Vector3 mMomentum = Vector3.zero;
-    protected bool mShouldMove;
-    protected bool mDragStarted;
-    protected bool mIgnoreCallbacks;
-
+    [System.NonSerialized] protected Transform mTrans;
+    [System.NonSerialized] protected UIPanel mPanel;
+    [System.NonSerialized] protected bool mPressed;
+    [System.NonSerialized] protected Vector3 mMomentum = Vector3.zero;
+    [System.NonSerialized] protected bool mShouldMove;
+    [System.NonSerialized] protected bool mDragStarted;
+    [System.NonSerialized] protected bool mIgnoreCallbacks;
     public UIPanel panel { get { if (mPanel == null) mPanel = GetComponent<UIPanel>(); return mPanel; } }
     public bool isDragging { get { return mPressed && mDragStarted; } }
     public Vector3 currentMomentum { get { return mMomentum; } set { mMomentum = value; mShouldMove = true; } }
@@ -284,6 +284,7 @@ public class UIDragScrollView : MonoBehaviour
 }
 
 /// <summary>Moves a panel (and its clip offset against it) towards a target position over frames.</summary>
+[RequireComponent(typeof(UIPanel))]
 public class SpringPanel : MonoBehaviour
 {
     public delegate void OnFinished();
@@ -293,9 +294,8 @@ public class SpringPanel : MonoBehaviour
     public float strength = 10f;
     public OnFinished onFinished;
 
-    UIPanel mPanel;
-    UIScrollView mDrag;
-
+    [System.NonSerialized] UIPanel mPanel;
+    [System.NonSerialized] UIScrollView mDrag;
     void Start()
     {
         mPanel = GetComponent<UIPanel>();
@@ -361,9 +361,8 @@ public class UICenterOnChild : MonoBehaviour
     public SpringPanel.OnFinished onFinished;
     public OnCenterCallback onCenter;
 
-    UIScrollView mScrollView;
-    GameObject mCenteredObject;
-
+    [System.NonSerialized] UIScrollView mScrollView;
+    [System.NonSerialized] GameObject mCenteredObject;
     public GameObject centeredObject { get { return mCenteredObject; } }
 
     void Start() { Recenter(); }

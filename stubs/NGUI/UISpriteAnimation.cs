@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[RequireComponent(typeof(UISprite))]
 public class UISpriteAnimation : MonoBehaviour
 {
     [SerializeField] protected int mFPS = 30;
@@ -10,12 +11,11 @@ public class UISpriteAnimation : MonoBehaviour
     [SerializeField] protected bool mLoop = true;
     [SerializeField] protected bool mSnap = true;
 
-    protected UISprite mSprite;
-    protected float mDelta;
-    protected int mIndex;
-    protected bool mActive = true;
-    protected List<string> mSpriteNames = new List<string>();
-
+    [System.NonSerialized] protected UISprite mSprite;
+    [System.NonSerialized] protected float mDelta;
+    [System.NonSerialized] protected int mIndex;
+    [System.NonSerialized] protected bool mActive = true;
+    [System.NonSerialized] protected List<string> mSpriteNames = new List<string>();
     public int frames { get { return mSpriteNames.Count; } }
     public int framesPerSecond { get { return mFPS; } set { mFPS = value; } }
     public string namePrefix { get { return mPrefix; } set { if (mPrefix != value) { mPrefix = value; RebuildSpriteList(); } } }

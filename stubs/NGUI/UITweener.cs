@@ -22,12 +22,11 @@ public abstract class UITweener : MonoBehaviour
     public GameObject eventReceiver;
     public string callWhenFinished;
 
-    bool mStarted;
-    float mStartTime;
-    float mDuration;
-    float mAmountPerDelta = 1000f;
-    float mFactor;
-
+    [System.NonSerialized] bool mStarted;
+    [System.NonSerialized] float mStartTime;
+    [System.NonSerialized] float mDuration;
+    [System.NonSerialized] float mAmountPerDelta = 1000f;
+    [System.NonSerialized] float mFactor;
     public float amountPerDelta
     {
         get
@@ -219,8 +218,7 @@ public class TweenAlpha : UITweener
     [Range(0f, 1f)] public float from = 1f;
     [Range(0f, 1f)] public float to = 1f;
 
-    UIRect mRect;
-
+    [System.NonSerialized] UIRect mRect;
     UIRect cachedRect { get { if (mRect == null) mRect = GetComponent<UIRect>(); return mRect; } }
 
     public float value
@@ -276,8 +274,7 @@ public class TweenColor : UITweener
     public Color from = Color.white;
     public Color to = Color.white;
 
-    UIWidget mWidget;
-
+    [System.NonSerialized] UIWidget mWidget;
     public Color value
     {
         get { if (mWidget == null) mWidget = GetComponent<UIWidget>(); return mWidget != null ? mWidget.color : Color.black; }

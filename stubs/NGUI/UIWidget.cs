@@ -28,8 +28,7 @@ public class UIWidget : UIRect
     [System.NonSerialized] public UIDrawCall drawCall;
     [System.NonSerialized] public bool mChanged = true;
 
-    protected Vector3[] mCorners = new Vector3[4];
-
+    [System.NonSerialized] protected Vector3[] mCorners = new Vector3[4];
     public int width
     {
         get { return mWidth; }

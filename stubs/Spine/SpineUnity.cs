@@ -35,6 +35,7 @@ namespace Spine.Unity
     }
 
     /// <summary>Holds the skeleton built from the data asset.</summary>
+    [RequireComponent(typeof(MeshFilter), typeof(MeshRenderer))]
     public class SkeletonRenderer : MonoBehaviour
     {
         public SkeletonDataAsset skeletonDataAsset;
@@ -133,7 +134,7 @@ namespace Spine.Unity
     }
 
     /// <summary>The canvas form of a skeleton: data asset, skeleton and AnimationState, moved each frame.</summary>
-    public class SkeletonGraphic : MonoBehaviour
+    public class SkeletonGraphic : UnityEngine.UI.MaskableGraphic
     {
         public SkeletonDataAsset skeletonDataAsset;
         public string startingAnimation;
@@ -147,8 +148,9 @@ namespace Spine.Unity
         public AnimationState AnimationState { get { return state; } }
         public bool IsValid { get { return skeleton != null; } }
 
-        protected virtual void Awake()
+        protected override void Awake()
         {
+            base.Awake();
             if (skeletonDataAsset != null) Initialize(false);
         }
 

@@ -152,3 +152,15 @@ public class UniWebView : MonoBehaviour
         if (OnReceivedKeyCode != null) OnReceivedKeyCode(this, keyCode);
     }
 }
+
+/// <summary>The plug-in's native side, reached by the name of the object that holds the view.</summary>
+public static class UniWebViewPlugin
+{
+    /// <summary>Destroys the native view of the named object: its UniWebView components go.</summary>
+    public static void Destroy(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        if (go == null) return;
+        foreach (UniWebView view in go.GetComponents<UniWebView>()) UnityEngine.Object.Destroy(view);
+    }
+}

@@ -47,7 +47,37 @@ namespace UnityEngine
     public struct AnimatorClipInfo { public AnimationClip clip { get; internal set; } public float weight { get; internal set; } }
     public class AnimatorControllerParameter { public string name { get; set; } public AnimatorControllerParameterType type { get; set; } public int nameHash => Animator.StringToHash(name); public float defaultFloat { get; set; } public int defaultInt { get; set; } public bool defaultBool { get; set; } }
 
-    public class Avatar : Object { public bool isValid => true; public bool isHuman => true; }
+    public class Avatar : Object
+    {
+        internal bool m_Human;
+        internal HumanDescription m_Description;
+        public bool isValid => true;
+        public bool isHuman => m_Human;
+        public HumanDescription humanDescription => m_Description;
+    }
+    public struct HumanLimit
+    {
+        public bool useDefaultValues { get; set; }
+        public Vector3 min { get; set; }
+        public Vector3 max { get; set; }
+        public Vector3 center { get; set; }
+        public float axisLength { get; set; }
+    }
+    public struct HumanBone { public string boneName { get; set; } public string humanName { get; set; } public HumanLimit limit; }
+    public struct SkeletonBone { public string name { get; set; } public Vector3 position; public Quaternion rotation; public Vector3 scale; }
+    public struct HumanDescription
+    {
+        public HumanBone[] human;
+        public SkeletonBone[] skeleton;
+        public float upperArmTwist, lowerArmTwist, upperLegTwist, lowerLegTwist, armStretch, legStretch, feetSpacing;
+        public bool hasTranslationDoF;
+    }
+    /// <summary>Builds a plain Avatar that keeps the description it was given.</summary>
+    public class AvatarBuilder
+    {
+        public static Avatar BuildHumanAvatar(GameObject go, HumanDescription humanDescription) => new Avatar { m_Human = true, m_Description = humanDescription };
+        public static Avatar BuildGenericAvatar(GameObject go, string rootMotionTransformName) => new Avatar { m_Human = false };
+    }
     public class Motion : Object { public bool isLooping { get; set; } public float averageDuration => 0f; }
 
     public class AnimationEvent
@@ -223,6 +253,8 @@ namespace UnityEngine
         public void Update(float deltaTime) { Tick(); m_Clock += deltaTime * speed; }
         public void Rebind() { foreach (var k in new List<int>(m_Layers.Keys)) { var l = m_Layers[k]; l.start = Now; l.offset = 0f; } }
         [Obsolete] public void Stop() { speed = 0f; }
+        /// <summary>Sets the animator clock (seconds) so the current states sit at that time.</summary>
+        [Obsolete] public void SetTime(double time) { Tick(); foreach (var l in m_Layers.Values) { l.start = m_Clock - (float)time; l.offset = 0f; } }
         public void StartPlayback() { }
         public void StopPlayback() { }
         public void StartRecording(int frameCount) { }

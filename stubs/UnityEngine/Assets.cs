@@ -146,6 +146,7 @@ namespace UnityEngine
         public int antiAliasing { get; set; } = 1;
         public bool useMipMap { get; set; }
         public bool autoGenerateMips { get; set; }
+        [Obsolete] public bool generateMips { get => autoGenerateMips; set => autoGenerateMips = value; }
         public bool enableRandomWrite { get; set; }
         public bool isPowerOfTwo { get; set; }
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }

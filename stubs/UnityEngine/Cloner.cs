@@ -49,7 +49,8 @@ namespace UnityEngine
             if (depth > 1) return false;
             if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType(), depth + 1);
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0], depth + 1);
-            return t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericTypeDefinition && !(typeof(IDictionary).IsAssignableFrom(t));
+            return t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericType && t != typeof(object)
+                && !(t.Namespace ?? "").StartsWith("System") && !(typeof(IDictionary).IsAssignableFrom(t));
         }
 
         static object NewInstance(Type t)
@@ -157,8 +158,19 @@ namespace UnityEngine
             {
                 object v;
                 try { v = f.GetValue(src); } catch { continue; }
+                if (IsRuntimeCache(f, v, map)) continue;
                 if (CloneValue(v, map, depth, out var nv)) { try { f.SetValue(dst, nv); } catch { } }
             }
+        }
+        /// <summary>A stand-in type's private field that caches an object outside the copied tree (or a list of
+        /// objects) is runtime state, which the engine would not copy: the copy keeps its own initial value.</summary>
+        static bool IsRuntimeCache(FieldInfo f, object v, Dictionary<Object, Object> map)
+        {
+            if (v == null || f.IsPublic || IsGameType(f.DeclaringType) || f.GetCustomAttribute<SerializeField>() != null) return false;
+            if (v is Component || v is GameObject) return !map.ContainsKey((Object)v);
+            var t = f.FieldType;
+            Type et = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+            return et != null && (typeof(Component).IsAssignableFrom(et) || et == typeof(GameObject));
         }
         static bool CloneValue(object v, Dictionary<Object, Object> map, int depth, out object result)
         {

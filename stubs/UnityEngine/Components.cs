@@ -215,6 +215,7 @@ namespace UnityEngine
         public LightShadows shadows { get; set; }
         public float shadowStrength { get; set; } = 1f;
         public float shadowBias { get; set; } = 0.05f;
+        public float shadowNormalBias { get; set; } = 0.4f;
         public int cullingMask { get; set; } = -1;
         public LightRenderMode renderMode { get; set; }
         public float bounceIntensity { get; set; } = 1f;
@@ -358,8 +359,10 @@ namespace UnityEngine
     public enum FFTWindow { Rectangular = 0, Triangle = 1, Hamming = 2, Hanning = 3, Blackman = 4, BlackmanHarris = 5 }
     public enum AudioSpeakerMode { Raw = 0, Mono = 1, Stereo = 2, Quad = 3, Surround = 4, Mode5point1 = 5, Mode7point1 = 6, Prologic = 7 }
 
+    public enum AudioClipLoadType { DecompressOnLoad = 0, CompressedInMemory = 1, Streaming = 2 }
     public sealed class AudioClip : Object
     {
+        public AudioClipLoadType loadType { get; set; }
         float[] m_Data = new float[0];
         public float length => frequency > 0 && channels > 0 ? (float)samples / frequency : 0f;
         public int samples { get; private set; }
@@ -400,6 +403,7 @@ namespace UnityEngine
         public float spread { get; set; }
         public float reverbZoneMix { get; set; } = 1f;
         public bool bypassEffects { get; set; }
+        public bool spatialize { get; set; }
         public bool ignoreListenerVolume { get; set; }
         public bool ignoreListenerPause { get; set; }
         public AudioRolloffMode rolloffMode { get; set; }

@@ -32,7 +32,7 @@ namespace UnityEngine
     internal sealed class ConsoleLogHandler : ILogHandler
     {
         public void LogFormat(LogType logType, Object context, string format, params object[] args)
-            => Debug.Write(logType, args == null || args.Length == 0 ? format : string.Format(format, args), Environment.StackTrace);
+            => Debug.Write(logType, args == null || args.Length == 0 ? format : string.Format(format, args), null);
         public void LogException(Exception exception, Object context)
             => Debug.Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
     }
@@ -72,7 +72,8 @@ namespace UnityEngine
         [Obsolete] public static ILogger logger => s_Logger;
         public static bool isDebugBuild { get; set; } = true;
         public static bool developerConsoleVisible { get; set; }
-        /// <summary>Set to false to keep log lines off the console (they still reach logMessageReceived).</summary>
+        /// <summary>Log lines go to standard error (standard output stays free for the host); set to false to keep
+        /// them off the console (they still reach Application.logMessageReceived).</summary>
         public static bool WriteToConsole = true;
 
         internal static void Write(LogType type, string message, string stackTrace)
@@ -80,7 +81,7 @@ namespace UnityEngine
             if (WriteToConsole)
             {
                 string prefix = type == LogType.Log ? "" : "[" + type + "] ";
-                var w = type == LogType.Log ? Console.Out : Console.Error;
+                var w = Console.Error;
                 lock (w) w.WriteLine(prefix + message);
             }
             Application.RaiseLog(message, stackTrace, type);
@@ -155,7 +156,13 @@ namespace UnityEngine
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
-            try { logMessageReceived?.Invoke(condition, stackTrace, type); logMessageReceivedThreaded?.Invoke(condition, stackTrace, type); s_Legacy?.Invoke(condition, stackTrace, type); }
+            // As in the engine, logMessageReceived hears only the main thread (the one running frames); every thread reaches the Threaded event.
+            if (stackTrace == null && (logMessageReceived != null || logMessageReceivedThreaded != null || s_Legacy != null)) stackTrace = Environment.StackTrace;
+            try
+            {
+                if (EngineLoop.OnMainThread) { logMessageReceived?.Invoke(condition, stackTrace, type); s_Legacy?.Invoke(condition, stackTrace, type); }
+                logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
+            }
             catch (Exception e) { Console.Error.WriteLine("log callback failed: " + e.Message); }
         }
 

@@ -22,6 +22,9 @@ namespace UnityEngine
         internal static int Suspended;        // while > 0, new objects wait for Awake/OnEnable
         internal static int CreatingAssets;   // while > 0, new GameObjects are assets (prefabs), not scene objects
         static bool s_InFrame, s_EndOfFrame;
+        static int s_MainThread = -1;
+        /// <summary>True on the thread that runs frames (before the first frame: on every thread).</summary>
+        public static bool OnMainThread => s_MainThread < 0 || s_MainThread == System.Threading.Thread.CurrentThread.ManagedThreadId;
 
         /// <summary>True once Application.Quit was called.</summary>
         public static bool QuitRequested { get; internal set; }
@@ -31,6 +34,7 @@ namespace UnityEngine
         /// <summary>Runs one frame of the game, advancing time by dt seconds (unscaled).</summary>
         public static void RunFrame(float dt)
         {
+            s_MainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
             s_InFrame = true;
             try
             {

@@ -117,8 +117,9 @@ namespace UnityEngine.Experimental.Networking
         public int timeout { get; set; }
         public long responseCode { get; private set; }
         public bool isDone => m_Done;
+        /// <summary>A system error only (DNS, socket, abort, timeout); an HTTP error status shows in responseCode, as in the engine of the game's era.</summary>
         public bool isError => m_Error != null;
-        public bool isNetworkError => m_Error != null && responseCode == 0;
+        public bool isNetworkError => m_Error != null;
         public bool isHttpError => responseCode >= 400;
         public string error => m_Error;
         public bool isModifiable => m_Task == null;
@@ -145,7 +146,7 @@ namespace UnityEngine.Experimental.Networking
                 (code, hdrs) => { responseCode = code; m_ResponseHeaders = hdrs; },
                 n => Interlocked.Add(ref m_DownloadedBytes, n),
                 n => Interlocked.Exchange(ref m_UploadedBytes, n),
-                err => m_Error = err))
+                err => m_Error = err, false))
                 .ContinueWith(t => { if (t.Exception != null && m_Error == null) m_Error = t.Exception.InnerException?.Message ?? "error"; m_Done = true; });
             m_Op = new UnityWebRequestAsyncOperation(this, () => m_Done);
             return m_Op;
@@ -203,7 +204,7 @@ namespace UnityEngine
 
         /// <summary>Runs one request and streams the body into the handler (null handler: body discarded).</summary>
         internal static async Task Run(string url, string method, Dictionary<string, string> headers, byte[] body, DownloadHandler handler,
-            CancellationToken ct, Action<long, Dictionary<string, string>> onResponse, Action<long> onBytes, Action<long> onUploaded, Action<string> onError)
+            CancellationToken ct, Action<long, Dictionary<string, string>> onResponse, Action<long> onBytes, Action<long> onUploaded, Action<string> onError, bool statusIsError = true)
         {
             if (string.IsNullOrEmpty(url)) { onError("URL is empty"); handler?.Complete(); return; }
             if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) || (!url.Contains("://") && File.Exists(url)))
@@ -257,7 +258,7 @@ namespace UnityEngine
                     }
                     catch (OperationCanceledException) { onError("Request aborted"); }
                     catch (Exception e) { onError(e.Message); }
-                    if ((int)resp.StatusCode >= 400) onError("HTTP/1.1 " + (int)resp.StatusCode + " " + resp.ReasonPhrase);
+                    if (statusIsError && (int)resp.StatusCode >= 400) onError((int)resp.StatusCode + " " + resp.ReasonPhrase);
                     handler?.Complete();
                 }
             }

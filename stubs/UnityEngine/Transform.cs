@@ -118,6 +118,13 @@ namespace UnityEngine
             hasChanged = true;
             OnParentChanged();
             EngineLoop.Propagate(m_GameObject);
+            if (EngineLoop.Suspended == 0) SendParentChanged(this);
+        }
+        static void SendParentChanged(Transform t)
+        {
+            foreach (var c in t.m_GameObject.m_Components.ToArray())
+                if (c is MonoBehaviour mb && mb.m_Awoken && !mb.m_Destroyed && mb.isActiveAndEnabled) Messages.Call(mb, "OnTransformParentChanged");
+            foreach (var ch in t.m_Children.ToArray()) SendParentChanged(ch);
         }
         internal virtual void OnParentChanged() { }
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }

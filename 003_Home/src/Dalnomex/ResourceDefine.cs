@@ -8,10 +8,15 @@ namespace Dalnomex
 	/// "eff_", "img_", "mot_", "prop_", "stg_", "vo_") followed by what it shows, all in lower
 	/// case. Character parts start with "chr_" and props with "prop_", the prefixes
 	/// CharacterModelDefine.GetResourceType sorts parts by. The Get methods build a name from an
-	/// id of the master data.
+	/// id of the master data. Most callers name it DalnomexResourceDefine (the class of that
+	/// name below); it holds only its nested classes.
 	/// </summary>
-	public static class ResourceDefine
+	public class ResourceDefine
 	{
+		protected ResourceDefine()
+		{
+		}
+
 		public static class BGM
 		{
 			public static class Top
@@ -381,5 +386,15 @@ namespace Dalnomex
 		{
 			return type.ToString().ToLower() + (value < 0 ? "_down" : string.Empty) + "_" + rank + (isWide ? "_all" : string.Empty);
 		}
+	}
+}
+
+/// <summary>
+/// Dalnomex.ResourceDefine under the name most of the game uses.
+/// </summary>
+public sealed class DalnomexResourceDefine : Dalnomex.ResourceDefine
+{
+	private DalnomexResourceDefine()
+	{
 	}
 }

@@ -584,7 +584,7 @@ namespace GalleTec
 		/// A null args is sent as a one-element array holding an empty string, so the Java call
 		/// always receives an array.
 		/// </summary>
-		public static void EventLog(string eventType, string[] args = null){
+		public static void EventLog(string eventType, params string[] args){
 			if (args == null) {
 				args = new string[]{ string.Empty };
 			}

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
+using DebugString;
 using TalsaRa;
 using TalsaRa.InvokeExtension;
 using CSwing;

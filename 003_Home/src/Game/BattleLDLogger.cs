@@ -165,7 +165,7 @@ namespace Game
 
 		private void _Log(ICollection<BattleWaveInfo> waves)
 		{
-			if (Utility.IsNullOrEmpty(waves))
+			if (global::Utility.IsNullOrEmpty(waves))
 			{
 				return;
 			}
@@ -183,7 +183,7 @@ namespace Game
 
 				// The two true arguments are passed to Utility.ConvertList. How it treats null
 				// enemies is decided there.
-				List<BattleCharacterInfo> characters = Utility.ConvertList(w.enemies, we => { return we.character; }, true, true);
+				List<BattleCharacterInfo> characters = global::Utility.ConvertList(w.enemies, we => { return we.character; }, true, true);
 				_Log(characters, true);
 
 				++i;

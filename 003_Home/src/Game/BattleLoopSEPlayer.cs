@@ -35,7 +35,7 @@ namespace Game
             // The set is cleared even when no characters are given, so an empty call stops
             // requesting every loop.
             this._seEntries.Clear();
-            if (Utility.IsNullOrEmpty<BattleCharacterInfo>(characters))
+            if (global::Utility.IsNullOrEmpty<BattleCharacterInfo>(characters))
             {
                 return;
             }

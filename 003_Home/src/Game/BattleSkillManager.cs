@@ -416,7 +416,7 @@ namespace Game
             // When no character can be targeted, the caller's original target index is kept.
             if (characters.Count > 0)
             {
-                index = Utility.RandomPick<BattleCharacterInfo>(characters).index;
+                index = global::Utility.RandomPick<BattleCharacterInfo>(characters).index;
             }
             return new SkillAndTarget(info2, index);
         }
@@ -598,13 +598,13 @@ namespace Game
         private Dictionary<BattleCharacterInfo, TempStatus> _CreateTempStatusMap(params ICollection<BattleCharacterInfo>[] characterSets)
         {
             Dictionary<BattleCharacterInfo, TempStatus> dictionary = new Dictionary<BattleCharacterInfo, TempStatus>();
-            if (Utility.IsNullOrEmpty<ICollection<BattleCharacterInfo>>(characterSets))
+            if (global::Utility.IsNullOrEmpty<ICollection<BattleCharacterInfo>>(characterSets))
             {
                 return dictionary;
             }
             foreach (ICollection<BattleCharacterInfo> infos in characterSets)
             {
-                if (!Utility.IsNullOrEmpty<BattleCharacterInfo>(infos))
+                if (!global::Utility.IsNullOrEmpty<BattleCharacterInfo>(infos))
                 {
                     foreach (BattleCharacterInfo info in infos)
                     {
@@ -621,7 +621,7 @@ namespace Game
         private Dictionary<BattleCharacterInfo, TempStatus> _CreateTempStatusMap(params BattleCharacterInfo[] characters)
         {
             Dictionary<BattleCharacterInfo, TempStatus> dictionary = new Dictionary<BattleCharacterInfo, TempStatus>();
-            if (Utility.IsNullOrEmpty<BattleCharacterInfo>(characters))
+            if (global::Utility.IsNullOrEmpty<BattleCharacterInfo>(characters))
             {
                 return dictionary;
             }

@@ -37,7 +37,7 @@ namespace Game
 
         public void RegisterEffects(ICollection<string> effectNames)
         {
-            if (Utility.IsNullOrEmpty<string>(effectNames))
+            if (global::Utility.IsNullOrEmpty<string>(effectNames))
             {
                 return;
             }

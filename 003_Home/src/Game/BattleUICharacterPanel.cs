@@ -6,6 +6,7 @@ using UnityEngine;
 using DG.Tweening;
 using Game.AttachEffect;
 using TalsaRa;
+using DebugString;
 
 namespace Game
 {

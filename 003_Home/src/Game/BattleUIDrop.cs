@@ -7,6 +7,7 @@ namespace Game
     using System;
     using System.Collections.Generic;
     using UnityEngine;
+    using InvokeExtension = TalsaRa.InvokeExtension;
 
     /// <summary>
     /// One drop box: loads and instantiates the box asset, plays its drop animation and fades it
@@ -117,7 +118,7 @@ namespace Game
                         }
                         // Applies visibility set before the load finished.
                         this.SetVisibility(this._visibility);
-                        Utility.ReplaceMaterialShader(this._dropObject);
+                        global::Utility.ReplaceMaterialShader(this._dropObject);
                         if (parent != null)
                         {
                             this._dropObject.transform.SetParent(parent.transform, false);

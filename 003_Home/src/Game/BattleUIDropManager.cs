@@ -4,6 +4,7 @@ namespace Game
     using System;
     using System.Collections.Generic;
     using UnityEngine;
+    using InvokeExtension = TalsaRa.InvokeExtension;
 
     /// <summary>
     /// Spawns drop boxes for defeated fighters and tracks those still in progress; PlayAny is true

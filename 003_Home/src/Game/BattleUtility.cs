@@ -249,7 +249,7 @@ namespace Game
         /// characterHeightScale 1.2 gives 0.84. onPlay always receives exactly one result,
         /// including on load failure.
         /// </summary>
-        public static void PlayScaledEffect(BattleCharacterInfo info, string effectId, System.Action<bool, CachingEffect> onPlay, float customBaseScale = 1f)
+        public static void PlayScaledEffect(BattleCharacterInfo info, string effectId, System.Action<bool, CachingEffect> onPlay = null, float customBaseScale = 1f)
         {
             if (effectId == null)
             {
@@ -647,7 +647,7 @@ namespace Game
         /// is set, the loader is destroyed once the clip length plus 1/30 s has passed, so the
         /// clip's owner outlives playback.
         /// </summary>
-        public static void PlaySE(Tuple<string, AssetLoader, AudioClip> soundData, bool autoRelease)
+        public static void PlaySE(Tuple<string, AssetLoader, AudioClip> soundData, bool autoRelease = true)
         {
             if (soundData.Item3 == null)
             {

@@ -204,7 +204,9 @@ namespace GameEnum
         S,
         A,
         B,
-        C
+        C,
+        // No grade yet; after C, so it ranks below every grade.
+        None
     }
 
     /// <summary>
@@ -629,6 +631,18 @@ namespace GameEnum
         ABILITY,
         CARD_TOP,
         CARD_LIST,
+        // Situations MasterInfo.GetVoiceId falls back to a common voice for when the master has
+        // none; kept after the others so their numbers stay as they were.
+        CHARACTER_PAGE_TRANSIT,
+        BATTLE_START,
+        ARENAN_START,
+        MYPAGE_TRANSIT,
+        AREA_SELECT,
+        STATUS_TRANSIT,
+        QUEST_TRANSIT,
+        STORY_TRANSIT,
+        GACHA_TRANSIT,
+        AREANA_TRANSIT,
     }
 
     public enum WeaponType

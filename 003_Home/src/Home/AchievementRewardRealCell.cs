@@ -7,6 +7,11 @@ namespace Home
 	// アチーブメント報酬リストのリアルセル.
 	public class AchievementRewardRealCell : IntimacyRewardRealCell
 	{
+		// 見出しの高さ・報酬1行の高さ・下の余白(親密度報酬セルと同じ寸法)
+		const int _titlePaddingTop = RewardListVirtualCell.ITEM_START_POS_Y;
+		const int _rewardBottomPadding = RewardListVirtualCell.ITEM_BOTTOM_MARGIN;
+		const int ITEM_CELL_PADDING = IntimacyRewardItem.ITEM_CELL_HEIGHT;
+
 		// セルを生成する.
 		public static AchievementRewardRealCell Create(AchievementRewardRealCell prefab)
 		{
@@ -80,7 +85,7 @@ namespace Home
 		private void SetScoreReward(Network.EventScoreRewardInfo rInfo, float itemAlpha)
 		{
 			_level.text = Localize.Get ("home.quest.achievement_score.point",
-				Utility.ConvertCommaNumberString (rInfo.requiredScore));
+				TalsaRa.Utility.ConvertCommaNumberString (rInfo.requiredScore));
 			_level.alpha = itemAlpha;
 
 			//背景上の相対座標.
@@ -134,6 +139,11 @@ namespace Home
 
 	public class AchievementRewardVirtualCell : IntimacyRewardVirtualCell
 	{
+		const int _titlePaddingTop = RewardListVirtualCell.ITEM_START_POS_Y;
+		const int _rewardBottomPadding = RewardListVirtualCell.ITEM_BOTTOM_MARGIN;
+		const int ITEM_CELL_PADDING = IntimacyRewardItem.ITEM_CELL_HEIGHT;
+		const int CELL_PADDING = CELL_MARGIN;
+
 		public Network.EventScoreRewardInfo scoreReward { get; protected set; }
 		public Network.EventGradeRewardInfo gradeReward { get; protected set; }
 		public bool isObtained { get; protected set; }

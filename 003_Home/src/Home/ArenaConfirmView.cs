@@ -161,7 +161,7 @@ namespace Home
             SetRivalDeck(rivalInfo);
             SetUserDeck(CurrentDeckIndex);
 
-            _arrowSeq = DalnomexCommonAnimation.ArrowAnim(_leftArrow.transform, _rightArrow.transform);
+            _arrowSeq = DalnomexCommonAnimation.ArrowAnim(_leftArrow.transform, _rightArrow.transform, -1);
             _arrowSeq.Play();
         }
 

@@ -42,7 +42,7 @@ namespace Home
 
         public override void OnStart()
         {
-            HomeDisplayBase.RegisterScene(HomeSceneManager.DisplayState.ARENA_REWARD);
+            RegisterScene(HomeSceneManager.DisplayState.ARENA_REWARD);
             base.SetActive(false);
         }
     }

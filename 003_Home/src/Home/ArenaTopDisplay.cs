@@ -285,8 +285,8 @@ namespace  Home {
 		/// </summary>
 		private IEnumerator RecoverBPCoroutine ()
 		{
-			// とりあえずBP回復でポップアップだしておく
-			BPRecoverWindow w = BPRecoverWindow.Create(gameObject, BPRecoverWindow.RecoverType.ARENA);
+			// とりあえずBP回復でポップアップだしておく (1戦に使うBPは1)
+			BPRecoverWindow w = BPRecoverWindow.Create(gameObject, 1);
 			w.AddWindowButton(DalnomexCommonWindowBase.ButtonType.SINGLE_CLOSE, w.Close);
 			w.Open();
 			// Waits one frame at a time until the window is destroyed; the Unity null check turns

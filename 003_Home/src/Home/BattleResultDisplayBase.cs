@@ -418,7 +418,7 @@ namespace Home {
 				}
 				this.winEffectLoader.LoadMainAsset<GameObject> ( DalnomexResourceDefine.Effect.Home.BATTLE_RESULT_WIN_EFFECT, ( isSuccess, asset ) => {
 					if ( asset != null ) {
-						MonoBehaviourExtendSingleton<CachingEffector>.Instance.Prepare ( DalnomexResourceDefine.Effect.Home.BATTLE_RESULT_WIN_EFFECT, asset );
+						MonoBehaviourExtendSingleton<CachingEffector>.Instance.Prepare ( DalnomexResourceDefine.Effect.Home.BATTLE_RESULT_WIN_EFFECT, asset, 1 );
 					}
 
 					loadWinEffect = true;
@@ -437,7 +437,7 @@ namespace Home {
 			}
 			this.levelupEffectLoader.LoadMainAsset<GameObject> ( DalnomexResourceDefine.Effect.Home.BATTLE_RESULT_LVUP, ( isSuccess, asset ) => {
 				if ( asset != null ) {
-					MonoBehaviourExtendSingleton<CachingEffector>.Instance.Prepare ( DalnomexResourceDefine.Effect.Home.BATTLE_RESULT_LVUP, asset );
+					MonoBehaviourExtendSingleton<CachingEffector>.Instance.Prepare ( DalnomexResourceDefine.Effect.Home.BATTLE_RESULT_LVUP, asset, 1 );
 				}
 
 				loadLvUpEffect = true;

@@ -55,7 +55,7 @@ namespace Home
 
             _lunaButton.SetView(CardSellPointSelectButton.ButtonType.LUNA, luna);
             _pointButton.SetView(CardSellPointSelectButton.ButtonType.POINT, point.Item1);
-            DalnomexLabelColor.UpdateLabelColor(_label, hasPoint ? DalnomexLabelColor.ColorType.GRAY : DalnomexLabelColor.ColorType.RED, false);
+            DalnomexLabelColor.UpdateLabelColor(_label, hasPoint ? DalnomexLabelColor.ColorType.NORMAL_GRAY : DalnomexLabelColor.ColorType.DANGER_PINK1, false);
 
             if (point.Item1 > 0)
             {

@@ -37,7 +37,7 @@ namespace Home
             }
         }
 
-        private void SetupTeamMenu(GameObject parent, bool isNew = false)
+        public void SetupTeamMenu(GameObject parent, bool isNew = false)
         {
             // Only one of the two menu styles is shown; isNew picks which one.
             _oldTeamMenu.SetActive(!isNew);
@@ -109,6 +109,39 @@ namespace Home
             }
 
             return c;
+        }
+
+        /// <summary>
+        /// 全キャラクターのセルを並べ、チームメニューを親に付ける
+        /// </summary>
+        public void SetupCharacterList<T>(GameObject parent, System.Action<string> onSelect, CharacterSelectCell.ViewType viewType, List<string> favList) where T : MonoBehaviourExtend, ICharacterSelectCell
+        {
+            var idList = new List<string>();
+            foreach (var chara in DalnomexDataManager.GetMaster().characterList)
+            {
+                idList.Add(chara.characterId);
+            }
+            SetupCharacterList<T>(idList, onSelect, viewType, favList);
+            SetupTeamMenu(parent);
+        }
+
+        /// <summary>
+        /// 指定したキャラクターのセルを上から順に並べる. お気に入りに入っているキャラにはその番号(1から)を付ける.
+        /// </summary>
+        public void SetupCharacterList<T>(List<string> idList, System.Action<string> onSelect, CharacterSelectCell.ViewType viewType = CharacterSelectCell.ViewType.INTIMACY, List<string> favList = null) where T : MonoBehaviourExtend, ICharacterSelectCell
+        {
+            _onDecideChara = onSelect;
+            _cells = new List<GameObject>();
+
+            for (int i = 0; i < idList.Count; i++)
+            {
+                var cInfo = DalnomexDataManager.GetMaster().GetCharacterInfo(idList[i]);
+                int favNum = (favList != null) ? favList.IndexOf(idList[i]) + 1 : -1;
+                T cell = CreateCharacterCell<T>(cInfo, viewType, favNum);
+                cell.transform.localPosition = new Vector3(0f, -CELL_HEIGHT * i, 0f);
+                SetDisableColider(cell);
+                _cells.Add(cell.gameObject);
+            }
         }
 
         public IEnumerator WaitForListReposition()

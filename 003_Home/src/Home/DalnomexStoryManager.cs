@@ -141,7 +141,7 @@ namespace Home
 
                 // ストーリスクリプトが中断されたとしてもここを通るので、直前まで流れていた SE を停止させる
 
-                SoundManager.StopSE();
+                TalsaRa.SoundManager.StopSE();
 
 
 

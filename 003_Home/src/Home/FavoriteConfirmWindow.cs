@@ -17,7 +17,7 @@ namespace Home
 			// Thumbnail shows the card icon of the character's BODY dress.
 			var thumb = DalnomexThumbnailController.Create(_icon, DalnomexThumbnailController.ThumbSize.SIZE_L);
 			var picturePath = DalnomexResourceDefine.Image.GetCardIcon(info.dresses.GetDressId(GameEnum.DressType.BODY));
-			thumb.UpdateCardByAssetName(picturePath);
+			thumb.UpdateReward(picturePath);
 			_label.text = Localize.Get("tutorial.window.favorite_confirm", info.name.ja);
 		}
 	}

@@ -400,7 +400,7 @@ namespace Home
 
             if (_startState == DisplayState.FORCE_STORY)
             {
-                var fsScenario = Dalnomex.LocalData.DalnomexDataManager.GetForceStory().GetForceStory();
+                var fsScenario = DalnomexDataManager.GetForceStory().GetForceStory();
                 var fsp = new ForceStoryParameter(
                     fsScenario
                     , DisplayState.INFORMATION
@@ -617,7 +617,7 @@ namespace Home
 			// The first callback runs while the screen is blacked out and rebuilds the header,
 			// footer, menu, back button, background and help for the target. The second runs once
 			// the change has finished.
-			_changer = Home.DalnomexDisplayChanger.SwitchBlack(currentDisplay,
+			_changer = DalnomexDisplayChanger.SwitchBlack(currentDisplay,
 					targetDisplay
 					, () =>
 					{
@@ -892,7 +892,7 @@ namespace Home
 			string bodyDressKey = null;
 			if (dressDict.TryGetValue(GameEnum.DressType.BODY, out bodyDressKey))
 			{
-				var bodyDress = Dalnomex.LocalData.DalnomexDataManager.GetMaster().GetDressInfo(bodyDressKey);
+				var bodyDress = DalnomexDataManager.GetMaster().GetDressInfo(bodyDressKey);
 				if (bodyDress != null)
 				{
 					body = bodyDress.resourceId;
@@ -902,7 +902,7 @@ namespace Home
 			string hairDressKey = null;
 			if (dressDict.TryGetValue(GameEnum.DressType.HAIR, out hairDressKey))
 			{
-				var hairDress = Dalnomex.LocalData.DalnomexDataManager.GetMaster().GetDressInfo(hairDressKey);
+				var hairDress = DalnomexDataManager.GetMaster().GetDressInfo(hairDressKey);
 				if (hairDress != null)
 				{
 					hair = hairDress.resourceId;
@@ -928,7 +928,7 @@ namespace Home
 			{
 				if (dress1Key != null)
 				{
-					var dress1 = Dalnomex.LocalData.DalnomexDataManager.GetMaster().GetDressInfo(dress1Key);
+					var dress1 = DalnomexDataManager.GetMaster().GetDressInfo(dress1Key);
 					if (dress1 != null)
 					{
 						dressList.Add(dress1.resourceId);
@@ -940,7 +940,7 @@ namespace Home
 			{
 				if (dress2Key != null)
 				{
-					var dress2 = Dalnomex.LocalData.DalnomexDataManager.GetMaster().GetDressInfo(dress2Key);
+					var dress2 = DalnomexDataManager.GetMaster().GetDressInfo(dress2Key);
 					if (dress2 != null)
 					{
 						dressList.Add(dress2.resourceId);
@@ -952,7 +952,7 @@ namespace Home
 			{
 				if (dress3Key != null)
 				{
-					var dress3 = Dalnomex.LocalData.DalnomexDataManager.GetMaster().GetDressInfo(dress3Key);
+					var dress3 = DalnomexDataManager.GetMaster().GetDressInfo(dress3Key);
 					if (dress3 != null)
 					{
 						dressList.Add(dress3.resourceId);
@@ -1116,41 +1116,41 @@ namespace Home
             switch(type)
             {
                 case BGMType.MYPAGE:
-                    bgmFile = Dalnomex.DalnomexResourceDefine.BGM.Home.MYROOM;
+                    bgmFile = Dalnomex.ResourceDefine.BGM.Home.MYROOM;
                     // The current my-page background may supply its own track, which replaces the
                     // default room BGM when it is not empty.
-                    var bgInfo = Dalnomex.LocalData.DalnomexDataManager.GetMaster().GetCurrentMypageBackgroundInfo();
+                    var bgInfo = DalnomexDataManager.GetMaster().GetCurrentMypageBackgroundInfo();
                     if (null != bgInfo && !string.IsNullOrEmpty(bgInfo.bgm))
                     {
                         bgmFile = bgInfo.bgm;
                     }
                     break;
                 case BGMType.QUEST:
-                    bgmFile = Dalnomex.DalnomexResourceDefine.BGM.Battle.BATTLE_QUEST01;
+                    bgmFile = Dalnomex.ResourceDefine.BGM.Battle.BATTLE_QUEST01;
                     break;
                 case BGMType.BATTLE_RESULT:
-                    bgmFile = Dalnomex.DalnomexResourceDefine.BGM.Home.BATTLE_RESULT;
+                    bgmFile = Dalnomex.ResourceDefine.BGM.Home.BATTLE_RESULT;
                     break;
                 case BGMType.CHARACTER_STORY:
-                    bgmFile = Dalnomex.DalnomexResourceDefine.BGM.Home.CHARACTER_STORY;
+                    bgmFile = Dalnomex.ResourceDefine.BGM.Home.CHARACTER_STORY;
                     break;
                 case BGMType.GACHA:
-                    bgmFile = Dalnomex.DalnomexResourceDefine.BGM.Home.GACHA;
+                    bgmFile = Dalnomex.ResourceDefine.BGM.Home.GACHA;
                     break;
                 case BGMType.GACHA_ANIMATION:
-                    bgmFile = Dalnomex.DalnomexResourceDefine.BGM.Home.GACHA_ANIMATION;
+                    bgmFile = Dalnomex.ResourceDefine.BGM.Home.GACHA_ANIMATION;
                     break;
                 case BGMType.MYPAGE_VR:
-                    bgmFile = Dalnomex.DalnomexResourceDefine.BGM.Home.MYPAGE_VR;
+                    bgmFile = Dalnomex.ResourceDefine.BGM.Home.MYPAGE_VR;
                     break;
                 case BGMType.TOWER:
-                    bgmFile = Dalnomex.DalnomexResourceDefine.BGM.Home.TOWER;
+                    bgmFile = Dalnomex.ResourceDefine.BGM.Home.TOWER;
                     break;
                 case BGMType.TOWER_RESULT:
-                    bgmFile = Dalnomex.DalnomexResourceDefine.BGM.Home.TOWER_RESULT;
+                    bgmFile = Dalnomex.ResourceDefine.BGM.Home.TOWER_RESULT;
                     break;
                 case BGMType.END_CONTENT:
-                    bgmFile = Dalnomex.DalnomexResourceDefine.BGM.Home.END_CONTENT;
+                    bgmFile = Dalnomex.ResourceDefine.BGM.Home.END_CONTENT;
                     break;
 
                 // EVENT_TOP leaves bgmFile empty, so whatever BGM is playing carries on.

@@ -21,7 +21,7 @@ public class HomeTutorialManager : TalsaRa.MonoBehaviourExtend
 	{
 		get
 		{
-			User user = DalnomexDataManager.GetUser();
+			Network.IUserInfo user = DalnomexDataManager.GetUser();
 			return user.tutorial;
 		}
 	}

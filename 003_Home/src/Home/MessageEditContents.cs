@@ -24,7 +24,7 @@ namespace Home
 		    _notice2Lbl.text = Localize.Get("profile.message_edit_window.notice2");
 		    // The same validator as the name input filters typed characters before they reach the
 		    // value.
-		    _messageEditInput.onValidate = Utility.InputValidate;
+		    _messageEditInput.onValidate = global::Utility.InputValidate;
 	    }
 
 		public static MessageEditContents Create(GameObject parent)

@@ -356,7 +356,7 @@ public class ItemExtendThumbController : MonoBehaviourExtend,
 			id: _thumbId,
 			name: _thumbName,
 			description: _thumbDescription,
-			contentType: _contentType);
+			type: _contentType);
 		
 		window.AddWindowButton(DalnomexCommonWindowBase.ButtonType.SINGLE_CLOSE,
 			delegate() { window.Close(); });

@@ -20,7 +20,7 @@ namespace Home
 	    {
 		    // Set in Start rather than Awake, so the validator is in place only after the first
 		    // frame the object is active.
-		    _nameInput.onValidate = Utility.InputValidate;
+		    _nameInput.onValidate = global::Utility.InputValidate;
 	    }
 
 	    public static NameChangeContents Create(GameObject parent)

@@ -21,7 +21,7 @@ namespace Home
             {
                 if (_listPanel == null)
                 {
-                    _listPanel = listArea.gameObject.WeakAddComponent<UIPanel>();
+                    _listPanel = _listArea.gameObject.WeakAddComponent<UIPanel>();
                 }
                 return _listPanel;
             }
@@ -51,30 +51,30 @@ namespace Home
             _scrlBg.gameObject.SetActive(true);
 
             // セルの生成
-            listArea.ListClear();
-            listArea.ScrollEnable = false;
+            _listArea.ListClear();
+            _listArea.ScrollEnable = false;
             // -1 marks no row as shown yet, so the first sort and initialize bind every reused
             // row.
-            startIndex = -1;
+            _startIndex = -1;
             // Only CELL_COUNT rows are created and recycled across all rewards, so the row count
             // does not grow with the list.
             for (int i = 0; i < CELL_COUNT; ++i)
             {
                 var cell = StoryRewardRealCell.Create(_rewardPrefab);
-                listArea.CellAdd(cell);
+                _listArea.CellAdd(cell);
             }
 
             // 仮想セル
-            virtualRewards = new List<TalsaRa.ListVirtualCellBase>();
+            _virtualRewards = new List<TalsaRa.ListVirtualCellBase>();
             // An empty reward list gives no virtual cells, and the reused rows stay unbound.
             for (int i = 0; i < rewards.Count; ++i)
             {
-                virtualRewards.Add(new StoryRewardVirtualCell(i, rewards[i]));
+                _virtualRewards.Add(new StoryRewardVirtualCell(i, rewards[i]));
             }
 
-            listArea.SetVirtualCellList(virtualRewards);
-            listArea.SortUpdate();
-            listArea.SetInitialize();
+            _listArea.SetVirtualCellList(_virtualRewards);
+            _listArea.SortUpdate();
+            _listArea.SetInitialize();
         }
 
         /// <summary>
@@ -93,8 +93,8 @@ namespace Home
             Rect rect = new Rect( -size.x / 2 + left_top.x,
                                   -size.y / 2 + left_top.y,
                                   size.x, size.y);
-            listArea.DragRect = rect;
-            listArea.ViewRect = rect;
+            _listArea.DragRect = rect;
+            _listArea.ViewRect = rect;
         }
 
     }
@@ -127,7 +127,7 @@ namespace Home
             int offset = StoryRewardVirtualCell.ITEM_POS_Y;
             IntimacyRewardItem item = _CreateCell();
             // Only the first entry of the reward info list is shown, so each row holds one item.
-            item.SetupCellParam(Network.RewardHelper.GetRewardInfoList(castData.reward)[0], false);
+            item.SetupCellParam(Network.RewardHelper.GetRewardInfoList(castData.reward)[0]);
             item.SetVerticalAnchor(transform, offset);
             items.Add(item);
 

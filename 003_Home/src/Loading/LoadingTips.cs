@@ -2,6 +2,7 @@ using System;
 using TalsaRa;
 using Network;
 using UnityEngine;
+using InvokeExtension = TalsaRa.InvokeExtension;
 
 namespace Loading
 {

@@ -38,6 +38,13 @@ namespace Network
         /// </summary>
         private int _sequence;
 
+        /// <summary>
+        /// Sequences for APIs that follow the main one (sequence 0): first the checks and lists it
+        /// changes, then the lists that follow those.
+        /// </summary>
+        protected const int UPDATABLE_API_ID = 1;
+        protected const int UPDATABLE_API_ID2 = 2;
+
 
         private List<ApiMethod<DalnomexResponseDto>> _apiList;
         /// <summary>

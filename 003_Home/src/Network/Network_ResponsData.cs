@@ -647,7 +647,7 @@ namespace Network {
 		public bool hideEar{
 			get{
 				foreach( string dressId in _dresses.Values ){
-					TalsaRa.DressInfo info = DalnomexDataManager .GetMaster().GetDressInfo( dressId );
+					Network.DressInfo info = DalnomexDataManager .GetMaster().GetDressInfo( dressId );
 					// Any single dress that hides the ears is enough; unknown dress ids are
 					// skipped.
 					if( info != null && info.hideEar ){
@@ -665,7 +665,7 @@ namespace Network {
 		public bool hideTail{
 			get{
 				foreach( string dressId in _dresses.Values ){
-					TalsaRa.DressInfo info = DalnomexDataManager .GetMaster().GetDressInfo( dressId );
+					Network.DressInfo info = DalnomexDataManager .GetMaster().GetDressInfo( dressId );
 					if( info != null && info.hideTail ){
 						return true;
 					}
@@ -1030,7 +1030,7 @@ namespace Network {
 		public bool hideEar{
 			get{
 				foreach( string dressId in _dresses.Values ){
-					TalsaRa.DressInfo info = DalnomexDataManager .GetMaster().GetDressInfo( dressId );
+					Network.DressInfo info = DalnomexDataManager .GetMaster().GetDressInfo( dressId );
 					if( info != null && info.hideEar ){
 						return true;
 					}
@@ -1046,7 +1046,7 @@ namespace Network {
 		public bool hideTail{
 			get{
 				foreach( string dressId in _dresses.Values ){
-					TalsaRa.DressInfo info = DalnomexDataManager .GetMaster().GetDressInfo( dressId );
+					Network.DressInfo info = DalnomexDataManager .GetMaster().GetDressInfo( dressId );
 					if( info != null && info.hideTail ){
 						return true;
 					}

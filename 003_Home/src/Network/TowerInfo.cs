@@ -129,6 +129,11 @@ namespace Network {
 		public int ranking{ get { return (int)dto.ranking; } }
 		public int score{ get { return (int)dto.score; } }
 		public UserCardInfo card{ get; private set; }
+
+		// リーダーカード (the card of the row)
+		public string leaderCardId{ get { return card.cardId; } }
+		public int leaderCardPhase{ get { return card.phase; } }
+		public int leaderCardLevel{ get { return card.level; } }
 	}
 
 	/// <summary>

@@ -170,6 +170,9 @@ namespace Network {
 		/// Set once in the constructors; abilityParams is non-null only for main cards.
 		/// </summary>
 		public UserCardInfo card { get; private set; }
+		public string cardId { get { return card.cardId; } }
+		public int phase { get { return card.phase; } }
+		public int level { get { return card.level; } }
 		public ParameterInfo parameter { get; private set; }
 		public ParameterInfo abilityParams { get; private set; }
 	}

@@ -74,7 +74,7 @@ namespace Network {
 		/// when the slot is empty or unknown.
 		/// </summary>
 		public UserAbilityInfo GetAbilityInfo(int index) {
-			var targetSlot = Home.AbilityHelper.GetSetPositionName(index);
+			var targetSlot = AbilityHelper.GetSetPositionName(index);
 
 			for (int i = 0; i < this.abilities.Count; i++) {
 				var abilitiesItem = this.abilities[i];

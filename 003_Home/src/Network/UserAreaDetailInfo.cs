@@ -33,11 +33,11 @@ namespace Network {
 		public void Setup() {
 			// ステージ存在状況
 			Dictionary<GameEnum.Difficulty, GameEnum.StageDifficultyStatus> status = new Dictionary<GameEnum.Difficulty, GameEnum.StageDifficultyStatus>();
-			// Difficulties with stages start as NOT_CLEAR and those without as NONE; CheckClear
+			// Difficulties with stages start as CLOSE and those without as NOTHING; CheckClear
 			// then raises them to OPEN or CLEAR.
-			status.Add(GameEnum.Difficulty.NORMAL, this.area.HasStage(GameEnum.Difficulty.NORMAL) ? GameEnum.StageDifficultyStatus.NOT_CLEAR : GameEnum.StageDifficultyStatus.NONE);
-			status.Add(GameEnum.Difficulty.HARD, this.area.HasStage(GameEnum.Difficulty.HARD) ? GameEnum.StageDifficultyStatus.NOT_CLEAR : GameEnum.StageDifficultyStatus.NONE);
-			status.Add(GameEnum.Difficulty.HELL, this.area.HasStage(GameEnum.Difficulty.HELL) ? GameEnum.StageDifficultyStatus.NOT_CLEAR : GameEnum.StageDifficultyStatus.NONE);
+			status.Add(GameEnum.Difficulty.NORMAL, this.area.HasStage(GameEnum.Difficulty.NORMAL) ? GameEnum.StageDifficultyStatus.CLOSE : GameEnum.StageDifficultyStatus.NOTHING);
+			status.Add(GameEnum.Difficulty.HARD, this.area.HasStage(GameEnum.Difficulty.HARD) ? GameEnum.StageDifficultyStatus.CLOSE : GameEnum.StageDifficultyStatus.NOTHING);
+			status.Add(GameEnum.Difficulty.HELL, this.area.HasStage(GameEnum.Difficulty.HELL) ? GameEnum.StageDifficultyStatus.CLOSE : GameEnum.StageDifficultyStatus.NOTHING);
 			this.status = status;
 
 			Dictionary<GameEnum.Difficulty, int> clearRate = new Dictionary<GameEnum.Difficulty, int>();

@@ -140,6 +140,11 @@ namespace ScriptEngine
             SetPosition(new Vector2(x, y));
         }
 
+        public void SetSize(float width, float height)
+        {
+            GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
+        }
+
         public Vector2 GetScale()
         {
             return transform.localScale;

@@ -32,10 +32,5 @@ namespace ScriptEngine
         {
             Target.color = color;
         }
-
-        public void SetSize(float width, float height)
-        {
-            Target.rectTransform.sizeDelta = new Vector2(width, height);
-        }
     }
 }

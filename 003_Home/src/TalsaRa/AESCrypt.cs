@@ -44,6 +44,14 @@ namespace TalsaRa
 			}
 		}
 
+		/// <summary>
+		/// Encrypt, as Base64 text (LoggerManager writes encrypted lines this way).
+		/// </summary>
+		public string EncryptBase64(byte[] src)
+		{
+			return System.Convert.ToBase64String(Encrypt(src));
+		}
+
 		public byte[] Decrypt(byte[] src)
 		{
 			using (var aes = Create())

@@ -12,6 +12,16 @@ namespace TalsaRa
 		public const int SE_LAYER_MAX = 16 ;
 		public const int SE_AUTO_LAYER_MAX = 8 ;
 		public const int VOICE_LAYER_MAX = 3 ;
+
+		/// <summary>
+		/// The fixed SE layers (above the SE_AUTO_LAYER_MAX searched ones) that the UI plays on:
+		/// 9 for UI sounds such as a tab change, 10 for UI events such as a popup.
+		/// </summary>
+		public enum SESlotType
+		{
+			UI = 9,
+			UI_EVENT = 10,
+		}
         public static readonly string SOUND_DEFINE_FILE = "SoundDefine";
 
 		//----------------------------------------------------------------------

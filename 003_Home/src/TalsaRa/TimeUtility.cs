@@ -37,6 +37,13 @@ namespace TalsaRa
 			return (ulong)(utc - UNIX_EPOCH).TotalMilliseconds;
 		}
 
+		public const string DEFAULT_DATE_FORMAT = "yyyy/MM/dd HH:mm";
+
+		public static string ChangeDateTimeToString(DateTime date)
+		{
+			return ChangeDateTimeToString(DEFAULT_DATE_FORMAT, date);
+		}
+
 		public static string ChangeDateTimeToString(string format, DateTime date)
 		{
 			return date.ToString(format);

@@ -33,5 +33,10 @@ namespace Dalnomex.Api
         public int sum;
         [MessagePackMember(5)]
         public ArenaGetRivalsRivalsCardsResponseData[] cards;
+        /// <summary>
+        /// カードの平均Lv
+        /// </summary>
+        [MessagePackMember(6)]
+        public int average_level;
     }
 }

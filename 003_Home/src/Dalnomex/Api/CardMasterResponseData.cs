@@ -51,6 +51,33 @@ namespace Dalnomex.Api {
         public string material;
         [MessagePackMember(14)]
         public int sequence;
+        /// <summary>
+        /// 売却ポイント
+        /// </summary>
+        [MessagePackMember(15)]
+        public int sell_point;
+        /// <summary>
+        /// 武器リソースID
+        /// </summary>
+        [MessagePackMember(16)]
+        public string weapon_resource_id;
+        /// <summary>
+        /// 初期パラメータ (Lv1)
+        /// </summary>
+        [MessagePackMember(17)]
+        public CardInitialParameterResponseData initial_parameter;
+    }
+
+    [Serializable]
+    public class CardInitialParameterResponseData {
+        [MessagePackMember(0)]
+        public int health;
+        [MessagePackMember(1)]
+        public int attack;
+        [MessagePackMember(2)]
+        public int defense;
+        [MessagePackMember(3)]
+        public int speed;
     }
 
     /// <summary>

@@ -5,6 +5,7 @@ namespace Dalnomex.Api
 	/// <summary>
 	/// The indices fix the wire order; leader is at 3.
 	/// </summary>
+	[System.Serializable]
 	public class CharacterSkillsDto
 	{
 		#region シリアライズデータ
@@ -16,6 +17,11 @@ namespace Dalnomex.Api
 		public string skill3;
 		[MessagePackMember(3)]
 		public string leader;
+		/// <summary>
+		/// 通常攻撃のスキルID (always level 1 in battle)
+		/// </summary>
+		[MessagePackMember(4)]
+		public string skill0;
         #endregion
     }
 }

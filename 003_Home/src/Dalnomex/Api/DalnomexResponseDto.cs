@@ -383,5 +383,31 @@ namespace Dalnomex.Api
         public VrkaraokeGetResponseDto vrkaraokeGet;
         [MessagePackMember(186)]
         public VrkaraokeStartResponseDto vrkaraokeStart;
+        [MessagePackMember(187)]
+        public TrainingMultiStartResponseDto trainingMultiStart;
+        [MessagePackMember(188)]
+        public TrainingShortcutResponseDto trainingShortcut;
+        [MessagePackMember(189)]
+        public TrainingStartResponseDto trainingStart;
+        [MessagePackMember(190)]
+        public TutorialAssetListResponseDto tutorialAssetList;
+        [MessagePackMember(191)]
+        public TutorialProceedResponseDto tutorialProceed;
+        [MessagePackMember(192)]
+        public TutorialStoryStartResponseDto tutorialStoryStart;
+        [MessagePackMember(193)]
+        public UserBanResponseDto userBan;
+        [MessagePackMember(194)]
+        public UserChangeBirthdayResponseDto userChangeBirthday;
+        [MessagePackMember(195)]
+        public UserChangeMessageResponseDto userChangeMessage;
+        [MessagePackMember(196)]
+        public UserChangeNameResponseDto userChangeName;
+        [MessagePackMember(197)]
+        public UserCheckInterruptedDataResponseDto userCheckInterruptedData;
+        [MessagePackMember(198)]
+        public UserMarkStoreReviewResponseDto userMarkStoreReview;
+        [MessagePackMember(199)]
+        public UserTrainingResponseDto userTraining;
     }
 }

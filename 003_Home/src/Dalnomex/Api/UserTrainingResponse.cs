@@ -38,4 +38,30 @@ namespace Dalnomex.Api
 		[MessagePackMember(1)]
 		public int shortcut;
 	}
+
+	/// <summary>
+	/// Hands data.userTraining to the callback.
+	/// </summary>
+	public class UserTrainingResponse : TalsaRa.Proteus.IApiResponseMethod<DalnomexResponseDto>
+	{
+		private Action<UserTrainingResponseDto> _onSuccess;
+
+		public UserTrainingResponse(Action<UserTrainingResponseDto> onSuccess)
+		{
+			_onSuccess = onSuccess;
+		}
+
+		public void OnSuccess(DalnomexResponseDto data)
+		{
+			if (_onSuccess != null)
+			{
+				_onSuccess(data.userTraining);
+			}
+		}
+
+		public DalnomexResponseDto DebugResponse()
+		{
+			return null;
+		}
+	}
 }

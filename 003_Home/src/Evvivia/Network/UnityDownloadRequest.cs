@@ -61,7 +61,9 @@ namespace Evvivia.Network
 							yield break;
 						}
 					}
-					if (_req.isError) {
+					// isError is set for system errors only; an HTTP error status (e.g. 404) shows in
+					// responseCode, and ConvertErrorCode below maps it.
+					if (_req.isError || _req.responseCode >= 400) {
 						if (!CanReach ()) {
 							yield break;
 						}
@@ -74,6 +76,12 @@ namespace Evvivia.Network
 							                                    _req.error));
 
 					} else {
+						// As in HttpDownloadRequest, a file handler's writer thread is waited for, so its
+						// error and hash are final when the result is read.
+						var fileHandler = _req.downloadHandler as DownloadHandlerFile;
+						while (fileHandler != null && !fileHandler.IsDone) {
+							yield return null;
+						}
 						SetResult (_req.downloadHandler as T, null);
 					}
 				} finally {

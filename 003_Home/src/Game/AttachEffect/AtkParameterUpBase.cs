@@ -1,4 +1,3 @@
-using DalnomexResourceDefine = Dalnomex.ResourceDefine;
 
 namespace Game.AttachEffect
 {

@@ -1,4 +1,3 @@
-using DalnomexResourceDefine = Dalnomex.ResourceDefine;
 
 using Game.Log;
 

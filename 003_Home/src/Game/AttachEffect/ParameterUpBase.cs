@@ -1,4 +1,3 @@
-using DalnomexResourceDefine = Dalnomex.ResourceDefine;
 
 using Game.Log;
 
@@ -49,7 +48,7 @@ namespace Game.AttachEffect
         /// </summary>
         protected virtual int _AdjustmentFactor(bool isMain, GameEnum.SkillEffectValueType valueType)
         {
-            if (valueType == GameEnum.SkillEffectValueType.ADD && !isMain) return 0;
+            if (valueType == GameEnum.SkillEffectValueType.FIXED_VALUE && !isMain) return 0;
             return 1;
         }
 

@@ -1,4 +1,5 @@
 using TalsaRa;
+using DebugString;
 using Game.AttachEffect;
 using System;
 using System.Collections.Generic;

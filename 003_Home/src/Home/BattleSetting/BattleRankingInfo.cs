@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Network;
 using TalsaRa;
 using DG.Tweening;
-using MessagePack;
 using static DalnomexCommonAnimation;
 using Dalnomex.Api;
 using System.Linq;

@@ -77,10 +77,10 @@ namespace Home.BattleSetting
 				totalScore.leftAnchor.absolute = 246;
 			}
 			totalScore.UpdateAnchors();
-			totalScore.text = Localize.Get("home.quest.achievement_score.point", Utility.ConvertCommaNumberString(eventData.score));
+			totalScore.text = Localize.Get("home.quest.achievement_score.point", TalsaRa.Utility.ConvertCommaNumberString(eventData.score));
 
 			// 必要スコア
-			requireScore.text = Localize.Get("home.quest.achievement_score.point", Utility.ConvertCommaNumberString(eventData.GetShortageScore()));
+			requireScore.text = Localize.Get("home.quest.achievement_score.point", TalsaRa.Utility.ConvertCommaNumberString(eventData.GetShortageScore()));
 			// Resize to the new text first so printedSize matches it. The left anchor then sits
 			// the printed width plus 8 px to the left, so a 100 px wide text gives -108.
 			requireScore.MakePixelPerfect();

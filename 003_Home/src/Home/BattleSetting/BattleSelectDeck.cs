@@ -519,9 +519,9 @@ namespace Home.BattleSetting
 			// The enum steps are bounded by maxDeckType. A right flick goes to the previous deck
 			// and a left flick to the next.
 			if(flip)
-				nextDeckType = Utility.PrevEnumValue(currentDeckType, this.userDecks.maxDeckType);
+				nextDeckType = global::Utility.PrevEnumValue(currentDeckType, this.userDecks.maxDeckType);
 			else
-				nextDeckType = Utility.NextEnumValue(currentDeckType, this.userDecks.maxDeckType);
+				nextDeckType = global::Utility.NextEnumValue(currentDeckType, this.userDecks.maxDeckType);
 
 			SoundManager.PlaySE(DalnomexResourceDefine.SE.Common.GROUP_NAME, DalnomexResourceDefine.SE.Common.SWIPE);
 			changeDeckCoroutine = StartCoroutine(ChangeDeck(nextDeckType, flip));

@@ -265,7 +265,7 @@ namespace Home.BattleSetting
 			}
 			
 			// 通常クエストの場合はスタミナチェックを行う
-			if (cell.stage.mode.type == StageModeType.QUEST)
+			if (cell.stage.mode.type == GameEnum.StageMode.QUEST)
 			{
 				int consumptionStamina = cell.stage.consumptionStamina;
 				// Only quest-mode stages check stamina. Story stages go straight to

@@ -188,7 +188,7 @@ namespace Home.BattleSetting
 			// 最高階でない場合はnull
 			if( stageScoreInfo != null )
 			{
-				var scoreStr = Localize.Get("tower.score.value", Utility.ConvertCommaNumberString( stageScoreInfo.score ));
+				var scoreStr = Localize.Get("tower.score.value", TalsaRa.Utility.ConvertCommaNumberString( stageScoreInfo.score ));
 
 				// 状態に応じて見出しを切り替える（ステージ進捗はステージクエストなので除外すること）
 				switch( stageInfo.questType )

@@ -156,7 +156,7 @@ namespace Home.BattleSetting
 				
 			// 状態に応じて見出しを切り替える
 			var stageInfo = DalnomexDataManager.GetMaster().GetStageInfo( battleSettingDisplay.selectedStageId );
-			var scoreStr = Localize.Get("tower.score.value", Utility.ConvertCommaNumberString( winnerDeck.score ) );
+			var scoreStr = Localize.Get("tower.score.value", TalsaRa.Utility.ConvertCommaNumberString( winnerDeck.score ) );
 			switch( stageInfo.questType )
 			{
 			// Only TOWER has its own label here; TOWER_BB falls to default, unlike the stage

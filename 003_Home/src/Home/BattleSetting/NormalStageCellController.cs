@@ -150,9 +150,9 @@ namespace Home.BattleSetting
 				this.lockedScreen.Enable(QuestHelper.GetLockedDescription(stage));
 				var condition = stage.conditions == null ? null : stage.conditions.stage_not_cleared;
 				// A failed condition gives the full lock with the background dimmed to 0.3.
-				// Otherwise the gray lock is used at full alpha.
+				// Otherwise the check type is used at full alpha.
 				var islock = !DalnomexConditionUtility.CheckCondition(condition);
-				this.lockedScreen.SetType(islock ? ListCellLockedScreen.LockType.LOCK : ListCellLockedScreen.LockType.LOCK_GRAY);
+				this.lockedScreen.SetType(islock ? ListCellLockedScreen.LockType.LOCK : ListCellLockedScreen.LockType.CHECK);
 				bgWidget.alpha = islock ? 0.3f : 1.0f;
 			}
 
@@ -182,7 +182,7 @@ namespace Home.BattleSetting
             this.clearBg.gameObject.SetActive(userStage.status == UserStageStatusType.CLEAR);
 
 			//NEWアイコン
-			this.newSprite.gameObject.SetActive(userStage.status == UserStageStatusType.NONE && userStage.isChallengeable);
+			this.newSprite.gameObject.SetActive(userStage.status == UserStageStatusType.NOT_CALLENGE && userStage.isChallengeable);
 
 			//サポートキャラなし
 			this.noSupporter.gameObject.SetActive(stage.mode.isNoSupport);

@@ -239,7 +239,7 @@ namespace Home.BattleSetting
 			if (userStage.isChallengeable) {
 				lockedScreen.Disable();
 			} else {
-				lockedScreen.Enable(stage.GetLockedDescription());
+				lockedScreen.Enable(QuestHelper.GetLockedDescription(stage));
 			}
 			
 			
@@ -270,7 +270,7 @@ namespace Home.BattleSetting
 			}
 			
 			// The new badge needs a stage that is selectable, not cleared, and open to challenge.
-			newIcon.gameObject.SetActive(userStage.status == UserStageStatusType.SELECTABLE && userStage.isChallengeable);
+			newIcon.gameObject.SetActive(userStage.status == UserStageStatusType.NOT_CALLENGE && userStage.isChallengeable);
 			
 			noSupporter.gameObject.SetActive(stage.mode.isNoSupport);
 		}

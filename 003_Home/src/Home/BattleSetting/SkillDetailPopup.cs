@@ -39,7 +39,7 @@ namespace Home.BattleSetting
 		{
 			// Without a thumbnail the mask icon stays where it was last placed, and level 1 is
 			// used.
-			Show(skill, 1, null);
+			Show(skill, 1, (DalnomexThumbnailController)null);
 		}
 		public void Show(SkillInfo skill, DalnomexThumbnailController thumb)
 		{

@@ -60,7 +60,7 @@ namespace Home.BattleSetting
 			if (userStage.isChallengeable) {
 				lockedScreen.Disable();
 			} else {
-				lockedScreen.Enable(stage.GetLockedDescription());
+				lockedScreen.Enable(QuestHelper.GetLockedDescription(stage));
 			}
 			
 			// Created once per cell and reused by later Setup calls.
@@ -84,7 +84,7 @@ namespace Home.BattleSetting
 			clearBg.gameObject.SetActive(userStage.status == UserStageStatusType.CLEAR);
 			clearIcon.gameObject.SetActive(userStage.status == UserStageStatusType.CLEAR);
 			// The new badge appears only for a selectable stage that is open to challenge.
-			newSprite.gameObject.SetActive(userStage.status == UserStageStatusType.SELECTABLE && userStage.isChallengeable);
+			newSprite.gameObject.SetActive(userStage.status == UserStageStatusType.NOT_CALLENGE && userStage.isChallengeable);
 		}
 
 		/// <summary>

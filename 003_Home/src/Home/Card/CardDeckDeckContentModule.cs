@@ -1,6 +1,7 @@
 using TalsaRa;
 using System.Collections.Generic;
 using UnityEngine;
+using DG.Tweening;
 
 namespace Home.Card
 {

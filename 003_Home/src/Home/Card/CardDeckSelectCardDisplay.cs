@@ -423,7 +423,7 @@ namespace Home.Card
             yield return null;
 
             // スライドイン
-            this._seq = DalnomexCommonAnimation.CommonTransition.FadeSlideIn(GetRealCellWidgets(), isItrerum: false);
+            this._seq = DalnomexCommonAnimation.CommonTransition.FadeSlideIn(GetRealCellWidgets());
             this._seq.AppendCallback(() =>
             {
                 busy = false;

@@ -217,7 +217,7 @@ namespace Home.Card
                 // 空だったらサブも空
                 foreach (CardDeckCardMemberModule module in subCards)
                 {
-                    module.Setup(false);
+                    module.Setup(false, null);
                 }
 
                 return;

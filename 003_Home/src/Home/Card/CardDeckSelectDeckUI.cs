@@ -2,6 +2,7 @@ using TalsaRa;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using DG.Tweening;
 
 namespace Home.Card
 {

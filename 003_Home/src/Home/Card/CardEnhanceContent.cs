@@ -24,8 +24,8 @@ namespace Home.Card
 
 		public void SetContent(CardEnhanceDisplay.EnhanceType type , int num, bool isSkillUp)
 		{
-			// Any type other than CARD uses the item message.
-			if(type == CardEnhanceDisplay.EnhanceType.CARD)
+			// Any type other than MEMBER uses the item message.
+			if(type == CardEnhanceDisplay.EnhanceType.MEMBER)
 			{
 				label.text = Localize.Get("home.card_enhance.confirm_message",num);
 			}

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using static Dalnomex.ResourceDefine.SE;
+using static DalnomexResourceDefine.SE;
 using TalsaRa;
 using DG.Tweening;
 using Spine;

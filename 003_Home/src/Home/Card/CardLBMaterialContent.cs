@@ -37,7 +37,7 @@ namespace Home.Card
 			DalnomexThumbnailController thumb = DalnomexThumbnailController.Create(thumbParent,DalnomexThumbnailController.ThumbSize.SIZE_M);
 			thumb.UpdateItem(item,new ItemExtendThumbController.ExtendItemParam(ItemExtendThumbController.ItemExtendType.VALUE,userQuantity.ToString(),needQuantity.ToString()));
 			// Owning fewer than needed shows the count in the error colour.
-			thumb.UpdateItemExpandLabel(userQuantity < needQuantity ? DalnomexLabelColor.ColorType.STATUS_ERROR : DalnomexLabelColor.ColorType.STATUS_STRONG);
+			thumb.UpdateItemExpandLabel(userQuantity < needQuantity ? DalnomexLabelColor.ColorType.DANGER_PINK1_NUM : DalnomexLabelColor.ColorType.NORMAL_WHITE2_NUM);
 			// The button needs the window set in Create; calling SetContent on a content built
 			// without it fails here.
 			gotoButton.onClick = window.OnClickChangeDisplay;

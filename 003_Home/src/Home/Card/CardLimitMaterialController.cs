@@ -70,7 +70,7 @@ namespace Home.Card
             materialThumb.UpdateItem(item, itemParam);
             // The count label turns pink when the owned quantity is below the required one, e.g. 3
             // owned against 5 needed.
-            materialThumb.UpdateItemExpandLabel(userQuantity < needQuantity ? DalnomexLabelColor.ColorType.DANGER_PINK2_NORMAL : DalnomexLabelColor.ColorType.NORMAL_BLACK2_NORMAL);
+            materialThumb.UpdateItemExpandLabel(userQuantity < needQuantity ? DalnomexLabelColor.ColorType.DANGER_PINK2 : DalnomexLabelColor.ColorType.NORMAL_GRAY);
             materialThumb.gameObject.SetActive(true);
 
             materialThumb.button.enabledCollider = true;

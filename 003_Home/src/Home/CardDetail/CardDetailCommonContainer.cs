@@ -67,11 +67,11 @@ namespace Home.CardDetail
 				lockBalloon.alpha = lockBalloonText.alpha = 0;
 				lockBalloonText.enabled = lockBalloon.enabled = true;
 				DOTween.Sequence()
-					.Append(DOTween.To(() => lockBalloon.alpha, (a) => lockBalloon.alpha = a, 1f, 0.3f)
-							.Join(DOTween.To(() => lockBalloonText.alpha, (a) => lockBalloonText.alpha = a, 1f, 0.3f)))
+					.Append(DOTween.To(() => lockBalloon.alpha, (a) => lockBalloon.alpha = a, 1f, 0.3f))
+							.Join(DOTween.To(() => lockBalloonText.alpha, (a) => lockBalloonText.alpha = a, 1f, 0.3f))
 					.AppendInterval(3f)
-					.Append(DOTween.To(() => lockBalloon.alpha, (a) => lockBalloon.alpha = a, 0f, 0.3f)
-							.Join(DOTween.To(() => lockBalloonText.alpha, (a) => lockBalloonText.alpha = a, 0f, 0.3f)))
+					.Append(DOTween.To(() => lockBalloon.alpha, (a) => lockBalloon.alpha = a, 0f, 0.3f))
+							.Join(DOTween.To(() => lockBalloonText.alpha, (a) => lockBalloonText.alpha = a, 0f, 0.3f))
 					.AppendCallback(() => lockBalloonText.enabled = lockBalloon.enabled = false)
 					.Play();
 			}

@@ -47,7 +47,7 @@ namespace Home.CardDetail
                 thumb.button.onLongPress = GetLongPressAction(i);
 
                 // 個別詳細のアイコン長押し時間はゲームデファインを継承
-                if (this.mode == CardDetailUIMode.CARD_INFO)
+                if (this.mode == CardDetailUIMode.SKILL)
                 {
                     thumb.button.longPressThresholdTime = GameDefine.SKILL_ICON_LONG_PRESS_TIME;
                 }

@@ -170,7 +170,7 @@ namespace Home.CardDetail
 			busy = true;
 			// The local lock state changes only after the request coroutine returns, asking for
 			// the opposite of the current state.
-			yield return new CardChangeStatusConnection(param.userCardId, !param.locked);
+			yield return new Network.CardChangeStatusConnection(param.userCardId, !param.locked);
 
 			param.ChangeLockStatus(!param.locked);
 			this.commonContainer.ChangeLockStatus(param.locked);

@@ -313,7 +313,7 @@ namespace Home.Character
 
 			// キャラクターモデルを用意
 			var isModelLoading = true;
-			var charaModel = new CharacterModelSet();
+			var charaModel = new global::Character.CharacterModelSet();
 			charaModel.CreateModelSetBase(this._selectedCharacterId).AttachUserDresses(true);
 			// Stored so OnHomeDisableComplete destroys this same slot.
 			_characterIndex = CharacterManager.Instance.GetFreeModelIndex();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using DG.Tweening;
 using System.Collections;
 using Network;
 using System.Collections.Generic;
@@ -159,7 +160,7 @@ namespace Home.Character
 
         void _OnScrollStarted()
         {
-            SoundManager.PlaySE(DalnomexResourceDefine.SE.Common.GROUP_NAME
+            TalsaRa.SoundManager.PlaySE(DalnomexResourceDefine.SE.Common.GROUP_NAME
                 , DalnomexResourceDefine.SE.Common.SWIPE);
 
             if(OnScrollStarted != null)

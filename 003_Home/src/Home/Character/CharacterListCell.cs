@@ -99,14 +99,14 @@ namespace Home.Character
             // Unknown characters play the error sound and cannot be opened.
             if(IsUnknown)
             {
-                SoundManager.PlaySE(DalnomexResourceDefine.SE.Common.GROUP_NAME
+                TalsaRa.SoundManager.PlaySE(DalnomexResourceDefine.SE.Common.GROUP_NAME
                     , DalnomexResourceDefine.SE.Common.ERROR);
                 return;
             }
 
             if(ClickAction != null)
             {
-                SoundManager.PlaySE(DalnomexResourceDefine.SE.Common.GROUP_NAME
+                TalsaRa.SoundManager.PlaySE(DalnomexResourceDefine.SE.Common.GROUP_NAME
                     , DalnomexResourceDefine.SE.Common.OK);
                 ClickAction(CharacterId);
             }

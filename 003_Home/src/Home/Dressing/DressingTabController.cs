@@ -23,7 +23,7 @@ namespace Home.Dressing
 		private DressScrollViewController _scrollView = null;
 
 		[SerializeField]
-		private TabType _type = TabType.HAT;
+		private TabType _type = TabType.DRESS;
 
 		public Action<DressingTabController> onTabChange;
 

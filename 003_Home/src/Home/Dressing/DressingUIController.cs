@@ -249,9 +249,9 @@ namespace Home.Dressing
 			// 装着表示は、押されたアイコン以外、一旦解除する
 			if (_tabInfo.TryGetValue(_tabType, out tabInfo))
 			{
-				// With UNDRESS, no equip marks are cleared, and only the description hint may
+				// With REMOVE, no equip marks are cleared, and only the description hint may
 				// appear.
-				if(equip != GameEnum.DressingType.UNDRESS)
+				if(equip != GameEnum.DressingType.REMOVE)
 				{
 					// 対象のタブを取る
 					List<DressRealCell> icons = tabInfo.icons;
@@ -283,7 +283,7 @@ namespace Home.Dressing
 				// 装着表示にする
 				equipedIcon.CreateEquip();
 			}
-			else if(equip == GameEnum.DressingType.UNDRESS)
+			else if(equip == GameEnum.DressingType.REMOVE)
 			{
 				// The hint shows for an icon that is not equipped, or for any type other than
 				// NONE. An equipped NONE-type icon shows nothing.

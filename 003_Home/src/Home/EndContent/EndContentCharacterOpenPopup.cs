@@ -50,7 +50,7 @@ namespace Home.EndContent
 
 			beforeLabel.text = quantity.ToString();
 			afterLabel.text = (quantity - requiredConsumptionItem.quantity).ToString();
-			DalnomexLabelColor.UpdateLabelColor(afterLabel, quantity < requiredConsumptionItem.quantity ? DalnomexLabelColor.ColorType.RED : DalnomexLabelColor.ColorType.NORMAL);
+			DalnomexLabelColor.UpdateLabelColor(afterLabel, quantity < requiredConsumptionItem.quantity ? DalnomexLabelColor.ColorType.DANGER_PINK1_NUM : DalnomexLabelColor.ColorType.NORMAL_WHITE2_NUM);
 
 			iconTexture.LoadAsset(string.Format("{0}_{1}", "img_item", requiredConsumptionItem.item_id));
 			// The open button is always enabled here, even when the player cannot afford the cost.

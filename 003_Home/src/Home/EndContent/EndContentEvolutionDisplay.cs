@@ -4,6 +4,7 @@ using static DalnomexCommonAnimation;
 using Spine.Unity;
 using System.Collections;
 using UnityEngine;
+using InvokeExtension = TalsaRa.InvokeExtension;
 
 namespace Home.EndContent
 {
@@ -148,7 +149,7 @@ namespace Home.EndContent
             var card = DalnomexDataManager.GetMaster().GetCardInfo(_param.afterCardId);
             SoundManager.PlayAssetVoice(string.Format(DalnomexResourceDefine.Voice.CARD_LIMITBREAK_VOICE, card.characterId));
 
-            yield return _baseUI.FadeSlideIn(DalnomexCommonAnimation.SlideDirection.BOTTOM).Play().WaitForCompletion();
+            yield return DalnomexCommonAnimation.CommonTransition.FadeSlideIn(_baseUI, DalnomexCommonAnimation.SlideDirection.BOTTOM).Play().WaitForCompletion();
 
             // The touch area is enabled only after the slide-in completes, so a tap during the
             // sequence cannot leave early.

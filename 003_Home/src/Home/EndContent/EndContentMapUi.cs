@@ -5,6 +5,7 @@ using TalsaRa;
 using DG.Tweening;
 using Network;
 using UnityEngine;
+using TalsaRa.InvokeExtension;
 
 namespace Home.EndContent
 {

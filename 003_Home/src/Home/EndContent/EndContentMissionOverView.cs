@@ -2,6 +2,7 @@ using System;
 using Network;
 using TalsaRa;
 using UnityEngine;
+using TalsaRa.InvokeExtension;
 
 namespace Home.EndContent
 {

@@ -57,7 +57,7 @@ namespace Home.Event
 			set
 			{
 				_tmpDamagePoint = value;
-				_damagePoint.text = Localize.Get ("home.bigboss.result_popup.point", Utility.ConvertCommaNumberString(value));
+				_damagePoint.text = Localize.Get ("home.bigboss.result_popup.point", TalsaRa.Utility.ConvertCommaNumberString(value));
 			}
 		}
 
@@ -71,7 +71,7 @@ namespace Home.Event
 			set
 			{
 				_tmpgradebonusPoint = value;
-				_gradebonusPoint.text = Localize.Get ("home.bigboss.result_popup.point", Utility.ConvertCommaNumberString(value));
+				_gradebonusPoint.text = Localize.Get ("home.bigboss.result_popup.point", TalsaRa.Utility.ConvertCommaNumberString(value));
 			}
 		}
 
@@ -100,7 +100,7 @@ namespace Home.Event
 
 			int totalPoint = _info.score + _info.bonusScore;
 
-			_totalPoint.text = Localize.Get ("home.bigboss.result_popup.point", Utility.ConvertCommaNumberString(totalPoint));
+			_totalPoint.text = Localize.Get ("home.bigboss.result_popup.point", TalsaRa.Utility.ConvertCommaNumberString(totalPoint));
 			_totalPoint.MakePixelPerfect();
 			_totalArrow.gameObject.SetActive (false);
 

@@ -17,7 +17,7 @@ namespace Home.Event
         {
             if (info != null)
             {
-                _totalScore.text = Localize.Get("event.bigboss.score.point", Utility.ConvertCommaNumberString(info.score));
+                _totalScore.text = Localize.Get("event.bigboss.score.point", TalsaRa.Utility.ConvertCommaNumberString(info.score));
                 _rankingObj.SetActive(false);
                 // Moving the bottom anchor to the middle takes up the space left by the hidden
                 // ranking row.

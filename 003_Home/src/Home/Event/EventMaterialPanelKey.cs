@@ -16,7 +16,7 @@ namespace Home.Event
         {
             // Needs a UIWidget on the parent; with none, this throws.
             var depth = this.transform.parent.GetComponent<UIWidget>().depth + 10;
-            var thumbnail = DalnomexThumbnailController.Create(_thumbnailContainer.gameObject, DalnomexThumbnailController.SizeType.TYPE_72);
+            var thumbnail = DalnomexThumbnailController.Create(_thumbnailContainer.gameObject, 72);
             thumbnail.ActiveDetailWindow(true);
             thumbnail.UpdateKeyItem(keyItemId, true);
             thumbnail.SetDepthWithRoot(depth);

@@ -217,7 +217,7 @@ namespace Home.Event
 			for (int i = 0; i < stageInfos.Count; i++)
 			{
 				var stageIdx = stageInfos.Count - 1 - i;
-				if (firstEnableIndex < 0 && stageInfos[stageIdx].conditions.CheckCondition())
+				if (firstEnableIndex < 0 && DalnomexConditionUtility.CheckCondition(stageInfos[stageIdx].conditions))
 				{
 					firstEnableIndex = this.virtualStages.Count;
 				}
@@ -337,7 +337,7 @@ namespace Home.Event
 			// otherwise the tap just returns while busy remains set.
 			if (!cell.userStage.isChallengeable)
 			{
-				if (!cell.stage.conditions.time.CheckCondition())
+				if (!DalnomexConditionUtility.CheckCondition(cell.stage.conditions.time))
 				{
 					ShowExpiredStageWindow();
 				}
@@ -345,7 +345,7 @@ namespace Home.Event
 			}
 			if (!area.IsChallengeable())
 			{
-				if (!area.conditions.time.CheckCondition())
+				if (!DalnomexConditionUtility.CheckCondition(area.conditions.time))
 				{
 					ShowExpiredStageWindow();
 				}

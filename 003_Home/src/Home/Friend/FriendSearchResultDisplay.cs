@@ -6,6 +6,7 @@ using Home.CardDetail;
 using Dalnomex.Api;
 using Network;
 using UnityEngine;
+using InvokeExtension = TalsaRa.InvokeExtension;
 
 namespace Home.Friend
 {

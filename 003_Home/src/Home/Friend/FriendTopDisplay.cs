@@ -79,7 +79,7 @@ namespace Home.Friend
 
             _container.AppearListAnimation();
 
-            DalnomexAndroidBackKey.CreateKeyBindObjectHome(gameObject, manager, DalnomexAndroidBackKey.AndroidBackKeyCategory.FRIEND_LIST_OTHER);
+            DalnomexAndroidBackKey.CreateKeyBindObjectHome(gameObject, manager);
         }
 
         protected override IEnumerator OnHomeDisableStartCoroutine()

@@ -97,7 +97,7 @@ namespace Home.Gacha
                     _textureLoader.gameObject.SetActive(true);
                     // The next slot's step number comes from master data. A missing id would make
                     // nextSlotInfo null and throw on the following step access.
-                    Network.GachaSlotInfo nextSlotInfo = Dalnomex.DalnomexDataManager.GetMaster().GetGachaSlotInfo(info.nextAdditionalRewardGachaId);
+                    Network.GachaSlotInfo nextSlotInfo = DalnomexDataManager.GetMaster().GetGachaSlotInfo(info.nextAdditionalRewardGachaId);
 
                     _stepLabel.gameObject.SetActive(true);
                     _stepLabel.text = Localize.Get("gacha.step", new object[] {info.step.ToString()});

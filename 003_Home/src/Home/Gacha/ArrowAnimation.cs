@@ -94,7 +94,7 @@ namespace Home.Gacha
       // not begin from a mid-bounce offset.
       moveLeftArrow.SetLocalPosition(moveLeftArrowPos);
       moveRightArrow.SetLocalPosition(moveRightArrowPos);
-      moveArrowSeq = DalnomexCommonAnimation.ArrowAnim(moveLeftArrow.transform, moveRightArrow.transform);
+      moveArrowSeq = DalnomexCommonAnimation.ArrowAnim(moveLeftArrow.transform, moveRightArrow.transform, -1);
       moveArrowSeq.Play();
     }
 

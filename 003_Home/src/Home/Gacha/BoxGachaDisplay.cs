@@ -5,7 +5,7 @@ using TalsaRa;
 using Network;
 using Home;
 using Home.Event;
-using static Dalnomex.ResourceDefine.SE;
+using static DalnomexResourceDefine.SE;
 
 namespace Home.Gacha
 {

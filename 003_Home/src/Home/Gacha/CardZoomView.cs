@@ -51,13 +51,13 @@ namespace Home.Gacha
 			if (card == null)
 			{
 				// The card texture is created once and then updated on later calls.
-				card = CardTexture.Create(targetArea.gameObject, cInfo);
+				card = CardTexture.Create(targetArea.gameObject, cInfo, null);
 				card.uiAlpha = 0f;
 				cardWidget = WeakAddComponent<UIWidget>(card);
 			}
 			else
 			{
-				card.UpdateCard(cInfo);
+				card.UpdateCard(cInfo, null);
 			}
 
 			card.transform.localPosition = Vector3.zero;

@@ -162,7 +162,7 @@ namespace Home.Gacha
 
             if (gachaStatus.detailBanner != null)
             {
-                GachaSlotInfo slotInfo = Dalnomex.DalnomexDataManager.GetMaster().GetGachaSlotInfo(gachaStatus.gachas[0].gachaId);
+                GachaSlotInfo slotInfo = DalnomexDataManager.GetMaster().GetGachaSlotInfo(gachaStatus.gachas[0].gachaId);
 
                 // bannerのタップ可否
                 if (HasAdditionalBoxReward(slotInfo))
@@ -211,12 +211,12 @@ namespace Home.Gacha
             _headline.SetUpModules(cInfo);
             if (_cardTexture == null)
             {
-                _cardTexture = CardTexture.Create(_cardContainer.gameObject, cInfo);
+                _cardTexture = CardTexture.Create(_cardContainer.gameObject, cInfo, null);
                 _cardTexture.SetDepth(_cardContainer.depth);
             }
             else
             {
-                _cardTexture.UpdateCard(cInfo);
+                _cardTexture.UpdateCard(cInfo, null);
             }
             _cardTexture.SetSize(_cardContainer);
 
@@ -260,7 +260,7 @@ namespace Home.Gacha
             }
             else if (seriesInfo.gachaType == GameEnum.GachaType.LIMITED_COUNT)
             {
-                GachaSlotInfo slotInfo = Dalnomex.DalnomexDataManager.GetMaster().GetGachaSlotInfo(gachaStatus.gachas[0].gachaId);
+                GachaSlotInfo slotInfo = DalnomexDataManager.GetMaster().GetGachaSlotInfo(gachaStatus.gachas[0].gachaId);
                 bool hasReward = HasAdditionalRewawrd(slotInfo);
 
                 // Stepped slots show the current step's reward, or else a hint for the next step.
@@ -302,7 +302,7 @@ namespace Home.Gacha
             }
             else if (gachaStatus.gachas.Count == 1)
             {
-                GachaSlotInfo slotInfo = Dalnomex.DalnomexDataManager.GetMaster().GetGachaSlotInfo(gachaStatus.gachas[0].gachaId);
+                GachaSlotInfo slotInfo = DalnomexDataManager.GetMaster().GetGachaSlotInfo(gachaStatus.gachas[0].gachaId);
 
                 if (HasAdditionalBoxReward(slotInfo) && gachaStatus.gachas[0].errCode != GameEnum.GachaErrCode.ALREADY_DREW)
                 {

@@ -488,7 +488,7 @@ namespace Home.Gacha
 			if(IsActionEnable && _gachaDataHelper.IncreaseGachaIndex())
 			{
 				SetEnableInputAction(false);
-                CurrentContentView.CloseContent(ContentView.AnimationType.SWIPE_LEFT);
+                CurrentContentView.CloseContent(ContentView.AnimationType.SWIPE_LEFT, null);
                 CurrentContentView.HideModel();
 				ChangeGachaDisplay(ContentView.AnimationType.SWIPE_LEFT);
 			}
@@ -499,7 +499,7 @@ namespace Home.Gacha
 			if(IsActionEnable && _gachaDataHelper.DecreaseGachaIndex())
 			{
 				SetEnableInputAction(false);
-                CurrentContentView.CloseContent(ContentView.AnimationType.SWIPE_RIGHT);
+                CurrentContentView.CloseContent(ContentView.AnimationType.SWIPE_RIGHT, null);
                 CurrentContentView.HideModel();
 				ChangeGachaDisplay(ContentView.AnimationType.SWIPE_RIGHT);
 			}
@@ -681,7 +681,7 @@ namespace Home.Gacha
                 case GameEnum.GachaBannerCategory.EXCHANGE:
                     // 交換所おしらせ
                     var exchangeInfo = DalnomexDataManager.GetMaster().GetExchangeInfo(info.exchangeId);
-                    var param = new ExchangeParameter(exchangeInfo);
+                    var param = new ExchangeParameter(exchangeInfo, null, GameEnum.ExchangeType.ITEM);
                     var returnParam = new GachaDisplayParameter();
                     returnParam.SelectedGachaId = gachaSeriesId;
                     param.ReturnParam = returnParam;
@@ -734,7 +734,7 @@ namespace Home.Gacha
 				MonoBehaviourExtendSingleton<CharacterManager>.Instance.DestroyCharacter(_cardCharaIndex);
 			}
 
-			Character.CharacterModelSet charaModel = new Character.CharacterModelSet();
+			global::Character.CharacterModelSet charaModel = new global::Character.CharacterModelSet();
 			charaModel.CreateModelSetBase(_gachaDataHelper.SelectedCharacterId);
 			charaModel.AttachCardDresses(_gachaDataHelper.SelectedCardId);
 			MonoBehaviourExtendSingleton<CharacterManager>.Instance.UpdateHumanModel(

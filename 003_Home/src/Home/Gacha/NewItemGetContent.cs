@@ -187,7 +187,7 @@ public class NewItemGetContent : TalsaRa.MonoBehaviourExtend
     // new ones.
     if(_dressThumb == null)
     {
-      _dressThumb = DalnomexThumbnailController.Create(_newDressImage.gameObject, DalnomexThumbnailController.ThumbSize.LargeL);
+      _dressThumb = DalnomexThumbnailController.Create(_newDressImage.gameObject, DalnomexThumbnailController.ThumbSize.SIZE_L);
     }
     _dressThumb.UpdateNewDress(dressInfo.dressId);
     // One depth above its frame widget keeps the thumbnail drawn on top of the frame.
@@ -209,7 +209,7 @@ public class NewItemGetContent : TalsaRa.MonoBehaviourExtend
       _newStoryLabel.text = cardStoryInfo.title;
       if(_storyThumb == null)
       {
-        _storyThumb = DalnomexThumbnailController.Create(_newStoryImage.gameObject, DalnomexThumbnailController.ThumbSize.LargeL);
+        _storyThumb = DalnomexThumbnailController.Create(_newStoryImage.gameObject, DalnomexThumbnailController.ThumbSize.SIZE_L);
       }
       _storyThumb.UpdateNewDressStory();
       _storyThumb.SetDepth(_newStoryImage.depth + 1);

@@ -151,7 +151,7 @@ namespace Home.GachaAnimation
 			}
 			// Only the normal cards are shuffled; bonus cards are appended afterwards so they are
 			// always revealed last.
-			Utility.Shuffle(cardInfos);
+			TalsaRa.Utility.Shuffle(cardInfos);
 			cardInfos.AddRange(bonus);
 
 			_currentViewType = ViewType.ANIMATION;

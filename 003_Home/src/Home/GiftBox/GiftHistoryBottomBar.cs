@@ -2,6 +2,7 @@ using Network;
 using System;
 using TalsaRa;
 using UnityEngine;
+using InvokeExtension = TalsaRa.InvokeExtension;
 
 namespace Home.GiftBox
 {

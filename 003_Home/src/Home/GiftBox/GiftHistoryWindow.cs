@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using TalsaRa.InvokeExtension;
 
 namespace Home.GiftBox
 {

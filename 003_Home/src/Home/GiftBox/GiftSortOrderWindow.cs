@@ -3,6 +3,7 @@ namespace Home.GiftBox
     using System;
     using TalsaRa;
     using UnityEngine;
+    using TalsaRa.InvokeExtension;
 
     /// <summary>
     /// Popup that wraps GiftSortOrderContents in a common window and reports the shared sort option

@@ -71,7 +71,7 @@ namespace Home.ItemCatalog
 		{
 			// The thumbnail is created once per pooled cell and reused for every item that is
 			// bound to it.
-			thumbController = DalnomexThumbnailController.Create(_thumbWidget.gameObject, DalnomexThumbnailController.ThumbSize.L);
+			thumbController = DalnomexThumbnailController.Create(_thumbWidget.gameObject, DalnomexThumbnailController.ThumbSize.SIZE_L);
 			thumbController.SetDepth(THUMB_DEPTH);
 			thumbController.ActiveBackground(true);
             thumbController.ActiveDetailWindow(true);

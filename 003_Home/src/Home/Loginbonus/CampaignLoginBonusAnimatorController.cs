@@ -176,7 +176,7 @@ namespace Home.Loginbonus {
 			// nothing before the state is applied.
 			_isSkiped = true;
 		
-			yield return new WaitForAnimation(_animator);
+			yield return new WaitForAnimation(_animator, 0);
 		}
 
 		/// <summary>

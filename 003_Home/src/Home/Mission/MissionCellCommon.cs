@@ -35,7 +35,7 @@ namespace Home.Mission {
 			progressValueLabel.text = string.Format("{0}/{1}", Mathf.Min(missionInfo.progress, missionInfo.mission.detail.value), missionInfo.mission.detail.value);
 			_progressBar.value = (float)missionInfo.progress / missionInfo.mission.detail.value;
 			// 残り時間
-			if (missionInfo.mission.category == MissionCategory.daily || missionInfo.isDaily) {
+			if (missionInfo.mission.category == MissionCategory.DAILY || missionInfo.isDaily) {
 				clockIcon.enabled = remainingTimeLabel.enabled = true;
 				SetRemainingTime(DalnomexDataManager.GetUser().nextDateTime - DalnomexDataManager.GetTimeInfo().Now);
 			} else if (DalnomexConditionUtility.HasTimeCondition(missionInfo.mission.conditions) && missionInfo.mission.conditions.time[0].end > 0) {

@@ -337,7 +337,7 @@ namespace Home.Mission
 				// top.
 				listDragArea.DragObject.edgeStart -= 10;
 				listDragArea.DragObject.Initialize(0);
-				listDragArea.DragObject.SetDragObjectPosition(0);
+				listDragArea.DragObject.SetDragObjectPosition(0, false);
 			}
 
 			yield return null;

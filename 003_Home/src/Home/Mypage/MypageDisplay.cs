@@ -111,7 +111,7 @@ namespace Home.Mypage
                 yield break;
             SceneLoadingManager.Show();
             SetActive(true);
-            this._modelManager = MonoBehaviourSingleton<MypageModelManager>.CreateInstance();
+            this._modelManager = MonoBehaviourSingleton<MypageModelManager>.Instance;
             _modelManager.onVoicePlay = new System.Action<string, float, bool>(this._OpenMessageWindow);
             this._enableSwipe = false;
             // Swiping stays off until the login motion finishes. CameraRotate ignores input until
@@ -355,9 +355,9 @@ namespace Home.Mypage
 
         private int _GetCtdPriority(CharacterTouchData ctd)
         {
-            // A null entry or an OTHER part scores 0. It can still be returned if it is the only
+            // A null entry or a NONE part scores 0. It can still be returned if it is the only
             // or the first candidate.
-            if (ctd == null || ctd.detail == CharacterModelDefine.BodyType.OTHER)
+            if (ctd == null || ctd.detail == CharacterModelDefine.BodyType.NONE)
                 return 0;
             switch (ctd.detail)
             {

@@ -200,7 +200,7 @@ namespace Home.Mypage
         /// <summary>
         /// 現ログイン状況.
         /// </summary>
-        private GameEnum.MypageSituationType _loginSituation = GameEnum.MypageSituationType.NONE;
+        private GameEnum.MypageSituationType _loginSituation;
 
         /// <summary>
         /// 自動再生用反応無いの経過時間.
@@ -292,7 +292,7 @@ namespace Home.Mypage
             _SetUpCharaMotions();
 
             // Meloモデルのロード
-            _coroutineList.Add(StartCoroutine(_LoadDalnomexModelData()));
+            _coroutineList.Add(StartCoroutine(_CreateDalnomexModel()));
 
             // マイページキャラの生成.
             for (int i = 0; i < _charaModelParams.Count; i++)

@@ -141,7 +141,7 @@ namespace Home.Mypage
       Destroy(_engine.gameObject);
       _modelManager.ResetVR();
       _modelManager.ResetCharacterModels();
-      SoundManager.SetVoiceSpatializer(false, 0, 1, 500, -1);
+      TalsaRa.SoundManager.SetVoiceSpatializer(false, 0, 1, 500, -1);
     }
 
     void _SetupCamera()
@@ -177,7 +177,7 @@ namespace Home.Mypage
       yield return _engine.Effect.FadeIn(EffectManager.FadeTarget.Main, Color.black, 0.5f);
       _SetUserData();
       _SetupIcons();
-      SoundManager.SetVoiceSpatializer(false, 1, 2, 50, -1);
+      TalsaRa.SoundManager.SetVoiceSpatializer(false, 1, 2, 50, -1);
       // Set last, so Update does no focus or model work until icons, fades and user volumes are in
       // place.
       _displayActive = true;
@@ -864,7 +864,7 @@ namespace Home.Mypage
         {
           string name = vrResourceNames[i];
           AssetLoader loader = gameObject.AddComponent<AssetLoader>();
-          loader.Load(name);
+          loader.Load(name, null);
           loaders.Add(loader);
         }
       }

@@ -14,6 +14,7 @@ namespace Home.Mypage
 			MOVE,
 			CHANGE,
 			BACK,
+			CAMERA,
 		}
 
 		public enum ArrangementType

@@ -25,7 +25,7 @@ namespace Home.Quest
         private Spine.Unity.SkeletonAnimation medalSpine;
         private ArenaEndInfo arenaEndData;
 
-        protected override Tuple<UserCharacterInfo, List<string>, string> RandomPickPlayerCharacter()
+        protected override global::Tuple<UserCharacterInfo, List<string>, string> RandomPickPlayerCharacter()
         {
             // The pick is told whether the match was won so it can choose a character suited to
             // the outcome.
@@ -202,13 +202,13 @@ namespace Home.Quest
             this.memberResultContent.Disable();
             this.userResultContent.SetUp(this.arenaEndData.user, this.arenaEndData.preData, this.arenaEndData.beforeGradeInfo, this.arenaEndData.afterGradeInfo);
             this.memberResultContent.Setup(this.arenaEndData.members);
-            // Any result other than WIN, draws included, plays the siren BGM.
-            this.bgmType = (this.resultType != BattleEndType.WIN) ? HomeSceneManager.BGMType.SIREN : HomeSceneManager.BGMType.BATTLE_WIN;
+            // HomeSceneManager.BGMType has no siren BGM, so every result plays the result BGM.
+            this.bgmType = (this.resultType != BattleEndType.WIN) ? HomeSceneManager.BGMType.BATTLE_RESULT : HomeSceneManager.BGMType.BATTLE_RESULT;
         }
 
         public override void OnStart()
         {
-            HomeDisplayBase.RegisterScene(HomeSceneManager.DisplayState.ARENA_RESULT);
+            RegisterScene(HomeSceneManager.DisplayState.ARENA_RESULT);
             this.enableFooter = false;
             // Registered as hidden; it is shown later via the scene manager.
             base.SetActive(false);

@@ -151,7 +151,7 @@ namespace Home.Quest
             this.expLabel.text = string.Empty + (userData.after.current - userData.before.current);
             // Earned currency is the user's current total minus the pre-battle snapshot in
             // preData.
-            this.lunaLabel.text = Dalnomex.Utility.ConvertLunaText(DalnomexDataManager.GetUser().luna - preData.luna);
+            this.lunaLabel.text = global::Utility.ConvertLunaText(DalnomexDataManager.GetUser().luna - preData.luna);
             this.silverMedalLabel.text = this.battleResultDisplay.GetSilverMedal().ToString();
             this.goldMedalLabel.text = this.battleResultDisplay.GetGoldMedal().ToString();
 

@@ -86,7 +86,7 @@ namespace Home.Quest
             }
             // The new icon means not yet cleared and currently playable; a locked stage never
             // shows it.
-            SetActiveNewIcon(userStage.status == GameEnum.UserStageStatusType.INCOMP && userStage.isChallengeable);
+            SetActiveNewIcon(userStage.status == GameEnum.UserStageStatusType.NOT_CALLENGE && userStage.isChallengeable);
             _noSupporter.gameObject.SetActive(stage.mode.isNoSupport);
         }
 

@@ -121,7 +121,7 @@ namespace Home.Quest
                     // status and clearRate must contain an entry for every difficulty in the list.
                     var status = detail.status[_difficulty];
 
-                    if (status == StageDifficultyStatus.CLOSED)
+                    if (status == StageDifficultyStatus.CLOSE)
                     {
                         // A closed difficulty hides the slot mirrored from the end, e.g. with
                         // three entries n 0 hides slot 2; open ones fill from slot 0.

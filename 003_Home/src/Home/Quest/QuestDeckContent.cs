@@ -293,9 +293,9 @@ public class QuestDeckContent : QuestSelectContentBase {
 		if (isRight) {
 			// A right swipe moves to the previous deck and a left swipe to the next, bounded by
 			// maxDeckType.
-			index = currentDeckType.PrevEnumValue(userDecks.maxDeckType);
+			index = global::Utility.PrevEnumValue(currentDeckType, userDecks.maxDeckType);
 		} else {
-			index = currentDeckType.NextEnumValue(userDecks.maxDeckType);
+			index = global::Utility.NextEnumValue(currentDeckType, userDecks.maxDeckType);
 		}
 		TalsaRa.SoundManager.PlaySE(DalnomexResourceDefine.SE.Common.GROUP_NAME, DalnomexResourceDefine.SE.Common.SWIPE);
 		

@@ -58,11 +58,11 @@ namespace Home.Quest
 			userResultContent.SetUp(stage, questEndData.user, questEndData.preData);
 			memberResultContent.Setup(questEndData.members);
 
-			// Any result other than WIN plays the error BGM, for tower and normal stages alike.
+			// HomeSceneManager.BGMType has no BGM for a lost battle, so a loss plays the result BGM too.
 			if(stage.area != null && stage.area.type == AreaType.TOWER) {
-				this.bgmType = questEndData.status != BattleEndType.WIN ? HomeSceneManager.BGMType.ERROR : HomeSceneManager.BGMType.TOWER_QUEST_RESULT;
+				this.bgmType = questEndData.status != BattleEndType.WIN ? HomeSceneManager.BGMType.TOWER_RESULT : HomeSceneManager.BGMType.TOWER_RESULT;
 			} else {
-				this.bgmType = questEndData.status != BattleEndType.WIN ? HomeSceneManager.BGMType.ERROR : HomeSceneManager.BGMType.QUEST_RESULT;
+				this.bgmType = questEndData.status != BattleEndType.WIN ? HomeSceneManager.BGMType.BATTLE_RESULT : HomeSceneManager.BGMType.BATTLE_RESULT;
 			}
 				  
 		}
@@ -243,7 +243,7 @@ namespace Home.Quest
 
 
 			// ビッグバトル結果表示
-			if(eventData.eventType == EventType.BIG_BOSS) {
+			if(eventData.eventType == GameEnum.EventType.BIG_BOSS) {
 				bool bigBossResultWait = false;
 				BigBossResultWindow winnerPopup = BigBossResultWindow.Create(gameObject);
 				winnerPopup.SetContent( questEndData );
@@ -285,7 +285,7 @@ namespace Home.Quest
 			if(questEndData.scoreEventResult != null && questEndData.scoreEventResult.rewardList.Count > 0) {
 				bool eventRewardWait = false;
 
-				if(eventData.eventType == EventType.BIG_BOSS) {
+				if(eventData.eventType == GameEnum.EventType.BIG_BOSS) {
 					eventRewardWindow.OpenBigBossWindow(gameObject, questEndData.scoreEventResult, () => eventRewardWait = true);
 				}
 				else {

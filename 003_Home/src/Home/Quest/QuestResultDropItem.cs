@@ -46,15 +46,15 @@ namespace Home.Quest
             GameEnum.TreasureBoxType rarity = GameEnum.TreasureBoxType.BRONZE;
             if(Network.RewardHelper.HasCardReward(reward)) {
                 CardInfo rewardCard = DalnomexDataManager.GetMaster().GetCardInfo(reward.normal.card[0].card_id);
-                rarity = rewardCard.rarity.GetTreasureBoxTypeByCardRarity();
+                rarity = GameEnumExtend.GetTreasureBoxTypeByCardRarity(rewardCard.rarity);
             } else if(Network.RewardHelper.HasItemReward(reward)) {
                 ItemInfo rewardItem = DalnomexDataManager.GetMaster().GetItemInfo(reward.normal.item[0].item_id);
-                rarity = rewardItem.rarity.GetTreasureBoxTypeByItemRarity();
+                rarity = GameEnumExtend.GetTreasureBoxTypeByItemRarity(rewardItem.rarity);
             } else if(Network.RewardHelper.HasAbilityReward(reward)) {
-                rarity = reward.normal.ability[0].rarity.GetTreasureBoxTypeByAbilityRarity();
+                rarity = GameEnumExtend.GetTreasureBoxTypeByAbilityRarity(reward.normal.ability[0].rarity);
             } else if(Network.RewardHelper.HasKeyItemReward(reward)) {
 				KeyItemInfo rewardItem = DalnomexDataManager.GetMaster().GetKeyItem(reward.normal.key_item[0].key_item_id);
-                rarity = rewardItem.rarity.GetTreasureBoxTypeByKeyItemRarity();
+                rarity = GameEnumExtend.GetTreasureBoxTypeByKeyItemRarity(rewardItem.rarity);
 			}
 			
             itemIcon.alpha = 0f;

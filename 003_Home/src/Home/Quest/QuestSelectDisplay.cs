@@ -280,7 +280,7 @@ namespace Home.Quest
 
 		protected override void OnHomeEnableComplete ()
 		{
-			manager.ui.title.ChangeTitle (GetStateTitleLocalize (currentState), animation: true);
+			manager.ui.title.ChangeTitle (GetStateTitleLocalize (currentState), doTween: true);
 
 			// ストーリー演出を終了
 			if (returnType == ReturnQuestType.STAGE_STORY) {
@@ -445,9 +445,9 @@ namespace Home.Quest
 		{
 			if (!isSwitchable) return;
 			if (eventData == null) { return; }
-			// Pressing this again when the display was entered from event top returns BACK
+			// Pressing this again when the display was entered from event top returns NONE (plain back)
 			// instead, so two displays never keep sending the player to each other.
-			var returnType = this.returnType == ReturnQuestType.EVENT_TOP ? ReturnQuestType.BACK : ReturnQuestType.EVENT_TOP;
+			var returnType = this.returnType == ReturnQuestType.EVENT_TOP ? ReturnQuestType.NONE : ReturnQuestType.EVENT_TOP;
 			var questParam = CreateCurrentData (returnType);
 			questParam.SetTargetAreaType(GameEnum.AreaType.EVENT, GameEnum.AreaEventDisplayType.EVENT);
 			Home.Event.EventHelper.TrySwitchEventTop (manager, eventData.eventId, questParam);
@@ -860,7 +860,7 @@ namespace Home.Quest
 			}
 
 			seq.AppendCallback (() => {
-				manager.ui.title.ChangeTitle (GetStateTitleLocalize (target), animation: true);
+				manager.ui.title.ChangeTitle (GetStateTitleLocalize (target), doTween: true);
 			});
 
 			yield return seq.Play ().WaitForCompletion ();
@@ -974,7 +974,7 @@ namespace Home.Quest
 			seq.Join (DOTween.To (() => manager.ui.menu.alpha, x => manager.ui.menu.alpha = x, 1, CONTENT_FADE_DURATION));
 			seq.Join (DOTween.To (() => manager.ui.backButton.alpha, x => manager.ui.backButton.alpha = x, 1, CONTENT_FADE_DURATION));
 			seq.AppendCallback (() => {
-				manager.ui.title.ChangeTitle (GetStateTitleLocalize (content.selectState), animation: true);
+				manager.ui.title.ChangeTitle (GetStateTitleLocalize (content.selectState), doTween: true);
 			});
 
 			return seq;

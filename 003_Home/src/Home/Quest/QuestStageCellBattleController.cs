@@ -74,7 +74,7 @@ namespace Home.Quest
 			
             // Toggles the sprite component only, so the icon object stays active.
             clearIcon.enabled = userStage.status == GameEnum.UserStageStatusType.CLEAR;
-			SetActiveNewIcon(userStage.status == GameEnum.UserStageStatusType.INCOMP && userStage.isChallengeable);
+			SetActiveNewIcon(userStage.status == GameEnum.UserStageStatusType.NOT_CALLENGE && userStage.isChallengeable);
             _noSupporter.gameObject.SetActive(stage.mode.isNoSupport);
         }
 

@@ -38,7 +38,7 @@ namespace Home.Quest
             SetBackground (stage);
             stageName.text = stage.name;
             // Shown only for stages not yet cleared that can be played now.
-            SetActiveNewIcon(userStage.status == GameEnum.UserStageStatusType.INCOMP && userStage.isChallengeable);
+            SetActiveNewIcon(userStage.status == GameEnum.UserStageStatusType.NOT_CALLENGE && userStage.isChallengeable);
             clearIcon.enabled = userStage.status == GameEnum.UserStageStatusType.CLEAR;
 
 	        if (userStage.isChallengeable)

@@ -236,7 +236,7 @@ namespace Home.Quest
             this.listArea.SortUpdate();
             this.listArea.SetInitialize();
             // Scrolls to the first challengeable row; with none, -1 is passed.
-            this.listArea.SetDragObjectPosition(CorrectRate(lastChallengeIndex, virtualStages));
+            this.listArea.SetDragObjectPosition(CorrectRate(lastChallengeIndex, virtualStages), false);
 
             // Waits one frame so the cell widgets exist before they are animated.
             yield return null;

@@ -79,7 +79,7 @@ namespace Home.Quest
             // previous status.
             if (userArea == null ||
                 userArea.IsChallengeable(GameEnum.Difficulty.NORMAL) == false ||
-                userArea.status[GameEnum.Difficulty.HARD] == GameEnum.StageDifficultyStatus.NONE)
+                userArea.status[GameEnum.Difficulty.HARD] == GameEnum.StageDifficultyStatus.NOTHING)
             {
                 root.gameObject.SetActive(false);
             }
@@ -88,7 +88,7 @@ namespace Home.Quest
                 root.gameObject.SetActive(true);
                 // With no hell status the third tab is removed and the root is narrowed to fit two
                 // tabs.
-                if (userArea.status[GameEnum.Difficulty.HELL] == GameEnum.StageDifficultyStatus.NONE)
+                if (userArea.status[GameEnum.Difficulty.HELL] == GameEnum.StageDifficultyStatus.NOTHING)
                 {
                     buttons[2].SetActive(false);
                     root.rightAnchor.absolute = DOUBLE_SWITCHER_WIDTH;

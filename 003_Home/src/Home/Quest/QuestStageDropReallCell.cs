@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using TalsaRa;
 using Dalnomex;
+using Dalnomex.Api;
 using UnityEngine;
 
 namespace Home.Quest

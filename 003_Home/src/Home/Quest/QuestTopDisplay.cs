@@ -335,20 +335,20 @@ namespace Home.Quest
 				// メインエリア
 				case QuestTopIconType.MAIN:
 					QuestSelectParameter questParameter = new QuestSelectParameter(SelectState.AREA, new SelectQuestDto());
-					manager.SwitchDisplayBlack(HomeSceneManager.DisplayState.QUEST_SELECT, questParameter, isEffect:false);
+					manager.SwitchDisplayBlack(HomeSceneManager.DisplayState.QUEST_SELECT, questParameter);
 					break;
 
 				// デイリーエリア
 				case QuestTopIconType.DAILY:
 					QuestSelectParameter daily = new QuestSelectParameter(SelectState.AREA, new SelectQuestDto());
 					daily.SetTargetAreaType(AreaType.EVENT, AreaEventDisplayType.DAILY);
-					manager.SwitchDisplayBlack(HomeSceneManager.DisplayState.QUEST_SELECT, daily, isEffect: false);
+					manager.SwitchDisplayBlack(HomeSceneManager.DisplayState.QUEST_SELECT, daily);
 					break;
 
 				// イベントエリア
 				case QuestTopIconType.EVENT:
 					BattleSetting.BattleSettingParameter eventParameter = new BattleSetting.BattleSettingParameter(BattleSetting.SelectState.AREA, new BattleSetting.BattleSettingDto());
-					manager.SwitchDisplayBlack(HomeSceneManager.DisplayState.EVENT_SETTING, eventParameter, isEffect: false);
+					manager.SwitchDisplayBlack(HomeSceneManager.DisplayState.EVENT_SETTING, eventParameter);
 					break;
 
 				// エンドコンテンツ
@@ -385,17 +385,17 @@ namespace Home.Quest
 				sdp.ScriptText = conn._forceStoryDto.content;
 				sdp.OnScriptEndWithRewards = OnECStoryEnd;
 			    sdp.rewards = conn._forceStoryDto.first_time_rewards;
-                manager.SwitchDisplayBlack(HomeSceneManager.DisplayState.STORY_VIEW, sdp, isEffect: false);
+                manager.SwitchDisplayBlack(HomeSceneManager.DisplayState.STORY_VIEW, sdp);
 			}
 			else
 			{
-				manager.SwitchDisplayBlack(HomeSceneManager.DisplayState.END_CONTENT_TOP, isEffect: false);
+				manager.SwitchDisplayBlack(HomeSceneManager.DisplayState.END_CONTENT_TOP);
 			}
 		}
 
 		private void OnECStoryEnd(bool success, RewardDto reward)
 		{
-			manager.SwitchDisplayBlack(HomeSceneManager.DisplayState.END_CONTENT_TOP, new EndContent.EndContentTopParameter(reward), isEffect: false);
+			manager.SwitchDisplayBlack(HomeSceneManager.DisplayState.END_CONTENT_TOP, new EndContent.EndContentTopParameter(reward));
 		}
 
 		/// <summary>

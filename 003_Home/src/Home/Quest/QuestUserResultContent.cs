@@ -235,7 +235,7 @@ namespace Home.Quest
 
                 if (asset != null)
                 {
-                    CachingEffector.Instance.Prepare(DalnomexResourceDefine.Effect.Home.BATTLE_RESULT_REWARD, asset);
+                    CachingEffector.Instance.Prepare(DalnomexResourceDefine.Effect.Home.BATTLE_RESULT_REWARD, asset, 1);
                 }
             });
 

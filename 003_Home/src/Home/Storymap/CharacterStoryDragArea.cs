@@ -1,4 +1,5 @@
 using TalsaRa;
+using Network;
 using DG.Tweening;
 using System;
 using System.Collections.Generic;

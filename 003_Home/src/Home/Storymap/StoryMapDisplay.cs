@@ -206,7 +206,7 @@ namespace Home.Storymap
 
             _charaStoryDragArea.CreateStoryCells(info.chara);
             _cardStoryDragArea.CreateStoryCells(info.card);
-            _listTab.SetupNotiIcon(info.newCharaStory, info.newCardStory);
+            _listTab.SetupNotiIcon(info.newCharaStory ? 1 : 0, info.newCardStory ? 1 : 0);
 
             // Waits one frame so the new cells exist before the views are made visible.
             yield return null;

@@ -300,7 +300,7 @@ namespace Home.Tower
 			}
 
 			// Stamina is checked only for battle floors; story floors open with no cost check.
-			if (cell.stage.mode.type == GameEnum.StoryMode.BATTLE) {
+			if (cell.stage.mode.type == GameEnum.StageMode.QUEST) {
 				var cost = cell.stage.consumptionStamina;
 				if(cost > DalnomexDataManager.GetUser().lifeCount) {
 					var window = Quest.QuestShortStaminaWindow.Create(this.gameObject, cost);

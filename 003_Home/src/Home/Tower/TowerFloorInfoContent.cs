@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Dalnomex.Api;
+using Network;
 using GameEnum;
 using Home.BattleSetting;
 using Home.Gacha;
@@ -56,7 +57,7 @@ namespace Home.Tower
 
         public override string commonTitle
         {
-            get { return TalsaRa.Localize.Get("ui.header_title.tower_info"); }
+            get { return Localize.Get("ui.header_title.tower_info"); }
         }
 
         protected override bool hasMasteringInfo
@@ -152,7 +153,7 @@ namespace Home.Tower
 
             bossName.text = stageScoreInfo.stageAddInfo.bossName;
             bossAttrIcon.spriteName = stageScoreInfo.stageAddInfo.bossAttr.GetSmallIconName();
-            bossAttrText.text = TalsaRa.Localize.Get("home.bigboss_attribute." + stageScoreInfo.stageAddInfo.bossAttr.GetAttributeString());
+            bossAttrText.text = Localize.Get("home.bigboss_attribute." + stageScoreInfo.stageAddInfo.bossAttr.GetAttributeString());
         }
 
         protected override void SetupUserScore()

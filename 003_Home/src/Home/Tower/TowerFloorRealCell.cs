@@ -141,7 +141,7 @@ namespace Home.Tower
 			_rewardThumb.UpdateRewardExpand(stage.firstTimeRewards);
 
 			// The new icon means a floor that is unlocked but not yet cleared.
-			_newIcon.enabled = userStage.status == GameEnum.UserStageStatusType.UNCLEAR && userStage.isChallengeable; 
+			_newIcon.enabled = userStage.status == GameEnum.UserStageStatusType.NOT_CALLENGE && userStage.isChallengeable; 
 		}
 
 		void SetAttrIcon(List<GameEnum.Attribute> attrs)

@@ -93,7 +93,7 @@ namespace Home.Tower
 
             this
                 .SetWindowSize(WindowSize.SIZE_M, 618)
-                .SetTitle(TalsaRa.Localize.Get("tower.result.lose.title"))
+                .SetTitle(Localize.Get("tower.result.lose.title"))
                 .AddButton(ButtonType.SINGLE_CLOSE, () => Close())
                 .AddContents(_content.gameObject);
         }

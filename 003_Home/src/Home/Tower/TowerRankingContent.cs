@@ -21,7 +21,7 @@ namespace Home.Tower
 
         public override string commonTitle
         {
-            get { return TalsaRa.Localize.Get("ui.header_title.tower_ranking"); }
+            get { return Localize.Get("ui.header_title.tower_ranking"); }
         }
 
         protected override void OnStart()

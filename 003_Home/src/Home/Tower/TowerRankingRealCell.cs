@@ -118,7 +118,7 @@ namespace Home.Tower
 					_thumb.SetDepth(iconWidget.depth + 1);
 					_thumb.SetSize(80);
 				}
-				_thumb.UpdateCard(cardInfo, rankVCell.rankInfo.leaderCardPhase, rankVCell.rankInfo.leaderCardLevel);
+				_thumb.UpdateCard(cardInfo, rankVCell.rankInfo.leaderCardPhase, rankVCell.rankInfo.leaderCardLevel, false);
 				attrBase.color = GameDefine.ATTRIBUTE_COLOR[cardInfo.attribute];
 			}
 

@@ -80,7 +80,7 @@ namespace Home.Tower
                 if (iStone != null)
                     inherenceNames = inherenceNames + " " + iStone.name;
             }
-            resist.text = TalsaRa.Localize.Get("tower.floor_info.recommend.resist") + inherenceNames;
+            resist.text = Localize.Get("tower.floor_info.recommend.resist") + inherenceNames;
         }
 
         public void SetVerticalAnchor(Transform trans, int pos)

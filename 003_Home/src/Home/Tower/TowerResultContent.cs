@@ -73,11 +73,11 @@ namespace Home.Tower
                 userGrade.spriteName = userGradeBB.spriteName = GameEnumExtend.GetSpriteName(questEndData.bestScore.grade);
                 noGrade.gameObject.SetActive(false);
                 noGradeBB.gameObject.SetActive(false);
-                stageScore.text = stageScoreBB.text = Localize.Get("tower.score.value", questEndData.bestScore.score.ConvertCommaNumberString());
-                maxDamage.text = questEndData.bestScore.maxBossDamage.ConvertCommaNumberString();
+                stageScore.text = stageScoreBB.text = Localize.Get("tower.score.value", TalsaRa.Utility.ConvertCommaNumberString(questEndData.bestScore.score));
+                maxDamage.text = TalsaRa.Utility.ConvertCommaNumberString(questEndData.bestScore.maxBossDamage);
                 // The big boss layout shows total damage where the normal layout shows max boss
                 // damage.
-                maxDamageBB.text = questEndData.bestScore.totalDamage.ConvertCommaNumberString();
+                maxDamageBB.text = TalsaRa.Utility.ConvertCommaNumberString(questEndData.bestScore.totalDamage);
                 commandCnt.text = questEndData.bestScore.turn.ToString();
             }
 

@@ -51,7 +51,7 @@ namespace Home.Tower
             // finished, so the window can't close partway through.
             SetButtonEnable(false);
 
-            var seq = TalsaRa.DalnomexCommonAnimation.CommonTransition.FadeZoomIn(panel);
+            var seq = DalnomexCommonAnimation.CommonTransition.FadeZoomIn(panel);
             // Applies the window's own update type to the fade-zoom sequence before it plays.
             seq = SetupUpdateType(seq);
             seq.Play();

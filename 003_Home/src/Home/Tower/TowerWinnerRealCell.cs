@@ -99,7 +99,7 @@ namespace Home.Tower
 				_thumb.SetDepth(iconWidget.depth + 1);
 				_thumb.SetSize(80);
 			}
-			_thumb.UpdateCard(cardInfo, leaderCardInfo.phase, leaderCardInfo.level);
+			_thumb.UpdateCard(cardInfo, leaderCardInfo.phase, leaderCardInfo.level, false);
 			attrBase.color = GameDefine.ATTRIBUTE_COLOR[cardInfo.attribute];
 		}
 

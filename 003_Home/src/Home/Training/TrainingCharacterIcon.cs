@@ -4,6 +4,7 @@ using UnityEngine;
 
 using TalsaRa;
 using Network;
+using TalsaRa.InvokeExtension;
 
 namespace Home.Training
 {
@@ -38,7 +39,7 @@ namespace Home.Training
 			transform.localScale = Vector3.one;
 			transform.localPosition = Vector3.zero;
 			// サムネイルのセットアップ
-			_thmbnail.SetupView( characterInfo );
+			_thmbnail.SetupView( characterInfo, null );
 			// Raised by 120 so the enlarged thumbnail draws above neighbouring panels while
 			// pressed.
 			_thmbnail.AddDepth( 120 );

@@ -304,7 +304,7 @@ namespace Home.Training
 				var chara = _characterList[i];
 				if (string.IsNullOrEmpty(chara.CharacterId))
 					continue;
-				_characterList[i].Play();
+				_characterList[i].Play(null, 0.3f);
 			}
 		}
 

@@ -6,6 +6,7 @@ using UnityEngine;
 using TalsaRa;
 using Network;
 using DG.Tweening;
+using TalsaRa.InvokeExtension;
 
 namespace Home.Training
 {

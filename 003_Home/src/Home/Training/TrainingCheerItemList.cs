@@ -144,7 +144,7 @@ namespace Home.Training
 
         public void ButtonTween()
         {
-            var sequence = DalnomexCommonAnimation.CommonTransition.FadeSlideIn(_container, direction: DalnomexCommonAnimation.SlideDirection.BOTTOM);
+            var sequence = DalnomexCommonAnimation.CommonTransition.FadeSlideIn(_container, DalnomexCommonAnimation.SlideDirection.BOTTOM);
             // Disables the button colliders for the length of the slide-in, so nothing can be
             // dragged mid-animation.
             sequence.OnStart(() => _buttons.ForEach(button => button.enabledCollider = false)).OnComplete(() => _buttons.ForEach(button => button.enabledCollider = true)).Play();

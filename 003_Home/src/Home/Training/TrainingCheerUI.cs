@@ -126,7 +126,7 @@ namespace Home.Training
         private IEnumerator PlayCheerMotionStep(string characterId, string cheerId)
         {
             string motion = DalnomexResourceDefine.Motion.GetTrainingThanks(characterId);
-            TrainingCharacterManager.Instance.PlayInstantMotion(characterId, motion);
+            TrainingCharacterManager.Instance.PlayInstantMotion(characterId, motion, null, 0.3f);
             // Gives the thanks motion one second before the voice starts.
             yield return new WaitForSeconds(1f);
         }

@@ -203,12 +203,12 @@ namespace Home.Training
             if (_parameter.StatusList.Completed(characterId))
             {
                 string motion = DalnomexResourceDefine.Motion.GetTrainingEnd(characterId);
-                TrainingCharacterManager.Instance.PlayInstantMotion(characterId, motion);
-                TrainingCharacterManager.Instance.CharacterRotation(characterId, characterDulation);
+                TrainingCharacterManager.Instance.PlayInstantMotion(characterId, motion, null, 0.3f);
+                TrainingCharacterManager.Instance.CharacterRotation(characterId, characterDulation, null, Vector3.zero);
             }
             else
             {
-                TrainingCharacterManager.Instance.Play(characterId);
+                TrainingCharacterManager.Instance.Play(characterId, null);
             }
         }
 
@@ -219,7 +219,7 @@ namespace Home.Training
             if(_trainingTopDispaly.FromUI == TrainingDefine.TRAINING_UI_TYPE.FOCUS )
             {
                 TrainingCharacterManager.Instance.SetCharacterLookCamera(info.characterId);
-                TrainingCharacterManager.Instance.CharacterRotation(info.characterId, characterDulation);
+                TrainingCharacterManager.Instance.CharacterRotation(info.characterId, characterDulation, null, Vector3.zero);
                 TrainingCharacterManager.Instance.CharacterUpCameraPosition(info.characterId, cameraDulation, null, TrainingCharacterManager.TrainingCameraPosType.Cheer);
             }
 
@@ -319,7 +319,7 @@ namespace Home.Training
                 tutorialController.OpenSpeak(Localize.Get("tutorial.dalnomex.text.25"), 0f, null, () => {
                     // The highlight is widened by 30 over the widget width, giving a margin around
                     // the item.
-                    tutorialController.OpenHighlight((float)(_tutorialCheerWidget.width + 30), _tutorialCheerWidget.height, tutorialController.Highlight.MaskTransform.localPosition, TutorialHighlight.ArrowType.NONE, TutorialHighlight.ArrowDirection.NONE);
+                    tutorialController.OpenHighlight((int)(_tutorialCheerWidget.width + 30), _tutorialCheerWidget.height, tutorialController.Highlight.MaskTransform.localPosition, TutorialHighlight.ArrowType.NONE, TutorialHighlight.ArrowDirection.NONE);
                     tutorialController.SetActiveHighlightOutsideCollider(true);
                     tutorialController.StartMotionAssist(
                         startPos

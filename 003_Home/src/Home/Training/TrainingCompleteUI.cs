@@ -89,7 +89,7 @@ namespace Home.Training
 			TrainingCharacterManager.Instance.SetCharacterLookCamera(characterId);
 
 			//カメラの正面を向く
-			TrainingCharacterManager.Instance.CharacterRotation(characterId, characterDulation);
+			TrainingCharacterManager.Instance.CharacterRotation(characterId, characterDulation, null, Vector3.zero);
 
 			_intimacyView.gameObject.SetActive(true);
 			_intimacyView.MoveCenter();

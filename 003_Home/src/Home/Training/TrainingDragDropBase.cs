@@ -3,6 +3,7 @@ using System;
 using UnityEngine;
 using TalsaRa;
 using Network;
+using TalsaRa.InvokeExtension;
 
 namespace Home.Training
 {

@@ -5,6 +5,7 @@ using UnityEngine;
 using TalsaRa;
 using Network;
 using DG.Tweening;
+using TalsaRa.InvokeExtension;
 
 namespace Home.Training {
 	/// <summary>
@@ -50,7 +51,7 @@ namespace Home.Training {
 
 		public void UpdateView(Network.CharacterInfo info, bool isTraining)
 		{
-			_thumbnail.SetupView(info);
+			_thumbnail.SetupView(info, null);
 			// Reads the state from before this update; on first setup it is ENABLED, so the tag is
 			// hidden.
 			_selectedTag.gameObject.SetActive( _state == CHARACTER_STATE.SELECTED );

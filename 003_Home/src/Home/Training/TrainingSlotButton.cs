@@ -6,6 +6,7 @@ using Network;
 using Spine.Unity;
 using DG.Tweening;
 using DG.Tweening.Core;
+using InvokeExtension = TalsaRa.InvokeExtension;
 
 namespace Home.Training
 {

@@ -223,7 +223,7 @@ namespace Home.Training
 
             // The list is shuffled in place and the first entry is used, which picks a random
             // training loop motion per character.
-            Utility.Shuffle(motions);
+            TalsaRa.Utility.Shuffle(motions);
 
             string motionName = DalnomexResourceDefine.Motion.GetTrainingLP(motions[0].trainingMotionId);
             yield return
@@ -507,7 +507,7 @@ namespace Home.Training
                 if (_executeChange || !_isNotTouchUI)
                     return;
 
-                CharacterTouchData touchData = MonoBehaviourExtendSingleton<CharacterManager>.Instance.GetTouchedCharacterData();
+                CharacterTouchData touchData = MonoBehaviourExtendSingleton<CharacterManager>.Instance.GetTouchedCharacterData(20f);
 
                 // Character taps do nothing during the main tutorial.
                 if (touchData != null && !IsMainTutorial)
@@ -862,7 +862,7 @@ namespace Home.Training
 
             if (_trainingStatusList.CharacterExist)
             {
-                yield return MonoBehaviourSingleton<TrainingCharacterManager>.Instance.DefaultCameraPosition();
+                MonoBehaviourSingleton<TrainingCharacterManager>.Instance.DefaultCameraPosition();
                 manager.ui.SetFooterActive(true);
                 Change(TrainingDefine.TRAINING_UI_TYPE.TOP);
             }

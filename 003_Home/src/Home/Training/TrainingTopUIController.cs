@@ -229,7 +229,7 @@ namespace Home.Training
 
 			// A finished character opens COMPLETE_FOCUS; any other opens FOCUS.
 			TrainingDefine.TRAINING_UI_TYPE type = data.isComplete == false ? TrainingDefine.TRAINING_UI_TYPE.FOCUS
-												 : TrainingDefine.TRAINING_UI_TYPE.COMPLETE_FOCUS;
+												 : TrainingDefine.TRAINING_UI_TYPE.COMPLETE;
 			List<TrainingFrameInfo> list = new List<TrainingFrameInfo>();
 			list.Add(new TrainingFrameInfo(characterId, data.frameId, data.TrainingId));
 			TrainingActiveParameter param = new TrainingActiveParameter(

@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using InvokeExtension = TalsaRa.InvokeExtension;
 namespace Home.Training
 {
 	/// <summary>

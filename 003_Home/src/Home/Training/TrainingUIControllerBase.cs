@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using InvokeExtension = TalsaRa.InvokeExtension;
 namespace Home.Training
 {
     /// <summary>

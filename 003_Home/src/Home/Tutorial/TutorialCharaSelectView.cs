@@ -2,6 +2,7 @@ using System.Collections;
 using System.Linq;
 
 using UnityEngine;
+using Character;
 using DG.Tweening;
 
 using Network;

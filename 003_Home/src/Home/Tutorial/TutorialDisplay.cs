@@ -7,6 +7,7 @@ using TalsaRa;
 using Home.Character;
 using Dalnomex;
 using Dalnomex.Api;
+using Character;
 
 // ホーム：チュートリアル
 namespace Home.Tutorial
@@ -269,8 +270,8 @@ namespace Home.Tutorial
 			// キャラクター3D、イントロ、ボイス
 			foreach (Network.CharacterInfo chara in DalnomexDataManager.GetMaster().characterList)
 			{
-				// Only ZMix characters are used in the tutorial, so only their assets are fetched.
-				if (chara.team == GameEnum.TeamSeries.ZMix)
+				// Only one team is used in the tutorial (the first of GameEnum.Team, which has no Z-MIX), so only its assets are fetched.
+				if (chara.team == GameEnum.Team.DOG)
 				{
 					// チュートリアルではZ-MIXでの使用を固定とする
 					var charaModel = new CharacterModelSet();
@@ -349,7 +350,7 @@ namespace Home.Tutorial
 			// キャラクターセレクト
 			foreach (Network.CharacterInfo chara in DalnomexDataManager.GetMaster().characterList)
 			{
-				if (chara.team == GameEnum.TeamSeries.ZMix)
+				if (chara.team == GameEnum.Team.DOG)
 				{
 					characters.Add(chara);
 				}

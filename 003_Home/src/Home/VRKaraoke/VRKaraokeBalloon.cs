@@ -1,4 +1,5 @@
 using UnityEngine;
+using DG.Tweening;
 using TalsaRa;
 using System.Collections;
 using Network;
