@@ -2,6 +2,9 @@ using System.IO;
 using Evvivia.Proto;
 using Xunit;
 
+// The engine stand-in's objects, frames and settings are static, so test classes run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class CatalogueTests
 {
     [Fact]
