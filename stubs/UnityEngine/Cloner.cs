@@ -203,7 +203,7 @@ namespace UnityEngine
         // ---- blank children for null component / GameObject fields ----
         internal static void FillBlankFields(GameObject root, int depth)
         {
-            if (depth > 2) return;
+            if (depth > 3) return;
             foreach (var c in root.GetComponentsInChildren<Component>(true))
             {
                 if (c == null || !IsGameType(c.GetType())) continue;
@@ -230,6 +230,7 @@ namespace UnityEngine
                     else if (ft == typeof(Transform)) made = child.transform;
                     else made = child.AddComponent(ft);
                     if (made == null) continue;
+                    if (made is Component bc) try { EngineHost.BlankBuilder?.Invoke(bc); } catch (Exception e) { Debug.LogException(e); }
                     try { f.SetValue(o, made); } catch { continue; }
                     if (made is Component mc && IsGameType(mc.GetType())) FillBlankFields(child, depth + 1);
                 }

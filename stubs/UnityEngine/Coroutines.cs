@@ -60,6 +60,7 @@ namespace UnityEngine
                     else if (y is IEnumerator nested) { m_Stack.Push(nested); continue; }
                     if (y is AsyncOperation op && op.isDone) { continue; }
                     if (y is Coroutine co && co.m_Done) { continue; }
+                    if (y is Coroutine awaited) awaited.m_Waiters.Add(this);
                     m_Wait = y;
                     m_WaitFrame = Time.frameCount;
                     if (y is WaitForSeconds ws) m_WaitUntil = Time.time + ws.m_Seconds;
@@ -67,7 +68,17 @@ namespace UnityEngine
                 }
                 m_Done = true;
             }
-            finally { m_Running = false; }
+            finally { m_Running = false; if (m_Done) ResumeWaiters(); }
+        }
+
+        // As the engine does, a coroutine waiting on this one goes on at once, in the same frame, when this one ends.
+        readonly List<Coroutine> m_Waiters = new List<Coroutine>();
+        void ResumeWaiters()
+        {
+            var waiters = m_Waiters.ToArray();
+            m_Waiters.Clear();
+            foreach (var w in waiters)
+                if (!w.m_Done && ReferenceEquals(w.m_Wait, this) && w.m_Owner != null && !w.m_Owner.m_Destroyed) w.Step();
         }
     }
 

@@ -28,6 +28,9 @@ namespace UnityEngine
         public static string DeviceId = "00000000-stand-in-device";
         /// <summary>Scene names by build index (SceneManager.LoadScene(int) and Scene.buildIndex use it).</summary>
         public static readonly List<string> SceneNames = new List<string>();
+        /// <summary>Java class stand-ins by class name (AndroidJavaClass/AndroidJavaObject hand their calls to them); a device's
+        /// native side (an SDK stand-in) registers its classes here.</summary>
+        public static readonly Dictionary<string, JavaClass> JavaClasses = new Dictionary<string, JavaClass>();
         /// <summary>URLs passed to Application.OpenURL.</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
 
@@ -35,6 +38,8 @@ namespace UnityEngine
         public static Action<string> SceneBuilder;
         /// <summary>Called when Resources.Load/AssetBundle.LoadAsset makes a blank prefab: (path, prefab root) → add the components it should carry.</summary>
         public static Action<string, GameObject> PrefabBuilder;
+        /// <summary>Called with each component made to fill a blank field: add what such a component always carries with it.</summary>
+        public static Action<Component> BlankBuilder;
 
         /// <summary>Creates a scene root object with the given components; null component/GameObject fields get blank children;
         /// Awake/OnEnable run once all are filled (as when a scene loads).</summary>

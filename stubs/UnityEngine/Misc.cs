@@ -1,5 +1,5 @@
-// Stands in for the rest of the engine the game names: Android bridge classes (no Java here: calls do nothing and
-// return defaults), Social (no sign-in service: authentication fails), immediate-mode GUI (draws nothing),
+// Stands in for the rest of the engine the game names: Android bridge classes (no Java here: calls go to the Java
+// class stand-ins registered in EngineHost.JavaClasses; other classes and methods do nothing and return defaults), Social (no sign-in service: authentication fails), immediate-mode GUI (draws nothing),
 // Assertions, Profiling, Gizmos, ParticleSystem (plain), PropertyName, Experimental.Director (plain).
 using System;
 using System.Collections.Generic;
@@ -8,25 +8,56 @@ using UnityEngine.SocialPlatforms;
 namespace UnityEngine
 {
     public class AndroidJavaException : Exception { public AndroidJavaException(string message) : base(message) { } }
+    /// <summary>A Java class stand-in, registered by name in EngineHost.JavaClasses: its static fields and methods and the
+    /// objects it makes. What it doesn't know answers null (the caller gets the default).</summary>
+    public class JavaClass
+    {
+        public virtual object GetStatic(string fieldName) => null;
+        public virtual object CallStatic(string methodName, object[] args) => null;
+        public virtual JavaObject New(object[] args) => null;
+    }
+    /// <summary>A Java object stand-in behind an AndroidJavaObject: answers calls by method name (null: the default).</summary>
+    public class JavaObject
+    {
+        public virtual object Call(string methodName, object[] args) => null;
+    }
+
     public class AndroidJavaObject : IDisposable
     {
         readonly Dictionary<string, object> m_Fields = new Dictionary<string, object>();
+        readonly JavaClass m_Class;
+        readonly JavaObject m_Object;
         public string ClassName { get; }
-        public AndroidJavaObject(string className, params object[] args) { ClassName = className; }
+        public AndroidJavaObject(string className, params object[] args) : this(className, true, args) { }
+        internal AndroidJavaObject(string className, bool construct, object[] args)
+        {
+            ClassName = className;
+            if (className != null && EngineHost.JavaClasses.TryGetValue(className, out m_Class) && construct) m_Object = m_Class.New(args ?? new object[0]);
+        }
+        AndroidJavaObject(JavaObject obj) { m_Object = obj; ClassName = obj.GetType().Name; }
         protected AndroidJavaObject() { }
-        public void Call(string methodName, params object[] args) { }
-        public ReturnType Call<ReturnType>(string methodName, params object[] args) => default(ReturnType);
-        public void CallStatic(string methodName, params object[] args) { }
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => default(ReturnType);
+        public void Call(string methodName, params object[] args) => m_Object?.Call(methodName, args ?? new object[0]);
+        public ReturnType Call<ReturnType>(string methodName, params object[] args) => To<ReturnType>(m_Object?.Call(methodName, args ?? new object[0]));
+        public void CallStatic(string methodName, params object[] args) => m_Class?.CallStatic(methodName, args ?? new object[0]);
+        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => To<ReturnType>(m_Class?.CallStatic(methodName, args ?? new object[0]));
         public FieldType Get<FieldType>(string fieldName) => m_Fields.TryGetValue(fieldName, out var v) && v is FieldType t ? t : default(FieldType);
         public void Set<FieldType>(string fieldName, FieldType val) => m_Fields[fieldName] = val;
-        public FieldType GetStatic<FieldType>(string fieldName) => Get<FieldType>(fieldName);
+        public FieldType GetStatic<FieldType>(string fieldName) => m_Class != null && !m_Fields.ContainsKey(fieldName) ? To<FieldType>(m_Class.GetStatic(fieldName)) : Get<FieldType>(fieldName);
         public void SetStatic<FieldType>(string fieldName, FieldType val) => Set(fieldName, val);
         public IntPtr GetRawObject() => IntPtr.Zero;
         public IntPtr GetRawClass() => IntPtr.Zero;
         public void Dispose() { }
+
+        // A Java stand-in's answer as the caller's type: its objects wrapped as AndroidJavaObject, numbers converted.
+        static T To<T>(object value)
+        {
+            if (value == null) return default(T);
+            if (value is JavaObject jo && typeof(T).IsAssignableFrom(typeof(AndroidJavaObject))) return (T)(object)new AndroidJavaObject(jo);
+            if (value is T t) return t;
+            return (T)Convert.ChangeType(value, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
-    public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
+    public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className, false, null) { } }
     public class AndroidJavaProxy
     {
         public readonly AndroidJavaClass javaInterface;

@@ -1,6 +1,6 @@
 // Stands in for the engine's Resources, ResourceRequest, AssetBundle(+Request/CreateRequest/Manifest) and Caching:
 // a load returns a blank asset of the asked type (a file below EngineHost.ResourcesFolder gives a TextAsset its
-// content; a prefab is a blank GameObject that EngineHost.PrefabBuilder may furnish); loads are cached by path and type.
+// content, a ScriptableObject the fields of its JSON; a prefab is a blank GameObject that EngineHost.PrefabBuilder may furnish); loads are cached by path and type.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -77,14 +77,14 @@ namespace UnityEngine
             string name = Path.GetFileName(path);
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                if (typeof(Component).IsAssignableFrom(type) && type.IsAbstract) return null;
                 GameObject go;
                 EngineLoop.CreatingAssets++;
                 try
                 {
                     go = new GameObject(name);
                     try { EngineHost.PrefabBuilder?.Invoke(path, go); } catch (Exception e) { Debug.LogException(e); }
-                    if (type != typeof(GameObject) && go.GetComponent(type) == null) go.AddComponent(type);
+                    // An abstract type (a base class) finds the component the prefab builder gave it, or none.
+                    if (type != typeof(GameObject) && !type.IsAbstract && go.GetComponent(type) == null) go.AddComponent(type);
                     Cloner.FillBlankFields(go, 0);
                 }
                 finally { EngineLoop.CreatingAssets--; }
@@ -93,7 +93,12 @@ namespace UnityEngine
             if (type.IsAbstract || type.IsInterface) return null;
             Object o;
             if (type == typeof(TextAsset)) o = file != null ? new TextAsset(System.IO.File.ReadAllBytes(file)) : new TextAsset("");
-            else if (typeof(ScriptableObject).IsAssignableFrom(type)) o = ScriptableObject.CreateInstance(type);
+            else if (typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                // A data asset saved as the engine's JSON (a file below EngineHost.ResourcesFolder) is read back into it.
+                o = ScriptableObject.CreateInstance(type);
+                if (file != null) JsonUtility.FromJsonOverwrite(System.IO.File.ReadAllText(file), o);
+            }
             else if (type == typeof(Texture2D)) o = new Texture2D(2, 2);
             else if (type == typeof(Material)) o = new Material(Shader.Find("Standard"));
             else

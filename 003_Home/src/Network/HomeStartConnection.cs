@@ -6,7 +6,8 @@ using Dalnomex.Api;
 namespace Network
 {
 	/// <summary>
-	/// Start of the home screen: the login bonus of today (kept in the data manager) and the mission check.
+	/// Start of the home screen: the login bonus of today (kept in the data manager), the mission check and the
+	/// favorite characters that my page shows.
 	/// </summary>
 	public class HomeStartConnection : AbstractDalnomexApiConnection<MissionCheckResponseDto>
 	{
@@ -22,6 +23,7 @@ namespace Network
 			{
 				_ResponseDto = dto;
 			}, 1));
+			SetUpdateableApi(UpdateableApi.FavoriteList);
 			Execute(true, false);
 		}
 

@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class StartTests
+{
+    // The README's start, in-process: the server stand-in on a free port with its state in a temp folder, the game
+    // started as the Player starts it (as on an Android device, with the sign-in SDK's stand-in), a tap on the title.
+    [Fact]
+    public void TapOnTitleSignsInAndReachesMyPage()
+    {
+        string run = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        var server = new GameServer.Server(port, run).Start();
+        try
+        {
+            Environment.SetEnvironmentVariable("GAME_API_HOST", "http://127.0.0.1:" + port);
+            Environment.SetEnvironmentVariable("GAME_HTML_HOST", "http://127.0.0.1:" + port + "/page/");
+            Environment.SetEnvironmentVariable("GAME_ASSET_HOST", "http://127.0.0.1:" + port + "/assets/");
+            EngineLoop.Reset();
+            EngineHost.RunFolder = run;
+            ForgetAssetSetup();
+            Player.Start();
+
+            Assert.True(Player.RunUntil(() => GameObject.Find("_backHitArea") != null && GameObject.Find("_backHitArea").GetComponent<Collider>().enabled, 150));
+            Assert.True(UICamera.Tap(GameObject.Find("_backHitArea")));
+            // Home opens on the notices; closing their window goes on to my page.
+            var home = (Home.HomeSceneManager)null;
+            Player.RunUntil(() => (home = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>()) != null && home.currentState != Home.HomeSceneManager.DisplayState.NONE, 900);
+            Assert.Equal(Home.HomeSceneManager.DisplayState.INFORMATION, home?.currentState);
+            Assert.True(UICamera.Tap(GameObject.Find("InformationDisplay(Clone)").GetComponentInChildren<DalnomexWindowButton>().gameObject));
+            Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.MY_PAGE, 300);
+
+            string token = GalleTec.API.GetUserInfo().token;
+            Assert.NotEmpty(token);
+            Assert.Equal(Home.HomeSceneManager.DisplayState.MY_PAGE, home.currentState);
+            Assert.True(UnityEngine.Object.FindObjectOfType<Home.Mypage.MypageDisplay>().gameObject.activeInHierarchy);
+            // My page shows what the answers hold: the gifts in the box, the friend requests, the one cleared mission of two.
+            Assert.Equal(2, home.ui.menu.notiCountList[Home.HomeMenuController.NotiType.GIFT]);
+            Assert.Equal(1, home.ui.menu.notiCountList[Home.HomeMenuController.NotiType.FRIEND]);
+            var missionIcon = Array.Find(UnityEngine.Object.FindObjectsOfType<Home.Mypage.MypageDisplayIcon>(), i => i.iconType == Home.Mypage.MypageDisplayIcon.IconType.MISSION);
+            Assert.Contains(missionIcon.GetComponentsInChildren<UILabel>(), l => l.text == "1");
+            lock (server.State) Assert.Equal(token, (string)server.State.Data["account"]["token"]);
+        }
+        finally
+        {
+            server.Stop();
+            EngineLoop.Reset();
+            EngineHost.Platform = RuntimePlatform.LinuxPlayer;
+            EngineHost.JavaClasses.Clear();
+            EngineHost.SceneBuilder = null;
+            EngineHost.PrefabBuilder = null;
+            EngineHost.BlankBuilder = null;
+            EngineHost.ResourcesFolder = null;
+            ForgetAssetSetup();
+        }
+    }
+
+    // As at a process's start, the asset system is set up afresh by the next start (it keeps its server and folder).
+    internal static void ForgetAssetSetup()
+    {
+        typeof(Evvivia.EvviviaManager).GetField("_isSetup", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        Evvivia.EvviviaManager.Internal._caching = null;
+    }
+}
