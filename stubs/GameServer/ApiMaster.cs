@@ -1,4 +1,4 @@
-// Part of the server stand-in: masterGet, the game's master tables (data/master.json, one table under each key).
+// Part of the server stand-in: masterGet, the game's master tables (data/master.json and data/master-*.json, one table under each key).
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -14,7 +14,11 @@ namespace GameServer
         static JToken masterGet(Call call)
         {
             string key = (string)call.Body["key"];
-            JToken rows = call.State.Data["master"]?[key] ?? new JArray();
+            JToken rows = call.State.Data["master"]?[key];
+            // Tables of other families stand in their own data/master-<family>.json.
+            foreach (var file in call.State.Data.Properties())
+                if (rows == null && file.Name.StartsWith("master-")) rows = file.Value[key];
+            rows = rows ?? new JArray();
             string hash = MasterHash(rows);
             if ((string)call.Body["hash"] != hash)
                 call.Response[key] = new JObject { ["hash"] = hash, ["data"] = rows.DeepClone() };

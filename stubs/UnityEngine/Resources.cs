@@ -84,7 +84,7 @@ namespace UnityEngine
                     go = new GameObject(name);
                     try { EngineHost.PrefabBuilder?.Invoke(path, go); } catch (Exception e) { Debug.LogException(e); }
                     // An abstract type (a base class) finds the component the prefab builder gave it, or none.
-                    if (type != typeof(GameObject) && !type.IsAbstract && go.GetComponent(type) == null) go.AddComponent(type);
+                    if (type != typeof(GameObject) && !type.IsAbstract && go.GetComponent(type) == null) EngineHost.BlankBuilder?.Invoke(go.AddComponent(type));
                     Cloner.FillBlankFields(go, 0);
                 }
                 finally { EngineLoop.CreatingAssets--; }

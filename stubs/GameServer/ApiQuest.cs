@@ -1,0 +1,461 @@
+// Part of the server stand-in: quests (the stage's battle: its start and end), the story lists and story starts, the
+// tutorial and the API cache key. Data: data/quest.json (State.Data["quest"]: the enemies, the enemy groups a stage's
+// waves name, stage drops and stories; "battle": the battle in progress) and data/master-quest.json (skill, skill_effect).
+// The battle's token is also State.Data["account"]["quest_token"] (ApiAccount.cs: /checkInterruptedData).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+    public static partial class Api
+    {
+        static JObject Quest(Call call) => (JObject)(call.State.Data["quest"] ?? (call.State.Data["quest"] = new JObject()));
+
+        static JArray QuestMaster(Call call, string table)
+        {
+            JToken rows = call.State.Data["master"]?[table];
+            foreach (var file in call.State.Data.Properties())
+                if (rows == null && file.Name.StartsWith("master-")) rows = file.Value[table];
+            return rows as JArray ?? new JArray();
+        }
+
+        static JObject QuestMasterRow(Call call, string table, string idName, string id) =>
+            QuestMaster(call, table).OfType<JObject>().FirstOrDefault(r => (string)r[idName] == id);
+
+        // The script the story engine reads (ScriptEngine.Parser: one [command param=value] a line): a story's own
+        // from quest.json "stories", else the smallest that plays and ends.
+        static string QuestScript(Call call, string storyId) =>
+            (string)Quest(call)["stories"]?[storyId ?? ""] ?? "[wait time=0]\n";
+
+        // A skill as the quest start sends an enemy's (its level 1 with its effects, from the skill masters).
+        static JObject QuestEnemySkill(Call call, string skillId)
+        {
+            var skill = QuestMasterRow(call, "skill", "skill_id", skillId);
+            if (skill == null) return null;
+            var level = skill["skill_level_list"]?.FirstOrDefault();
+            var effects = (level?["effect_list"] as JArray ?? new JArray())
+                .Select(e => QuestMasterRow(call, "skill_effect", "skill_effect_id", (string)e)?.DeepClone()).Where(e => e != null);
+            return new JObject
+            {
+                ["skill_id"] = skillId, ["name"] = skill["name"], ["description"] = skill["description"] ?? "",
+                ["battle_target"] = skill["battle_target"], ["skill_type"] = skill["skill_type"], ["resource_id"] = skill["resource_id"] ?? "",
+                ["icon_resource_id"] = skill["icon_resource_id"] ?? "", ["max_level"] = 1,
+                ["effect"] = new JObject { ["effect_list"] = new JArray(effects), ["cool_down"] = level?["cool_down"] ?? 0 },
+            };
+        }
+
+        // The enemy of quest.json "enemies" as the battle gets it.
+        static JObject QuestEnemy(Call call, string enemyId)
+        {
+            var row = Quest(call)["enemies"]?.OfType<JObject>().FirstOrDefault(e => (string)e["enemy_id"] == enemyId);
+            if (row == null) throw new ApiError(400, "quest.enemy.invalid", "no enemy " + enemyId);
+            var enemy = (JObject)row.DeepClone();
+            enemy["skills"] = new JArray(((JArray)row["skills"] ?? new JArray()).Select(s => QuestEnemySkill(call, (string)s)).Where(s => s != null));
+            enemy["rewards"] = enemy["rewards"] ?? new JArray();
+            enemy["inherences"] = enemy["inherences"] ?? new JArray();
+            return enemy;
+        }
+
+        // The enemy group set ids of the stage's waves: the stage master's mode.waves, else quest.json "stage_waves".
+        static List<string> QuestWaveGroups(Call call, JObject stage)
+        {
+            var waves = stage["mode"]?["waves"] as JArray ?? Quest(call)["stage_waves"]?[(string)stage["stage_id"]] as JArray ?? new JArray();
+            return waves.Select(w => w is JObject o ? (string)o["enemy_group_set_id"] : (string)w).ToList();
+        }
+
+        // A deck card in battle: its parameters at its level (master initial_parameter × the level's card_parameter percent).
+        static JObject QuestDeckCard(Call call, JObject card)
+        {
+            var master = QuestMasterRow(call, "card", "card_id", (string)card["card_id"]);
+            var levels = QuestMasterRow(call, "card_parameter", "card_parameter_id", (string)master?["card_parameter_id"])?["levels"];
+            int percent = (int?)levels?.LastOrDefault(l => (int)l["level"] <= (int)card["level"])?["value"] ?? 100;
+            int P(string name) => ((int?)master?["initial_parameter"]?[name] ?? 0) * percent / 100;
+            var zero = new JObject { ["health"] = 0, ["attack"] = 0, ["defense"] = 0, ["speed"] = 0, ["critical_rate"] = 0, ["agility"] = 0, ["accuracy"] = 0 };
+            return new JObject
+            {
+                ["user_card_id"] = card["user_card_id"], ["card_id"] = card["card_id"], ["name"] = master?["name"] ?? "",
+                ["level"] = card["level"], ["phase"] = card["phase"] ?? 0, ["skill_levels"] = card["skill_levels"]?.DeepClone(),
+                ["parameter"] = new JObject { ["health"] = P("health"), ["attack"] = P("attack"), ["defense"] = P("defense"), ["speed"] = P("speed"),
+                    ["critical_rate"] = 0, ["agility"] = 0, ["accuracy"] = 0 },
+                ["ability_parameter"] = zero, ["resource_ids"] = new JArray(), ["voice"] = new JArray(),
+            };
+        }
+
+        // {stage_id, deck_name, supporter_id} → QuestStartResponseDto: the stage's waves of enemies and the deck's cards;
+        // spends the stage's stamina and keeps the battle (quest.json "battle", account quest_token) until questEnd.
+        // With stage_id null (a start fetched again after its answer was lost) the battle in progress is answered.
+        static JToken questStart(Call call)
+        {
+            var quest = Quest(call);
+            string stageId = (string)call.Body["stage_id"];
+            if (stageId == null)
+                return quest["battle"]?["start"]?.DeepClone() ?? throw new ApiError(400, "quest.not_found", "no battle in progress");
+            var stage = QuestMasterRow(call, "stage", "stage_id", stageId) ?? throw new ApiError(400, "quest.not_found", "no stage " + stageId);
+            var user = User(call);
+            var b = (JObject)user["base"];
+
+            string deckName = (string)call.Body["deck_name"] ?? (string)user["deck"]?["current"] ?? "DECK1";
+            var slots = user["deck"]?[deckName]?["cards"] as JArray ?? new JArray();
+            var deckCards = new JArray();
+            foreach (JObject slot in slots)
+            {
+                var owned = QuestUserList(call, "cards").OfType<JObject>().FirstOrDefault(c => (string)c["user_card_id"] == (string)slot["main"]?["user_card_id"]);
+                if (owned == null) continue;
+                var subs = (slot["sub"] as JArray ?? new JArray()).Select(s => QuestUserList(call, "cards").OfType<JObject>().FirstOrDefault(c => (string)c["user_card_id"] == (string)s["user_card_id"]))
+                    .Where(c => c != null).Select(c => { var s = QuestDeckCard(call, c); s.Remove("ability_parameter"); s.Remove("voice"); return s; });
+                deckCards.Add(new JObject { ["main"] = QuestDeckCard(call, owned), ["sub"] = new JArray(subs) });
+            }
+            if (deckCards.Count == 0) throw new ApiError(400, "quest.invalid", "deck " + deckName + " has no cards");
+
+            int stamina = (int?)stage["stamina"] ?? (int?)stage["mode"]?["stamina"] ?? 0;
+            var st = (JObject)b["stamina"];
+            if ((int)st["current"] < stamina) throw new ApiError(400, "quest.stamina.invalid", "not enough stamina");
+            st["current"] = (int)st["current"] - stamina;
+            st["last_decreased"] = NowMs();
+
+            var waves = new JArray();
+            foreach (string group in QuestWaveGroups(call, stage))
+            {
+                var ids = Quest(call)["enemy_group_sets"]?[group] as JArray ?? throw new ApiError(400, "quest.enemy.invalid", "no enemy group " + group);
+                waves.Add(new JObject { ["bgm"] = "", ["enemies"] = new JArray(ids.Select(id => QuestEnemy(call, (string)id))), ["character_position_list"] = new JArray() });
+            }
+            var model = QuestMasterRow(call, "stage_model", "stage_model_id", (string)stage["stage_model_id"]);
+            var start = new JObject
+            {
+                ["stage_id"] = stageId, ["token"] = Guid.NewGuid().ToString("N"), ["return_stamina"] = (bool?)stage["is_tower_stage"] == true ? stamina : 0, ["waves"] = waves,
+                ["deck_cards"] = deckCards, ["supporter"] = null,
+                ["stage_model"] = model?.DeepClone() ?? new JObject { ["stage_model_id"] = stage["stage_model_id"] ?? "", ["resource_id"] = "" },
+            };
+            quest["battle"] = new JObject { ["start"] = start, ["deck_name"] = deckName };
+            Account(call)["quest_token"] = start["token"];
+
+            // The stage joins the user's stages at its first start (cleared at its first win).
+            var stages = QuestUserList(call, "stages");
+            var mine = stages.OfType<JObject>().FirstOrDefault(s => (string)s["stage_id"] == stageId);
+            if (mine == null)
+                stages.Add(mine = new JObject { ["stage_id"] = stageId, ["time"] = new JObject { ["create"] = NowMs(), ["update"] = NowMs(), ["complete"] = 0 },
+                    ["score"] = 0, ["turn"] = 0, ["max_boss_damage"] = 0, ["remain_hp_percentage"] = 0, ["total_damage"] = 0, ["grade"] = "None" });
+            mine["time"]["latest_start"] = NowMs();
+            return start.DeepClone();
+        }
+
+        // Rank by the rank master: the highest whose exp the user has reached; a new rank fills the stamina to its max.
+        static void QuestGainUserExp(Call call, int exp)
+        {
+            var b = (JObject)User(call)["base"];
+            var e = (JObject)b["exp"];
+            e["current"] = (int)e["current"] + exp;
+            var ranks = QuestMaster(call, "rank").OfType<JObject>().OrderBy(r => (int)r["rank"]).ToList();
+            var rank = ranks.LastOrDefault(r => (int)r["exp"] <= (int)e["current"]);
+            if (rank == null) return;
+            var next = ranks.FirstOrDefault(r => (int)r["rank"] > (int)rank["rank"]);
+            e["start"] = rank["exp"];
+            e["end"] = next?["exp"] ?? rank["exp"];
+            if ((int)rank["rank"] > (int)b["rank"])
+            {
+                b["rank"] = rank["rank"];
+                b["stamina"]["max"] = rank["max_stamina"];
+                b["stamina"]["current"] = Math.Max((int)b["stamina"]["current"], (int)rank["max_stamina"]);
+            }
+        }
+
+        // Intimacy by the intimacy_exp master (level → exp it starts at) when there is one; else the level's own span.
+        static void QuestGainIntimacy(Call call, JObject intimacy, int point)
+        {
+            intimacy["exp"] = (int)intimacy["exp"] + point;
+            var table = QuestMaster(call, "intimacy_exp").OfType<JObject>().OrderBy(r => (int)r["level"]).ToList();
+            if (table.Count > 0)
+            {
+                var level = table.LastOrDefault(r => (int)r["exp"] <= (int)intimacy["exp"]) ?? table[0];
+                intimacy["level"] = level["level"];
+                intimacy["min"] = level["exp"];
+                intimacy["max"] = table.FirstOrDefault(r => (int)r["level"] > (int)level["level"])?["exp"] ?? level["exp"];
+            }
+            else while ((int)intimacy["exp"] >= (int)intimacy["max"] && (int)intimacy["max"] > (int)intimacy["min"])
+            {
+                int span = (int)intimacy["max"] - (int)intimacy["min"];
+                intimacy["level"] = (int)intimacy["level"] + 1;
+                intimacy["min"] = intimacy["max"];
+                intimacy["max"] = (int)intimacy["max"] + span;
+            }
+        }
+
+        static JArray QuestUserList(Call call, string name)
+        {
+            if (!(User(call)[name] is JArray list)) User(call)[name] = list = new JArray();
+            return list;
+        }
+
+        // The rewards a quest gives (RewardDto.normal): quartz, luna, items, cards.
+        static void QuestGive(Call call, JObject normal)
+        {
+            var user = User(call);
+            ulong now = NowMs();
+            foreach (var q in normal["quartz"] ?? new JArray()) user["quartz"]["earned"] = (int)user["quartz"]["earned"] + (int)q["quantity"];
+            foreach (var p in (normal["point"] ?? new JArray()).Where(p => (string)p["type"] == "LUNA"))
+                user["base"]["luna"] = (int)user["base"]["luna"] + (int)(float)p["quantity"];
+            foreach (var i in normal["item"] ?? new JArray())
+            {
+                var owned = QuestUserList(call, "items").OfType<JObject>().FirstOrDefault(o => (string)o["item_id"] == (string)i["item_id"]);
+                if (owned == null) QuestUserList(call, "items").Add(owned = new JObject { ["item_id"] = i["item_id"], ["quantity"] = 0, ["time"] = new JObject { ["create"] = now } });
+                owned["quantity"] = (int)owned["quantity"] + (int)i["quantity"];
+                owned["time"]["update"] = now;
+            }
+            foreach (var c in normal["card"] ?? new JArray())
+                for (int k = 0; k < Math.Max(1, (int?)c["quantity"] ?? 1); k++)
+                {
+                    var cards = QuestUserList(call, "cards");
+                    int next = cards.Select(o => int.TryParse(((string)o["user_card_id"] ?? "").TrimStart('u', 'c'), out int v) ? v : 0).DefaultIfEmpty(0).Max() + 1;
+                    cards.Add(new JObject { ["user_card_id"] = "uc" + next.ToString("D4"), ["card_id"] = c["card_id"], ["exp"] = 0, ["level"] = 1, ["phase"] = 0, ["locked"] = false,
+                        ["skill_levels"] = new JObject { ["skill1"] = 1, ["skill2"] = 1, ["skill3"] = 1 }, ["time"] = new JObject { ["create"] = now, ["update"] = now } });
+                }
+        }
+
+        // A card's level by the card_exp master: the count of level thresholds its exp has reached (exp stops at the last).
+        static void QuestGainCardExp(Call call, JObject card, int rarity, int exp)
+        {
+            var table = (QuestMasterRow(call, "card_exp", "rarity", rarity.ToString())?["levels"] as JArray ?? new JArray()).Select(l => (int)l["exp"]).ToList();
+            int total = (int)card["exp"] + exp;
+            if (table.Count > 0) total = Math.Min(total, table[^1]);
+            card["exp"] = total;
+            card["level"] = Math.Max(1, table.Count(t => t <= total));
+            card["time"]["update"] = NowMs();
+        }
+
+        static JObject QuestNormal(JObject rewards) => rewards?["normal"] as JObject ?? new JObject();
+
+        // {stage_id, token, waves (enemy ids of each wave reached), ..., player_remain_hp_list, attack_score} →
+        // QuestEndResponseDto. A win (every wave reached, someone standing) gives the user and the deck's cards the stage's
+        // exp, the characters its intimacy, the enemies' luna and drops, the first clear's rewards, and marks the stage
+        // cleared with its score; a lost one gives back the start's return_stamina. The battle in progress ends either way.
+        static JToken questEnd(Call call)
+        {
+            var quest = Quest(call);
+            var battle = quest["battle"] as JObject;
+            var start = battle?["start"] as JObject;
+            if (start == null || (string)start["token"] != (string)call.Body["token"] || (string)start["stage_id"] != (string)call.Body["stage_id"])
+                throw new ApiError(400, "quest.token.invalid", "no such battle in progress");
+            var stage = QuestMasterRow(call, "stage", "stage_id", (string)start["stage_id"]);
+            var user = User(call);
+            var hps = (call.Body["player_remain_hp_list"] as JArray ?? new JArray()).Select(h => (int)h).ToList();
+            var startWaves = (JArray)start["waves"];
+            int reached = (call.Body["waves"] as JArray)?.Count ?? 0;
+            bool win = reached >= startWaves.Count && hps.Any(h => h > 0);
+            string status = win ? "WIN" : hps.Any(h => h > 0) ? "DRAW" : "LOSE";
+
+            var expBefore = (int)user["base"]["exp"]["current"];
+            var cardRows = new JArray();
+            var characterRows = new JArray();
+            var enemyRewards = new JObject();
+            var lunaRewards = new JObject();
+            var firstTime = new JObject();
+            var mine = QuestUserList(call, "stages").OfType<JObject>().First(s => (string)s["stage_id"] == (string)start["stage_id"]);
+            var beforeData = new JObject
+            {
+                ["score"] = mine["score"] ?? 0, ["grade"] = mine["grade"] ?? "None", ["total_damage"] = mine["total_damage"] ?? 0,
+                ["max_boss_damage"] = mine["max_boss_damage"] ?? 0, ["hp_remain_percentage"] = mine["remain_hp_percentage"] ?? 0, ["turn"] = mine["turn"] ?? 0,
+            };
+            int maxHp = start["deck_cards"].Sum(c => (int)c["main"]["parameter"]["health"]);
+            int hpPercent = maxHp > 0 ? Math.Min(100, hps.Sum() * 100 / maxHp) : 0;
+            string grade = !win ? "None" : hpPercent >= 80 ? "S" : hpPercent >= 50 ? "A" : hpPercent >= 20 ? "B" : "C";
+            int score = (int?)call.Body["attack_score"] ?? 0;
+
+            int exp = win ? (int?)stage?["mode"]?["exp"] ?? 0 : 0;
+            QuestGainUserExp(call, exp);
+            foreach (var slot in start["deck_cards"])
+            {
+                var card = QuestUserList(call, "cards").OfType<JObject>().FirstOrDefault(c => (string)c["user_card_id"] == (string)slot["main"]["user_card_id"]);
+                if (card == null) continue;
+                int before = (int)card["exp"];
+                int rarity = (int?)QuestMasterRow(call, "card", "card_id", (string)card["card_id"])?["rarity"] ?? 1;
+                if (exp > 0) QuestGainCardExp(call, card, rarity, exp);
+                cardRows.Add(new JObject { ["user_card_id"] = card["user_card_id"], ["exp"] = new JObject { ["before"] = before, ["after"] = card["exp"] } });
+                string characterId = (string)QuestMasterRow(call, "card", "card_id", (string)card["card_id"])?["character_id"];
+                var character = QuestUserList(call, "characters").OfType<JObject>().FirstOrDefault(c => (string)c["character_id"] == characterId);
+                if (character == null || characterRows.Any(r => (string)r["character_id"] == characterId)) continue;
+                var intimacy = (JObject)character["intimacy"];
+                int iBefore = (int)intimacy["exp"], lBefore = (int)intimacy["level"];
+                if (win) QuestGainIntimacy(call, intimacy, (int?)stage?["intimacy"] ?? 0);
+                characterRows.Add(new JObject
+                {
+                    ["character_id"] = characterId,
+                    ["intimacy"] = new JObject { ["before"] = iBefore, ["after"] = intimacy["exp"], ["before_level"] = lBefore, ["after_level"] = intimacy["level"] },
+                });
+            }
+            if (win)
+            {
+                var enemies = startWaves.SelectMany(w => w["enemies"]).ToList();
+                int luna = enemies.Sum(e => (int?)e["luna"] ?? 0);
+                lunaRewards["normal"] = new JObject { ["point"] = new JArray(new JObject { ["type"] = "LUNA", ["quantity"] = luna }) };
+                var drops = new JObject
+                {
+                    ["item"] = new JArray(enemies.SelectMany(e => e["rewards"]).Where(r => (string)r["reward_type"] == "item")
+                        .Select(r => new JObject { ["item_id"] = r["item_id"], ["quantity"] = r["quantity"] })),
+                    ["card"] = new JArray(enemies.SelectMany(e => e["rewards"]).Where(r => (string)r["reward_type"] == "card")
+                        .Select(r => new JObject { ["card_id"] = r["card_id"], ["quantity"] = r["quantity"] })),
+                };
+                enemyRewards["normal"] = drops;
+                bool first = ((ulong?)mine["time"]?["complete"] ?? 0) == 0;
+                if (first) firstTime = (JObject)(stage?["first_time_rewards"] ?? Quest(call)["first_time_rewards"]?[(string)start["stage_id"]] ?? new JObject()).DeepClone();
+                foreach (var normal in new[] { QuestNormal(lunaRewards), drops, QuestNormal(firstTime) })
+                    QuestGive(call, normal);
+
+                mine["time"]["complete"] = mine["time"]["complete"] is JValue v && (ulong)v != 0 ? v : NowMs();
+                if (score >= (int)mine["score"]) mine["score"] = score;
+                mine["turn"] = call.Body["battle_turn"] ?? 0;
+                mine["total_damage"] = Math.Max((int)mine["total_damage"], (int?)call.Body["total_damage"] ?? 0);
+                mine["max_boss_damage"] = Math.Max((int)mine["max_boss_damage"], (int?)call.Body["max_boss_damage"] ?? 0);
+                mine["remain_hp_percentage"] = Math.Max((int)mine["remain_hp_percentage"], hpPercent);
+                if ((string)mine["grade"] == "None" || string.CompareOrdinal(grade, (string)mine["grade"]) < 0) mine["grade"] = grade;
+            }
+            // A lost tower floor gives back the stamina its start named (the tower's loser window shows it).
+            if (!win) user["base"]["stamina"]["current"] = (int)user["base"]["stamina"]["current"] + (int)start["return_stamina"];
+            mine["time"]["update"] = NowMs();
+            quest.Remove("battle");
+            Account(call).Remove("quest_token");
+
+            return new JObject
+            {
+                ["user"] = new JObject { ["exp"] = new JObject { ["before"] = expBefore, ["after"] = user["base"]["exp"]["current"] } },
+                ["card"] = cardRows, ["character"] = characterRows, ["status"] = status,
+                ["enemy_rewards"] = enemyRewards, ["luna_rewards"] = lunaRewards, ["first_time_rewards"] = firstTime, ["intimacy_rewards"] = new JObject(),
+                ["score_event_result"] = new JObject { ["before_total"] = 0, ["after_total"] = 0, ["reward_list"] = new JArray() },
+                ["grade_reward_list"] = new JArray(), ["supporter"] = null, ["supporter_status"] = "UNRELATED",
+                ["score"] = win ? score : 0, ["bonus_score"] = 0, ["stage_grade"] = grade, ["before_stage_grade"] = beforeData["grade"],
+                ["before_data"] = beforeData,
+            };
+        }
+
+        // The quest top's banners (quest.json "banners").
+        static JToken questBannerList(Call call) => new JObject { ["list"] = Quest(call)["banners"]?.DeepClone() ?? new JArray() };
+
+        // {stage_ids} → what each stage can drop: its enemies' rewards (quest.json).
+        static JToken questGetDropRewardsList(Call call)
+        {
+            var list = new JArray();
+            foreach (var id in call.Body["stage_ids"] as JArray ?? new JArray())
+            {
+                var stage = QuestMasterRow(call, "stage", "stage_id", (string)id);
+                if (stage == null) continue;
+                var rewards = QuestWaveGroups(call, stage).SelectMany(g => Quest(call)["enemy_group_sets"]?[g] as JArray ?? new JArray())
+                    .Select(e => Quest(call)["enemies"]?.FirstOrDefault(r => (string)r["enemy_id"] == (string)e))
+                    .SelectMany(e => e?["rewards"] as JArray ?? new JArray()).ToList();
+                var items = rewards.Where(r => (string)r["reward_type"] == "item").Select(r => (string)r["item_id"]).Distinct()
+                    .Select(i => new JObject { ["item_id"] = i, ["quantity"] = 1 });
+                var cards = rewards.Where(r => (string)r["reward_type"] == "card").Select(r => (string)r["card_id"]).Distinct()
+                    .Select(c => new JObject { ["card_id"] = c, ["quantity"] = 1 });
+                list.Add(new JObject { ["stage_id"] = id, ["drop_rewards"] = new JObject { ["normal"] = new JObject { ["item"] = new JArray(items), ["card"] = new JArray(cards) } } });
+            }
+            return new JObject { ["list"] = list };
+        }
+
+        // {stage_id} → a story stage's script; its first reading clears it and gives its first clear's rewards.
+        static JToken questStory(Call call)
+        {
+            string stageId = (string)call.Body["stage_id"];
+            var stage = QuestMasterRow(call, "stage", "stage_id", stageId) ?? throw new ApiError(400, "quest.not_found", "no stage " + stageId);
+            var stages = QuestUserList(call, "stages");
+            var mine = stages.OfType<JObject>().FirstOrDefault(s => (string)s["stage_id"] == stageId);
+            var firstTime = new JObject();
+            if (mine == null || ((ulong?)mine["time"]?["complete"] ?? 0) == 0)
+            {
+                firstTime = (JObject)(stage["first_time_rewards"] ?? Quest(call)["first_time_rewards"]?[stageId] ?? new JObject()).DeepClone();
+                QuestGive(call, QuestNormal(firstTime));
+                if (mine == null) stages.Add(mine = new JObject { ["stage_id"] = stageId, ["time"] = new JObject { ["create"] = NowMs() },
+                    ["score"] = 0, ["turn"] = 0, ["max_boss_damage"] = 0, ["remain_hp_percentage"] = 0, ["total_damage"] = 0, ["grade"] = "None" });
+                mine["time"]["complete"] = NowMs();
+            }
+            mine["time"]["update"] = NowMs();
+            return new JObject { ["content"] = QuestScript(call, (string)stage["mode"]?["story_data_id"] ?? stageId), ["stage_rewards"] = new JObject(), ["first_time_rewards"] = firstTime };
+        }
+
+        // The main story's chapters read so far: the story stages the user has cleared.
+        static JToken storyMainStories(Call call)
+        {
+            var cleared = QuestUserList(call, "stages").Where(s => ((ulong?)s["time"]?["complete"] ?? 0) != 0).Select(s => (string)s["stage_id"]).ToList();
+            var stories = QuestMaster(call, "stage").Where(s => cleared.Contains((string)s["stage_id"]) && !string.IsNullOrEmpty((string)s["mode"]?["story_data_id"]))
+                .Select(s => new JObject { ["area_id"] = s["area_id"], ["stage_id"] = s["stage_id"], ["story_id"] = s["mode"]["story_data_id"] });
+            return new JObject { ["stories"] = new JArray(stories) };
+        }
+
+        static JToken storyEventStories(Call call) => new JObject { ["events"] = new JArray() };
+
+        // {character_id} → the character's stories (quest.json "character_stories"[id]) and card stories.
+        static JToken storyCharacterStories(Call call)
+        {
+            var own = Quest(call)["character_stories"]?[(string)call.Body["character_id"] ?? ""];
+            return new JObject { ["character_stories"] = own?["character_stories"]?.DeepClone() ?? new JArray(), ["card_stories"] = own?["card_stories"]?.DeepClone() ?? new JArray() };
+        }
+
+        static JToken storyEcStories(Call call) => new JObject { ["stories"] = new JArray() };
+
+        static JToken storyCheckBirthday(Call call) => new JObject { ["content"] = "" };
+
+        static JToken storyCheckEcForceStory(Call call) => new JObject { ["content"] = "", ["first_time_rewards"] = new JObject() };
+
+        static JToken storyStartMain(Call call) => new JObject { ["content"] = QuestScript(call, (string)call.Body["stage_id"]) };
+
+        static JToken storyStartEvent(Call call) => new JObject { ["content"] = QuestScript(call, (string)call.Body["stage_id"]) };
+
+        static JToken storyStartCharacter(Call call) => new JObject { ["content"] = QuestScript(call, (string)call.Body["character_story_id"]), ["first_time_rewards"] = new JObject() };
+
+        static JToken storyStartCard(Call call) => new JObject { ["content"] = QuestScript(call, (string)call.Body["card_story_id"]) };
+
+        // A choice or force story is read once: it leaves my page's lists (home.json) when it starts.
+        static JToken storyStartChoice(Call call)
+        {
+            string id = (string)call.Body["choice_story_id"];
+            foreach (var s in (call.State.Data["home"]?["choice_stories"] as JArray ?? new JArray()).Where(s => (string)s["choice_story_id"] == id).ToList()) s.Remove();
+            return new JObject { ["content"] = QuestScript(call, id), ["rewards"] = new JObject() };
+        }
+
+        static JToken storyStartForce(Call call)
+        {
+            string id = (string)call.Body["force_story_id"];
+            foreach (var s in (call.State.Data["home"]?["force_stories"] as JArray ?? new JArray()).Where(s => (string)s["force_story_id"] == id).ToList()) s.Remove();
+            return new JObject { ["content"] = QuestScript(call, id), ["rewards"] = new JObject() };
+        }
+
+        static JToken storyStartBirthday(Call call) => new JObject { ["content"] = QuestScript(call, "birthday") };
+
+        static JToken storyStartEcStory(Call call) => new JObject { ["content"] = QuestScript(call, (string)call.Body["ec_story_id"]), ["first_time_rewards"] = new JObject() };
+
+        static JToken storyStartTower(Call call) => new JObject { ["content"] = QuestScript(call, (string)call.Body["tower_story_id"]) };
+
+        static JToken vrkaraokeStart(Call call) => new JObject { ["content"] = QuestScript(call, (string)call.Body["vr_karaoke_id"]) };
+
+        // {character_id} → my page's stories of the character (quest.json "mypage_stories"[id]).
+        static JToken mypageStoryList(Call call) =>
+            new JObject { ["list"] = Quest(call)["mypage_stories"]?[(string)call.Body["character_id"] ?? ""]?.DeepClone() ?? new JArray() };
+
+        // The assets the tutorial loads first (quest.json "tutorial_assets").
+        static JToken tutorialAssetList(Call call) => new JObject { ["list"] = Quest(call)["tutorial_assets"]?.DeepClone() ?? new JArray() };
+
+        // {tutorial_id, step, character_id, name} → the user's tutorial goes on to the step (the last step clears it);
+        // a name sets the user's name.
+        static JToken tutorialProceed(Call call)
+        {
+            var b = (JObject)User(call)["base"];
+            if (!(b["tutorial"] is JArray tutorials)) b["tutorial"] = tutorials = new JArray();
+            string id = (string)call.Body["tutorial_id"];
+            var t = tutorials.OfType<JObject>().FirstOrDefault(o => (string)o["tutorial_id"] == id);
+            if (t == null) tutorials.Add(t = new JObject { ["tutorial_id"] = id, ["step"] = 0, ["is_cleared"] = false });
+            int step = (int?)call.Body["step"] ?? 0;
+            t["step"] = Math.Max((int)t["step"], step);
+            if (step >= ((int?)Quest(call)["tutorial_last_step"]?[id] ?? int.MaxValue)) t["is_cleared"] = true;
+            if (!string.IsNullOrEmpty((string)call.Body["name"])) b["name"] = call.Body["name"];
+            return new JObject { ["success"] = true, ["rewards"] = new JObject() };
+        }
+
+        static JToken tutorialStoryStart(Call call) => new JObject { ["content"] = QuestScript(call, "tutorial") };
+
+        // The battle start's cached answer is dropped (apicachekeyGet then answers none).
+        static JToken apicachekeyRemove(Call call)
+        {
+            User(call).Remove("api_cache");
+            return new JObject { ["success"] = true };
+        }
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Home;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class CardServerTests
+{
+    // From my page to the card screens, then through the game's own connections: selling a card takes it from the card
+    // list and adds its price (rarity 1, level 1: 500) to the header's luna; enhancing a card with an exp item uses the
+    // item and levels the card by the card_exp master (rarity 3, 0 + 100 exp: level 4); a deck set is what the deck reads; a lock holds.
+    [Fact]
+    public void SellEnhanceAndDeckSetChangeWhatTheCardScreensShow()
+    {
+        string run = Path.Combine(Path.GetTempPath(), "card-test-" + Guid.NewGuid().ToString("N"));
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        var server = new GameServer.Server(port, run).Start();
+        try
+        {
+            Environment.SetEnvironmentVariable("GAME_API_HOST", "http://127.0.0.1:" + port);
+            Environment.SetEnvironmentVariable("GAME_HTML_HOST", "http://127.0.0.1:" + port + "/page/");
+            Environment.SetEnvironmentVariable("GAME_ASSET_HOST", "http://127.0.0.1:" + port + "/assets/");
+            EngineLoop.Reset();
+            EngineHost.RunFolder = run;
+            StartTests.ForgetAssetSetup();
+            Player.Start();
+            Assert.True(Player.RunUntil(() => GameObject.Find("_backHitArea") != null && GameObject.Find("_backHitArea").GetComponent<Collider>().enabled, 150));
+            Assert.True(UICamera.Tap(GameObject.Find("_backHitArea")));
+            HomeSceneManager home = null;
+            Player.RunUntil(() => (home = UnityEngine.Object.FindObjectOfType<HomeSceneManager>()) != null && home.currentState == HomeSceneManager.DisplayState.INFORMATION, 900);
+            Assert.True(UICamera.Tap(GameObject.Find("InformationDisplay(Clone)").GetComponentInChildren<DalnomexWindowButton>().gameObject));
+            Assert.True(Player.RunUntil(() => home.currentState == HomeSceneManager.DisplayState.MY_PAGE, 300));
+            var user = DalnomexDataManager.GetUser();
+            Func<string> luna = () => Array.Find(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.name == "lunaLable").text;
+            Assert.Equal(4, user.GetUserCards().Count);
+
+            // The footer's card button, then the sell screen's OK (CardSellDisplay.ExecuteSell).
+            home.SwitchDisplayBlack(HomeSceneManager.DisplayState.CARD_SELL);
+            Assert.True(Player.RunUntil(() => home.currentState == HomeSceneManager.DisplayState.CARD_SELL, 300));
+            Dalnomex.Api.CardSellResponseDto sold = null;
+            var sell = new Network.CardSellConnection(new List<string> { "uc0004" }, 500, dto => (sold = dto) != null);
+            Assert.True(Player.RunUntil(() => !sell.keepWaiting, 300) && sell.IsSuccess);
+            Assert.Equal(500f, sold.rewards.normal.point[0].quantity);
+            Assert.Equal(3, DalnomexDataManager.GetUser().GetUserCards().Count);
+            Player.RunUntil(() => false, 5);
+            Assert.Equal(Utility.ConvertLunaText(12500), luna());
+
+            // The enhance screen's OK with one exp item (CardEnhanceDisplay._OnEnhanceByItem).
+            home.SwitchDisplayBlack(HomeSceneManager.DisplayState.CARD_ENHANCE);
+            Assert.True(Player.RunUntil(() => home.currentState == HomeSceneManager.DisplayState.CARD_ENHANCE, 300));
+            var enhance = new Network.CardEnhanceByItemConnection("uc0002", new List<string> { "item_exp_01" }, (dto, dto2) => dto != null);
+            Assert.True(Player.RunUntil(() => !enhance.keepWaiting, 300) && enhance.IsSuccess);
+            Assert.Equal(4, DalnomexDataManager.GetUser().GetUserCard("uc0002").level);
+            Assert.Equal(9, DalnomexDataManager.GetUser().GetUserItem("item_exp_01").quantity);
+
+            // The deck edit's save (CardDeckDisplay): DECK2 gets the enhanced card as its leader.
+            home.SwitchDisplayBlack(HomeSceneManager.DisplayState.CARD_DECK);
+            Assert.True(Player.RunUntil(() => home.currentState == HomeSceneManager.DisplayState.CARD_DECK, 300));
+            var set = new Network.DeckSetConnection("DECK2", new List<Dalnomex.Api.DeckSetCardsDto> { new Dalnomex.Api.DeckSetCardsDto { main = "uc0002", sub = new List<string>() } }, dto => dto != null);
+            Assert.True(Player.RunUntil(() => !set.keepWaiting, 300) && set.IsSuccess);
+            Assert.Equal("uc0002", DalnomexDataManager.GetUser().GetUserDecks().userDecks[GameEnum.DeckType.DECK2].GetDeckLeaderInfo().id);
+
+            // The card list's lock.
+            var lockIt = new Network.CardChangeStatusConnection("uc0001", true);
+            Assert.True(Player.RunUntil(() => !lockIt.keepWaiting, 300) && lockIt.IsSuccess);
+            Assert.True(DalnomexDataManager.GetUser().GetUserCard("uc0001").locked);
+        }
+        finally
+        {
+            server.Stop();
+            EngineLoop.Reset();
+            EngineHost.Platform = RuntimePlatform.LinuxPlayer;
+            EngineHost.JavaClasses.Clear();
+            EngineHost.SceneBuilder = null;
+            EngineHost.PrefabBuilder = null;
+            EngineHost.BlankBuilder = null;
+            EngineHost.ResourcesFolder = null;
+            Environment.SetEnvironmentVariable("GAME_API_HOST", "http://127.0.0.1:9/");
+            StartTests.ForgetAssetSetup();
+        }
+    }
+}
