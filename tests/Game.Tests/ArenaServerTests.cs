@@ -14,25 +14,9 @@ public class ArenaServerTests
     [Fact]
     public void ArenaWinSpendsBpAndBringsTheNextGradeNearer()
     {
-        string run = Path.Combine(Path.GetTempPath(), "arena-test-" + Guid.NewGuid().ToString("N"));
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        var server = new GameServer.Server(port, run).Start();
+        var server = StartTests.StartToNotices(out var home);
         try
         {
-            Environment.SetEnvironmentVariable("GAME_API_HOST", "http://127.0.0.1:" + port);
-            Environment.SetEnvironmentVariable("GAME_HTML_HOST", "http://127.0.0.1:" + port + "/page/");
-            Environment.SetEnvironmentVariable("GAME_ASSET_HOST", "http://127.0.0.1:" + port + "/assets/");
-            EngineLoop.Reset();
-            EngineHost.RunFolder = run;
-            StartTests.ForgetAssetSetup();
-            Player.Start();
-            Assert.True(Player.RunUntil(() => GameObject.Find("_backHitArea") != null && GameObject.Find("_backHitArea").GetComponent<Collider>().enabled, 150));
-            Assert.True(UICamera.Tap(GameObject.Find("_backHitArea")));
-            HomeSceneManager home = null;
-            Assert.True(Player.RunUntil(() => (home = UnityEngine.Object.FindObjectOfType<HomeSceneManager>()) != null && home.currentState == HomeSceneManager.DisplayState.INFORMATION, 900));
             // From the notices (my page's models can't be left without their art) to the arena, as the footer's arena button switches.
             home.SwitchDisplayBlack(HomeSceneManager.DisplayState.ARENA);
             Assert.True(Player.RunUntil(() => home.currentState == HomeSceneManager.DisplayState.ARENA, 300));
@@ -60,16 +44,7 @@ public class ArenaServerTests
         }
         finally
         {
-            server.Stop();
-            EngineLoop.Reset();
-            EngineHost.Platform = RuntimePlatform.LinuxPlayer;
-            EngineHost.JavaClasses.Clear();
-            EngineHost.SceneBuilder = null;
-            EngineHost.PrefabBuilder = null;
-            EngineHost.BlankBuilder = null;
-            EngineHost.ResourcesFolder = null;
-            Environment.SetEnvironmentVariable("GAME_API_HOST", "http://127.0.0.1:9/");
-            StartTests.ForgetAssetSetup();
+            StartTests.Stop(server);
         }
     }
 }

@@ -15,27 +15,10 @@ public class GachaServerTests
     [Fact]
     public void DrawsSpendQuartzAndTicketsAndGiveCards()
     {
-        string run = Path.Combine(Path.GetTempPath(), "gacha-test-" + Guid.NewGuid().ToString("N"));
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        var server = new GameServer.Server(port, run).Start();
+        var server = StartTests.StartToNotices(out var home);
         try
         {
-            Environment.SetEnvironmentVariable("GAME_API_HOST", "http://127.0.0.1:" + port);
-            Environment.SetEnvironmentVariable("GAME_HTML_HOST", "http://127.0.0.1:" + port + "/page/");
-            Environment.SetEnvironmentVariable("GAME_ASSET_HOST", "http://127.0.0.1:" + port + "/assets/");
-            EngineLoop.Reset();
-            EngineHost.RunFolder = run;
-            StartTests.ForgetAssetSetup();
-            Player.Start();
-            Assert.True(Player.RunUntil(() => GameObject.Find("_backHitArea") != null && GameObject.Find("_backHitArea").GetComponent<Collider>().enabled, 150));
-            Assert.True(UICamera.Tap(GameObject.Find("_backHitArea")));
-            HomeSceneManager home = null;
-            Player.RunUntil(() => (home = UnityEngine.Object.FindObjectOfType<HomeSceneManager>()) != null && home.currentState == HomeSceneManager.DisplayState.INFORMATION, 900);
-            Assert.True(UICamera.Tap(GameObject.Find("InformationDisplay(Clone)").GetComponentInChildren<DalnomexWindowButton>().gameObject));
-            Assert.True(Player.RunUntil(() => home.currentState == HomeSceneManager.DisplayState.MY_PAGE, 300));
+            StartTests.CloseNotices(home);
             Assert.Equal(1500, DalnomexDataManager.GetUser().quartzInfo.earned);
             Assert.Equal(4, DalnomexDataManager.GetUser().GetUserCards().Count);
 
@@ -99,16 +82,7 @@ public class GachaServerTests
         }
         finally
         {
-            server.Stop();
-            EngineLoop.Reset();
-            EngineHost.Platform = RuntimePlatform.LinuxPlayer;
-            EngineHost.JavaClasses.Clear();
-            EngineHost.SceneBuilder = null;
-            EngineHost.PrefabBuilder = null;
-            EngineHost.BlankBuilder = null;
-            EngineHost.ResourcesFolder = null;
-            Environment.SetEnvironmentVariable("GAME_API_HOST", "http://127.0.0.1:9/");
-            StartTests.ForgetAssetSetup();
+            StartTests.Stop(server);
         }
     }
 }

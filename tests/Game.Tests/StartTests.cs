@@ -14,30 +14,10 @@ public class StartTests
     [Fact]
     public void TapOnTitleSignsInAndReachesMyPage()
     {
-        string run = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        var server = new GameServer.Server(port, run).Start();
+        var server = StartToNotices(out var home);
         try
         {
-            Environment.SetEnvironmentVariable("GAME_API_HOST", "http://127.0.0.1:" + port);
-            Environment.SetEnvironmentVariable("GAME_HTML_HOST", "http://127.0.0.1:" + port + "/page/");
-            Environment.SetEnvironmentVariable("GAME_ASSET_HOST", "http://127.0.0.1:" + port + "/assets/");
-            EngineLoop.Reset();
-            EngineHost.RunFolder = run;
-            ForgetAssetSetup();
-            Player.Start();
-
-            Assert.True(Player.RunUntil(() => GameObject.Find("_backHitArea") != null && GameObject.Find("_backHitArea").GetComponent<Collider>().enabled, 150));
-            Assert.True(UICamera.Tap(GameObject.Find("_backHitArea")));
-            // Home opens on the notices; closing their window goes on to my page.
-            var home = (Home.HomeSceneManager)null;
-            Player.RunUntil(() => (home = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>()) != null && home.currentState != Home.HomeSceneManager.DisplayState.NONE, 900);
-            Assert.Equal(Home.HomeSceneManager.DisplayState.INFORMATION, home?.currentState);
-            Assert.True(UICamera.Tap(GameObject.Find("InformationDisplay(Clone)").GetComponentInChildren<DalnomexWindowButton>().gameObject));
-            Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.MY_PAGE, 300);
+            CloseNotices(home);
 
             string token = GalleTec.API.GetUserInfo().token;
             Assert.NotEmpty(token);
@@ -52,16 +32,56 @@ public class StartTests
         }
         finally
         {
-            server.Stop();
-            EngineLoop.Reset();
-            EngineHost.Platform = RuntimePlatform.LinuxPlayer;
-            EngineHost.JavaClasses.Clear();
-            EngineHost.SceneBuilder = null;
-            EngineHost.PrefabBuilder = null;
-            EngineHost.BlankBuilder = null;
-            EngineHost.ResourcesFolder = null;
-            ForgetAssetSetup();
+            Stop(server);
         }
+    }
+
+    // The start as the README's: the server stand-in on a free port with its state in a temp folder, the game started as
+    // the Player starts it, a tap on the title; home opens on the notices. The other families' tests go on from there.
+    internal static GameServer.Server StartToNotices(out Home.HomeSceneManager home)
+    {
+        string run = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        var server = new GameServer.Server(port, run).Start();
+        Environment.SetEnvironmentVariable("GAME_API_HOST", "http://127.0.0.1:" + port);
+        Environment.SetEnvironmentVariable("GAME_HTML_HOST", "http://127.0.0.1:" + port + "/page/");
+        Environment.SetEnvironmentVariable("GAME_ASSET_HOST", "http://127.0.0.1:" + port + "/assets/");
+        EngineLoop.Reset();
+        EngineHost.RunFolder = run;
+        ForgetAssetSetup();
+        Player.Start();
+
+        Assert.True(Player.RunUntil(() => GameObject.Find("_backHitArea") != null && GameObject.Find("_backHitArea").GetComponent<Collider>().enabled, 150));
+        Assert.True(UICamera.Tap(GameObject.Find("_backHitArea")));
+        Home.HomeSceneManager found = null;
+        Player.RunUntil(() => (found = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>()) != null && found.currentState != Home.HomeSceneManager.DisplayState.NONE, 900);
+        Assert.Equal(Home.HomeSceneManager.DisplayState.INFORMATION, found?.currentState);
+        home = found;
+        return server;
+    }
+
+    // Closing the notices' window goes on to my page.
+    internal static void CloseNotices(Home.HomeSceneManager home)
+    {
+        Assert.True(UICamera.Tap(GameObject.Find("InformationDisplay(Clone)").GetComponentInChildren<DalnomexWindowButton>().gameObject));
+        Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.MY_PAGE, 300));
+    }
+
+    internal static void Stop(GameServer.Server server)
+    {
+        server.Stop();
+        EngineLoop.Reset();
+        EngineHost.Platform = RuntimePlatform.LinuxPlayer;
+        EngineHost.JavaClasses.Clear();
+        EngineHost.SceneBuilder = null;
+        EngineHost.PrefabBuilder = null;
+        EngineHost.BlankBuilder = null;
+        EngineHost.ResourcesFolder = null;
+        Environment.SetEnvironmentVariable("GAME_API_HOST", "http://127.0.0.1:9/");
+        ForgetAssetSetup();
     }
 
     // As at a process's start, the asset system is set up afresh by the next start (it keeps its server and folder).
