@@ -24,27 +24,18 @@ namespace GameServer
             OwnedList(call, "characters").OfType<JObject>().FirstOrDefault(c => (string)c["character_id"] == characterId)
             ?? throw new ApiError(400, "proteus.parameter_invalid", "no character " + characterId);
 
-        static JObject CardMasterRow(Call call, string table, string key, string id)
-        {
-            foreach (var file in call.State.Data.Properties())
-                if (file.Name == "master" || file.Name.StartsWith("master-"))
-                    foreach (var row in (file.Value[table] as JArray ?? new JArray()).OfType<JObject>())
-                        if ((string)row[key] == id) return row;
-            return null;
-        }
-
-        static JObject MasterCard(Call call, JObject card) => CardMasterRow(call, "card", "card_id", (string)card["card_id"]) ?? new JObject();
+        static JObject MasterCard(Call call, JObject card) => MasterRow(call, "card", "card_id", (string)card["card_id"]) ?? new JObject();
 
         // The settings master's value of a key, else the game's own default (GameDefine reads them the same way).
         static int SettingInt(Call call, string key, int fallback)
         {
-            var row = CardMasterRow(call, "settings", "key", key);
+            var row = MasterRow(call, "settings", "key", key);
             return row != null && int.TryParse((string)row["value"], out int v) ? v : fallback;
         }
 
         // The exp each level starts at for a rarity (master card_exp), as CardExpDefine reads it.
         static List<int> CardExpTable(Call call, int rarity) =>
-            (CardMasterRow(call, "card_exp", "rarity", rarity.ToString())?["levels"] as JArray ?? new JArray())
+            (MasterRow(call, "card_exp", "rarity", rarity.ToString())?["levels"] as JArray ?? new JArray())
             .Select(l => (int)l["exp"]).ToList();
 
         // GameDefine.MAX_CARD_LEVEL: the level cap by rarity and phase.
@@ -183,7 +174,7 @@ namespace GameServer
             foreach (string id in call.Body["items"] as JArray ?? new JArray())
             {
                 GainItem(call, id, -1);
-                exp += (int?)CardMasterRow(call, "item", "item_id", id)?["effect"]?["exp"] ?? 0;
+                exp += (int?)MasterRow(call, "item", "item_id", id)?["effect"]?["exp"] ?? 0;
                 used[id] = used.GetValueOrDefault(id) + 1;
             }
             AddCardExp(call, card, (int?)MasterCard(call, card)["rarity"] ?? 1, exp);
@@ -205,7 +196,7 @@ namespace GameServer
             var card = OwnedCard(call, (string)call.Body["base"]);
             var master = MasterCard(call, card);
             int phase = (int)card["phase"];
-            var material = CardMasterRow(call, "card_material", "card_material_id", (string)master["material"]);
+            var material = MasterRow(call, "card_material", "card_material_id", (string)master["material"]);
             var consumptions = material?["phase"]?[phase]?["consumptions"] as JObject;
             if (phase >= 2 || consumptions == null) throw new ApiError(400, "proteus.parameter_invalid", "no limit break for " + card["user_card_id"]);
             var before = card.DeepClone();

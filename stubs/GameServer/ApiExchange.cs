@@ -23,7 +23,7 @@ namespace GameServer
         static void AddExchangeMaterial(Call call, string id, int n) => ExchangeState(call)["materials"][id] = ExchangeMaterialOwned(call, id) + n;
 
         static int ExchangeItemOwned(Call call, string id) =>
-            (int?)GiftUserList(call, "items").Cast<JObject>().FirstOrDefault(o => (string)o["item_id"] == id)?["quantity"] ?? 0;
+            (int?)OwnedList(call, "items").Cast<JObject>().FirstOrDefault(o => (string)o["item_id"] == id)?["quantity"] ?? 0;
 
         static IEnumerable<JObject> Exchanges(Call call)
         {

@@ -38,8 +38,7 @@ namespace GameServer
             return follow && follower ? "FRIEND" : follow ? "FOLLOW" : follower ? "FOLLOWER" : "UNRELATED";
         }
 
-        static JObject FriendCardMaster(Call call, string cardId) =>
-            ((JArray)call.State.Data["master"]?["card"] ?? new JArray()).Cast<JObject>().FirstOrDefault(c => (string)c["card_id"] == cardId) ?? new JObject();
+        static JObject FriendCardMaster(Call call, string cardId) => MasterRow(call, "card", "card_id", cardId) ?? new JObject();
 
         // One row {user, card} as the friend list and the search read it: the other user and the leader card.
         static JObject FriendRow(Call call, JObject user)

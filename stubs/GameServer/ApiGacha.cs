@@ -18,9 +18,6 @@ namespace GameServer
             GachaSeriesRows(call).OfType<JObject>().FirstOrDefault(s => (string)s["gacha_series_id"] == seriesId)
             ?? throw new ApiError(404, "not_found", "no gacha series " + seriesId);
 
-        static JObject GachaCardMaster(Call call, string cardId) =>
-            (call.State.Data["master"]?["card"] as JArray ?? new JArray()).OfType<JObject>().FirstOrDefault(c => (string)c["card_id"] == cardId);
-
         static JObject GachaOwnedItem(Call call, string itemId) =>
             (User(call)["items"] as JArray ?? new JArray()).OfType<JObject>().FirstOrDefault(i => (string)i["item_id"] == itemId);
 
@@ -91,7 +88,7 @@ namespace GameServer
             var rates = new JObject();
             foreach (JObject r in s["rates"] as JArray ?? new JArray())
             {
-                int rarity = (int?)GachaCardMaster(call, (string)r["card_id"])?["rarity"] ?? 1;
+                int rarity = (int?)MasterRow(call, "card", "card_id", (string)r["card_id"])?["rarity"] ?? 1;
                 string key = "rarity_" + Math.Clamp(rarity, 1, 4);
                 if (!(rates[key] is JObject group)) rates[key] = group = new JObject { ["probability"] = "0", ["cards"] = new JArray() };
                 group["probability"] = (double.Parse((string)group["probability"]) + (double)r["rate"]).ToString("0.###", System.Globalization.CultureInfo.InvariantCulture);

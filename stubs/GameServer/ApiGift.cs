@@ -11,20 +11,6 @@ namespace GameServer
 {
     public static partial class Api
     {
-        static JObject GiftMasterRow(Call call, string table, string idName, string id)
-        {
-            JToken rows = call.State.Data["master"]?[table];
-            foreach (var file in call.State.Data.Properties())
-                if (rows == null && file.Name.StartsWith("master-")) rows = file.Value[table];
-            return (rows as JArray ?? new JArray()).Cast<JObject>().FirstOrDefault(r => (string)r[idName] == id);
-        }
-
-        static JArray GiftUserList(Call call, string name)
-        {
-            if (!(User(call)[name] is JArray list)) User(call)[name] = list = new JArray();
-            return list;
-        }
-
         // Gives the normal rewards to the user; adds what was given to `opened` (by GiftOpenedType) and the dresses and
         // characters the user did not have to `newDresses` / `newCharacters`.
         static void GiftGiveRewards(Call call, JObject normal, Dictionary<string, int> opened, JArray newDresses, JArray newCharacters)
@@ -53,18 +39,18 @@ namespace GameServer
             {
                 string id = (string)i["item_id"];
                 int n = (int)i["quantity"];
-                var owned = GiftUserList(call, "items").Cast<JObject>().FirstOrDefault(o => (string)o["item_id"] == id);
-                if (owned == null) GiftUserList(call, "items").Add(owned = new JObject { ["item_id"] = id, ["quantity"] = 0, ["time"] = new JObject { ["create"] = now, ["update"] = now } });
+                var owned = OwnedList(call, "items").Cast<JObject>().FirstOrDefault(o => (string)o["item_id"] == id);
+                if (owned == null) OwnedList(call, "items").Add(owned = new JObject { ["item_id"] = id, ["quantity"] = 0, ["time"] = new JObject { ["create"] = now, ["update"] = now } });
                 owned["quantity"] = (int)owned["quantity"] + n;
                 owned["time"]["update"] = now;
-                Add((string)GiftMasterRow(call, "item", "item_id", id)?["effect"]?["category"] == "GACHA_TICKET" ? "GACHA_TICKET" : "ITEM", n);
+                Add((string)MasterRow(call, "item", "item_id", id)?["effect"]?["category"] == "GACHA_TICKET" ? "GACHA_TICKET" : "ITEM", n);
             }
             foreach (JObject k in normal["key_item"] as JArray ?? new JArray())
             {
                 string id = (string)k["key_item_id"];
                 int n = (int)k["quantity"];
-                var owned = GiftUserList(call, "key_items").Cast<JObject>().FirstOrDefault(o => (string)o["key_item_id"] == id);
-                if (owned == null) GiftUserList(call, "key_items").Add(owned = new JObject { ["key_item_id"] = id, ["quantity"] = 0 });
+                var owned = OwnedList(call, "key_items").Cast<JObject>().FirstOrDefault(o => (string)o["key_item_id"] == id);
+                if (owned == null) OwnedList(call, "key_items").Add(owned = new JObject { ["key_item_id"] = id, ["quantity"] = 0 });
                 owned["quantity"] = (int)owned["quantity"] + n;
                 Add("KEY_ITEM", n);
             }
@@ -73,7 +59,7 @@ namespace GameServer
                 int n = Math.Max(1, (int?)c["quantity"] ?? 1);
                 for (int k = 0; k < n; k++)
                 {
-                    var cards = GiftUserList(call, "cards");
+                    var cards = OwnedList(call, "cards");
                     int next = cards.Select(o => int.TryParse(((string)o["user_card_id"] ?? "").TrimStart('u', 'c'), out int v) ? v : 0).DefaultIfEmpty(0).Max() + 1;
                     cards.Add(new JObject
                     {
@@ -83,11 +69,11 @@ namespace GameServer
                     });
                 }
                 // A card of a character the user did not have brings the character (with the card's dresses on).
-                var card = GiftMasterRow(call, "card", "card_id", (string)c["card_id"]);
+                var card = MasterRow(call, "card", "card_id", (string)c["card_id"]);
                 string character = (string)card?["character_id"];
-                if (character != null && !GiftUserList(call, "characters").Any(o => (string)o["character_id"] == character))
+                if (character != null && !OwnedList(call, "characters").Any(o => (string)o["character_id"] == character))
                 {
-                    GiftUserList(call, "characters").Add(new JObject
+                    OwnedList(call, "characters").Add(new JObject
                     {
                         ["character_id"] = character, ["feeling"] = "0", ["is_new"] = true, ["has_new_character_story"] = false, ["has_new_card_story"] = false, ["has_new_dress"] = false,
                         ["intimacy"] = new JObject { ["level"] = 1, ["exp"] = 0, ["min"] = 0, ["max"] = 100 }, ["time"] = new JObject { ["create"] = now, ["update"] = now },
@@ -102,9 +88,9 @@ namespace GameServer
             foreach (JObject d in normal["dress"] as JArray ?? new JArray())
             {
                 string id = (string)d["dress_id"];
-                if (!GiftUserList(call, "dresses").Any(o => (string)o["dress_id"] == id))
+                if (!OwnedList(call, "dresses").Any(o => (string)o["dress_id"] == id))
                 {
-                    GiftUserList(call, "dresses").Add(new JObject { ["dress_id"] = id, ["time"] = new JObject { ["create"] = now } });
+                    OwnedList(call, "dresses").Add(new JObject { ["dress_id"] = id, ["time"] = new JObject { ["create"] = now } });
                     newDresses.Add(new JObject { ["dress_id"] = id, ["card_story_id"] = d["card_story_id"] ?? "" });
                 }
                 Add("DRESS", 1);
@@ -118,7 +104,7 @@ namespace GameServer
             }
             foreach (JObject a in normal["ability"] as JArray ?? new JArray())
             {
-                GiftUserList(call, "abilities").Add(new JObject { ["user_ability_id"] = "ua" + Guid.NewGuid().ToString("N").Substring(0, 8), ["character_ability_id"] = a["character_ability_id"], ["level"] = 1, ["time"] = new JObject { ["create"] = now } });
+                OwnedList(call, "abilities").Add(new JObject { ["user_ability_id"] = "ua" + Guid.NewGuid().ToString("N").Substring(0, 8), ["character_ability_id"] = a["character_ability_id"], ["level"] = 1, ["time"] = new JObject { ["create"] = now } });
                 Add("ABILITY", 1);
             }
         }
@@ -146,12 +132,12 @@ namespace GameServer
             var inBox = HomeList(call, "gifts").Cast<JObject>()
                 .Where(g => !((bool?)g["opened"] ?? false) && (((ulong?)g["time"]?["end"] ?? 0) == 0 || (ulong)g["time"]["end"] > now)).ToList();
             var shown = inBox.Where(g => kind == "ALL" || GiftKind(g) == kind)
-                .Where(g => kind != "CARD" || rarities.Count == 0 || ((JArray)g["rewards"]["normal"]["card"]).Any(c => rarities.Contains((int?)GiftMasterRow(call, "card", "card_id", (string)c["card_id"])?["rarity"] ?? 0)))
+                .Where(g => kind != "CARD" || rarities.Count == 0 || ((JArray)g["rewards"]["normal"]["card"]).Any(c => rarities.Contains((int?)MasterRow(call, "card", "card_id", (string)c["card_id"])?["rarity"] ?? 0)))
                 .ToList();
             Func<JObject, ulong> key = sort == "EXPIRATION" ? g => { ulong e = (ulong?)g["time"]?["end"] ?? 0; return e == 0 ? ulong.MaxValue : e; } : g => (ulong?)g["time"]?["create"] ?? 0;
             shown = (order == "ASC" ? shown.OrderBy(key) : shown.OrderByDescending(key)).ToList();
             var page = shown.Skip(offset).Take(limit > 0 ? limit : shown.Count);
-            var cards = GiftUserList(call, "cards").Count;
+            var cards = OwnedList(call, "cards").Count;
             int cardLimit = (int?)User(call)["base"]["card_limit"] ?? 100;
             return new JObject
             {
@@ -189,7 +175,7 @@ namespace GameServer
                 if (g == null) continue;
                 var normal = g["rewards"]?["normal"] as JObject;
                 int newCards = (normal?["card"] as JArray ?? new JArray()).Sum(c => Math.Max(1, (int?)c["quantity"] ?? 1));
-                if (newCards > 0 && GiftUserList(call, "cards").Count + newCards > cardLimit) { err = "card.limit"; continue; }
+                if (newCards > 0 && OwnedList(call, "cards").Count + newCards > cardLimit) { err = "card.limit"; continue; }
                 GiftGiveRewards(call, normal, opened, newDresses, newCharacters);
                 g["opened"] = true;
                 g["opened_time"] = NowMs();
@@ -224,7 +210,7 @@ namespace GameServer
             var m = HomeList(call, "missions").Cast<JObject>().FirstOrDefault(x => (string)x["mission_id"] == id);
             if (m != null && ((string)m["status"] ?? "open") == "open")
             {
-                int target = Math.Max(1, (int?)GiftMasterRow(call, "mission", "mission_id", id)?["detail"]?["target_num"] ?? 1);
+                int target = Math.Max(1, (int?)MasterRow(call, "mission", "mission_id", id)?["detail"]?["target_num"] ?? 1);
                 m["progress"] = Math.Min(target, ((int?)m["progress"] ?? 0) + 1);
                 if ((int)m["progress"] >= target) { m["status"] = "cleared"; m["is_complete"] = true; }
             }
@@ -242,7 +228,7 @@ namespace GameServer
             foreach (JObject m in HomeList(call, "missions"))
             {
                 if ((string)m["status"] != "cleared" || (ids.Count > 0 && !ids.Contains((string)m["mission_id"]))) continue;
-                GiftGiveRewards(call, GiftMasterRow(call, "mission", "mission_id", (string)m["mission_id"])?["rewards"]?["normal"] as JObject, opened, newDresses, newCharacters);
+                GiftGiveRewards(call, MasterRow(call, "mission", "mission_id", (string)m["mission_id"])?["rewards"]?["normal"] as JObject, opened, newDresses, newCharacters);
                 m["status"] = "received";
                 total++;
             }
@@ -252,7 +238,7 @@ namespace GameServer
         // Takes `quantity` of an item from the user (item.not_have when short); the consumption the game reads.
         static JObject GiftSpendItem(Call call, string id, int quantity)
         {
-            var owned = GiftUserList(call, "items").Cast<JObject>().FirstOrDefault(o => (string)o["item_id"] == id);
+            var owned = OwnedList(call, "items").Cast<JObject>().FirstOrDefault(o => (string)o["item_id"] == id);
             if (quantity <= 0 || owned == null || (int)owned["quantity"] < quantity) throw new ApiError(400, "item.not_have", "not enough " + id);
             owned["quantity"] = (int)owned["quantity"] - quantity;
             owned["time"]["update"] = NowMs();
@@ -265,7 +251,7 @@ namespace GameServer
         {
             string id = (string)call.Body["item_id"];
             int quantity = (int?)call.Body["quantity"] ?? 0;
-            var effect = GiftMasterRow(call, "item", "item_id", id)?["effect"] as JObject;
+            var effect = MasterRow(call, "item", "item_id", id)?["effect"] as JObject;
             string category = (string)effect?["category"];
             if (category != "HEAL_STAMINA" && category != "HEAL_BP") throw new ApiError(400, "item.not_have", id + " is not for use here");
             var consumptions = GiftSpendItem(call, id, quantity);
@@ -280,7 +266,7 @@ namespace GameServer
         // Spends the quartz price of a shop item (its master row's first quartz; free quartz first, then paid).
         static JObject ShopSpendQuartz(Call call, string shopItemId)
         {
-            var row = GiftMasterRow(call, "shop_item", "shop_item_id", shopItemId) ?? throw new ApiError(400, "setting.not_found", "no shop item " + shopItemId);
+            var row = MasterRow(call, "shop_item", "shop_item_id", shopItemId) ?? throw new ApiError(400, "setting.not_found", "no shop item " + shopItemId);
             int price = (int?)row["consumption"]?["quartz"]?[0]?["quantity"] ?? 0;
             var quartz = (JObject)User(call)["quartz"];
             int earned = (int)quartz["earned"], paid = (int)quartz["paid"];
@@ -319,7 +305,7 @@ namespace GameServer
         {
             var consumptions = ShopSpendQuartz(call, "expand_card_limit");
             var b = (JObject)User(call)["base"];
-            int amount = (int?)GiftMasterRow(call, "shop_item", "shop_item_id", "expand_card_limit")?["quantity"] ?? 0;
+            int amount = (int?)MasterRow(call, "shop_item", "shop_item_id", "expand_card_limit")?["quantity"] ?? 0;
             b["card_limit"] = ((int?)b["card_limit"] ?? 100) + amount;
             return new JObject { ["card_limit"] = b["card_limit"], ["consumptions"] = consumptions };
         }

@@ -1,5 +1,6 @@
 // Part of the server stand-in: masterGet, the game's master tables (data/master.json and data/master-*.json, one table under each key).
 using System;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using Newtonsoft.Json;
@@ -14,16 +15,24 @@ namespace GameServer
         static JToken masterGet(Call call)
         {
             string key = (string)call.Body["key"];
-            JToken rows = call.State.Data["master"]?[key];
-            // Tables of other families stand in their own data/master-<family>.json.
-            foreach (var file in call.State.Data.Properties())
-                if (rows == null && file.Name.StartsWith("master-")) rows = file.Value[key];
-            rows = rows ?? new JArray();
+            JToken rows = MasterTable(call, key);
             string hash = MasterHash(rows);
             if ((string)call.Body["hash"] != hash)
                 call.Response[key] = new JObject { ["hash"] = hash, ["data"] = rows.DeepClone() };
             return new JObject();
         }
+
+        // A master table: master.json's, else the one in a data/master-<family>.json; no table has no rows.
+        static JArray MasterTable(Call call, string table)
+        {
+            JToken rows = call.State.Data["master"]?[table];
+            foreach (var file in call.State.Data.Properties())
+                if (rows == null && file.Name.StartsWith("master-")) rows = file.Value[table];
+            return rows as JArray ?? new JArray();
+        }
+
+        static JObject MasterRow(Call call, string table, string idName, string id) =>
+            MasterTable(call, table).OfType<JObject>().FirstOrDefault(r => (string)r[idName] == id);
 
         // The hash of a table is the hash of its rows, so a changed table is sent again.
         static string MasterHash(JToken rows) =>

@@ -13,17 +13,6 @@ namespace GameServer
     {
         static JObject Quest(Call call) => (JObject)(call.State.Data["quest"] ?? (call.State.Data["quest"] = new JObject()));
 
-        static JArray QuestMaster(Call call, string table)
-        {
-            JToken rows = call.State.Data["master"]?[table];
-            foreach (var file in call.State.Data.Properties())
-                if (rows == null && file.Name.StartsWith("master-")) rows = file.Value[table];
-            return rows as JArray ?? new JArray();
-        }
-
-        static JObject QuestMasterRow(Call call, string table, string idName, string id) =>
-            QuestMaster(call, table).OfType<JObject>().FirstOrDefault(r => (string)r[idName] == id);
-
         // The script the story engine reads (ScriptEngine.Parser: one [command param=value] a line): a story's own
         // from quest.json "stories", else the smallest that plays and ends.
         static string QuestScript(Call call, string storyId) =>
@@ -32,11 +21,11 @@ namespace GameServer
         // A skill as the quest start sends an enemy's (its level 1 with its effects, from the skill masters).
         static JObject QuestEnemySkill(Call call, string skillId)
         {
-            var skill = QuestMasterRow(call, "skill", "skill_id", skillId);
+            var skill = MasterRow(call, "skill", "skill_id", skillId);
             if (skill == null) return null;
             var level = skill["skill_level_list"]?.FirstOrDefault();
             var effects = (level?["effect_list"] as JArray ?? new JArray())
-                .Select(e => QuestMasterRow(call, "skill_effect", "skill_effect_id", (string)e)?.DeepClone()).Where(e => e != null);
+                .Select(e => MasterRow(call, "skill_effect", "skill_effect_id", (string)e)?.DeepClone()).Where(e => e != null);
             return new JObject
             {
                 ["skill_id"] = skillId, ["name"] = skill["name"], ["description"] = skill["description"] ?? "",
@@ -68,8 +57,8 @@ namespace GameServer
         // A deck card in battle: its parameters at its level (master initial_parameter × the level's card_parameter percent).
         static JObject QuestDeckCard(Call call, JObject card)
         {
-            var master = QuestMasterRow(call, "card", "card_id", (string)card["card_id"]);
-            var levels = QuestMasterRow(call, "card_parameter", "card_parameter_id", (string)master?["card_parameter_id"])?["levels"];
+            var master = MasterRow(call, "card", "card_id", (string)card["card_id"]);
+            var levels = MasterRow(call, "card_parameter", "card_parameter_id", (string)master?["card_parameter_id"])?["levels"];
             int percent = (int?)levels?.LastOrDefault(l => (int)l["level"] <= (int)card["level"])?["value"] ?? 100;
             int P(string name) => ((int?)master?["initial_parameter"]?[name] ?? 0) * percent / 100;
             var zero = new JObject { ["health"] = 0, ["attack"] = 0, ["defense"] = 0, ["speed"] = 0, ["critical_rate"] = 0, ["agility"] = 0, ["accuracy"] = 0 };
@@ -92,7 +81,7 @@ namespace GameServer
             string stageId = (string)call.Body["stage_id"];
             if (stageId == null)
                 return quest["battle"]?["start"]?.DeepClone() ?? throw new ApiError(400, "quest.not_found", "no battle in progress");
-            var stage = QuestMasterRow(call, "stage", "stage_id", stageId) ?? throw new ApiError(400, "quest.not_found", "no stage " + stageId);
+            var stage = MasterRow(call, "stage", "stage_id", stageId) ?? throw new ApiError(400, "quest.not_found", "no stage " + stageId);
             var user = User(call);
             var b = (JObject)user["base"];
 
@@ -101,9 +90,9 @@ namespace GameServer
             var deckCards = new JArray();
             foreach (JObject slot in slots)
             {
-                var owned = QuestUserList(call, "cards").OfType<JObject>().FirstOrDefault(c => (string)c["user_card_id"] == (string)slot["main"]?["user_card_id"]);
+                var owned = OwnedList(call, "cards").OfType<JObject>().FirstOrDefault(c => (string)c["user_card_id"] == (string)slot["main"]?["user_card_id"]);
                 if (owned == null) continue;
-                var subs = (slot["sub"] as JArray ?? new JArray()).Select(s => QuestUserList(call, "cards").OfType<JObject>().FirstOrDefault(c => (string)c["user_card_id"] == (string)s["user_card_id"]))
+                var subs = (slot["sub"] as JArray ?? new JArray()).Select(s => OwnedList(call, "cards").OfType<JObject>().FirstOrDefault(c => (string)c["user_card_id"] == (string)s["user_card_id"]))
                     .Where(c => c != null).Select(c => { var s = QuestDeckCard(call, c); s.Remove("ability_parameter"); s.Remove("voice"); return s; });
                 deckCards.Add(new JObject { ["main"] = QuestDeckCard(call, owned), ["sub"] = new JArray(subs) });
             }
@@ -121,7 +110,7 @@ namespace GameServer
                 var ids = Quest(call)["enemy_group_sets"]?[group] as JArray ?? throw new ApiError(400, "quest.enemy.invalid", "no enemy group " + group);
                 waves.Add(new JObject { ["bgm"] = "", ["enemies"] = new JArray(ids.Select(id => QuestEnemy(call, (string)id))), ["character_position_list"] = new JArray() });
             }
-            var model = QuestMasterRow(call, "stage_model", "stage_model_id", (string)stage["stage_model_id"]);
+            var model = MasterRow(call, "stage_model", "stage_model_id", (string)stage["stage_model_id"]);
             var start = new JObject
             {
                 ["stage_id"] = stageId, ["token"] = Guid.NewGuid().ToString("N"), ["return_stamina"] = (bool?)stage["is_tower_stage"] == true ? stamina : 0, ["waves"] = waves,
@@ -132,7 +121,7 @@ namespace GameServer
             Account(call)["quest_token"] = start["token"];
 
             // The stage joins the user's stages at its first start (cleared at its first win).
-            var stages = QuestUserList(call, "stages");
+            var stages = OwnedList(call, "stages");
             var mine = stages.OfType<JObject>().FirstOrDefault(s => (string)s["stage_id"] == stageId);
             if (mine == null)
                 stages.Add(mine = new JObject { ["stage_id"] = stageId, ["time"] = new JObject { ["create"] = NowMs(), ["update"] = NowMs(), ["complete"] = 0 },
@@ -147,7 +136,7 @@ namespace GameServer
             var b = (JObject)User(call)["base"];
             var e = (JObject)b["exp"];
             e["current"] = (int)e["current"] + exp;
-            var ranks = QuestMaster(call, "rank").OfType<JObject>().OrderBy(r => (int)r["rank"]).ToList();
+            var ranks = MasterTable(call, "rank").OfType<JObject>().OrderBy(r => (int)r["rank"]).ToList();
             var rank = ranks.LastOrDefault(r => (int)r["exp"] <= (int)e["current"]);
             if (rank == null) return;
             var next = ranks.FirstOrDefault(r => (int)r["rank"] > (int)rank["rank"]);
@@ -165,7 +154,7 @@ namespace GameServer
         static void QuestGainIntimacy(Call call, JObject intimacy, int point)
         {
             intimacy["exp"] = (int)intimacy["exp"] + point;
-            var table = QuestMaster(call, "intimacy_exp").OfType<JObject>().OrderBy(r => (int)r["level"]).ToList();
+            var table = MasterTable(call, "intimacy_exp").OfType<JObject>().OrderBy(r => (int)r["level"]).ToList();
             if (table.Count > 0)
             {
                 var level = table.LastOrDefault(r => (int)r["exp"] <= (int)intimacy["exp"]) ?? table[0];
@@ -182,12 +171,6 @@ namespace GameServer
             }
         }
 
-        static JArray QuestUserList(Call call, string name)
-        {
-            if (!(User(call)[name] is JArray list)) User(call)[name] = list = new JArray();
-            return list;
-        }
-
         // The rewards a quest gives (RewardDto.normal): quartz, luna, items, cards.
         static void QuestGive(Call call, JObject normal)
         {
@@ -196,17 +179,11 @@ namespace GameServer
             foreach (var q in normal["quartz"] ?? new JArray()) user["quartz"]["earned"] = (int)user["quartz"]["earned"] + (int)q["quantity"];
             foreach (var p in (normal["point"] ?? new JArray()).Where(p => (string)p["type"] == "LUNA"))
                 user["base"]["luna"] = (int)user["base"]["luna"] + (int)(float)p["quantity"];
-            foreach (var i in normal["item"] ?? new JArray())
-            {
-                var owned = QuestUserList(call, "items").OfType<JObject>().FirstOrDefault(o => (string)o["item_id"] == (string)i["item_id"]);
-                if (owned == null) QuestUserList(call, "items").Add(owned = new JObject { ["item_id"] = i["item_id"], ["quantity"] = 0, ["time"] = new JObject { ["create"] = now } });
-                owned["quantity"] = (int)owned["quantity"] + (int)i["quantity"];
-                owned["time"]["update"] = now;
-            }
+            foreach (var i in normal["item"] ?? new JArray()) GainItem(call, (string)i["item_id"], (int)i["quantity"]);
             foreach (var c in normal["card"] ?? new JArray())
                 for (int k = 0; k < Math.Max(1, (int?)c["quantity"] ?? 1); k++)
                 {
-                    var cards = QuestUserList(call, "cards");
+                    var cards = OwnedList(call, "cards");
                     int next = cards.Select(o => int.TryParse(((string)o["user_card_id"] ?? "").TrimStart('u', 'c'), out int v) ? v : 0).DefaultIfEmpty(0).Max() + 1;
                     cards.Add(new JObject { ["user_card_id"] = "uc" + next.ToString("D4"), ["card_id"] = c["card_id"], ["exp"] = 0, ["level"] = 1, ["phase"] = 0, ["locked"] = false,
                         ["skill_levels"] = new JObject { ["skill1"] = 1, ["skill2"] = 1, ["skill3"] = 1 }, ["time"] = new JObject { ["create"] = now, ["update"] = now } });
@@ -216,7 +193,7 @@ namespace GameServer
         // A card's level by the card_exp master: the count of level thresholds its exp has reached (exp stops at the last).
         static void QuestGainCardExp(Call call, JObject card, int rarity, int exp)
         {
-            var table = (QuestMasterRow(call, "card_exp", "rarity", rarity.ToString())?["levels"] as JArray ?? new JArray()).Select(l => (int)l["exp"]).ToList();
+            var table = (MasterRow(call, "card_exp", "rarity", rarity.ToString())?["levels"] as JArray ?? new JArray()).Select(l => (int)l["exp"]).ToList();
             int total = (int)card["exp"] + exp;
             if (table.Count > 0) total = Math.Min(total, table[^1]);
             card["exp"] = total;
@@ -237,7 +214,7 @@ namespace GameServer
             var start = battle?["start"] as JObject;
             if (start == null || (string)start["token"] != (string)call.Body["token"] || (string)start["stage_id"] != (string)call.Body["stage_id"])
                 throw new ApiError(400, "quest.token.invalid", "no such battle in progress");
-            var stage = QuestMasterRow(call, "stage", "stage_id", (string)start["stage_id"]);
+            var stage = MasterRow(call, "stage", "stage_id", (string)start["stage_id"]);
             var user = User(call);
             var hps = (call.Body["player_remain_hp_list"] as JArray ?? new JArray()).Select(h => (int)h).ToList();
             var startWaves = (JArray)start["waves"];
@@ -251,7 +228,7 @@ namespace GameServer
             var enemyRewards = new JObject();
             var lunaRewards = new JObject();
             var firstTime = new JObject();
-            var mine = QuestUserList(call, "stages").OfType<JObject>().First(s => (string)s["stage_id"] == (string)start["stage_id"]);
+            var mine = OwnedList(call, "stages").OfType<JObject>().First(s => (string)s["stage_id"] == (string)start["stage_id"]);
             var beforeData = new JObject
             {
                 ["score"] = mine["score"] ?? 0, ["grade"] = mine["grade"] ?? "None", ["total_damage"] = mine["total_damage"] ?? 0,
@@ -266,14 +243,14 @@ namespace GameServer
             QuestGainUserExp(call, exp);
             foreach (var slot in start["deck_cards"])
             {
-                var card = QuestUserList(call, "cards").OfType<JObject>().FirstOrDefault(c => (string)c["user_card_id"] == (string)slot["main"]["user_card_id"]);
+                var card = OwnedList(call, "cards").OfType<JObject>().FirstOrDefault(c => (string)c["user_card_id"] == (string)slot["main"]["user_card_id"]);
                 if (card == null) continue;
                 int before = (int)card["exp"];
-                int rarity = (int?)QuestMasterRow(call, "card", "card_id", (string)card["card_id"])?["rarity"] ?? 1;
+                int rarity = (int?)MasterRow(call, "card", "card_id", (string)card["card_id"])?["rarity"] ?? 1;
                 if (exp > 0) QuestGainCardExp(call, card, rarity, exp);
                 cardRows.Add(new JObject { ["user_card_id"] = card["user_card_id"], ["exp"] = new JObject { ["before"] = before, ["after"] = card["exp"] } });
-                string characterId = (string)QuestMasterRow(call, "card", "card_id", (string)card["card_id"])?["character_id"];
-                var character = QuestUserList(call, "characters").OfType<JObject>().FirstOrDefault(c => (string)c["character_id"] == characterId);
+                string characterId = (string)MasterRow(call, "card", "card_id", (string)card["card_id"])?["character_id"];
+                var character = OwnedList(call, "characters").OfType<JObject>().FirstOrDefault(c => (string)c["character_id"] == characterId);
                 if (character == null || characterRows.Any(r => (string)r["character_id"] == characterId)) continue;
                 var intimacy = (JObject)character["intimacy"];
                 int iBefore = (int)intimacy["exp"], lBefore = (int)intimacy["level"];
@@ -337,7 +314,7 @@ namespace GameServer
             var list = new JArray();
             foreach (var id in call.Body["stage_ids"] as JArray ?? new JArray())
             {
-                var stage = QuestMasterRow(call, "stage", "stage_id", (string)id);
+                var stage = MasterRow(call, "stage", "stage_id", (string)id);
                 if (stage == null) continue;
                 var rewards = QuestWaveGroups(call, stage).SelectMany(g => Quest(call)["enemy_group_sets"]?[g] as JArray ?? new JArray())
                     .Select(e => Quest(call)["enemies"]?.FirstOrDefault(r => (string)r["enemy_id"] == (string)e))
@@ -355,8 +332,8 @@ namespace GameServer
         static JToken questStory(Call call)
         {
             string stageId = (string)call.Body["stage_id"];
-            var stage = QuestMasterRow(call, "stage", "stage_id", stageId) ?? throw new ApiError(400, "quest.not_found", "no stage " + stageId);
-            var stages = QuestUserList(call, "stages");
+            var stage = MasterRow(call, "stage", "stage_id", stageId) ?? throw new ApiError(400, "quest.not_found", "no stage " + stageId);
+            var stages = OwnedList(call, "stages");
             var mine = stages.OfType<JObject>().FirstOrDefault(s => (string)s["stage_id"] == stageId);
             var firstTime = new JObject();
             if (mine == null || ((ulong?)mine["time"]?["complete"] ?? 0) == 0)
@@ -374,8 +351,8 @@ namespace GameServer
         // The main story's chapters read so far: the story stages the user has cleared.
         static JToken storyMainStories(Call call)
         {
-            var cleared = QuestUserList(call, "stages").Where(s => ((ulong?)s["time"]?["complete"] ?? 0) != 0).Select(s => (string)s["stage_id"]).ToList();
-            var stories = QuestMaster(call, "stage").Where(s => cleared.Contains((string)s["stage_id"]) && !string.IsNullOrEmpty((string)s["mode"]?["story_data_id"]))
+            var cleared = OwnedList(call, "stages").Where(s => ((ulong?)s["time"]?["complete"] ?? 0) != 0).Select(s => (string)s["stage_id"]).ToList();
+            var stories = MasterTable(call, "stage").Where(s => cleared.Contains((string)s["stage_id"]) && !string.IsNullOrEmpty((string)s["mode"]?["story_data_id"]))
                 .Select(s => new JObject { ["area_id"] = s["area_id"], ["stage_id"] = s["stage_id"], ["story_id"] = s["mode"]["story_data_id"] });
             return new JObject { ["stories"] = new JArray(stories) };
         }

@@ -95,7 +95,7 @@ namespace GameServer
 
             var rewards = (JObject)menu["rewards"]?.DeepClone() ?? new JObject();
             foreach (JObject item in rewards["training"]?["item"] as JArray ?? new JArray())
-                TrainingGiveItem(call, (string)item["item_id"], (int?)item["quantity"] ?? 0);
+                GainItem(call, (string)item["item_id"], (int?)item["quantity"] ?? 0);
             foreach (JObject quartz in rewards["training"]?["quartz"] as JArray ?? new JArray())
                 User(call)["quartz"]["earned"] = ((int?)User(call)["quartz"]["earned"] ?? 0) + ((int?)quartz["quantity"] ?? 0);
             return rewards;
@@ -113,16 +113,6 @@ namespace GameServer
             intimacy["min"] = level >= 2 ? max[level - 2] : 0;
             intimacy["max"] = max.Count > 0 ? max[Math.Min(level, max.Count) - 1] : exp;
             character["time"]["update"] = NowMs();
-        }
-
-        static void TrainingGiveItem(Call call, string itemId, int quantity)
-        {
-            var items = (JArray)User(call)["items"];
-            var owned = items.Cast<JObject>().FirstOrDefault(i => (string)i["item_id"] == itemId);
-            if (owned == null)
-                items.Add(owned = new JObject { ["item_id"] = itemId, ["quantity"] = 0, ["time"] = new JObject { ["create"] = NowMs(), ["update"] = NowMs() } });
-            owned["quantity"] = ((int?)owned["quantity"] ?? 0) + quantity;
-            owned["time"]["update"] = NowMs();
         }
 
         static JToken trainingEnd(Call call) => new JObject { ["rewards"] = TrainingEndOne(call, (string)call.Body["character_id"]) };
