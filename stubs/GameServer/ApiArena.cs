@@ -66,24 +66,8 @@ namespace GameServer
             return new JObject { ["rivals"] = new JArray(rivals) };
         }
 
-        // A card in battle: its master name and its parameters at its level (initial parameters × the level's percent).
-        static JObject ArenaBattleCard(Call call, JToken card)
-        {
-            var master = call.State.Data["master"]?["card"]?.FirstOrDefault(c => (string)c["card_id"] == (string)card["card_id"]);
-            var levels = call.State.Data["master"]?["card_parameter"]?.FirstOrDefault(p => (string)p["card_parameter_id"] == (string)master?["card_parameter_id"])?["levels"];
-            int percent = (int?)levels?.LastOrDefault(l => (int)l["level"] <= (int?)card["level"])?["value"] ?? 100;
-            var init = master?["initial_parameter"];
-            int P(string name) => (int?)init?[name] * percent / 100 ?? 0;
-            return new JObject
-            {
-                ["user_card_id"] = card["user_card_id"], ["card_id"] = card["card_id"], ["name"] = master?["name"] ?? "",
-                ["level"] = card["level"] ?? 1, ["phase"] = card["phase"] ?? 0,
-                ["skill_levels"] = card["skill_levels"]?.DeepClone() ?? new JObject { ["skill1"] = 1, ["skill2"] = 1, ["skill3"] = 1 },
-                ["parameter"] = new JObject { ["health"] = P("health"), ["attack"] = P("attack"), ["defense"] = P("defense"), ["speed"] = P("speed"),
-                    ["critical_rate"] = 0, ["agility"] = 0, ["accuracy"] = 0 },
-                ["resource_ids"] = new JArray(), ["voice"] = new JArray(),
-            };
-        }
+        // A card in battle as a quest's deck card is (ApiQuest's QuestDeckCard: its parameters at its level, no ability bonus).
+        static JObject ArenaBattleCard(Call call, JToken card) => QuestDeckCard(call, (JObject)card);
 
         // {rival_id, deck_name} → ArenaStartResponseDto. With rival_id null the battle in progress is resumed.
         static JToken arenaStart(Call call)

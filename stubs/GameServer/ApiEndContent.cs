@@ -2,8 +2,8 @@
 // stages and missions are the masters "ec", "ec_stage", "ec_mission" (data/master-ec.json); State.Data["ec"] (data/ec.json)
 // keeps which doors the user unlocked and each mission's progress and clear. A door opens for its consumptions; a stage is
 // unlocked with its door and cleared when all its missions are; a mission is unlocked when the one before it (by sequence)
-// is cleared, and is cleared by ecMissionClear (once its progress reaches its value: an ARENA mission counts arena wins),
-// or by the limit break / evolution it names.
+// is cleared, and is cleared by ecMissionClear (once its progress reaches its value: an ARENA mission counts arena wins, a
+// STAGE_CLEAR mission its stage's clear), or by the limit break / evolution it names.
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -27,9 +27,19 @@ namespace GameServer
             return state;
         }
 
-        // A mission's progress: an ARENA mission counts the arena's wins, the others what was kept.
-        static int EcProgressOf(Call call, JObject mission) =>
-            (string)mission["detail"]["category"] == "ARENA" ? (int?)call.State.Data["arena"]?["win"] ?? 0 : (int)EcMissionState(call, (string)mission["ec_mission_id"])["progress"];
+        // A mission's progress: an ARENA mission counts the arena's wins, a STAGE_CLEAR mission whether its stage (target_id)
+        // is cleared (the user's stage has its complete time), the others what was kept.
+        static int EcProgressOf(Call call, JObject mission)
+        {
+            switch ((string)mission["detail"]["category"])
+            {
+                case "ARENA": return (int?)call.State.Data["arena"]?["win"] ?? 0;
+                case "STAGE_CLEAR":
+                    var stage = OwnedList(call, "stages").FirstOrDefault(s => (string)s["stage_id"] == (string)mission["detail"]["target_id"]);
+                    return ((ulong?)stage?["time"]?["complete"] ?? 0) != 0 ? 1 : 0;
+                default: return (int)EcMissionState(call, (string)mission["ec_mission_id"])["progress"];
+            }
+        }
 
         static bool EcStageCleared(Call call, JObject stage) =>
             EcMaster(call, "ec_mission").Where(m => (string)m["ec_stage_id"] == (string)stage["ec_stage_id"]).All(m => (bool)EcMissionState(call, (string)m["ec_mission_id"])["cleared"]);
@@ -103,15 +113,13 @@ namespace GameServer
         static JObject EcMission(Call call, string missionId) =>
             EcMaster(call, "ec_mission").FirstOrDefault(m => (string)m["ec_mission_id"] == missionId) ?? throw new ApiError(404, "ec.mission.not_found", "no mission " + missionId);
 
-        // Marks an unlocked mission cleared and gives its quartz.
+        // Marks an unlocked mission cleared and gives its rewards (as a quest's: ApiQuest's QuestGive).
         static void EcClear(Call call, JObject mission)
         {
             var state = EcMissionState(call, (string)mission["ec_mission_id"]);
             if ((bool)state["cleared"] || !EcMissionUnlocked(call, mission)) throw new ApiError(400, "ec.mission.invalid", "the mission is cleared or locked");
             state["cleared"] = true;
-            var quartz = User(call)["quartz"];
-            foreach (var q in mission["rewards"]?["normal"]?["quartz"] ?? new JArray())
-                quartz["earned"] = (int)quartz["earned"] + (int)q["quantity"];
+            QuestGive(call, QuestNormal(mission["rewards"] as JObject));
         }
 
         // {ec_mission_id} → {success}: a reached mission is cleared.

@@ -1,6 +1,7 @@
 // Part of the server stand-in: events (eventGet, eventCheckFirstAccess, eventGetStageScore). State.Data["event"]
-// (data/event.json) holds the events (EventGetResponseDto rows; none runs in the data, so the start's screens show no
-// event), the events the user has opened once, and the user's best score per event stage (what an event battle's end writes).
+// (data/event.json) holds the events (EventGetResponseDto rows; the list my page and the quest top read, and my page's
+// banner, are data/home.json's), the events the user has opened once, the user's best score per event stage and the
+// user's points per event (what an event battle's end writes: EventStageEnd).
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -13,8 +14,38 @@ namespace GameServer
         static JToken EventRow(Call call, string eventId) =>
             EventData(call)["events"].FirstOrDefault(e => (string)e["event_id"] == eventId) ?? throw new ApiError(404, "event.not_found", "no event " + eventId);
 
-        // {event_id} → EventGetResponseDto.
-        static JToken eventGet(Call call) => EventRow(call, (string)call.Body["event_id"]).DeepClone();
+        // {event_id} → EventGetResponseDto, with the user's points and box gacha material as they stand.
+        static JToken eventGet(Call call)
+        {
+            var row = (JObject)EventRow(call, (string)call.Body["event_id"]).DeepClone();
+            if (row["score_reward"] is JObject reward) reward["score"] = (int?)EventData(call)["points"]?[(string)row["event_id"]] ?? 0;
+            if (row["box_gacha"]?["material"] is JObject material)
+                material["possession_count"] = ExchangeMaterialOwned(call, (string)material["exchange_material_id"]);
+            return row;
+        }
+
+        // An event stage's end (questEnd's score_event_result): the score of a won battle on a stage of an event's area adds to
+        // the event's points and stands as the stage's best when it is; each score reward that the new total reaches is given.
+        // Another stage's end gives no points.
+        static JObject EventStageEnd(Call call, string stageId, int score, string grade)
+        {
+            string areaId = (string)MasterRow(call, "stage", "stage_id", stageId)?["area_id"];
+            var row = EventData(call)["events"].FirstOrDefault(e => areaId != null && (string)e["area_id"] == areaId);
+            var points = EventData(call)["points"] as JObject ?? (JObject)(EventData(call)["points"] = new JObject());
+            int before = row == null ? 0 : (int?)points[(string)row["event_id"]] ?? 0, after = before + (row == null ? 0 : score);
+            var reached = new JArray((row?["score_reward"]?["reward_list"] ?? new JArray())
+                .Where(r => (int)r["required_score"] > before && (int)r["required_score"] <= after).Select(r => r.DeepClone()));
+            foreach (var r in reached) QuestGive(call, QuestNormal(r["rewards"] as JObject));
+            if (row != null)
+            {
+                points[(string)row["event_id"]] = after;
+                var scores = (JArray)EventData(call)["scores"];
+                var best = scores.FirstOrDefault(b => (string)b["stage_id"] == stageId);
+                if (best == null) scores.Add(new JObject { ["stage_id"] = stageId, ["score"] = score, ["grade"] = grade });
+                else if (score >= (int)best["score"]) { best["score"] = score; best["grade"] = grade; }
+            }
+            return new JObject { ["before_total"] = before, ["after_total"] = after, ["reward_list"] = reached };
+        }
 
         // {event_id} → {is_first_access}: true at the user's first visit of the event only.
         static JToken eventCheckFirstAccess(Call call)

@@ -238,6 +238,7 @@ namespace GameServer
             int hpPercent = maxHp > 0 ? Math.Min(100, hps.Sum() * 100 / maxHp) : 0;
             string grade = !win ? "None" : hpPercent >= 80 ? "S" : hpPercent >= 50 ? "A" : hpPercent >= 20 ? "B" : "C";
             int score = (int?)call.Body["attack_score"] ?? 0;
+            var scoreEvent = new JObject { ["before_total"] = 0, ["after_total"] = 0, ["reward_list"] = new JArray() };
 
             int exp = win ? (int?)stage?["mode"]?["exp"] ?? 0 : 0;
             QuestGainUserExp(call, exp);
@@ -278,6 +279,9 @@ namespace GameServer
                 if (first) firstTime = (JObject)(stage?["first_time_rewards"] ?? Quest(call)["first_time_rewards"]?[(string)start["stage_id"]] ?? new JObject()).DeepClone();
                 foreach (var normal in new[] { QuestNormal(lunaRewards), drops, QuestNormal(firstTime) })
                     QuestGive(call, normal);
+                // A tower floor's or an event stage's score (ApiTower.cs, ApiEvent.cs).
+                TowerStageEnd(call, (string)start["stage_id"], score, grade);
+                scoreEvent = EventStageEnd(call, (string)start["stage_id"], score, grade);
 
                 mine["time"]["complete"] = mine["time"]["complete"] is JValue v && (ulong)v != 0 ? v : NowMs();
                 if (score >= (int)mine["score"]) mine["score"] = score;
@@ -298,7 +302,7 @@ namespace GameServer
                 ["user"] = new JObject { ["exp"] = new JObject { ["before"] = expBefore, ["after"] = user["base"]["exp"]["current"] } },
                 ["card"] = cardRows, ["character"] = characterRows, ["status"] = status,
                 ["enemy_rewards"] = enemyRewards, ["luna_rewards"] = lunaRewards, ["first_time_rewards"] = firstTime, ["intimacy_rewards"] = new JObject(),
-                ["score_event_result"] = new JObject { ["before_total"] = 0, ["after_total"] = 0, ["reward_list"] = new JArray() },
+                ["score_event_result"] = scoreEvent,
                 ["grade_reward_list"] = new JArray(), ["supporter"] = null, ["supporter_status"] = "UNRELATED",
                 ["score"] = win ? score : 0, ["bonus_score"] = 0, ["stage_grade"] = grade, ["before_stage_grade"] = beforeData["grade"],
                 ["before_data"] = beforeData,

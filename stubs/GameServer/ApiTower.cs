@@ -1,7 +1,7 @@
 // Part of the server stand-in: the tower (towerGetByTowerId, towerGetRanking, towerGetStageScore; its master table "tower" is
 // data/master-tower.json). State.Data["tower"] (data/tower.json) keeps per tower the user's best score per stage (what a
-// tower battle's end writes), the other users' totals, and the rank reward the user received. The user's total score is the
-// sum of the stage bests; the ranking orders every total, the user's included once the user has a score.
+// tower battle's end writes: TowerStageEnd), the other users' totals, and the rank reward the user received. The user's total
+// score is the sum of the stage bests; the ranking orders every total, the user's included once the user has a score.
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -37,6 +37,18 @@ namespace GameServer
             var ordered = list.OrderByDescending(r => (int)r["score"]).ToArray();
             for (int i = 0; i < ordered.Length; i++) ordered[i]["ranking"] = i + 1;
             return ordered;
+        }
+
+        // A tower floor's end (questEnd): the score of a won battle on a floor of a tower's area stands as the floor's best when it is.
+        static void TowerStageEnd(Call call, string stageId, int score, string grade)
+        {
+            string areaId = (string)MasterRow(call, "stage", "stage_id", stageId)?["area_id"];
+            var master = MasterTable(call, "tower").FirstOrDefault(t => areaId != null && (string)t["area_id"] == areaId);
+            if (master == null) return;
+            var scores = (JArray)Tower(call, (string)master["tower_id"])["scores"];
+            var best = scores.FirstOrDefault(b => (string)b["stage_id"] == stageId);
+            if (best == null) scores.Add(new JObject { ["stage_id"] = stageId, ["score"] = score, ["grade"] = grade });
+            else if (score >= (int)best["score"]) { best["score"] = score; best["grade"] = grade; }
         }
 
         // {tower_id} → TowerGetByTowerIdResponseDto: the user's total, rank (0 without a score) and count of scored stages.
