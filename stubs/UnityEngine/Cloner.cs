@@ -17,6 +17,7 @@ namespace UnityEngine
         static readonly HashSet<Type> s_EngineBases = new HashSet<Type> { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(ScriptableObject), typeof(object) };
 
         internal static bool IsGameType(Type t) => s_GameAssemblies.Contains(t.Assembly.GetName().Name);
+        internal static bool IsGameAssembly(string name) => s_GameAssemblies.Contains(name);
 
         /// <summary>The fields the engine would serialize for this type (for stand-in types: all data fields).</summary>
         internal static FieldInfo[] SerializedFields(Type type)
@@ -201,15 +202,43 @@ namespace UnityEngine
         }
 
         // ---- blank children for null component / GameObject fields ----
+        // Each null field of a component or GameObject type gets what the scene or prefab would hold there:
+        // - a field whose value the code instantiates holds a prefab: an inactive blank prefab (an asset, one for the field);
+        //   one that the code only clears holds a runtime handle and stays empty;
+        // - a field typed as a game class that an object above it is (its owning screen, found upward from the field's
+        //   object) points back at that owner; a field typed as a base class of its own component gets a blank of its own;
+        // - an abstract-typed field gets the concrete class that the code implies (CodeReads.Implied);
+        // - else a fresh blank child named after the field, filled the same way, down to MaxDepth levels.
+        // Each blank carries the components that the code reads from it by GetComponent (CodeReads).
+        const int MaxDepth = 12;
+        static readonly Dictionary<FieldInfo, GameObject> s_PrefabBlanks = new Dictionary<FieldInfo, GameObject>();
+
         internal static void FillBlankFields(GameObject root, int depth)
         {
-            if (depth > 3) return;
+            if (depth > MaxDepth) return;
+            foreach (var c in root.GetComponentsInChildren<Component>(true))
+                if (c != null && IsGameType(c.GetType())) Carry(c.gameObject, CodeReads.ReadOn(c.GetType()));
             foreach (var c in root.GetComponentsInChildren<Component>(true))
             {
                 if (c == null || !IsGameType(c.GetType())) continue;
                 FillObject(c, c.gameObject, depth, 0);
             }
         }
+
+        /// <summary>Adds to the object each component that the code reads from it and it lacks (and what those read in turn).</summary>
+        internal static void Carry(GameObject go, IEnumerable<Type> types)
+        {
+            foreach (var t in new List<Type>(types))
+            {
+                var ct = t.IsAbstract ? CodeReads.Implied(t, "") : t;
+                if (ct == null || go.GetComponent(t) != null) continue;
+                var c = go.AddComponent(ct);
+                if (c == null) continue;
+                try { EngineHost.BlankBuilder?.Invoke(c); } catch (Exception e) { Debug.LogException(e); }
+                if (IsGameType(ct)) Carry(go, CodeReads.ReadOn(ct));
+            }
+        }
+
         static void FillObject(object o, GameObject owner, int depth, int nest)
         {
             foreach (var f in SerializedFields(o.GetType()))
@@ -221,22 +250,61 @@ namespace UnityEngine
                 if (typeof(GameObject) == ft || typeof(Component).IsAssignableFrom(ft))
                 {
                     if (v is Object uo && !uo.m_Destroyed) continue;
-                    if (ft != typeof(GameObject) && ft.IsAbstract) continue;
-                    if (ft == o.GetType() || ft.IsAssignableFrom(o.GetType()) && depth > 0) continue;
-                    var child = new GameObject(f.Name);
-                    child.transform.SetParent(owner.transform, false);
-                    Object made;
-                    if (ft == typeof(GameObject)) made = child;
-                    else if (ft == typeof(Transform)) made = child.transform;
-                    else made = child.AddComponent(ft);
-                    if (made == null) continue;
-                    if (made is Component bc) try { EngineHost.BlankBuilder?.Invoke(bc); } catch (Exception e) { Debug.LogException(e); }
+                    if (ft == o.GetType() || CodeReads.OnlyCleared(f)) continue;
+                    if (ft.IsAbstract && (ft = CodeReads.Implied(ft, f.Name)) == null) continue;
+                    bool prefab = CodeReads.HoldsPrefab(f);
+                    Object made = null;
+                    if (!prefab && IsGameType(ft) && !ft.IsAssignableFrom(o.GetType())) made = OwnerAbove(owner, ft, o);
+                    if (made == null && prefab) made = BlankPrefab(f, ft);
+                    if (made == null)
+                    {
+                        var child = new GameObject(f.Name);
+                        child.transform.SetParent(owner.transform, false);
+                        if (ft == typeof(GameObject)) made = child;
+                        else if (ft == typeof(Transform)) made = child.transform;
+                        else made = child.AddComponent(ft);
+                        if (made == null) continue;
+                        if (made is Component bc) try { EngineHost.BlankBuilder?.Invoke(bc); } catch (Exception e) { Debug.LogException(e); }
+                        Carry(child, CodeReads.ReadOn(f));
+                        FillBlankFields(child, depth + 1);
+                    }
                     try { f.SetValue(o, made); } catch { continue; }
-                    if (made is Component mc && IsGameType(mc.GetType())) FillBlankFields(child, depth + 1);
                 }
                 else if (v != null && nest < 3 && ft.IsClass && ft.IsSerializable && !(v is string) && !(v is IList) && IsGameType(ft))
                     FillObject(v, owner, depth, nest + 1);
             }
+        }
+
+        /// <summary>The nearest component of the type on the owner's object or above it, other than the field's own.</summary>
+        static Component OwnerAbove(GameObject owner, Type type, object self)
+        {
+            for (var t = owner.transform; t != null; t = t.m_Parent)
+                foreach (var c in t.m_GameObject.m_Components)
+                    if (!c.m_Destroyed && c != self && type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+
+        /// <summary>The blank prefab (an asset, inactive, not in the scene) that a prefab field holds: one for each field.</summary>
+        static Object BlankPrefab(FieldInfo f, Type type)
+        {
+            var key = f.DeclaringType.IsGenericType ? f.DeclaringType.GetGenericTypeDefinition().GetField(f.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? f : f;
+            if (!s_PrefabBlanks.TryGetValue(key, out var go) || go.m_Destroyed)
+            {
+                EngineLoop.CreatingAssets++;
+                try
+                {
+                    s_PrefabBlanks[key] = go = new GameObject(f.Name);
+                    if (type != typeof(GameObject) && type != typeof(Transform))
+                    {
+                        var c = go.AddComponent(type);
+                        if (c != null) try { EngineHost.BlankBuilder?.Invoke(c); } catch (Exception e) { Debug.LogException(e); }
+                    }
+                    Carry(go, CodeReads.ReadOn(f));
+                    FillBlankFields(go, 0);
+                }
+                finally { EngineLoop.CreatingAssets--; }
+            }
+            return type == typeof(GameObject) ? go : type == typeof(Transform) ? go.transform : go.GetComponent(type);
         }
     }
 }

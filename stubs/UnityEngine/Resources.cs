@@ -83,8 +83,12 @@ namespace UnityEngine
                 {
                     go = new GameObject(name);
                     try { EngineHost.PrefabBuilder?.Invoke(path, go); } catch (Exception e) { Debug.LogException(e); }
-                    // An abstract type (a base class) finds the component the prefab builder gave it, or none.
-                    if (type != typeof(GameObject) && !type.IsAbstract && go.GetComponent(type) == null) EngineHost.BlankBuilder?.Invoke(go.AddComponent(type));
+                    // An abstract type (a base class) finds the component the prefab builder gave it, else the class that the
+                    // code implies (named like the prefab's start, or the only one).
+                    var made = type == typeof(GameObject) || go.GetComponent(type) != null ? null : type.IsAbstract ? CodeReads.Implied(type, name) : type;
+                    if (made != null) EngineHost.BlankBuilder?.Invoke(go.AddComponent(made));
+                    // The prefab carries what the code reads from it by GetComponent where it loads it by its path.
+                    Cloner.Carry(go, CodeReads.ReadOn(path));
                     Cloner.FillBlankFields(go, 0);
                 }
                 finally { EngineLoop.CreatingAssets--; }
