@@ -43,7 +43,8 @@ namespace Game
 				return effect;
 			}, true, true );
 			this.speciality = new BattleCharacterSpecialityInfo( this._data.speciality );
-			this.ai = new BattleCharacterAIInfo( data.ai );
+			// A card's character comes with no AI data (QuestStartHelper.CreateBattleCharacterDataBase): it gets the data's default.
+			this.ai = new BattleCharacterAIInfo( data.ai ?? new BattleCharacterAIData() );
 			this.voice = new BattleCharacterVoiceListInfo( data.voices );
 			this.bigBossReference = new BattleCharacterBigBossReferenceInfo( data.bigBossReference );
 			this.bigBossChildReference = new BattleCharacterBigBossChildReferenceInfo( data.bigBossChildReference );
