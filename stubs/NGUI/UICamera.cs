@@ -1,6 +1,7 @@
-// Stands in for NGUI's UICamera: the UI's input. Nothing reads a screen here; a touch is given by name of the
-// object it lands on (Tap / Press / Release / Drag), and the object gets the same messages a real touch sends
-// (OnPress(true), OnPress(false), OnClick, OnSelect, OnDragStart, OnDrag, OnDragEnd) through SendMessage.
+// Stands in for NGUI's UICamera: the UI's input. Nothing reads a screen here; a touch is given by the object it lands
+// on (Tap / Press / Release / Drag), and the object gets the same messages a real touch sends (OnPress(true),
+// OnPress(false), OnClick, OnSelect, OnDragStart, OnDrag, OnDragEnd) through SendMessage; the engine's Input sees the
+// same touch (button 0 and one touch held at the object's screen point while pressed), and a tap holds it for a frame.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -182,6 +183,10 @@ public class UICamera : MonoBehaviour
         if (target == null) return false;
         BeginEvent(target);
         mPressing = true;
+        // The device's touch goes down where the object is (the engine's Input sees it from the next frame on).
+        EngineInput.SetMousePosition(sTouch.pos);
+        EngineInput.SetMouseButton(0, true);
+        EngineInput.SetTouches(new Touch { fingerId = 0, position = sTouch.pos, phase = TouchPhase.Began, tapCount = 1 });
         sTouch.pressed = target;
         sTouch.pressStarted = true;
         sTouch.dragStarted = false;
@@ -204,6 +209,9 @@ public class UICamera : MonoBehaviour
         bool click = !sTouch.dragStarted;
         if (sTouch.dragStarted) Notify(sTouch.dragged, "OnDragEnd", null);
         mPressing = false;
+        // The device's touch comes up (the engine's Input sees it from the next frame on).
+        EngineInput.SetMouseButton(0, false);
+        EngineInput.SetTouches();
         if (onPress != null) onPress(target, false);
         Notify(target, "OnPress", false);
         if (click)
@@ -218,20 +226,23 @@ public class UICamera : MonoBehaviour
         EndEvent();
     }
 
-    /// <summary>A full tap on the object: press, then release with a click. Returns false if the touch would not land on it.</summary>
+    /// <summary>A full tap on the object, as a device gives it: the touch goes down on it (press), stays down for a
+    /// frame, then comes up (release with a click). Returns false if the touch would not land on it.</summary>
     public static bool Tap(GameObject go)
     {
         bool landed = Press(go);
+        if (mPressing) EngineLoop.RunFrame(FrameTime);
         Release();
         return landed;
     }
 
-    /// <summary>A press on the object, a drag by delta (screen pixels), then the release (no click).</summary>
+    /// <summary>A press on the object, held for a frame, a drag by delta (screen pixels) for a frame, then the release (no click).</summary>
     public static bool Drag(GameObject go, Vector2 delta)
     {
         bool landed = Press(go);
         GameObject target = sTouch.pressed;
         if (target == null) return false;
+        EngineLoop.RunFrame(FrameTime);
         BeginEvent(target);
         sTouch.dragStarted = true;
         sTouch.dragged = target;
@@ -239,11 +250,15 @@ public class UICamera : MonoBehaviour
         sTouch.delta = delta;
         sTouch.totalDelta += delta;
         sTouch.pos += delta;
+        EngineInput.SetMousePosition(sTouch.pos);
         Notify(target, "OnDrag", delta);
         EndEvent();
+        EngineLoop.RunFrame(FrameTime);
         Release();
         return landed;
     }
+
+    static float FrameTime { get { return Time.unscaledDeltaTime > 0f ? Time.unscaledDeltaTime : 1f / 30f; } }
 
     protected virtual void Awake() { }
     protected virtual void OnEnable() { if (!list.Contains(this)) list.Add(this); }

@@ -1,5 +1,6 @@
 // Stands in for NGUI's UIInput: a text field. Its value is shown on its label (or the default text when empty);
-// typed text passes the validator and the character limit; changes and submits run their delegates.
+// typed text passes the validator and the character limit; changes and submits run their delegates; Type is what a
+// device's keyboard gives a selected input (its text, then Done).
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -131,7 +132,20 @@ public class UIInput : MonoBehaviour
     /// <summary>Typed text: each character passes the validation (and onValidate) and the limit; the result becomes the value.</summary>
     public virtual void Insert(string text)
     {
-        StringBuilder sb = new StringBuilder(value);
+        value = Typed(value, text);
+    }
+
+    /// <summary>What a device's keyboard gives a selected input: the keyboard's text (the input's value edited to the
+    /// given text, each character passing the validation and the limit as typed) becomes the value; Done submits it.</summary>
+    public void Type(string text)
+    {
+        value = Typed("", text);
+        Submit();
+    }
+
+    string Typed(string start, string text)
+    {
+        StringBuilder sb = new StringBuilder(start);
         foreach (char ch in text ?? "")
         {
             if (characterLimit > 0 && sb.Length >= characterLimit) break;
@@ -141,7 +155,7 @@ public class UIInput : MonoBehaviour
             if (c == 0) continue;
             sb.Append(c);
         }
-        value = sb.ToString();
+        return sb.ToString();
     }
 
     protected char Validate(string text, int pos, char ch)

@@ -208,7 +208,8 @@ namespace UnityEngine
         // - a field typed as a game class that an object above it is (its owning screen, found upward from the field's
         //   object) points back at that owner; a field typed as a base class of its own component gets a blank of its own;
         // - an abstract-typed field gets the concrete class that the code implies (CodeReads.Implied);
-        // - else a fresh blank child named after the field, filled the same way, down to MaxDepth levels.
+        // - else a fresh blank child named after the field (in a container of its own where the code reads its parent),
+        //   filled the same way, down to MaxDepth levels.
         // Each blank carries the components that the code reads from it by GetComponent (CodeReads).
         const int MaxDepth = 12;
         static readonly Dictionary<FieldInfo, GameObject> s_PrefabBlanks = new Dictionary<FieldInfo, GameObject>();
@@ -259,7 +260,9 @@ namespace UnityEngine
                     if (made == null)
                     {
                         var child = new GameObject(f.Name);
-                        child.transform.SetParent(owner.transform, false);
+                        var parent = owner.transform;
+                        if (CodeReads.ReadsParent(f)) { var box = new GameObject(f.Name + "Parent"); box.transform.SetParent(parent, false); parent = box.transform; }
+                        child.transform.SetParent(parent, false);
                         if (ft == typeof(GameObject)) made = child;
                         else if (ft == typeof(Transform)) made = child.transform;
                         else made = child.AddComponent(ft);

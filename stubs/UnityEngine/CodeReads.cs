@@ -3,7 +3,8 @@
 // - the components the code reads by GetComponent<T>() from an object of a class (on itself, or on a parameter, local
 //   or property of that class), from the object of a field, or from a prefab loaded by its path;
 // - the fields that hold a prefab: their value goes to Instantiate (directly or through a method that instantiates it);
-// - the fields that hold only a runtime handle: the code clears them and never sets them.
+// - the fields that hold only a runtime handle: the code clears them and never sets them;
+// - the fields whose object's parent the code reads: the object sits in a container of its own.
 // The engine stand-in's blank filler (Cloner) asks these when it furnishes a blank scene object or prefab.
 using System;
 using System.Collections.Generic;
@@ -18,7 +19,7 @@ namespace UnityEngine
         static readonly Dictionary<FieldInfo, HashSet<Type>> s_ByField = new Dictionary<FieldInfo, HashSet<Type>>();
         static readonly Dictionary<string, HashSet<Type>> s_ByPath = new Dictionary<string, HashSet<Type>>();
         static readonly HashSet<FieldInfo> s_Prefabs = new HashSet<FieldInfo>();
-        static readonly HashSet<FieldInfo> s_Cleared = new HashSet<FieldInfo>(), s_Set = new HashSet<FieldInfo>();
+        static readonly HashSet<FieldInfo> s_Cleared = new HashSet<FieldInfo>(), s_Set = new HashSet<FieldInfo>(), s_ParentRead = new HashSet<FieldInfo>();
         static readonly HashSet<Assembly> s_Read = new HashSet<Assembly>();
         static readonly Type[] s_None = new Type[0];
 
@@ -63,6 +64,9 @@ namespace UnityEngine
         /// <summary>True if the code only ever clears the field (sets it to null, outside OnDestroy) and never sets it to an
         /// object: it holds a runtime handle, which the scene leaves empty.</summary>
         internal static bool OnlyCleared(FieldInfo field) { lock (s_ByClass) { Update(); var k = Key(field); return s_Cleared.Contains(k) && !s_Set.Contains(k); } }
+
+        /// <summary>True if the code reads the parent of the field's object (its container in the prefab).</summary>
+        internal static bool ReadsParent(FieldInfo field) { lock (s_ByClass) { Update(); return s_ParentRead.Contains(Key(field)); } }
 
         static FieldInfo Key(FieldInfo f) => f.DeclaringType.IsGenericType && !f.DeclaringType.IsGenericTypeDefinition
             ? f.DeclaringType.GetGenericTypeDefinition().GetField(f.Name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) ?? f : f;
@@ -238,6 +242,7 @@ namespace UnityEngine
             if (callee.Name == "GetTypeFromHandle") return args.Length > 0 ? args[0] : null;
             if (dt == typeof(Resources) && callee.Name == "Load" && args.Length > 0 && args[0]?.path != null) return new Val { type = ret, path = args[0].path };
             if (dt == typeof(Object) && callee.Name == "Instantiate" && args.Length > 0 && args[0] != null) return new Val { type = ret, path = args[0].path };
+            if (dt == typeof(Transform) && callee.Name == "get_parent" && args.Length > 0 && args[0]?.field != null) lock (s_Calls) s_ParentRead.Add(Key(args[0].field));
             if ((dt == typeof(Component) || dt == typeof(GameObject)) && args.Length > 0 && args[0] != null)
             {
                 if (callee.Name == "get_gameObject" || callee.Name == "get_transform") return args[0].With(ret);

@@ -98,26 +98,41 @@ namespace UnityEngine
 
         static bool Runnable(MonoBehaviour b) => !b.m_Destroyed && b.m_Enabled && b.m_GameObject != null && b.m_GameObject.m_NotifiedActive;
 
+        static bool s_InStarts;
         static void CallStarts()
         {
-            for (int pass = 0; pass < 8; pass++)
+            s_InStarts = true;
+            try
             {
-                bool any = false;
-                foreach (var b in s_Behaviours.ToArray())
+                for (int pass = 0; pass < 8; pass++)
                 {
-                    if (b.m_Started || !Runnable(b)) continue;
-                    b.m_Started = true; any = true;
-                    var m = Messages.Find(b.GetType(), "Start", 0);
-                    if (m == null) continue;
-                    try
-                    {
-                        var r = m.Invoke(b, null);
-                        if (r is IEnumerator e && b.m_GameObject.activeInHierarchy) StartCoroutine(b, e, "Start");
-                    }
-                    catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex, b); }
+                    bool any = false;
+                    foreach (var b in s_Behaviours.ToArray())
+                        if (!b.m_Started && Runnable(b)) { CallStart(b); any = true; }
+                    if (!any) break;
                 }
-                if (!any) break;
             }
+            finally { s_InStarts = false; }
+        }
+        static void CallStart(MonoBehaviour b)
+        {
+            b.m_Started = true;
+            var m = Messages.Find(b.GetType(), "Start", 0);
+            if (m == null) return;
+            try
+            {
+                var r = m.Invoke(b, null);
+                if (r is IEnumerator e && b.m_GameObject.activeInHierarchy) StartCoroutine(b, e, "Start");
+            }
+            catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex, b); }
+        }
+        /// <summary>The objects of a loaded scene or prefab all start in the frame they came in: when a Start hides an object
+        /// (a screen hiding itself until it is shown), the Starts still due below it run first.</summary>
+        internal static void StartBeforeHiding(GameObject go)
+        {
+            if (!s_InStarts || !go.activeInHierarchy) return;
+            foreach (var b in s_Behaviours.ToArray())
+                if (!b.m_Started && Runnable(b) && b.m_GameObject.transform.IsChildOf(go.transform)) CallStart(b);
         }
 
         // ---- registration / activation ----

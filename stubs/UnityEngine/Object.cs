@@ -123,6 +123,7 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (m_Destroyed || m_ActiveSelf == value) return;
+            if (!value) EngineLoop.StartBeforeHiding(this);
             m_ActiveSelf = value;
             EngineLoop.Propagate(this);
         }
