@@ -890,8 +890,10 @@ namespace Game
         }
 
         /// <summary>
-        /// Load before the waves: builds the stage once the asset system is ready and waits for
-        /// it. The characters are loaded by each wave as it starts.
+        /// Load before the waves: builds the stage and the party's models once the asset system is
+        /// ready and waits for them. The opening plays on the party, and each wave loads only its
+        /// enemies (BattleWave.Initialize is never told it is the start wave), as LoadResultSetOnly
+        /// loads the party for a battle saved as ended.
         /// </summary>
         private IEnumerator Load()
         {
@@ -903,6 +905,13 @@ namespace Game
             BattleBackgroundInfo backgroundInfo = battleFixedInfo.background;
             _stage.CreateBasicStage(backgroundInfo.backgroundResourceId, backgroundInfo.centerPosition, backgroundInfo.angles, backgroundInfo.characterMotionPosition, backgroundInfo.characterMotionAngles, null);
 
+            int loadingCount = 0;
+            foreach (BattleCharacterInfo character in _battleInfo.fixedInfo.characters)
+            {
+                loadingCount++;
+                TalsaRa.MonoBehaviourExtendSingleton<BattleCharacterModelManager>.Instance.UpdateModel(character, (isSuccess, model) => loadingCount--);
+            }
+            yield return new WaitWhile(() => loadingCount > 0);
             yield return new WaitWhile(() => _stage.IsLoading);
         }
 
