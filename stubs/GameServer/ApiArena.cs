@@ -1,7 +1,8 @@
 // Part of the server stand-in: the arena (arenaGetInfo, arenaGetRivals, arenaStart, arenaEnd). The user's arena standing and
 // the season's rivals are State.Data["arena"] (data/arena.json); the grades are the master "grade" (data/master-arena.json):
 // a grade's "point" is the total of arena points that reaches it. A battle costs bp_cost BP at its start; its token is kept
-// in State.Data["account"]["arena_token"] (and the arena's "battle") until its end applies the result.
+// in State.Data["account"]["arena_token"] (and the arena's "battle") until its end applies the result. The user starts with 2 BP
+// of 5 that recover from a time still to come (user.json base.bp), so two battles leave none.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;

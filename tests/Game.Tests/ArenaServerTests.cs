@@ -26,7 +26,7 @@ public class ArenaServerTests
             Dalnomex.Api.ArenaStartResponseDto started = null;
             var start = new Network.ArenaStartConnection("200000001", "DECK1", dto => (started = dto) != null);
             Assert.True(Player.RunUntil(() => !start.keepWaiting, 300) && start.IsSuccess);
-            Assert.Equal(4, DalnomexDataManager.GetUser().bpCount);
+            Assert.Equal(1, DalnomexDataManager.GetUser().bpCount);
             lock (server.State) Assert.Equal(started.token, (string)server.State.Data["account"]["arena_token"]);
 
             var end = new Network.ArenaEndConnection("WIN", started.token, started.rival_id, dto => dto != null, key => key);
