@@ -463,7 +463,7 @@ public class DalnomexDataManager
     /// 保持しているクエスト終了情報を返す。
     /// クエスト終了情報が空の場合は、nullを返す。
     /// </returns>
-    public static QuestEndInfo GetQuestEndInfo(bool remove = true)
+    public static QuestEndInfo GetQuestEndInfo(bool remove = false)
 	{		
 		if (Instance._questEndInfo != null)
 		{
@@ -483,7 +483,7 @@ public class DalnomexDataManager
     /// 保持しているアリーナ終了情報を返す。
     /// アリーナ終了情報が空の場合は、nullを返す。
     /// </returns>
-    public static ArenaEndInfo GetArenaEndInfo(bool remove = true)
+    public static ArenaEndInfo GetArenaEndInfo(bool remove = false)
     {
 		if (Instance._arenaEndInfo != null)
 		{

@@ -213,7 +213,12 @@ namespace UnityEngine
             l.start = Now; l.offset = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
             var info = GetCurrentAnimatorStateInfo(layer);
             foreach (var b in m_Behaviours.ToArray()) b.OnStateEnter(this, info, layer);
+            // On blank art a state has no clip: where the controller's states go on to one exit state, it is entered on
+            // the next frame (EngineHost.SetBlankStateExit).
+            if (clip == null && m_BlankExit != null && hash != StringToHash(m_BlankExit))
+                EngineLoop.PostToMainThread(() => { if (this != null && l.state == hash) Play(m_BlankExit, layer); });
         }
+        internal string m_BlankExit;
         public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
         public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
         public void Play(string stateName, int layer, float normalizedTime) { var n = stateName; int dot = n?.LastIndexOf('.') ?? -1; if (dot >= 0) n = n.Substring(dot + 1); Enter(layer, StringToHash(stateName), n, normalizedTime); }

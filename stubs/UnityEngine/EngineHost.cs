@@ -54,6 +54,9 @@ namespace UnityEngine
             }, g => g);
         }
         /// <summary>Fills each null [SerializeField]/public field of a component or GameObject type in go's tree with a fresh blank child.</summary>
+        /// <summary>The blank animator's controller takes each state it plays on to the given exit state (as a prefab's
+        /// controller does: e.g. every state → "end"), on the next frame.</summary>
+        public static void SetBlankStateExit(Animator animator, string exitState) => animator.m_BlankExit = exitState;
         public static void FillBlankFields(GameObject go) => EngineLoop.Suspend(() => { Cloner.FillBlankFields(go, 0); return go; }, g => g);
 
         /// <summary>Runs every [RuntimeInitializeOnLoadMethod] of the given assemblies with the given load type (null: all).</summary>
