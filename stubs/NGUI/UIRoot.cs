@@ -78,4 +78,5 @@ public class UIRoot : MonoBehaviour
     protected virtual void OnEnable() { if (!list.Contains(this)) list.Add(this); }
     protected virtual void OnDisable() { list.Remove(this); }
     protected virtual void Start() { UpdateScale(); }
+    protected virtual void Update() { UpdateScale(); }
 }

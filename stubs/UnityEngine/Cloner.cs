@@ -209,10 +209,11 @@ namespace UnityEngine
         //   object) points back at that owner; a field typed as a base class of its own component gets a blank of its own;
         // - an abstract-typed field gets the concrete class that the code implies (CodeReads.Implied);
         // - else a fresh blank child named after the field (in a container of its own where the code reads its parent),
-        //   filled the same way, down to MaxDepth levels.
+        //   filled the same way, down to MaxDepth levels;
+        // - an empty list or array of parts gets as many as the code reads by a constant index (or the host's table says).
         // Each blank carries the components that the code reads from it by GetComponent (CodeReads).
         const int MaxDepth = 12;
-        static readonly Dictionary<FieldInfo, GameObject> s_PrefabBlanks = new Dictionary<FieldInfo, GameObject>();
+        static readonly Dictionary<(FieldInfo, int), GameObject> s_PrefabBlanks = new Dictionary<(FieldInfo, int), GameObject>();
 
         internal static void FillBlankFields(GameObject root, int depth)
         {
@@ -252,30 +253,44 @@ namespace UnityEngine
                 {
                     if (v is Object uo && !uo.m_Destroyed) continue;
                     if (ft == o.GetType() || CodeReads.OnlyCleared(f)) continue;
-                    if (ft.IsAbstract && (ft = CodeReads.Implied(ft, f.Name)) == null) continue;
-                    bool prefab = CodeReads.HoldsPrefab(f);
-                    Object made = null;
-                    if (!prefab && IsGameType(ft) && !ft.IsAssignableFrom(o.GetType())) made = OwnerAbove(owner, ft, o);
-                    if (made == null && prefab) made = BlankPrefab(f, ft);
-                    if (made == null)
-                    {
-                        var child = new GameObject(f.Name);
-                        var parent = owner.transform;
-                        if (CodeReads.ReadsParent(f)) { var box = new GameObject(f.Name + "Parent"); box.transform.SetParent(parent, false); parent = box.transform; }
-                        child.transform.SetParent(parent, false);
-                        if (ft == typeof(GameObject)) made = child;
-                        else if (ft == typeof(Transform)) made = child.transform;
-                        else made = child.AddComponent(ft);
-                        if (made == null) continue;
-                        if (made is Component bc) try { EngineHost.BlankBuilder?.Invoke(bc); } catch (Exception e) { Debug.LogException(e); }
-                        Carry(child, CodeReads.ReadOn(f));
-                        FillBlankFields(child, depth + 1);
-                    }
-                    try { f.SetValue(o, made); } catch { continue; }
+                    var made = Blank(f, ft, o, owner, depth, -1);
+                    if (made != null) try { f.SetValue(o, made); } catch { }
+                }
+                else if (v is IList list && list.Count == 0 && Element(ft) is Type et && (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et)))
+                {
+                    // A list of parts holds as many as the code reads by constant index, or as the host's table says.
+                    EngineHost.BlankCounts.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int n);
+                    n = Math.Max(n, CodeReads.Count(f));
+                    if (n == 0) continue;
+                    var items = new Object[n];
+                    for (int i = 0; i < n; i++) items[i] = Blank(f, et, o, owner, depth, i);
+                    if (Array.IndexOf(items, null) >= 0) continue;
+                    if (ft.IsArray) { var a = Array.CreateInstance(et, n); Array.Copy(items, a, n); try { f.SetValue(o, a); } catch { } }
+                    else foreach (var item in items) list.Add(item);
                 }
                 else if (v != null && nest < 3 && ft.IsClass && ft.IsSerializable && !(v is string) && !(v is IList) && IsGameType(ft))
                     FillObject(v, owner, depth, nest + 1);
             }
+        }
+        static Type Element(Type t) => t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+
+        /// <summary>What the field (or its index-th item) holds: its owner above, a blank prefab, or a fresh blank child.</summary>
+        static Object Blank(FieldInfo f, Type ft, object o, GameObject owner, int depth, int index)
+        {
+            if (ft.IsAbstract && (ft = CodeReads.Implied(ft, f.Name)) == null) return null;
+            bool prefab = CodeReads.HoldsPrefab(f);
+            if (!prefab && index < 0 && IsGameType(ft) && !ft.IsAssignableFrom(o.GetType()) && OwnerAbove(owner, ft, o) is Component above) return above;
+            if (prefab) return BlankPrefab(f, ft, index);
+            var child = new GameObject(index < 0 ? f.Name : f.Name + "[" + index + "]");
+            var parent = owner.transform;
+            if (CodeReads.ReadsParent(f)) { var box = new GameObject(child.name + "Parent"); box.transform.SetParent(parent, false); parent = box.transform; }
+            child.transform.SetParent(parent, false);
+            Object made = ft == typeof(GameObject) ? child : ft == typeof(Transform) ? child.transform : (Object)child.AddComponent(ft);
+            if (made == null) return null;
+            if (made is Component bc) try { EngineHost.BlankBuilder?.Invoke(bc); } catch (Exception e) { Debug.LogException(e); }
+            Carry(child, CodeReads.ReadOn(f));
+            FillBlankFields(child, depth + 1);
+            return made;
         }
 
         /// <summary>The nearest component of the type on the owner's object or above it, other than the field's own.</summary>
@@ -288,15 +303,15 @@ namespace UnityEngine
         }
 
         /// <summary>The blank prefab (an asset, inactive, not in the scene) that a prefab field holds: one for each field.</summary>
-        static Object BlankPrefab(FieldInfo f, Type type)
+        static Object BlankPrefab(FieldInfo f, Type type, int index)
         {
-            var key = f.DeclaringType.IsGenericType ? f.DeclaringType.GetGenericTypeDefinition().GetField(f.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? f : f;
+            var key = (f.DeclaringType.IsGenericType ? f.DeclaringType.GetGenericTypeDefinition().GetField(f.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? f : f, index);
             if (!s_PrefabBlanks.TryGetValue(key, out var go) || go.m_Destroyed)
             {
                 EngineLoop.CreatingAssets++;
                 try
                 {
-                    s_PrefabBlanks[key] = go = new GameObject(f.Name);
+                    s_PrefabBlanks[key] = go = new GameObject(index < 0 ? f.Name : f.Name + "[" + index + "]");
                     if (type != typeof(GameObject) && type != typeof(Transform))
                     {
                         var c = go.AddComponent(type);

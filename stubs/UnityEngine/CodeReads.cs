@@ -4,7 +4,8 @@
 //   or property of that class), from the object of a field, or from a prefab loaded by its path;
 // - the fields that hold a prefab: their value goes to Instantiate (directly or through a method that instantiates it);
 // - the fields that hold only a runtime handle: the code clears them and never sets them;
-// - the fields whose object's parent the code reads: the object sits in a container of its own.
+// - the fields whose object's parent the code reads: the object sits in a container of its own;
+// - the list and array fields that the code reads at constant indices: they hold at least that many.
 // The engine stand-in's blank filler (Cloner) asks these when it furnishes a blank scene object or prefab.
 using System;
 using System.Collections.Generic;
@@ -19,6 +20,7 @@ namespace UnityEngine
         static readonly Dictionary<FieldInfo, HashSet<Type>> s_ByField = new Dictionary<FieldInfo, HashSet<Type>>();
         static readonly Dictionary<string, HashSet<Type>> s_ByPath = new Dictionary<string, HashSet<Type>>();
         static readonly HashSet<FieldInfo> s_Prefabs = new HashSet<FieldInfo>();
+        static readonly Dictionary<FieldInfo, int> s_Counts = new Dictionary<FieldInfo, int>();
         static readonly HashSet<FieldInfo> s_Cleared = new HashSet<FieldInfo>(), s_Set = new HashSet<FieldInfo>(), s_ParentRead = new HashSet<FieldInfo>();
         static readonly HashSet<Assembly> s_Read = new HashSet<Assembly>();
         static readonly Type[] s_None = new Type[0];
@@ -68,6 +70,9 @@ namespace UnityEngine
         /// <summary>True if the code reads the parent of the field's object (its container in the prefab).</summary>
         internal static bool ReadsParent(FieldInfo field) { lock (s_ByClass) { Update(); return s_ParentRead.Contains(Key(field)); } }
 
+        /// <summary>How many items the code reads from the list or array field by constant indices (the highest index + 1).</summary>
+        internal static int Count(FieldInfo field) { lock (s_ByClass) { Update(); return s_Counts.TryGetValue(Key(field), out int n) ? n : 0; } }
+
         static FieldInfo Key(FieldInfo f) => f.DeclaringType.IsGenericType && !f.DeclaringType.IsGenericTypeDefinition
             ? f.DeclaringType.GetGenericTypeDefinition().GetField(f.Name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) ?? f : f;
 
@@ -79,6 +84,7 @@ namespace UnityEngine
             public int arg = -1;
             public string path;
             public bool isNull;
+            public int constInt = -1;
             public Val With(Type t) => new Val { type = t, origin = origin, constType = constType, field = field, arg = arg, path = path };
         }
         class CallSite { public MethodBase caller, callee; public Val[] args; }
@@ -202,6 +208,7 @@ namespace UnityEngine
                     if (f != null && !(m is ConstructorInfo) && m.Name != "OnDestroy") lock (s_Calls) { if (v?.isNull == true) s_Cleared.Add(Key(f)); else s_Set.Add(Key(f)); }
                 }
                 else if (name == "ldnull") stack.Add(new Val { isNull = true });
+                else if (name.StartsWith("ldc.i4")) stack.Add(new Val { constInt = name == "ldc.i4.m1" ? -1 : name == "ldc.i4.s" ? (sbyte)operand : name.Length == 8 ? name[7] - '0' : operand });
                 else if (name == "ldstr") stack.Add(new Val { path = module.ResolveString(operand) });
                 else if (name == "ldtoken")
                 {
@@ -211,7 +218,7 @@ namespace UnityEngine
                 }
                 else if (name == "dup") { var v = Pop(); stack.Add(v); stack.Add(v); }
                 else if (name == "castclass" || name == "isinst" || name == "unbox.any") { var v = Pop(); stack.Add(v); }
-                else if (name.StartsWith("ldelem") && name != "ldelema") { Pop(); var array = Pop(); stack.Add(array?.With(array.type?.GetElementType())); }
+                else if (name.StartsWith("ldelem")) { var at = Pop(); var array = Pop(); Indexed(array, at); stack.Add(name == "ldelema" ? null : array?.With(array.type?.GetElementType())); }
                 else if (name == "call" || name == "callvirt" || name == "newobj")
                 {
                     MethodBase callee = null;
@@ -242,6 +249,11 @@ namespace UnityEngine
             if (callee.Name == "GetTypeFromHandle") return args.Length > 0 ? args[0] : null;
             if (dt == typeof(Resources) && callee.Name == "Load" && args.Length > 0 && args[0]?.path != null) return new Val { type = ret, path = args[0].path };
             if (dt == typeof(Object) && callee.Name == "Instantiate" && args.Length > 0 && args[0] != null) return new Val { type = ret, path = args[0].path };
+            if (callee.Name == "get_Item" && dt != null && dt.IsGenericType && dt.GetGenericTypeDefinition() == typeof(List<>) && args.Length == 2)
+            {
+                Indexed(args[0], args[1]);
+                return args[0]?.With(ret);
+            }
             if (dt == typeof(Transform) && callee.Name == "get_parent" && args.Length > 0 && args[0]?.field != null) lock (s_Calls) s_ParentRead.Add(Key(args[0].field));
             if ((dt == typeof(Component) || dt == typeof(GameObject)) && args.Length > 0 && args[0] != null)
             {
@@ -262,6 +274,12 @@ namespace UnityEngine
                 }
             }
             return null;
+        }
+        // A list or array field read at a constant index holds at least that many.
+        static void Indexed(Val list, Val index)
+        {
+            if (list?.field == null || index == null || index.constInt < 0) return;
+            lock (s_Calls) { var k = Key(list.field); s_Counts.TryGetValue(k, out int n); s_Counts[k] = Math.Max(n, index.constInt + 1); }
         }
         static void Add<K>(Dictionary<K, HashSet<Type>> d, K key, Type t) { if (!d.TryGetValue(key, out var s)) d[key] = s = new HashSet<Type>(); s.Add(t); }
 

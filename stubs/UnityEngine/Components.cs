@@ -131,7 +131,8 @@ namespace UnityEngine
         public TransparencySortMode transparencySortMode { get; set; }
         public float[] layerCullDistances { get; set; } = new float[32];
         public bool layerCullSpherical { get; set; }
-        public Matrix4x4 worldToCameraMatrix { get => m_W2C ?? Matrix4x4.Scale(new Vector3(1, 1, -1)) * transform.worldToLocalMatrix; set => m_W2C = value; }
+        // The camera's view: its position and rotation (not its scale, as the engine's), z flipped.
+        public Matrix4x4 worldToCameraMatrix { get => m_W2C ?? Matrix4x4.Scale(new Vector3(1, 1, -1)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; set => m_W2C = value; }
         Matrix4x4? m_W2C, m_Proj;
         public Matrix4x4 cameraToWorldMatrix => worldToCameraMatrix.inverse;
         public Matrix4x4 projectionMatrix

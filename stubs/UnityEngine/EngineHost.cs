@@ -38,6 +38,9 @@ namespace UnityEngine
         public static Action<string> SceneBuilder;
         /// <summary>Called when Resources.Load/AssetBundle.LoadAsset makes a blank prefab: (path, prefab root) → add the components it should carry.</summary>
         public static Action<string, GameObject> PrefabBuilder;
+        /// <summary>How many parts a blank list or array field holds ("Class.field" → count) where the code does not tell
+        /// (it reads the list by constant indices otherwise: as many as those).</summary>
+        public static readonly Dictionary<string, int> BlankCounts = new Dictionary<string, int>();
         /// <summary>Called with each component made to fill a blank field: add what such a component always carries with it.</summary>
         public static Action<Component> BlankBuilder;
 
