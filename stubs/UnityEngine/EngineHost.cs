@@ -38,6 +38,9 @@ namespace UnityEngine
         public static Action<string> SceneBuilder;
         /// <summary>Called when Resources.Load/AssetBundle.LoadAsset makes a blank prefab: (path, prefab root) → add the components it should carry.</summary>
         public static Action<string, GameObject> PrefabBuilder;
+        /// <summary>How many parts a blank list or array field holds ("Class.field" → count) where the code does not tell
+        /// (it reads the list by constant indices otherwise: as many as those).</summary>
+        public static readonly Dictionary<string, int> BlankCounts = new Dictionary<string, int>();
         /// <summary>Called with each component made to fill a blank field: add what such a component always carries with it.</summary>
         public static Action<Component> BlankBuilder;
 
@@ -54,6 +57,9 @@ namespace UnityEngine
             }, g => g);
         }
         /// <summary>Fills each null [SerializeField]/public field of a component or GameObject type in go's tree with a fresh blank child.</summary>
+        /// <summary>The blank animator's controller takes each state it plays on to the given exit state (as a prefab's
+        /// controller does: e.g. every state → "end"), on the next frame.</summary>
+        public static void SetBlankStateExit(Animator animator, string exitState) => animator.m_BlankExit = exitState;
         public static void FillBlankFields(GameObject go) => EngineLoop.Suspend(() => { Cloner.FillBlankFields(go, 0); return go; }, g => g);
 
         /// <summary>Runs every [RuntimeInitializeOnLoadMethod] of the given assemblies with the given load type (null: all).</summary>
