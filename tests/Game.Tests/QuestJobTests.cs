@@ -1,0 +1,179 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// The quest family's jobs, in-process from the Player's start (StartTests' start): quest map → quest select → battle →
+// result → home; a lost battle's continue popup and its retire, then a quest refused for too little stamina.
+[Collection("engine")]
+public class QuestJobTests
+{
+    // My page → quest top → the main quest → Area 1 → Stage 1-2 (opened: 1-1 is cleared) → the deck → a supporter → the
+    // confirm's start (stamina spent) → the battle on auto at double speed → the result (rank up, card exp, drops, first
+    // clear) → back to the stages → home. The server keeps the cleared stage, the exp and rank, the first clear's quartz.
+    [Fact]
+    public void AQuestFromTheMapRunsThroughTheBattleToItsResultAndHome()
+    {
+        var server = StartTests.StartToNotices(out var home);
+        try
+        {
+            StartTests.CloseNotices(home);
+            ToStage(home, "Stage 1-2");
+            Tap("deck/executeButton");
+            Assert.True(Player.RunUntil(() => Find("suppoterPrefab(Clone)") != null, 300));
+            Player.RunUntil(() => false, 30);
+            Tap("suppoterPrefab(Clone)");
+            Assert.True(Player.RunUntil(() => Label("afterStamina") == "55", 300));
+            Player.RunUntil(() => false, 60);
+            Tap("confirm/executeButton");
+            StartBattleOnAuto();
+
+            Assert.True(Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "HomeScene", 3000));
+            var found = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>();
+            Assert.True(Player.RunUntil(() => Label("headlineTitle") == "Stage 1-2", 600));
+            Assert.Equal("150", Label("expLabel"));
+            ThroughTheResult(found);
+            Tap("homeButton");
+            Assert.True(Player.RunUntil(() => found.currentState == Home.HomeSceneManager.DisplayState.MY_PAGE, 300));
+
+            lock (server.State)
+            {
+                var user = (JObject)server.State.Data["user"];
+                Assert.Equal(6, (int)user["base"]["rank"]);
+                Assert.Equal(600, (int)user["base"]["exp"]["current"]);
+                Assert.Equal(1550, (int)user["quartz"]["earned"]);
+                Assert.NotEqual(0UL, (ulong)user["stages"].First(s => (string)s["stage_id"] == "stage_1_2")["time"]["complete"]);
+                Assert.Null(server.State.Data["account"]["quest_token"]);
+            }
+        }
+        finally
+        {
+            StartTests.Stop(server);
+        }
+    }
+
+    // Stage 1-3's dragon wins: the continue popup offers a revive for quartz (1500 → 1450), its "no" and the dropout
+    // confirm retire, the result shows the loss; with 20 stamina left the stage (40) is refused by the short stamina window.
+    [Fact]
+    public void ALostBattleOffersTheContinuePopupItsRetireAndThenTooLittleStaminaIsRefused()
+    {
+        var server = StartTests.StartToNotices(out var home);
+        try
+        {
+            StartTests.CloseNotices(home);
+            ToStage(home, "Stage 1-3");
+            Tap("deck/executeButton");
+            Assert.True(Player.RunUntil(() => Find("suppoterPrefab(Clone)") != null, 300));
+            Player.RunUntil(() => false, 30);
+            Tap("suppoterPrefab(Clone)");
+            Assert.True(Player.RunUntil(() => Label("afterStamina") == "20", 300));
+            Player.RunUntil(() => false, 60);
+            Tap("confirm/executeButton");
+            StartBattleOnAuto();
+
+            Assert.True(Player.RunUntil(() => Find("BattleUIContinuePopups(Clone)") != null && Label("_after") == "1450", 3000));
+            Assert.Equal("1500", Label("_before"));
+            // The use-quartz window's "no", then the dropout confirm's "yes".
+            Tap("useQuartzWindowPrefab(Clone)/DalnomexWindowButton(Clone)#2");
+            Assert.True(Player.RunUntil(() => Find("BattleUIContinuePopups(Clone)") == null || Find("DalnomexWindowButton(Clone)") != null, 300));
+            Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "HomeScene", 600,
+                () => TapAny("BattleUIDropoutConfirmWindow(Clone)/DalnomexWindowButton(Clone)", "DalnomexWindowButton(Clone)"));
+            Assert.Equal("HomeScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            var found = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>();
+            ThroughTheResult(found);
+            lock (server.State)
+            {
+                Assert.Equal(20, (int)server.State.Data["user"]["base"]["stamina"]["current"]);
+                Assert.Equal(0UL, (ulong?)server.State.Data["user"]["stages"].FirstOrDefault(s => (string)s["stage_id"] == "stage_1_3")?["time"]?["complete"] ?? 0UL);
+            }
+
+            // The stage again, with too little stamina: the short stamina window, and no battle.
+            TapCell<Home.Quest.QuestSelectStageRealCell>("Stage 1-3");
+            Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<Home.Quest.QuestShortStaminaWindow>() != null, 150));
+            lock (server.State) Assert.Null(server.State.Data["account"]["quest_token"]);
+        }
+        finally
+        {
+            StartTests.Stop(server);
+        }
+    }
+
+    // Quest top → the main quest's map icon → (the quest select's popup tutorial closed) → Area 1 → the stage's cell → its deck.
+    static void ToStage(Home.HomeSceneManager home, string stage)
+    {
+        Tap("questButton");
+        Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.QUEST_TOP, 300));
+        Player.RunUntil(() => false, 30);
+        Tap("iconPrefab(Clone)/button");
+        Assert.True(Player.RunUntil(() => Find("_popupTutorialController/closeButton") != null, 300));
+        Tap("_popupTutorialController/closeButton");
+        Player.RunUntil(() => false, 30);
+        TapCell<Home.Quest.QuestSelectAreaRealCell>("Area 1");
+        Assert.True(Player.RunUntil(() => CellWith<Home.Quest.QuestSelectStageRealCell>(stage) != null, 300));
+        Player.RunUntil(() => false, 30);
+        TapCell<Home.Quest.QuestSelectStageRealCell>(stage);
+        Assert.True(Player.RunUntil(() => Find("deck/executeButton") != null, 300));
+        Player.RunUntil(() => false, 30);
+    }
+
+    // The battle scene's start: the auto button (it takes touches once the first wave shows the header), then double speed.
+    static void StartBattleOnAuto()
+    {
+        bool ok = Player.RunUntil(() => Find("_headerPanel/_autoButton") is GameObject b && b.GetComponent<Collider>().enabled, 900);
+        if (!ok) { var b = Find("_headerPanel/_autoButton"); throw new Exception("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " auto " + b + " " + (b == null ? "" : b.transform.parent.parent.name + " " + b.GetComponent<Collider>()?.enabled)); }
+        Tap("_headerPanel/_autoButton");
+        Tap("_headerPanel/_speedButton");
+        Assert.Equal("x2", Label("_speedLabel"));
+    }
+
+    // The result's steps, each waiting for a touch (level up window, the user's and the members' results, reward and
+    // supporter windows), until it goes back to the stages.
+    static void ThroughTheResult(Home.HomeSceneManager home)
+    {
+        Assert.True(Until(() => home.currentState == Home.HomeSceneManager.DisplayState.QUEST_SELECT, 2400,
+            () => TapAny("touchScreen", "memberResultContent/executeButton", "DalnomexWindowButton(Clone)")));
+        Player.RunUntil(() => false, 60);
+    }
+
+    // Runs frames until the condition holds (at most maxFrames), doing the action every half second.
+    static bool Until(Func<bool> condition, int maxFrames, Action each)
+    {
+        for (int i = 0; i < maxFrames; i += 15)
+        {
+            if (condition()) return true;
+            each();
+            Player.RunUntil(condition, 15);
+        }
+        return condition();
+    }
+
+    static GameObject Find(string path) =>
+        (GameObject)typeof(Player).GetMethod("Find", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { path });
+
+    static string Label(string path) => Find(path)?.GetComponent<UILabel>()?.text;
+
+    static void Tap(string path)
+    {
+        var go = Find(path);
+        Assert.True(go != null && UICamera.Tap(go), "tap " + path);
+        Player.RunUntil(() => false, 1);
+    }
+
+    static void TapAny(params string[] paths)
+    {
+        foreach (var p in paths)
+            if (Find(p) is GameObject go && UICamera.Tap(go)) return;
+    }
+
+    static T CellWith<T>(string text) where T : Component =>
+        UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy && c.GetComponentsInChildren<UILabel>().Any(l => l.text == text));
+
+    static void TapCell<T>(string text) where T : Component
+    {
+        var cell = CellWith<T>(text);
+        Assert.True(cell != null && UICamera.Tap(cell.gameObject), "cell " + text);
+        Player.RunUntil(() => false, 1);
+    }
+}
