@@ -1,4 +1,5 @@
-// Stands in for NGUI's UISprite, UISpriteData and UIAtlas: a sprite names a region of an atlas texture.
+// Stands in for NGUI's UISprite, UISpriteData and UIAtlas: a sprite names a region of an atlas texture; an atlas of
+// blank art (no sprites listed) has every sprite, blank.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -51,8 +52,13 @@ public class UIAtlas : MonoBehaviour
         if (mReplacement != null) return mReplacement.GetSprite(name);
         if (string.IsNullOrEmpty(name)) return null;
         foreach (UISpriteData s in mSprites) if (s.name == name) return s;
-        return null;
+        // An atlas of blank art (no sprites listed) has each sprite asked for, blank: no size, no border.
+        if (mSprites.Count > 0) return null;
+        if (mBlank == null) mBlank = new Dictionary<string, UISpriteData>();
+        if (!mBlank.TryGetValue(name, out UISpriteData blank)) mBlank[name] = blank = new UISpriteData { name = name };
+        return blank;
     }
+    [System.NonSerialized] Dictionary<string, UISpriteData> mBlank;
 
     public BetterList<string> GetListOfSprites()
     {

@@ -5,7 +5,7 @@
 // - the fields that hold a prefab: their value goes to Instantiate (directly or through a method that instantiates it);
 // - the fields that hold only a runtime handle: the code clears them and never sets them;
 // - the fields whose object's parent the code reads: the object sits in a container of its own;
-// - the list and array fields that the code reads at constant indices: they hold at least that many.
+// - the list and array fields that the code reads at constant indices (or makes with a capacity): they hold that many.
 // The engine stand-in's blank filler (Cloner) asks these when it furnishes a blank scene object or prefab.
 using System;
 using System.Collections.Generic;
@@ -70,8 +70,9 @@ namespace UnityEngine
         /// <summary>True if the code reads the parent of the field's object (its container in the prefab).</summary>
         internal static bool ReadsParent(FieldInfo field) { lock (s_ByClass) { Update(); return s_ParentRead.Contains(Key(field)); } }
 
-        /// <summary>How many items the code reads from the list or array field by constant indices (the highest index + 1).</summary>
-        internal static int Count(FieldInfo field) { lock (s_ByClass) { Update(); return s_Counts.TryGetValue(Key(field), out int n) ? n : 0; } }
+        /// <summary>How many items the code reads from the list or array field by constant indices (the highest index + 1);
+        /// none where the code fills the field itself.</summary>
+        internal static int Count(FieldInfo field) { lock (s_ByClass) { Update(); var k = Key(field); return !s_Set.Contains(k) && s_Counts.TryGetValue(k, out int n) ? n : 0; } }
 
         static FieldInfo Key(FieldInfo f) => f.DeclaringType.IsGenericType && !f.DeclaringType.IsGenericTypeDefinition
             ? f.DeclaringType.GetGenericTypeDefinition().GetField(f.Name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) ?? f : f;
@@ -84,7 +85,7 @@ namespace UnityEngine
             public int arg = -1;
             public string path;
             public bool isNull;
-            public int constInt = -1;
+            public int constInt = -1, capacity = -1;
             public Val With(Type t) => new Val { type = t, origin = origin, constType = constType, field = field, arg = arg, path = path };
         }
         class CallSite { public MethodBase caller, callee; public Val[] args; }
@@ -206,6 +207,8 @@ namespace UnityEngine
                     FieldInfo f = null;
                     try { f = module.ResolveField(operand, typeArgs, methodArgs); } catch (Exception) { }
                     if (f != null && !(m is ConstructorInfo) && m.Name != "OnDestroy") lock (s_Calls) { if (v?.isNull == true) s_Cleared.Add(Key(f)); else s_Set.Add(Key(f)); }
+                    // A list field made with a capacity (new List<T>(N)) holds N parts.
+                    if (f != null && m is ConstructorInfo && v?.capacity > 0) Indexed(new Val { field = f }, new Val { constInt = v.capacity - 1 });
                 }
                 else if (name == "ldnull") stack.Add(new Val { isNull = true });
                 else if (name.StartsWith("ldc.i4")) stack.Add(new Val { constInt = name == "ldc.i4.m1" ? -1 : name == "ldc.i4.s" ? (sbyte)operand : name.Length == 8 ? name[7] - '0' : operand });
@@ -228,7 +231,7 @@ namespace UnityEngine
                     var args = new Val[n];
                     for (int i = n - 1; i >= 0; i--) args[i] = Pop();
                     Val result = Call(m, callee, args);
-                    if (name == "newobj") stack.Add(new Val { type = callee.DeclaringType });
+                    if (name == "newobj") stack.Add(new Val { type = callee.DeclaringType, capacity = callee.DeclaringType.IsGenericType && callee.DeclaringType.GetGenericTypeDefinition() == typeof(List<>) && n == 1 && args[0] != null ? args[0].constInt : -1 });
                     else if (callee is MethodInfo mi && mi.ReturnType != typeof(void)) stack.Add(result ?? new Val { type = mi.ReturnType });
                 }
                 else
