@@ -17,7 +17,8 @@ namespace GameServer
         static string GameDay() => DateTimeOffset.UtcNow.ToOffset(TimeSpan.FromHours(9)).ToString("yyyy-MM-dd");
 
         // The login bonuses not yet given on this game day: each goes one day on (after its last day, round on and day 1
-        // again) and is kept as given today, so a second check of the same day gives none.
+        // again) and is kept as given today, so a second check of the same day gives none. The day's reward goes to the
+        // user's gift box (the bonus screen's notice), a gift named after the bonus and its day.
         static JToken loginbonusCheck(Call call)
         {
             var list = new JArray();
@@ -31,6 +32,13 @@ namespace GameServer
                 bonus["day"] = day;
                 bonus["round"] = round;
                 bonus["last_date"] = today;
+                if (bonuses.Count > 0)
+                    HomeList(call, "gifts").Add(new JObject
+                    {
+                        ["gift_id"] = bonus["login_bonus_id"] + "_" + round + "_" + day, ["name"] = bonus["name"] + " (day " + day + ")", ["sender_id"] = "",
+                        ["description"] = "Your login bonus of today.", ["gift_type"] = "OTHER", ["balloon_message"] = "Your login bonus has arrived!",
+                        ["rewards"] = bonuses[day - 1]["reward"]?.DeepClone(), ["time"] = new JObject { ["start"] = 0, ["end"] = 0, ["create"] = NowMs() }, ["opened"] = false,
+                    });
                 list.Add(new JObject
                 {
                     ["login_bonus_id"] = bonus["login_bonus_id"],
@@ -113,7 +121,17 @@ namespace GameServer
             return new JObject { ["list"] = list };
         }
 
-        static JToken mypageBannerList(Call call) => new JObject { ["list"] = HomeList(call, "banners").DeepClone() };
+        // The address this server answers on (the banners' images are served below it).
+        internal static string ServerUrl;
+
+        // My page's banners; an image path of the data is on this server.
+        static JToken mypageBannerList(Call call)
+        {
+            var list = (JArray)HomeList(call, "banners").DeepClone();
+            foreach (JObject banner in list)
+                if (!((string)banner["image_path"] ?? "").Contains("://")) banner["image_path"] = ServerUrl + banner["image_path"];
+            return new JObject { ["list"] = list };
+        }
 
         // The events open now (no term, or now before the term's close).
         static JToken eventList(Call call)
