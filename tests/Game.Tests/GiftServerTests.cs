@@ -11,10 +11,10 @@ using Xunit;
 [Collection("engine")]
 public class GiftServerTests
 {
-    // From my page to the gift box, then through the game's own connections: opening both gifts empties the box (the count
-    // my page shows drops to 0), moves them to the history and gives their quartz (100) and stamina drink; receiving the
-    // cleared mission's reward gives its quartz (10); a stamina recovery in the shop spends the master's price (50) and
-    // adds the stamina's max; an exchange spends its medals and gives its item.
+    // From my page to the gift box, then through the game's own connections: opening the three gifts (two and the login
+    // bonus of today) empties the box (the count my page shows drops to 0), moves them to the history and gives their quartz
+    // (100 + 50) and stamina drink; receiving the cleared missions' rewards gives the login mission's quartz (10); a stamina
+    // recovery in the shop spends the master's price (50) and adds the stamina's max; an exchange spends its medals and gives its item.
     [Fact]
     public void GiftsMissionRewardsShopAndExchangeChangeWhatTheUserHas()
     {
@@ -30,7 +30,7 @@ public class GiftServerTests
             Network.GiftSortListInfo box = null;
             var page = new Network.GiftSortListConnection(new Network.GiftSortListConnectionSetting(), dto => (box = new Network.GiftSortListInfo(dto)) != null);
             Assert.True(Player.RunUntil(() => !page.keepWaiting, 300) && page.IsSuccess);
-            Assert.Equal(2, box.GiftBoxListCount);
+            Assert.Equal(3, box.GiftBoxListCount);
             Assert.False(box.IsAllNotReceivable);
             Dalnomex.Api.GiftCountResponseDto left = null;
             var ids = new List<string>();
@@ -38,31 +38,31 @@ public class GiftServerTests
             var open = new Network.GiftOpenConnection(ids, (dto, dto2) => { left = dto2; return dto != null; });
             Assert.True(Player.RunUntil(() => !open.keepWaiting, 300) && open.IsSuccess);
             Assert.Equal(0, left.count);
-            Assert.Equal(1600, DalnomexDataManager.GetUser().quartzInfo.all);
+            Assert.Equal(1650, DalnomexDataManager.GetUser().quartzInfo.all);
             Assert.Equal(4, DalnomexDataManager.GetUser().GetUserItem("item_stamina_01").quantity);
             Dalnomex.Api.GiftHistoryResponseDto history = null;
             var past = new Network.GiftHistoryConnection(10, 0, dto => (history = dto) != null);
             Assert.True(Player.RunUntil(() => !past.keepWaiting, 300) && past.IsSuccess);
-            Assert.Equal(2, history.page.total);
+            Assert.Equal(3, history.page.total);
 
-            // The mission screen's receive-all (MissionDisplay): the login mission's reward, then it is received.
+            // The mission screen's receive-all (MissionDisplay): the cleared missions' rewards, then the login mission is received.
             var rewards = new Network.MissionProvideRewardsConnection(new List<string>(), dto => dto != null);
             Assert.True(Player.RunUntil(() => !rewards.keepWaiting, 300) && rewards.IsSuccess);
-            Assert.Equal(1610, DalnomexDataManager.GetUser().quartzInfo.all);
+            Assert.Equal(1660, DalnomexDataManager.GetUser().quartzInfo.all);
             Assert.Equal(GameEnum.MissionStatus.received, rewards.missionListInfo.GetMission("mission_daily_login").status);
 
             // The stamina recovery window's OK (ShopRecoverEnergy.RecoverStamina) at the shop master's price.
             var shop = DalnomexDataManager.GetMaster().GetShopInfo(GameEnum.ShopType.RECOVER_STAMINA);
             var recover = new Network.ShopStaminaConnection(shop.price, dto => dto != null);
             Assert.True(Player.RunUntil(() => !recover.keepWaiting, 300) && recover.IsSuccess);
-            Assert.Equal(1560, DalnomexDataManager.GetUser().quartzInfo.all);
+            Assert.Equal(1610, DalnomexDataManager.GetUser().quartzInfo.all);
             Assert.Equal(120, DalnomexDataManager.GetUser().lifeCount);
 
             // The exchange's OK (ExchangeItemListRealCell): two stamina drinks for 2 x 10 medals of the 30 held; 3 of 5 left.
             List<Network.ExchangeListInfo> offers = null;
             var exchange = new Network.ExchangeExecuteConnection("exchange_0001", "exchange_item_0001", 2, (dto, dto2) => (offers = dto2.list.Select(i => new Network.ExchangeListInfo(i)).ToList()) != null && dto.success);
             Assert.True(Player.RunUntil(() => !exchange.keepWaiting, 300) && exchange.IsSuccess);
-            Assert.Equal(6, DalnomexDataManager.GetUser().GetUserItem("item_stamina_01").quantity);
+            Assert.Equal(7, DalnomexDataManager.GetUser().GetUserItem("item_stamina_01").quantity);
             Assert.Equal(3, offers[0].stock);
             Assert.Equal(10, offers[0].materials[0].stock);
         }

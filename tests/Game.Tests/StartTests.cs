@@ -23,11 +23,12 @@ public class StartTests
             Assert.NotEmpty(token);
             Assert.Equal(Home.HomeSceneManager.DisplayState.MY_PAGE, home.currentState);
             Assert.True(UnityEngine.Object.FindObjectOfType<Home.Mypage.MypageDisplay>().gameObject.activeInHierarchy);
-            // My page shows what the answers hold: the gifts in the box, the friend requests, the one cleared mission of two.
-            Assert.Equal(2, home.ui.menu.notiCountList[Home.HomeMenuController.NotiType.GIFT]);
+            // My page shows what the answers hold: the gifts in the box (with the login bonus of today), the friend requests,
+            // the three cleared missions of five.
+            Assert.Equal(3, home.ui.menu.notiCountList[Home.HomeMenuController.NotiType.GIFT]);
             Assert.Equal(1, home.ui.menu.notiCountList[Home.HomeMenuController.NotiType.FRIEND]);
             var missionIcon = Array.Find(UnityEngine.Object.FindObjectsOfType<Home.Mypage.MypageDisplayIcon>(), i => i.iconType == Home.Mypage.MypageDisplayIcon.IconType.MISSION);
-            Assert.Contains(missionIcon.GetComponentsInChildren<UILabel>(), l => l.text == "1");
+            Assert.Contains(missionIcon.GetComponentsInChildren<UILabel>(), l => l.text == "3");
             lock (server.State) Assert.Equal(token, (string)server.State.Data["account"]["token"]);
         }
         finally
@@ -58,9 +59,20 @@ public class StartTests
         Assert.True(UICamera.Tap(GameObject.Find("_backHitArea")));
         Home.HomeSceneManager found = null;
         Player.RunUntil(() => (found = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>()) != null && found.currentState != Home.HomeSceneManager.DisplayState.NONE, 900);
+        if (found?.currentState == Home.HomeSceneManager.DisplayState.LOGINBONUS) CloseLoginBonus(found);
         Assert.Equal(Home.HomeSceneManager.DisplayState.INFORMATION, found?.currentState);
         home = found;
         return server;
+    }
+
+    // A day's first login opens on the day's login bonus: closing its reward popup goes on to the notices.
+    internal static void CloseLoginBonus(Home.HomeSceneManager home)
+    {
+        GameObject close = null;
+        Assert.True(Player.RunUntil(() => (close = Array.Find(UnityEngine.Object.FindObjectsOfType<LoginbonusGetContent>(),
+            popup => popup.GetComponentInParent<DalnomexCommonWindowBase>() != null)?.GetComponentInParent<DalnomexCommonWindowBase>().GetComponentInChildren<DalnomexWindowButton>()?.gameObject) != null, 600));
+        Assert.True(UICamera.Tap(close));
+        Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.INFORMATION, 600));
     }
 
     // Closing the notices' window goes on to my page.
