@@ -43,11 +43,14 @@ namespace UnityEngine
 
         /// <summary>Creates a scene root object with the given components; null component/GameObject fields get blank children;
         /// Awake/OnEnable run once all are filled (as when a scene loads).</summary>
-        public static GameObject CreateSceneObject(string name, params Type[] components)
+        public static GameObject CreateSceneObject(string name, params Type[] components) => CreateSceneObject(name, null, components);
+        /// <summary>The same, below a parent (placed there before its fields are filled, so that they find their owner above).</summary>
+        public static GameObject CreateSceneObject(string name, Transform parent, params Type[] components)
         {
             return EngineLoop.Suspend(() =>
             {
                 var go = new GameObject(name);
+                if (parent != null) go.transform.SetParent(parent, false);
                 foreach (var t in components) go.AddComponent(t);
                 Cloner.FillBlankFields(go, 0);
                 return go;
