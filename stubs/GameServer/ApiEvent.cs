@@ -24,11 +24,12 @@ namespace GameServer
             return row;
         }
 
-        // An event stage's end (questEnd's score_event_result): the score of a won battle on a stage of an event's area adds to
-        // the event's points and stands as the stage's best when it is; each score reward that the new total reaches is given.
-        // Another stage's end gives no points.
+        // An event stage's end (questEnd's score_event_result): a won battle on a stage of an event's area scores the stage's
+        // points (event.json "stage_points") and the battle's own score; that adds to the event's points and stands as the
+        // stage's best when it is; each score reward that the new total reaches is given. Another stage's end gives no points.
         static JObject EventStageEnd(Call call, string stageId, int score, string grade)
         {
+            score += (int?)EventData(call)["stage_points"]?[stageId] ?? 0;
             string areaId = (string)MasterRow(call, "stage", "stage_id", stageId)?["area_id"];
             var row = EventData(call)["events"].FirstOrDefault(e => areaId != null && (string)e["area_id"] == areaId);
             var points = EventData(call)["points"] as JObject ?? (JObject)(EventData(call)["points"] = new JObject());

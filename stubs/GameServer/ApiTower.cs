@@ -39,9 +39,11 @@ namespace GameServer
             return ordered;
         }
 
-        // A tower floor's end (questEnd): the score of a won battle on a floor of a tower's area stands as the floor's best when it is.
+        // A tower floor's end (questEnd): a won battle on a floor of a tower's area scores the floor's points (tower.json
+        // "stage_points") and the battle's own score, which stands as the floor's best when it is.
         static void TowerStageEnd(Call call, string stageId, int score, string grade)
         {
+            score += (int?)call.State.Data["tower"]?["stage_points"]?[stageId] ?? 0;
             string areaId = (string)MasterRow(call, "stage", "stage_id", stageId)?["area_id"];
             var master = MasterTable(call, "tower").FirstOrDefault(t => areaId != null && (string)t["area_id"] == areaId);
             if (master == null) return;
