@@ -119,7 +119,7 @@ namespace GameServer
         }
 
         // {status WIN|LOSE|DRAW, token, rival_id} → ArenaEndResponseDto: the battle of that token ends; a win gives
-        // win_point arena points and win_luna luna, a loss the grade's losing_point (grade points, luna); enough points
+        // win_point arena points (one: the result's gauge steps once a win, ArenaUserResultContent) and win_luna luna, a loss the grade's losing_point (grade points, luna); enough points
         // promote to the next grade (its sub condition met) and give its rewards.
         static JToken arenaEnd(Call call)
         {

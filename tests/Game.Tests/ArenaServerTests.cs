@@ -21,7 +21,7 @@ public class ArenaServerTests
             home.SwitchDisplayBlack(HomeSceneManager.DisplayState.ARENA);
             Assert.True(Player.RunUntil(() => home.currentState == HomeSceneManager.DisplayState.ARENA, 300));
             Func<string> pointsLeft = () => Array.Find(UnityEngine.Object.FindObjectOfType<ArenaTopDisplay>().GetComponentsInChildren<UILabel>(true), l => l.name == "_arenaPointLabel").text;
-            Assert.True(Player.RunUntil(() => pointsLeft() == "30", 150));
+            Assert.True(Player.RunUntil(() => pointsLeft() == "2", 150));
 
             Dalnomex.Api.ArenaStartResponseDto started = null;
             var start = new Network.ArenaStartConnection("200000001", "DECK1", dto => (started = dto) != null);
@@ -31,7 +31,7 @@ public class ArenaServerTests
 
             var end = new Network.ArenaEndConnection("WIN", started.token, started.rival_id, dto => dto != null, key => key);
             Assert.True(Player.RunUntil(() => !end.keepWaiting, 300) && end.IsSuccess);
-            Assert.Equal(10, end.responseDto.user.grade.after.point);
+            Assert.Equal(1, end.responseDto.user.grade.after.point);
             lock (server.State) Assert.Null(server.State.Data["account"]["arena_token"]);
 
             // To the rival list and back: the arena's top asks again.
@@ -40,7 +40,7 @@ public class ArenaServerTests
             Player.RunUntil(() => false, 30);
             home.SwitchDisplayBlack(HomeSceneManager.DisplayState.ARENA);
             Assert.True(Player.RunUntil(() => home.currentState == HomeSceneManager.DisplayState.ARENA, 300));
-            Assert.True(Player.RunUntil(() => pointsLeft() == "20", 150));
+            Assert.True(Player.RunUntil(() => pointsLeft() == "1", 150));
         }
         finally
         {

@@ -1,0 +1,107 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// The arena family's jobs (arena, tower, events and their box gacha, end content), in-process from the Player's start
+// (StartTests' start), each as the README's Jobs commands run it, through the game's own screens and the quest's battle.
+[Collection("engine")]
+public class ArenaJobTests
+{
+    // My page → arena top → the rivals → the first rival → its confirm's start (a BP spent) → the battle on auto → the
+    // result with arenaEnd's points and grade → the arena top, a point nearer the next grade. The server keeps the win,
+    // the points and the BP.
+    [Fact]
+    public void ArenaRivalFoughtFromItsListEndsOnTheResultAndBackOnTheTop()
+    {
+        var server = StartTests.StartToNotices(out var home);
+        try
+        {
+            StartTests.CloseNotices(home);
+            Tap("arenaButton");
+            Assert.True(Player.RunUntil(() => Label("_arenaPointLabel") == "2", 300));
+            Player.RunUntil(() => false, 30);
+            Tap("_rivalPageButton");
+            Assert.True(Player.RunUntil(() => CellWith<Home.ArenaRivalListRealCell>("Rival Aki") != null, 300));
+            Player.RunUntil(() => false, 30);
+            TapCell<Home.ArenaRivalListRealCell>("Rival Aki");
+            Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.ARENA_CONFIRM, 300));
+            Player.RunUntil(() => false, 30);
+            Tap("_confirmButton");
+            Battle();
+            Assert.True(Player.RunUntil(() => Find("ArenaResultDisplay(Clone)") != null, 900));
+            Assert.Equal("Bronze", Label("userRank"));
+            Assert.Equal("200", Label("lunaLabel"));
+            Assert.True(Player.RunUntil(() => Label("nextRankWinCondition") == "1 more wins to the next grade", 300));
+            var found = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>();
+            Assert.True(Until(() => found.currentState == Home.HomeSceneManager.DisplayState.ARENA, 2400,
+                () => TapAny("userResultContent/executeButton", "memberResultContent/executeButton", "DalnomexWindowButton(Clone)")));
+            Assert.True(Player.RunUntil(() => Label("_arenaPointLabel") == "1", 300));
+            lock (server.State)
+            {
+                var arena = (JObject)server.State.Data["arena"];
+                Assert.Equal(1, (int)arena["win"]);
+                Assert.Equal(1, (int)arena["point"]);
+                Assert.Equal(1, (int)server.State.Data["user"]["base"]["bp"]["current"]);
+                Assert.Null(server.State.Data["account"]["arena_token"]);
+            }
+        }
+        finally
+        {
+            StartTests.Stop(server);
+        }
+    }
+
+    // The battle scene's start (a scene load): the auto button once the first wave shows the header, then double speed;
+    // the battle plays on until home's scene is back.
+    static void Battle()
+    {
+        Assert.True(Player.RunUntil(() => Find("_headerPanel/_autoButton") is GameObject b && b.GetComponent<Collider>().enabled, 900));
+        Tap("_headerPanel/_autoButton");
+        Tap("_headerPanel/_speedButton");
+        Assert.True(Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "HomeScene", 3000));
+    }
+
+    // Runs frames until the condition holds (at most maxFrames), doing the action every half second.
+    static bool Until(Func<bool> condition, int maxFrames, Action each)
+    {
+        for (int i = 0; i < maxFrames; i += 15)
+        {
+            if (condition()) return true;
+            each();
+            Player.RunUntil(condition, 15);
+        }
+        return condition();
+    }
+
+    // The Player's find (the README's tap paths).
+    static GameObject Find(string path) =>
+        (GameObject)typeof(Player).GetMethod("Find", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { path });
+
+    static string Label(string path) => Find(path)?.GetComponent<UILabel>()?.text;
+
+    static void Tap(string path)
+    {
+        var go = Find(path);
+        Assert.True(go != null && UICamera.Tap(go), "tap " + path);
+        Player.RunUntil(() => false, 1);
+    }
+
+    static void TapAny(params string[] paths)
+    {
+        foreach (var p in paths)
+            if (Find(p) is GameObject go && UICamera.Tap(go)) return;
+    }
+
+    static T CellWith<T>(string text) where T : Component =>
+        UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy && c.GetComponentsInChildren<UILabel>().Any(l => l.text == text));
+
+    static void TapCell<T>(string text) where T : Component
+    {
+        var cell = CellWith<T>(text);
+        Assert.True(cell != null && UICamera.Tap(cell.gameObject), "cell " + text);
+        Player.RunUntil(() => false, 1);
+    }
+}
