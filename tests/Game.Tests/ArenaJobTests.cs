@@ -54,6 +54,50 @@ public class ArenaJobTests
         }
     }
 
+    // Quest top → the tower's icon → its floors: Floor 2 is locked (a tap does nothing), Floor 1 → its deck's start
+    // (stamina spent) → the battle → the result and the tower's result window → the floors, Floor 2 open, rank 3 of three.
+    // The server keeps the cleared floor and its score.
+    [Fact]
+    public void TowerFloorFoughtOpensTheNextAndScores()
+    {
+        var server = StartTests.StartToNotices(out var home);
+        try
+        {
+            StartTests.CloseNotices(home);
+            Tap("questButton");
+            Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.QUEST_TOP, 300));
+            Player.RunUntil(() => false, 30);
+            Tap("iconPrefab(Clone)#5/button");
+            Assert.True(Player.RunUntil(() => CellWith<Home.Tower.TowerFloorRealCell>("Floor 1") != null, 300));
+            Player.RunUntil(() => false, 30);
+            TapCell<Home.Tower.TowerFloorRealCell>("Floor 2");
+            Player.RunUntil(() => false, 30);
+            Assert.NotEqual("Floor 2", Label("deck/stageName"));
+            Assert.True(CellWith<Home.Tower.TowerFloorRealCell>("Floor 2").transform.Find("_lockedScreen/root").gameObject.activeInHierarchy);
+            TapCell<Home.Tower.TowerFloorRealCell>("Floor 1");
+            Assert.True(Player.RunUntil(() => Label("deck/stageName") == "Floor 1", 300));
+            Player.RunUntil(() => false, 30);
+            Tap("deck/executeButton");
+            Battle();
+            var found = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>();
+            Assert.True(Player.RunUntil(() => Label("headlineTitle") == "Floor 1", 600));
+            Assert.True(Until(() => found.currentState == Home.HomeSceneManager.DisplayState.TOWER_SETTING, 2400,
+                () => TapAny("touchScreen", "memberResultContent/executeButton", "DalnomexWindowButton(Clone)")));
+            Assert.True(Player.RunUntil(() => Label("floor/totalRank") == "3", 300));
+            Assert.True(CellWith<Home.Tower.TowerFloorRealCell>("Floor 2").transform.Find("_lockedScreen/root")?.gameObject.activeInHierarchy != true);
+            lock (server.State)
+            {
+                Assert.NotEqual(0UL, (ulong)server.State.Data["user"]["stages"].First(s => (string)s["stage_id"] == "stage_tower_01_1")["time"]["complete"]);
+                Assert.Equal(1000, (int)server.State.Data["tower"]["towers"][0]["scores"].First(s => (string)s["stage_id"] == "stage_tower_01_1")["score"]);
+                Assert.Equal(57, (int)server.State.Data["user"]["base"]["stamina"]["current"]);
+            }
+        }
+        finally
+        {
+            StartTests.Stop(server);
+        }
+    }
+
     // The battle scene's start (a scene load): the auto button once the first wave shows the header, then double speed;
     // the battle plays on until home's scene is back.
     static void Battle()
