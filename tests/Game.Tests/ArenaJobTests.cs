@@ -98,6 +98,76 @@ public class ArenaJobTests
         }
     }
 
+    // Quest top → the event's icon → its area → its stages → the event top (points, box gacha material) → the box gacha: a
+    // draw spends a medal and a prize of the box lands → the event top → its quest: Festival 1 → deck, supporter, confirm →
+    // the battle → the result (its points) → the stages; the event's points (120) reach its first score reward (30 quartz).
+    [Fact]
+    public void EventBoxGachaDrawsAndItsQuestScoresPointsAndRewards()
+    {
+        var server = StartTests.StartToNotices(out var home);
+        try
+        {
+            StartTests.CloseNotices(home);
+            Tap("questButton");
+            Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.QUEST_TOP, 300));
+            Player.RunUntil(() => false, 30);
+            Tap("iconPrefab(Clone)#3/button");
+            Assert.True(Player.RunUntil(() => Find("areaPrefab(Clone)") != null, 300));
+            Player.RunUntil(() => false, 30);
+            Tap("areaPrefab(Clone)");
+            Assert.True(Player.RunUntil(() => CellWith<Home.Event.EventStageRealCell>("Festival 1") != null, 300));
+            Player.RunUntil(() => false, 30);
+            Tap("eventStage/eventTopBtn");
+            Assert.True(Player.RunUntil(() => Label("_materialContainer/_gacha/_countGacha") == "30" && Label("_questEventView/_totalScore/_totalScore") == "0pt", 300));
+            Player.RunUntil(() => false, 30);
+            Tap("_goBoxGachaButton");
+            Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.GACHA_BOX, 300));
+            Player.RunUntil(() => false, 60);
+            Tap("_contentView/_gachaOnceBtn");
+            Assert.True(Player.RunUntil(() => Label("_contentView/_gachaMultiBtn/_itemCount") == "9", 300));
+            lock (server.State)
+            {
+                Assert.Equal(29, (int)server.State.Data["exchange"]["materials"]["medal_01"]);
+                Assert.Equal(1, ((JArray)server.State.Data["gacha"]["box_state"]["box_gacha_event_01"]["drawn"]["box_gacha_event_01_1"]).Sum(n => (int)n));
+            }
+            // Back from the prize to the box (once its animation has played), then to the event top.
+            Assert.True(Until(() => Find("_eventTopBtn") != null, 600, () => TapAny("_backButton/backButton")));
+            Player.RunUntil(() => false, 30);
+            Tap("_eventTopBtn");
+            Assert.True(Player.RunUntil(() => Label("_materialContainer/_gacha/_countGacha") == "29", 300));
+            Player.RunUntil(() => false, 30);
+            Tap("_goQuestButton");
+            Assert.True(Player.RunUntil(() => CellWith<Home.Event.EventStageRealCell>("Festival 1") != null, 300));
+            Player.RunUntil(() => false, 30);
+            TapCell<Home.Event.EventStageRealCell>("Festival 1");
+            Assert.True(Player.RunUntil(() => Label("eventDeck/stageName") == "Festival 1", 300));
+            Player.RunUntil(() => false, 30);
+            Tap("eventDeck/executeButton");
+            Assert.True(Player.RunUntil(() => Find("suppoterPrefab(Clone)") != null, 300));
+            Player.RunUntil(() => false, 30);
+            Tap("suppoterPrefab(Clone)");
+            Player.RunUntil(() => false, 90);
+            Tap("eventConfirm/executeButton");
+            Battle();
+            var found = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>();
+            Assert.True(Player.RunUntil(() => Label("headlineTitle") == "Festival 1", 600));
+            // The result goes back to the event's stages in the quest select (the code returns to the event settings only
+            // for an event area shown as NORMAL).
+            Assert.True(Until(() => found.currentState == Home.HomeSceneManager.DisplayState.QUEST_SELECT, 2400,
+                () => TapAny("touchScreen", "memberResultContent/executeButton", "DalnomexWindowButton(Clone)")));
+            lock (server.State)
+            {
+                Assert.Equal(120, (int)server.State.Data["event"]["points"]["event_01"]);
+                // 1500, the stage's first clear (20) and the 100 points' reward (30).
+                Assert.Equal(1550, (int)server.State.Data["user"]["quartz"]["earned"]);
+            }
+        }
+        finally
+        {
+            StartTests.Stop(server);
+        }
+    }
+
     // The battle scene's start (a scene load): the auto button once the first wave shows the header, then double speed;
     // the battle plays on until home's scene is back.
     static void Battle()
