@@ -6,12 +6,15 @@ using Dalnomex.Api;
 namespace Network
 {
 	/// <summary>
-	/// Start of the home screen: the login bonus of today (kept in the data manager), the mission check and the
-	/// favorite characters that my page shows.
+	/// Start of the home screen: the login bonus of today (kept in the data manager), the mission check, the favorite
+	/// characters and the user's trainings with the training menus and cheers (my page's training icon and the training
+	/// screen's parts read them from the data manager as they start).
 	/// </summary>
 	public class HomeStartConnection : AbstractDalnomexApiConnection<MissionCheckResponseDto>
 	{
 		private LoginbonusCheckResponseDto _loginbonus;
+		private UserTrainingResponseDto _userTraining;
+		private TrainingListResponseDto _trainingList;
 
 		public HomeStartConnection(ConnectionSuccess OnSuccess) : base(OnSuccess)
 		{
@@ -22,6 +25,14 @@ namespace Network
 			AddApiMethod(MissionCheckRequest.CreateAPI((dto) =>
 			{
 				_ResponseDto = dto;
+			}, 1));
+			AddApiMethod(UserTrainingRequest.CreateAPI((dto) =>
+			{
+				_userTraining = dto;
+			}, 1));
+			AddApiMethod(TrainingListRequest.CreateAPI((dto) =>
+			{
+				_trainingList = dto;
 			}, 1));
 			SetUpdateableApi(UpdateableApi.FavoriteList);
 			Execute(true, false);
@@ -34,7 +45,10 @@ namespace Network
 				return false;
 			}
 			DalnomexDataManager.Instance.UpdateLoginbonusCheck(_loginbonus);
-			return true;
+			return DalnomexDataManager.GetTrainingInfo().Update(_trainingList.trainings) &&
+				DalnomexDataManager.GetTrainingInfo().Update(_trainingList.cheers) &&
+				DalnomexDataManager.GetTrainingInfo().Update(_trainingList.frames) &&
+				DalnomexDataManager.GetTrainingInfo().Update(_userTraining.training);
 		}
 	}
 }

@@ -65,6 +65,23 @@ namespace Home.Training
             SELECT,
         }
 
+        public override void OnStart()
+        {
+            RegisterScene(HomeSceneManager.DisplayState.TRAINING_TOP);
+            // Each UI of the screen is set up, changed, told of a touched character and of the screen's end through the
+            // display's handlers; the display follows the user's trainings until it is destroyed.
+            foreach (TrainingUIControllerBase ui in new TrainingUIControllerBase[] { _topUi, _forcusUi, _menuSelectUi, _startUi, _completeUi, _cheerUi })
+            {
+                _setupActiveUI += ui.Setup;
+                _changeActiveUI += ui.Change;
+                _onTouchedCharacter += ui.ModelTouch;
+                _onDisableCoroutineUI += ui.OnTrainingDisplayDisable;
+            }
+            CommonUIPartsListInitialize();
+            DalnomexDataManager.GetTrainingInfo().UpdateUserHandler += _UpdateTrainingStatus;
+            SetActive(false);
+        }
+
         void OnDestroy()
         {
             DalnomexDataManager.GetTrainingInfo().UpdateUserHandler -= _UpdateTrainingStatus;
