@@ -280,7 +280,7 @@ namespace UnityEngine
             if (ft.IsAbstract && (ft = CodeReads.Implied(ft, f.Name)) == null) return null;
             bool prefab = CodeReads.HoldsPrefab(f);
             if (!prefab && index < 0 && IsGameType(ft) && !ft.IsAssignableFrom(o.GetType()) && OwnerAbove(owner, ft, o) is Component above) return above;
-            if (prefab) return BlankPrefab(f, ft, index);
+            if (prefab) return BlankPrefab(f, ft, index, owner);
             var child = new GameObject(index < 0 ? f.Name : f.Name + "[" + index + "]");
             var parent = owner.transform;
             if (CodeReads.ReadsParent(f)) { var box = new GameObject(child.name + "Parent"); box.transform.SetParent(parent, false); parent = box.transform; }
@@ -293,17 +293,20 @@ namespace UnityEngine
             return made;
         }
 
-        /// <summary>The nearest component of the type on the owner's object or above it, other than the field's own.</summary>
+        /// <summary>The nearest component of the type on the owner's object or above it, other than the field's own (above a
+        /// blank prefab that a field holds: the field's object and what is above it, where its copies go).</summary>
         static Component OwnerAbove(GameObject owner, Type type, object self)
         {
-            for (var t = owner.transform; t != null; t = t.m_Parent)
+            int steps = 0;
+            for (var t = owner.transform; t != null && steps++ < 256; t = t.m_Parent != null ? t.m_Parent : s_PrefabHolders.TryGetValue(t.m_GameObject, out var h) ? h.transform : null)
                 foreach (var c in t.m_GameObject.m_Components)
                     if (!c.m_Destroyed && c != self && type.IsInstanceOfType(c)) return c;
             return null;
         }
+        static readonly Dictionary<GameObject, GameObject> s_PrefabHolders = new Dictionary<GameObject, GameObject>();
 
         /// <summary>The blank prefab (an asset, inactive, not in the scene) that a prefab field holds: one for each field.</summary>
-        static Object BlankPrefab(FieldInfo f, Type type, int index)
+        static Object BlankPrefab(FieldInfo f, Type type, int index, GameObject holder)
         {
             var key = (f.DeclaringType.IsGenericType ? f.DeclaringType.GetGenericTypeDefinition().GetField(f.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? f : f, index);
             if (!s_PrefabBlanks.TryGetValue(key, out var go) || go.m_Destroyed)
@@ -312,6 +315,7 @@ namespace UnityEngine
                 try
                 {
                     s_PrefabBlanks[key] = go = new GameObject(index < 0 ? f.Name : f.Name + "[" + index + "]");
+                    s_PrefabHolders[go] = holder;
                     if (type != typeof(GameObject) && type != typeof(Transform))
                     {
                         var c = go.AddComponent(type);
