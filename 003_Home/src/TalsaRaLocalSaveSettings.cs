@@ -92,7 +92,10 @@ public class TalsaRaLocalSaveSettings : TalsaRa.LocalSaveSettings
             {
                 Directory.CreateDirectory(directory);
             }
-            File.WriteAllBytes(filePath, data);
+            // Written beside it, then moved in place: a load on another thread never reads a half-written file.
+            string temp = filePath + "." + Guid.NewGuid().ToString("N") + ".tmp";
+            File.WriteAllBytes(temp, data);
+            File.Move(temp, filePath, true);
             return true;
         }
         catch (Exception e)
