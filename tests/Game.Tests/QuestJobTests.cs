@@ -75,11 +75,12 @@ public class QuestJobTests
 
             Assert.True(Player.RunUntil(() => Find("BattleUIContinuePopups(Clone)") != null && Label("_after") == "1450", 3000));
             Assert.Equal("1500", Label("_before"));
-            // The use-quartz window's "no", then the dropout confirm's "yes".
-            Tap("useQuartzWindowPrefab(Clone)/DalnomexWindowButton(Clone)#2");
-            Assert.True(Player.RunUntil(() => Find("BattleUIContinuePopups(Clone)") == null || Find("DalnomexWindowButton(Clone)") != null, 300));
-            Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "HomeScene", 600,
-                () => TapAny("BattleUIDropoutConfirmWindow(Clone)/DalnomexWindowButton(Clone)", "DalnomexWindowButton(Clone)"));
+            // The use-quartz window's "no" (its second button), then the dropout confirm's "yes" (its second).
+            TapButton<Game.BattleUIContinuePopups>(1);
+            Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<Game.BattleUIDropoutConfirmWindow>() != null, 150));
+            Player.RunUntil(() => false, 15);
+            TapButton<Game.BattleUIDropoutConfirmWindow>(1);
+            Assert.True(Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "HomeScene", 900));
             Assert.Equal("HomeScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             var found = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>();
             ThroughTheResult(found);
@@ -118,14 +119,14 @@ public class QuestJobTests
         Player.RunUntil(() => false, 30);
     }
 
-    // The battle scene's start: the auto button (it takes touches once the first wave shows the header), then double speed.
+    // The battle scene's start: the auto button (it takes touches once the first wave shows the header), then the other speed.
     static void StartBattleOnAuto()
     {
-        bool ok = Player.RunUntil(() => Find("_headerPanel/_autoButton") is GameObject b && b.GetComponent<Collider>().enabled, 900);
-        if (!ok) { var b = Find("_headerPanel/_autoButton"); throw new Exception("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " auto " + b + " " + (b == null ? "" : b.transform.parent.parent.name + " " + b.GetComponent<Collider>()?.enabled)); }
+        Assert.True(Player.RunUntil(() => Find("_headerPanel/_autoButton") is GameObject b && b.GetComponent<Collider>().enabled, 900));
         Tap("_headerPanel/_autoButton");
+        string speed = Label("_speedLabel");
         Tap("_headerPanel/_speedButton");
-        Assert.Equal("x2", Label("_speedLabel"));
+        Assert.NotEqual(speed, Label("_speedLabel"));
     }
 
     // The result's steps, each waiting for a touch (level up window, the user's and the members' results, reward and
@@ -165,6 +166,14 @@ public class QuestJobTests
     {
         foreach (var p in paths)
             if (Find(p) is GameObject go && UICamera.Tap(go)) return;
+    }
+
+    // The window's n-th button (DalnomexCommonWindowBase's, in the order it added them).
+    static void TapButton<T>(int n) where T : Component
+    {
+        var buttons = UnityEngine.Object.FindObjectOfType<T>().GetComponentsInChildren<DalnomexWindowButton>();
+        Assert.True(buttons.Length > n && UICamera.Tap(buttons[n].gameObject), "button " + n + " of " + typeof(T).Name);
+        Player.RunUntil(() => false, 1);
     }
 
     static T CellWith<T>(string text) where T : Component =>

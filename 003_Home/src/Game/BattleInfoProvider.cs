@@ -21,6 +21,9 @@ namespace Game
 		{
 			Info = null;
 			IsResumeBattle = false;
+			// The battle takes the start's info (kept for it since the quest start): the title sees no start
+			// left over once a battle has run, only the saved battle.
+			DalnomexDataManager.GetQuestStartinfo(true);
 
 			BattleFixedData fixedData;
 			BattleExecuteData executeData;
