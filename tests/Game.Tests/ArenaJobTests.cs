@@ -168,6 +168,63 @@ public class ArenaJobTests
         }
     }
 
+    // Quest top → the end content's icon → its doors: Shiori's door wants three gacha tickets of the one held (its unlock
+    // can't be confirmed), Miyu's is unlocked for five exp notes → its map → its first stage → the mission's move to the
+    // quest select of Miyu's stages (the battle goes on as a quest's).
+    [Fact]
+    public void EndContentDoorUnlocksForItsItemsAndItsMapLeadsToItsStages()
+    {
+        var server = StartTests.StartToNotices(out var home);
+        try
+        {
+            StartTests.CloseNotices(home);
+            Tap("questButton");
+            Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.QUEST_TOP, 300));
+            Player.RunUntil(() => false, 30);
+            Tap("iconPrefab(Clone)#4/button");
+            Assert.True(Player.RunUntil(() => Label("_characterPopup/characterName") == "Miyu", 300));
+            Player.RunUntil(() => false, 30);
+            Tap("_rightArrow");
+            Assert.True(Player.RunUntil(() => Label("_characterPopup/characterName") == "Shiori", 300));
+            Assert.Equal("-2", Label("openContainer/afterLabel"));
+            Player.RunUntil(() => false, 30);
+            Tap("unlockButton");
+            Assert.True(Player.RunUntil(() => Find("EndContentTopUnlockConfirmContent(Clone)") != null, 150));
+            Assert.False(UICamera.Tap(Find("DalnomexCommonWindowBase(Clone)/DalnomexWindowButton(Clone)#1")));
+            Tap("DalnomexCommonWindowBase(Clone)/DalnomexWindowButton(Clone)#2");
+            Player.RunUntil(() => false, 30);
+            Tap("_leftArrow");
+            Assert.True(Player.RunUntil(() => Label("_characterPopup/characterName") == "Miyu", 300));
+            Player.RunUntil(() => false, 30);
+            Tap("unlockButton");
+            Assert.True(Player.RunUntil(() => Find("EndContentTopUnlockConfirmContent(Clone)") != null, 150));
+            Tap("DalnomexCommonWindowBase(Clone)/DalnomexWindowButton(Clone)#1");
+            Assert.True(Player.RunUntil(() => { lock (server.State) return (bool)server.State.Data["ec"]["ecs"][0]["unlock"]; }, 300));
+            Player.RunUntil(() => false, 90);
+            Tap("_ui/_container/_doorPrefab(Clone)#2/_button");
+            Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.END_CONTENT_MAP, 300));
+            Player.RunUntil(() => false, 60);
+            Tap("_iconPrefab(Clone)#1/_button");
+            Assert.True(Player.RunUntil(() => Label("_stage/_stageName") == "Miyu's trial 1" && Label("_realCellPrefab(Clone)#1/_overview/_progress") == "0/1", 300));
+            Player.RunUntil(() => false, 30);
+            Tap("_realCellPrefab(Clone)#1/_overview/_missionButton");
+            Assert.True(Player.RunUntil(() => Find("DalnomexCommonWindowBase(Clone)/DalnomexWindowButton(Clone)#2") != null, 150));
+            Tap("DalnomexCommonWindowBase(Clone)/DalnomexWindowButton(Clone)#2");
+            Assert.True(Player.RunUntil(() => CellWith<Home.Quest.QuestSelectStageRealCell>("Miyu's trial 1") != null, 300));
+            lock (server.State)
+            {
+                Assert.False((bool)server.State.Data["ec"]["ecs"][1]["unlock"]);
+                var items = server.State.Data["user"]["items"];
+                Assert.Equal(5, (int)items.First(i => (string)i["item_id"] == "item_exp_01")["quantity"]);
+                Assert.Equal(1, (int)items.First(i => (string)i["item_id"] == "item_gacha_ticket_01")["quantity"]);
+            }
+        }
+        finally
+        {
+            StartTests.Stop(server);
+        }
+    }
+
     // The battle scene's start (a scene load): the auto button once the first wave shows the header, then double speed;
     // the battle plays on until home's scene is back.
     static void Battle()
