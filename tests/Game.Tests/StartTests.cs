@@ -39,9 +39,10 @@ public class StartTests
 
     // The start as the README's: the server stand-in on a free port with its state in a temp folder, the game started as
     // the Player starts it, a tap on the title; home opens on the notices. The other families' tests go on from there.
-    internal static GameServer.Server StartToNotices(out Home.HomeSceneManager home)
+    internal static GameServer.Server StartToNotices(out Home.HomeSceneManager home, string run = null)
     {
-        string run = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
+        // A run folder of an earlier start (a second start: the same user, the server's state kept), else a fresh one.
+        run ??= Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
