@@ -58,7 +58,8 @@ public class HomeJobTests
             var mypage = UnityEngine.Object.FindObjectOfType<MypageDisplay>();
             WaitReady(home, HomeSceneManager.DisplayState.MY_PAGE);
             var line = Under(mypage, "_messageWindow/_myLabel").GetComponent<UILabel>();
-            Assert.True(Player.RunUntil(() => line.text == "Miyu: Welcome back!", 150));
+            // The centre's greeting (the login one, or, with an earlier my page of this process, the return one).
+            Assert.True(Player.RunUntil(() => line.text == "Miyu: Welcome back!" || line.text == "Miyu: Oh, you are back.", 150));
 
             Tap(Icon(MypageDisplayIcon.IconType.GIFT));
             WaitReady(home, HomeSceneManager.DisplayState.GIFT_BOX);
