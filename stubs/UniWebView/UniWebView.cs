@@ -1,8 +1,16 @@
-// Stands in for the UniWebView web view plug-in. No page is fetched or shown: Load records the address and
-// reports the load as begun and, on the next frame, as complete; pages' messages to the app
+// Stands in for the UniWebView web view plug-in, as the device's web view would load a page: Load reports the load as
+// begun, fetches the address over HTTP (GET, with the header fields set) and, on the frame after the answer, reports it
+// complete (a 2xx answer) or failed (no answer, or an error status, with its message); the page's own scripts run in a
+// JavaScript interpreter (Jint), so EvaluatingJavaScript answers what the page's script returns. Nothing is drawn: the
+// shown page's title and address are kept (PageTitle, currentUrl). Pages' messages to the app
 // ("uniwebview://path?key=value") can be handed in with ReceiveMessage.
 using System;
 using System.Collections.Generic;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+using Jint;
 using UnityEngine;
 
 public struct UniWebViewEdgeInsets
@@ -75,11 +83,18 @@ public class UniWebView : MonoBehaviour
     public bool autoShowWhenLoadComplete;
     public UniWebViewEdgeInsets insets;
 
+    static readonly HttpClient s_Http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+
     readonly Dictionary<string, string> headers = new Dictionary<string, string>();
     readonly Queue<Action> pending = new Queue<Action>();
     string current;
+    Task<(bool ok, string error, string html)> loading;
+    CancellationTokenSource cancel;
+    Jint.Engine page;
 
     public string currentUrl { get { return current; } }
+    /// <summary>The title of the page loaded last (its &lt;title&gt;), null before a page loads.</summary>
+    public string PageTitle { get; private set; }
     public bool isShowing { get; private set; }
     public bool verticalScrollBarShown { get; private set; } = true;
     public bool horizontalScrollBarShown { get; private set; } = true;
@@ -95,32 +110,91 @@ public class UniWebView : MonoBehaviour
     {
         int n = pending.Count;
         for (int i = 0; i < n && pending.Count > 0; i++) pending.Dequeue()();
+        if (loading != null && loading.IsCompleted)
+        {
+            var result = loading.Result;
+            loading = null;
+            if (result.ok) OpenPage(result.html);
+            if (OnLoadComplete != null) OnLoadComplete(this, result.ok, result.error);
+            if (result.ok && autoShowWhenLoadComplete) Show(false);
+        }
     }
 
     public void Load() { Load(url); }
 
-    /// <summary>Starts loading an address: OnLoadBegin now, OnLoadComplete (success) on the next frame.</summary>
+    /// <summary>Starts loading an address: OnLoadBegin now, then the page is fetched; OnLoadComplete comes on the frame
+    /// after its answer.</summary>
     public void Load(string aUrl)
     {
+        Stop();
         url = aUrl;
         current = aUrl;
         if (OnLoadBegin != null) OnLoadBegin(this, aUrl);
-        pending.Enqueue(() =>
-        {
-            if (OnLoadComplete != null) OnLoadComplete(this, true, null);
-            if (autoShowWhenLoadComplete) Show(false);
-        });
+        var request = new HttpRequestMessage(HttpMethod.Get, aUrl);
+        foreach (var h in headers) request.Headers.TryAddWithoutValidation(h.Key, h.Value);
+        cancel = new CancellationTokenSource();
+        loading = Fetch(request, cancel.Token);
     }
 
-    public void Stop() { pending.Clear(); }
+    static async Task<(bool, string, string)> Fetch(HttpRequestMessage request, CancellationToken token)
+    {
+        try
+        {
+            using (var response = await s_Http.SendAsync(request, token))
+            {
+                string body = await response.Content.ReadAsStringAsync(token);
+                if (!response.IsSuccessStatusCode) return (false, "HTTP " + (int)response.StatusCode + " " + response.ReasonPhrase, null);
+                return (true, null, body);
+            }
+        }
+        catch (Exception e) when (!(e is OperationCanceledException && token.IsCancellationRequested))
+        {
+            return (false, e.Message, null);
+        }
+    }
+
+    // The loaded page: its title, and its inline scripts run in a fresh interpreter (a script that fails is left off, as
+    // a browser goes on past it).
+    void OpenPage(string html)
+    {
+        var title = Regex.Match(html, "<title>(.*?)</title>", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+        PageTitle = title.Success ? System.Net.WebUtility.HtmlDecode(title.Groups[1].Value.Trim()) : string.Empty;
+        page = new Jint.Engine();
+        page.Execute("var window = this;");
+        foreach (Match script in Regex.Matches(html, "<script[^>]*>(.*?)</script>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+        {
+            try { page.Execute(script.Groups[1].Value); }
+            catch (Exception e) { Debug.LogWarning("UniWebView: a script of " + current + " fails: " + e.Message); }
+        }
+    }
+
+    /// <summary>Stops the load in progress (it reports nothing more).</summary>
+    public void Stop()
+    {
+        pending.Clear();
+        if (cancel != null) cancel.Cancel();
+        cancel = null;
+        loading = null;
+    }
 
     public void Show(bool fade) { isShowing = true; }
     public void Hide(bool fade) { isShowing = false; }
 
-    /// <summary>Runs a script in the page; with no page engine the result (on the next frame) is empty.</summary>
+    /// <summary>Runs a script in the page; its result (as text, empty for none, a failing script or no page) comes on the
+    /// next frame.</summary>
     public void EvaluatingJavaScript(string javaScript)
     {
-        pending.Enqueue(() => { if (OnEvalJavaScriptFinished != null) OnEvalJavaScriptFinished(this, string.Empty); });
+        string result = string.Empty;
+        if (page != null)
+        {
+            try
+            {
+                var value = page.Evaluate(javaScript);
+                result = value.IsUndefined() || value.IsNull() ? string.Empty : value.ToString();
+            }
+            catch (Exception e) { Debug.LogWarning("UniWebView: " + javaScript + " fails: " + e.Message); }
+        }
+        pending.Enqueue(() => { if (OnEvalJavaScriptFinished != null) OnEvalJavaScriptFinished(this, result); });
     }
 
     public void SetHeaderField(string key, string value)
