@@ -26,6 +26,8 @@ namespace UnityEngine
         public static string Identifier = "com.company.game";
         public static SystemLanguage Language = SystemLanguage.Japanese;
         public static string DeviceId = "00000000-stand-in-device";
+        /// <summary>The device's model name (SystemInfo.deviceModel).</summary>
+        public static string DeviceModel = "stand-in";
         /// <summary>Scene names by build index (SceneManager.LoadScene(int) and Scene.buildIndex use it).</summary>
         public static readonly List<string> SceneNames = new List<string>();
         /// <summary>Java class stand-ins by class name (AndroidJavaClass/AndroidJavaObject hand their calls to them); a device's

@@ -52,7 +52,7 @@ namespace UnityEngine
         public Vector3 rotationRateUnbiased => Vector3.zero;
         public Vector3 gravity => new Vector3(0, -1, 0);
         public Vector3 userAcceleration => Vector3.zero;
-        public Quaternion attitude => Quaternion.identity;
+        public Quaternion attitude => EngineInput.s_Attitude;
         public float updateInterval { get; set; } = 0.0167f;
     }
     public class Compass
@@ -73,11 +73,14 @@ namespace UnityEngine
         internal static readonly Dictionary<KeyCode, (bool down, int frame)> s_Keys = new Dictionary<KeyCode, (bool, int)>();
         internal static Touch[] s_Touches = new Touch[0];
         internal static string s_InputString = "";
+        internal static Quaternion s_Attitude = Quaternion.identity;
         public static void SetMousePosition(Vector3 p) { s_Mouse = p; }
         public static void SetMouseButton(int button, bool down) { if (!s_Buttons.TryGetValue(button, out var s) || s.down != down) s_Buttons[button] = (down, Time.frameCount); }
         public static void SetKey(KeyCode key, bool down) { if (!s_Keys.TryGetValue(key, out var s) || s.down != down) s_Keys[key] = (down, Time.frameCount); }
         public static void SetTouches(params Touch[] touches) { s_Touches = touches ?? new Touch[0]; }
         public static void SetInputString(string s) { s_InputString = s ?? ""; }
+        /// <summary>How the device is turned: the gyroscope's attitude (in the sensor's own frame, as the device reports it).</summary>
+        public static void SetGyroAttitude(Quaternion attitude) { s_Attitude = attitude; }
     }
 
     public class Input
@@ -158,7 +161,7 @@ namespace UnityEngine
         public const string unsupportedIdentifier = "n/a";
         public static string deviceUniqueIdentifier => EngineHost.DeviceId;
         public static string deviceName => "stand-in";
-        public static string deviceModel => "stand-in";
+        public static string deviceModel => EngineHost.DeviceModel;
         public static DeviceType deviceType => DeviceType.Handheld;
         public static string operatingSystem => (EngineHost.Platform == RuntimePlatform.IPhonePlayer ? "iOS 12.0" : "Android OS 9 / API-28");
         public static OperatingSystemFamily operatingSystemFamily => OperatingSystemFamily.Other;
