@@ -13,10 +13,14 @@ namespace GameServer
     {
         static JObject Quest(Call call) => (JObject)(call.State.Data["quest"] ?? (call.State.Data["quest"] = new JObject()));
 
+        // The story family's data (data/story.json, State.Data["story"]): the stories' scripts ("stories"), each character's
+        // stories with the user's state of each ("character_stories"), the assets the scripts name ("assets").
+        static JObject StoryData(Call call) => (JObject)(call.State.Data["story"] ?? (call.State.Data["story"] = new JObject()));
+
         // The script the story engine reads (ScriptEngine.Parser: one [command param=value] a line): a story's own
-        // from quest.json "stories", else the smallest that plays and ends.
+        // from story.json (or quest.json) "stories", else the smallest that plays and ends.
         static string QuestScript(Call call, string storyId) =>
-            (string)Quest(call)["stories"]?[storyId ?? ""] ?? "[wait time=0]\n";
+            (string)StoryData(call)["stories"]?[storyId ?? ""] ?? (string)Quest(call)["stories"]?[storyId ?? ""] ?? "[wait time=0]\n";
 
         // A skill as the quest start sends an enemy's (its level 1 with its effects, from the skill masters).
         static JObject QuestEnemySkill(Call call, string skillId)
@@ -359,10 +363,11 @@ namespace GameServer
 
         static JToken storyEventStories(Call call) => new JObject { ["events"] = new JArray() };
 
-        // {character_id} → the character's stories (quest.json "character_stories"[id]) and card stories.
+        // {character_id} → the character's stories (story.json, else quest.json "character_stories"[id]) and card stories.
         static JToken storyCharacterStories(Call call)
         {
-            var own = Quest(call)["character_stories"]?[(string)call.Body["character_id"] ?? ""];
+            string characterId = (string)call.Body["character_id"] ?? "";
+            var own = StoryData(call)["character_stories"]?[characterId] ?? Quest(call)["character_stories"]?[characterId];
             return new JObject { ["character_stories"] = own?["character_stories"]?.DeepClone() ?? new JArray(), ["card_stories"] = own?["card_stories"]?.DeepClone() ?? new JArray() };
         }
 
@@ -376,7 +381,25 @@ namespace GameServer
 
         static JToken storyStartEvent(Call call) => new JObject { ["content"] = QuestScript(call, (string)call.Body["stage_id"]) };
 
-        static JToken storyStartCharacter(Call call) => new JObject { ["content"] = QuestScript(call, (string)call.Body["character_story_id"]), ["first_time_rewards"] = new JObject() };
+        // {character_story_id} → its script (the character_story master's story_data_id). An unlocked story is read: it is
+        // no longer new, and its first reading gives the master's first_time_rewards; a locked or unknown one is refused.
+        static JToken storyStartCharacter(Call call)
+        {
+            string id = (string)call.Body["character_story_id"];
+            var master = MasterRow(call, "character_story", "character_story_id", id);
+            var mine = (StoryData(call)["character_stories"] as JObject)?.Properties()
+                .SelectMany(c => c.Value["character_stories"] as JArray ?? new JArray()).FirstOrDefault(s => (string)s["character_story_id"] == id);
+            if (master == null || mine == null) return new JObject { ["content"] = QuestScript(call, id), ["first_time_rewards"] = new JObject() };
+            if ((bool?)mine["locked"] == true) throw new ApiError(400, "story.locked", "story " + id + " is locked");
+            var firstTime = new JObject();
+            if ((bool?)mine["is_new"] != false)
+            {
+                firstTime = (JObject)(master["first_time_rewards"]?.DeepClone() ?? new JObject());
+                QuestGive(call, QuestNormal(firstTime));
+                mine["is_new"] = false;
+            }
+            return new JObject { ["content"] = QuestScript(call, (string)master["story_data_id"] ?? id), ["first_time_rewards"] = firstTime };
+        }
 
         static JToken storyStartCard(Call call) => new JObject { ["content"] = QuestScript(call, (string)call.Body["card_story_id"]) };
 
