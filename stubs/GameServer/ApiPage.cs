@@ -2,7 +2,10 @@
 // terms), from data/page.json (State.Data["page"]): each page's title, text and the parameters its script hands the app
 // (dalnomex.common.getPageParams(), which the information window reads: which tab it is, whether the bug report and PR
 // tabs have news). "notice_detail/<id>" is one notice of "notices". A tab's news stands until the user opens its page
-// (State.Data["page"]["read"]).
+// (State.Data["page"]["read"]). Under /stat/ (the settings' stat.url): the movies the game plays (the opening movie, the
+// stories' movies), blank placeholders of the length that data/story.json "movies" gives each (seconds).
+using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using Newtonsoft.Json.Linq;
@@ -32,6 +35,30 @@ namespace GameServer
                 + "<script>var dalnomex = { common: { getPageParams: function () { return JSON.stringify(" + param.ToString(Newtonsoft.Json.Formatting.None) + "); } } };</script>\n"
                 + "</head><body><h1>" + WebUtility.HtmlEncode((string)page["title"]) + "</h1><p>" + WebUtility.HtmlEncode((string)page["text"]) + "</p>"
                 + (list.Length > 0 ? "<ul>" + list + "</ul>" : "") + "</body></html>\n";
+        }
+    
+        // The file at /stat/<path>: a movie of story.json "movies"; null for none.
+        public static byte[] Stat(State state, string path)
+        {
+            var seconds = (double?)state.Data["story"]?["movies"]?[path];
+            return seconds == null ? null : BlankMovie(seconds.Value);
+        }
+
+        // An MP4 movie of no tracks (no picture, no sound) of the given length: its file type and its movie header.
+        public static byte[] BlankMovie(double seconds)
+        {
+            var ms = new MemoryStream();
+            var w = new BinaryWriter(ms);
+            void Int(uint v) { w.Write(new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }); }
+            void Tag(string t) { w.Write(System.Text.Encoding.ASCII.GetBytes(t)); }
+            Int(16); Tag("ftyp"); Tag("isom"); Int(512);
+            Int(116); Tag("moov");
+            Int(108); Tag("mvhd"); Int(0); Int(0); Int(0);
+            Int(1000); Int((uint)Math.Round(seconds * 1000));
+            Int(0x00010000); w.Write(new byte[] { 1, 0 }); w.Write(new byte[10]);
+            foreach (uint m in new uint[] { 0x00010000, 0, 0, 0, 0x00010000, 0, 0, 0, 0x40000000 }) Int(m);
+            w.Write(new byte[24]); Int(1);
+            return ms.ToArray();
         }
     }
 }

@@ -45,7 +45,7 @@ public class PluginTests
         Assert.False(gone.keepWaiting);
     }
 
-    // Video: a clip that is not there reports LoadFailed; one that is there is ready, plays and finishes.
+    // Video: a clip that is not there reports LoadFailed; one that is there is ready, plays its length and finishes.
     [Fact]
     public void MovieControllerReportsErrorReadyAndEnd()
     {
@@ -57,12 +57,15 @@ public class PluginTests
         Assert.Equal(ErrorCode.LoadFailed, error);
 
         string file = Path.GetTempFileName();
+        File.WriteAllBytes(file, GameServer.Api.BlankMovie(0.5));
         var movie = new GameObject("movie").AddComponent<UITexture>().gameObject.AddComponent<NGUIMediaPlayerController>();
         var seen = new List<string>();
         movie.onMediaReady = c => { seen.Add("ready"); c.Play(false); };
         movie.onMediaFinished = c => seen.Add("end");
         movie.Load(MediaPlayer.FileLocation.AbsolutePathOrURL, file);
-        RunFrames(3);
+        RunFrames(2);
+        Assert.Equal(new[] { "ready" }, seen);
+        RunFrames(8);
         File.Delete(file);
 
         Assert.Equal(new[] { "ready", "end" }, seen);
