@@ -2,8 +2,8 @@
 // terms), from data/page.json (State.Data["page"]): each page's title, text and the parameters its script hands the app
 // (dalnomex.common.getPageParams(), which the information window reads: which tab it is, whether the bug report and PR
 // tabs have news). "notice_detail/<id>" is one notice of "notices". A tab's news stands until the user opens its page
-// (State.Data["page"]["read"]). Under /stat/ (the settings' stat.url): the movies the game plays (the opening movie, the
-// stories' movies), blank placeholders of the length that data/story.json "movies" gives each (seconds).
+// (State.Data["page"]["read"]). Under /stat/ (the settings' stat.url, Server.cs): the movies the game plays (the opening
+// movie, the stories' movies), blank placeholders of the length that data/story.json "movies" gives each (seconds).
 using System;
 using System.IO;
 using System.Linq;

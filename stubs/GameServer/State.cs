@@ -9,15 +9,14 @@ namespace GameServer
         public JObject Data;
         readonly string _file;
 
-        // origin: this server's own address, which a data value names as "{server}" (the settings' stat.url).
-        public State(string dataFolder, string stateFolder, string origin = null)
+        public State(string dataFolder, string stateFolder)
         {
             _file = Path.Combine(stateFolder, "server-state.json");
             Data = File.Exists(_file) ? JObject.Parse(File.ReadAllText(_file)) : new JObject();
             // A data file not yet in the saved state (first start, or a file added since) joins it as written.
             foreach (var f in Directory.GetFiles(dataFolder, "*.json"))
                 if (Data[Path.GetFileNameWithoutExtension(f)] == null)
-                    Data[Path.GetFileNameWithoutExtension(f)] = JToken.Parse(origin == null ? File.ReadAllText(f) : File.ReadAllText(f).Replace("{server}", origin));
+                    Data[Path.GetFileNameWithoutExtension(f)] = JToken.Parse(File.ReadAllText(f));
         }
 
         public void Save()
