@@ -424,7 +424,16 @@ namespace GameServer
 
         static JToken storyStartTower(Call call) => new JObject { ["content"] = QuestScript(call, (string)call.Body["tower_story_id"]) };
 
-        static JToken vrkaraokeStart(Call call) => new JObject { ["content"] = QuestScript(call, (string)call.Body["vr_karaoke_id"]) };
+        // {vr_karaoke_id} → the song's script; the song joins the user's songs (vrkaraokeGet: no longer new). A song the
+        // vr_karaoke master lacks is refused.
+        static JToken vrkaraokeStart(Call call)
+        {
+            string id = (string)call.Body["vr_karaoke_id"];
+            if (MasterRow(call, "vr_karaoke", "vr_karaoke_id", id) == null) throw new ApiError(400, "vr_karaoke.not_found", "no song " + id);
+            var sung = OwnedList(call, "vr_karaoke");
+            if (!sung.Any(k => (string)k["vr_karaoke_id"] == id)) sung.Add(new JObject { ["vr_karaoke_id"] = id });
+            return new JObject { ["content"] = QuestScript(call, id) };
+        }
 
         // {character_id} → my page's stories of the character (quest.json "mypage_stories"[id]).
         static JToken mypageStoryList(Call call) =>
