@@ -35,4 +35,106 @@ public class StoryJobTests
             StartTests.Stop(server);
         }
     }
+
+    // A touch as the Player's tap gives it (the engine's own UI and NGUI), then the frames that the screen needs.
+    static void Tap(GameObject go, int frames)
+    {
+        Assert.NotNull(go);
+        Player.TapUI(go);
+        UICamera.Tap(go);
+        Player.RunUntil(() => false, frames);
+    }
+
+    static void Tap(string name, int frames) => Tap(GameObject.Find(name), frames);
+
+    // The buttons of the open window that holds the named content (in the order the code added them).
+    static DalnomexWindowButton[] WindowButtons(string content) =>
+        GameObject.Find(content).transform.parent.GetComponentsInChildren<DalnomexWindowButton>();
+
+    // The device's warning before a VR mode (this device's model sends the game to the standard gyro), then the play mode:
+    // gyro.
+    static void PassWarningToGyroMode()
+    {
+        Assert.True(Player.RunUntil(() => GameObject.Find("WindowMessage") != null, 60));
+        Tap(GameObject.Find("WindowMessage").transform.parent.parent.GetComponentInChildren<DalnomexWindowButton>().gameObject, 60);
+        Assert.True(Player.RunUntil(() => GameObject.Find("_gyroButton") != null, 60));
+        Tap("_gyroButton", 30);
+    }
+
+    // VR my page: the VR icon, my page's VR (a cancelled popup first leaves my page as it was), the gyro mode, where the
+    // device's turn turns the VR camera; the back button leaves for my page.
+    [Fact]
+    public void VRMyPageTurnsWithTheGyroAndLeaves()
+    {
+        var server = StartTests.StartToNotices(out var home);
+        try
+        {
+            StartTests.CloseNotices(home);
+            Tap("_vrIcon", 60);
+            Tap("_mypageVRButton", 60);
+            Tap(WindowButtons("MypageVRContent(Clone)")[1].gameObject, 60);
+            Assert.Null(GameObject.Find("MypageVRContent(Clone)"));
+            Assert.Equal(Home.HomeSceneManager.DisplayState.MY_PAGE, home.currentState);
+
+            Tap("_vrIcon", 60);
+            Tap("_mypageVRButton", 60);
+            Tap(WindowButtons("MypageVRContent(Clone)")[0].gameObject, 200);
+            Tap("closeButton", 150);
+            PassWarningToGyroMode();
+            Assert.Equal(Home.HomeSceneManager.DisplayState.MYPAGE_VR, home.currentState);
+
+            var eye = GameObject.Find("_leftCamera").transform;
+            Assert.Equal(Quaternion.identity, eye.rotation);
+            EngineInput.SetGyroAttitude(Quaternion.Euler(0, 30, 0));
+            Player.RunUntil(() => false, 1);
+            Assert.Equal(330f, eye.eulerAngles.y, 1);
+
+            Tap("gyroModeBackButtonContainer/UIButton", 0);
+            Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.MY_PAGE, 150));
+        }
+        finally
+        {
+            EngineInput.SetGyroAttitude(Quaternion.identity);
+            StartTests.Stop(server);
+        }
+    }
+
+    // VR karaoke and video: of the two songs, the left arrow wraps round from the first to the second, which plays its
+    // video on the stage's screen (opened, played to its end, closed) and ends back at the select; the server keeps the
+    // song sung.
+    [Fact]
+    public void VRKaraokePlaysTheSecondSongWithItsVideo()
+    {
+        var server = StartTests.StartToNotices(out var home);
+        try
+        {
+            StartTests.CloseNotices(home);
+            Tap("_vrIcon", 60);
+            Tap("_vrKaraokeButton", 150);
+            Assert.Equal("Morning Run", GameObject.Find("_songTitle").GetComponent<UILabel>().text);
+            Tap("_arrowLeft", 60);
+            Assert.Equal("Quiet Pages", GameObject.Find("_songTitle").GetComponent<UILabel>().text);
+            Tap("_decideButton", 200);
+            PassWarningToGyroMode();
+
+            RenderHeads.Media.AVProVideo.MediaPlayer video = null;
+            Assert.True(Player.RunUntil(() => (video = Object.FindObjectOfType<RenderHeads.Media.AVProVideo.MediaPlayer>()) != null && video.Control != null, 60));
+            Assert.Equal(2500f, video.Info.GetDurationMs());
+            Assert.True(Player.RunUntil(() => video.Control.IsFinished(), 150));
+            // The song's lines go on as the screen is touched, to the song's end.
+            System.Func<bool> back = () => home.currentState == Home.HomeSceneManager.DisplayState.VR_KARAOKE_SELECT && video == null;
+            for (int i = 0; i < 20 && !back(); i++)
+            {
+                var screen = GameObject.Find("touchScreen");
+                if (screen != null) Player.TapUI(screen);
+                Player.RunUntil(back, 30);
+            }
+            Assert.True(back());
+            lock (server.State) Assert.Equal(new[] { "karaoke_02" }, server.State.Data["user"]["vr_karaoke"].Select(k => (string)k["vr_karaoke_id"]));
+        }
+        finally
+        {
+            StartTests.Stop(server);
+        }
+    }
 }
