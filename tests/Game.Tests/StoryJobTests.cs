@@ -36,6 +36,56 @@ public class StoryJobTests
         }
     }
 
+    // The active object that shows the text (a label below it).
+    static GameObject Showing(string text) =>
+        Object.FindObjectsOfType<UILabel>().First(l => l.text == text && l.gameObject.activeInHierarchy).gameObject;
+
+    // Character stories (menu → story → character stories): a character with none shows the code's "no story" message;
+    // Miyu's first story plays its lines in turn as the screen is touched, back to the list with its first reward, and
+    // the server has it read (no longer new) and gives the reward.
+    [Fact]
+    public void CharacterStoryPlaysItsLinesAndIsRead()
+    {
+        var server = StartTests.StartToNotices(out var home);
+        try
+        {
+            StartTests.CloseNotices(home);
+            Tap("menuButton", 60);
+            Tap("storyButton", 150);
+            Tap("_charaStoryBtn", 150);
+            Tap("closeButton", 60);
+            Tap(Showing("Sakura").transform.parent.gameObject, 90);
+            Assert.Equal("No stories yet.", GameObject.Find("_messageText").GetComponent<UILabel>().text);
+            Tap("_btnChangeCharacter", 60);
+            Tap(Showing("Miyu").transform.parent.gameObject, 90);
+            Tap(Showing("Extra practice").transform.parent.gameObject, 150);
+            Assert.Equal(Home.HomeSceneManager.DisplayState.STORY_VIEW, home.currentState);
+
+            var lines = new System.Collections.Generic.List<string>();
+            for (int i = 0; i < 20 && home.currentState == Home.HomeSceneManager.DisplayState.STORY_VIEW; i++)
+            {
+                var text = Object.FindObjectOfType<ScriptEngine.Story.UIMessageWindow>()?.transform.Find("_messageText")?.GetComponent<UnityEngine.UI.Text>();
+                if (text != null && !string.IsNullOrEmpty(text.text) && !lines.Contains(text.text)) lines.Add(text.text);
+                var screen = GameObject.Find("touchScreen");
+                if (screen != null) Player.TapUI(screen);
+                Player.RunUntil(() => false, 30);
+            }
+            Assert.Contains("Do you have a minute? I want to practise more.", lines);
+            Assert.Contains("Thank you for staying with me!", lines);
+            Assert.True(lines.IndexOf("Do you have a minute? I want to practise more.") < lines.IndexOf("Thank you for staying with me!"));
+            Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.STORY_MAP && GameObject.Find("BattleResultRewardContent(Clone)") != null, 300));
+            lock (server.State)
+            {
+                Assert.False((bool)server.State.Data["story"]["character_stories"]["miy"]["character_stories"][0]["is_new"]);
+                Assert.Equal(1505, (int)server.State.Data["user"]["quartz"]["earned"]);
+            }
+        }
+        finally
+        {
+            StartTests.Stop(server);
+        }
+    }
+
     // A touch as the Player's tap gives it (the engine's own UI and NGUI), then the frames that the screen needs.
     static void Tap(GameObject go, int frames)
     {
