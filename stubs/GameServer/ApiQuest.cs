@@ -377,9 +377,13 @@ namespace GameServer
 
         static JToken storyCheckEcForceStory(Call call) => new JObject { ["content"] = "", ["first_time_rewards"] = new JObject() };
 
-        static JToken storyStartMain(Call call) => new JObject { ["content"] = QuestScript(call, (string)call.Body["stage_id"]) };
+        // {stage_id} → the script of the stage's story (the stage master's mode.story_data_id).
+        static string StageStoryId(Call call) =>
+            (string)MasterRow(call, "stage", "stage_id", (string)call.Body["stage_id"])?["mode"]?["story_data_id"] ?? (string)call.Body["stage_id"];
 
-        static JToken storyStartEvent(Call call) => new JObject { ["content"] = QuestScript(call, (string)call.Body["stage_id"]) };
+        static JToken storyStartMain(Call call) => new JObject { ["content"] = QuestScript(call, StageStoryId(call)) };
+
+        static JToken storyStartEvent(Call call) => new JObject { ["content"] = QuestScript(call, StageStoryId(call)) };
 
         // {character_story_id} → its script (the character_story master's story_data_id). An unlocked story is read: it is
         // no longer new, and its first reading gives the master's first_time_rewards; a locked or unknown one is refused.
