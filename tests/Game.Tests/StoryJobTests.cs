@@ -7,8 +7,8 @@ using Xunit;
 [Collection("engine")]
 public class StoryJobTests
 {
-    // Web pages: the notices open on their page, loaded from the server over HTTP; a tab loads its own page (which the
-    // server then counts as read: the tab's news mark goes); a tab tapped while a page loads is ignored.
+    // Web pages: the notices open on their page, loaded from the server over HTTP; the tab shown takes no touch; another
+    // tab loads its own page (which the server then counts as read: the tab's news mark goes).
     [Fact]
     public void NoticeTabsLoadTheirPages()
     {
@@ -21,12 +21,10 @@ public class StoryJobTests
             // The page's script tells the window of the tabs' news.
             Assert.True(Player.RunUntil(() => GameObject.Find("_bugReportNoti") != null, 10));
 
+            Assert.False(UICamera.Tap(GameObject.Find("_noticeBtn")));
             Assert.True(UICamera.Tap(GameObject.Find("_bugReportBtn")));
-            Assert.True(UICamera.Tap(GameObject.Find("_PRBtn")));
             Assert.True(Player.RunUntil(() => view.isShowing && view.PageTitle == "Known issues", 150));
-            Player.RunUntil(() => false, 10);
-            Assert.Equal("Known issues", view.PageTitle);
-            Assert.Null(GameObject.Find("_bugReportNoti"));
+            Assert.True(Player.RunUntil(() => GameObject.Find("_bugReportNoti") == null, 10));
             Assert.EndsWith("/page/notice_bug", view.currentUrl);
             lock (server.State) Assert.Contains("notice_bug", server.State.Data["page"]["read"].Select(r => (string)r));
         }
