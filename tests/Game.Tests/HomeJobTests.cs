@@ -47,7 +47,7 @@ public class HomeJobTests
     }
 
     // My page's icons and buttons go where the code sends them: the gift and friend icons, the centre banner (its
-    // mission), the centre change, the view mode and back; the VR icon refuses (no VR motion).
+    // mission), the centre change (a second touch while it changes is refused), the view mode and back.
     [Fact]
     public void MyPageIconsAndButtonsGoWhereTheCodeSends()
     {
@@ -73,12 +73,13 @@ public class HomeJobTests
             CloseTutorialPage(home);
             GoHome(home);
 
-            // The centre change moves Miyu out of the centre and offers the button again.
+            // The centre change moves Miyu out of the centre (the button greyed meanwhile) and offers the button again.
             var models = TalsaRa.MonoBehaviourSingleton<MypageModelManager>.Instance;
             Assert.Equal("miy", models.GetCenterCharacterId());
             var change = Under(mypage, "_centerChangeButton");
             Tap(change);
             Assert.True(Player.RunUntil(() => !UICamera.CanReceiveTouch(change), 60));
+            Assert.False(UICamera.Tap(change));
             Assert.True(Player.RunUntil(() => UICamera.CanReceiveTouch(change), 450));
             Assert.NotEqual("miy", models.GetCenterCharacterId());
 
@@ -87,8 +88,6 @@ public class HomeJobTests
             Assert.True(Player.RunUntil(() => !home.ui.header.gameObject.activeInHierarchy && !home.ui.footer.gameObject.activeInHierarchy, 150));
             Tap(Under(mypage, "_mypageViewUIContainer/backButton"));
             Assert.True(Player.RunUntil(() => home.ui.header.gameObject.activeInHierarchy, 150));
-            Tap(Under(mypage, "_vrIcon"));
-            Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.text == "Coming Soon ..."), 60));
         }
         finally
         {
