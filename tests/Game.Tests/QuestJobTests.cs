@@ -5,16 +5,19 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// The quest family's jobs, in-process from the Player's start (StartTests' start): quest map → quest select → battle →
-// result → home; a lost battle's continue popup and its retire, then a quest refused for too little stamina.
+// The quest family's jobs, in-process from the Player's start (StartTests' start): quest map → quest select → battle (left
+// mid-way, resumed at the next start) → result → home; a lost battle's continue popup and its retire, then a quest refused
+// for too little stamina.
 [Collection("engine")]
 public class QuestJobTests
 {
     // My page → quest top → the main quest → Area 1 → Stage 1-2 (opened: 1-1 is cleared) → the deck → a supporter → the
-    // confirm's start (stamina spent) → the battle on auto at double speed → the result (rank up, card exp, drops, first
-    // clear) → back to the stages → home. The server keeps the cleared stage, the exp and rank, the first clear's quartz.
+    // confirm's start (stamina spent) → the battle on auto at double speed; the Player quits after its first turn and
+    // starts again on the same run folder: the title's tap resumes the battle (the server still holds its token), which
+    // goes on to the result (rank up, card exp, drops, first clear) → back to the stages → home. The server keeps the
+    // cleared stage, the exp and rank, the first clear's quartz.
     [Fact]
-    public void AQuestFromTheMapRunsThroughTheBattleToItsResultAndHome()
+    public void AQuestFromTheMapRunsThroughTheBattleLeftMidwayAndResumedToItsResultAndHome()
     {
         var server = StartTests.StartToNotices(out var home);
         try
@@ -29,6 +32,15 @@ public class QuestJobTests
             Player.RunUntil(() => false, 60);
             Tap("confirm/executeButton");
             StartBattleOnAuto();
+
+            // A turn saved (the battle's resume data), the Player quits; the next start's title goes back to the battle, which
+            // opens paused on its menu (the stage, the luna so far); closing it goes on from that turn, on auto as before.
+            Assert.True(Player.RunUntil(() => DalnomexDataManager.LoadBattleResumeData(out _, out var saved) && saved?.currentWave?.turnInWave > 0, 900));
+            lock (server.State) Assert.NotNull(server.State.Data["account"]["quest_token"]);
+            server = StartTests.StartAgain(server);
+            Assert.True(Player.RunUntil(() => Label("BattleUIPauseContent(Clone)/_battleNameLabel") == "Stage 1-2", 900));
+            Player.RunUntil(() => false, 15);
+            Tap("DalnomexWindowButton(Clone)");
 
             Assert.True(Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "HomeScene", 3000));
             var found = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>();

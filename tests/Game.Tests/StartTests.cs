@@ -82,6 +82,21 @@ public class StartTests
         Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.MY_PAGE, 300));
     }
 
+    // The Player quit and started again on the same run folder: the server stand-in on the state the first start kept, the
+    // game started afresh as StartToNotices starts it, a tap on the title (where it goes is the caller's to check).
+    internal static GameServer.Server StartAgain(GameServer.Server first)
+    {
+        string run = EngineHost.RunFolder;
+        Stop(first);
+        var server = new GameServer.Server(first.Port, run).Start();
+        Environment.SetEnvironmentVariable("GAME_API_HOST", "http://127.0.0.1:" + first.Port);
+        EngineHost.RunFolder = run;
+        Player.Start();
+        Assert.True(Player.RunUntil(() => GameObject.Find("_backHitArea") != null && GameObject.Find("_backHitArea").GetComponent<Collider>().enabled, 150));
+        Assert.True(UICamera.Tap(GameObject.Find("_backHitArea")));
+        return server;
+    }
+
     internal static void Stop(GameServer.Server server)
     {
         server.Stop();
