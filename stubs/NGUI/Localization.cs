@@ -1,5 +1,6 @@
 // Stands in for NGUI's Localization and UILocalize: keyed text per language, from dictionaries set by code and
-// from CSV text assets (first row "KEY,<language>,<language>..."); UILocalize puts a key's text on its label.
+// from CSV text assets (first row "KEY,<language>,<language>..."); until texts are given, the first look-up reads the
+// CSV resource "Localization" as NGUI does; UILocalize puts a key's text on its label.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -16,6 +17,7 @@ public static class Localization
     static string[] sLanguages = new string[0];
     static string sLanguage;
     static int sLanguageIndex = -1;
+    static bool sLoaded;
 
     public static string[] knownLanguages { get { return sLanguages; } }
 
@@ -35,6 +37,7 @@ public static class Localization
     /// <summary>Replaces the texts of a language given as a dictionary.</summary>
     public static void Set(string languageName, Dictionary<string, string> dictionary)
     {
+        sLoaded = true;
         sSet.Clear();
         if (dictionary != null) foreach (KeyValuePair<string, string> kv in dictionary) sSet[kv.Key] = kv.Value;
         sSetLanguage = languageName;
@@ -52,6 +55,7 @@ public static class Localization
     public static bool LoadCSV(string text, bool merge = false)
     {
         if (string.IsNullOrEmpty(text)) return false;
+        sLoaded = true;
         List<List<string>> rows = ParseCsv(text);
         if (rows.Count == 0 || rows[0].Count < 2) return false;
         List<string> header = rows[0];
@@ -137,6 +141,11 @@ public static class Localization
     public static string Get(string key)
     {
         if (string.IsNullOrEmpty(key)) return null;
+        if (!sLoaded)
+        {
+            sLoaded = true;
+            LoadCSV(Resources.Load<TextAsset>("Localization"));
+        }
         string[] values;
         int index = sLanguageIndex >= 0 ? sLanguageIndex : (sLanguages.Length > 0 && sLanguage == null ? 0 : -1);
         if (index >= 0 && sCsv.TryGetValue(key, out values) && index < values.Length && values[index] != null) return values[index];
