@@ -1,6 +1,8 @@
 // Part of the server stand-in: serial codes (serialList, serialRegister, userRedeemCode), answered from data/serial.json:
 // the serial campaigns open now, each with its valid codes and what a code gives. A code's rewards arrive as a gift in
-// the gift box (data/home.json "gifts").
+// the gift box (data/home.json "gifts"). The settings master's stat.url, the host of the serial banner and the other
+// static files, is set to the server's own /stat/, whose files are blank images.
+using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -8,6 +10,20 @@ namespace GameServer
 {
     public static partial class Api
     {
+        // A 1x1 PNG: the blank art of every static file.
+        public static readonly byte[] BlankImage = Convert.FromBase64String(
+            "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
+
+        // The row "stat.url" of the settings master (where the other families' rows are, else a new table), as the game's
+        // SettingsMasterResponseData holds it.
+        public static void SetStatUrl(State state, string url)
+        {
+            var settings = MasterTable(new Call { State = state }, "settings");
+            if (settings.Parent == null) state.Data["master"]["settings"] = settings;
+            foreach (var row in settings.Where(r => (string)r["key"] == "stat.url").ToList()) row.Remove();
+            settings.Add(new JObject { ["key"] = "stat.url", ["int_value"] = 0, ["str_value"] = url, ["bool_value"] = false });
+        }
+
         static JArray SerialCampaigns(Call call) => call.State.Data["serial"]?["campaigns"] as JArray ?? new JArray();
 
         // The campaigns the user can enter a code for.
