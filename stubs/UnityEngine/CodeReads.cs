@@ -19,6 +19,7 @@ namespace UnityEngine
         static readonly Dictionary<string, HashSet<Type>> s_ByPath = new Dictionary<string, HashSet<Type>>();
         static readonly HashSet<FieldInfo> s_Prefabs = new HashSet<FieldInfo>();
         static readonly HashSet<FieldInfo> s_Cleared = new HashSet<FieldInfo>(), s_Set = new HashSet<FieldInfo>();
+        static readonly HashSet<FieldInfo> s_Loaded = new HashSet<FieldInfo>();
         static readonly HashSet<Assembly> s_Read = new HashSet<Assembly>();
         static readonly Type[] s_None = new Type[0];
 
@@ -63,6 +64,10 @@ namespace UnityEngine
         /// <summary>True if the code only ever clears the field (sets it to null, outside OnDestroy) and never sets it to an
         /// object: it holds a runtime handle, which the scene leaves empty.</summary>
         internal static bool OnlyCleared(FieldInfo field) { lock (s_ByClass) { Update(); var k = Key(field); return s_Cleared.Contains(k) && !s_Set.Contains(k); } }
+
+        /// <summary>True if no code reads the field (no load of it or of its address): what it would hold is never reached,
+        /// and a blank left in its place would stand among the owner's children (a grid's cells, a table's rows).</summary>
+        internal static bool NeverRead(FieldInfo field) { lock (s_ByClass) { Update(); return !s_Loaded.Contains(Key(field)); } }
 
         static FieldInfo Key(FieldInfo f) => f.DeclaringType.IsGenericType && !f.DeclaringType.IsGenericTypeDefinition
             ? f.DeclaringType.GetGenericTypeDefinition().GetField(f.Name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) ?? f : f;
@@ -180,6 +185,8 @@ namespace UnityEngine
                     default: operand = BitConverter.ToInt32(il, pc); pc += 4; break;
                 }
                 string name = op.Name;
+                if (name == "ldfld" || name == "ldflda")
+                    try { var lf = module.ResolveField(operand, typeArgs, methodArgs); if (lf != null) lock (s_Calls) s_Loaded.Add(Key(lf)); } catch (Exception) { }
                 if (name.StartsWith("ldarg") && !name.StartsWith("ldarga")) stack.Add(Arg(name.Length > 6 && name[6] != 's' ? name[6] - '0' : operand));
                 else if (name.StartsWith("ldloc") && !name.StartsWith("ldloca")) stack.Add(Local(name.Length > 6 && name[6] != 's' ? name[6] - '0' : operand));
                 else if (name.StartsWith("stloc")) locals[name.Length > 6 && name[6] != 's' ? name[6] - '0' : operand] = Pop();
