@@ -38,16 +38,22 @@ namespace UnityEngine
         public static Action<string> SceneBuilder;
         /// <summary>Called when Resources.Load/AssetBundle.LoadAsset makes a blank prefab: (path, prefab root) → add the components it should carry.</summary>
         public static Action<string, GameObject> PrefabBuilder;
+        /// <summary>How many parts a blank list or array field holds ("Class.field" → count) where the code does not tell
+        /// (it reads the list by constant indices otherwise: as many as those).</summary>
+        public static readonly Dictionary<string, int> BlankCounts = new Dictionary<string, int>();
         /// <summary>Called with each component made to fill a blank field: add what such a component always carries with it.</summary>
         public static Action<Component> BlankBuilder;
 
         /// <summary>Creates a scene root object with the given components; null component/GameObject fields get blank children;
         /// Awake/OnEnable run once all are filled (as when a scene loads).</summary>
-        public static GameObject CreateSceneObject(string name, params Type[] components)
+        public static GameObject CreateSceneObject(string name, params Type[] components) => CreateSceneObject(name, null, components);
+        /// <summary>The same, below a parent (placed there before its fields are filled, so that they find their owner above).</summary>
+        public static GameObject CreateSceneObject(string name, Transform parent, params Type[] components)
         {
             return EngineLoop.Suspend(() =>
             {
                 var go = new GameObject(name);
+                if (parent != null) go.transform.SetParent(parent, false);
                 foreach (var t in components) go.AddComponent(t);
                 Cloner.FillBlankFields(go, 0);
                 return go;
