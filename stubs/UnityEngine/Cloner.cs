@@ -205,7 +205,8 @@ namespace UnityEngine
         // Each null field of a component or GameObject type gets what the scene or prefab would hold there:
         // - a field whose value the code instantiates holds a prefab: an inactive blank prefab (an asset, one for the field);
         //   one that the code only clears holds a runtime handle and stays empty;
-        // - a field that no code reads stays empty (a blank there would only stand among its owner's children);
+        // - a field that no code reads stays empty (a blank there would only stand among its owner's children), unless it
+        //   holds a game class, whose object acts on its own (a button that handles its own taps);
         // - a field typed as a game class that an object above it is (its owning screen, found upward from the field's
         //   object) points back at that owner; a field typed as a base class of its own component gets a blank of its own;
         // - an abstract-typed field gets the concrete class that the code implies (CodeReads.Implied);
@@ -253,7 +254,7 @@ namespace UnityEngine
                 if (typeof(GameObject) == ft || typeof(Component).IsAssignableFrom(ft))
                 {
                     if (v is Object uo && !uo.m_Destroyed) continue;
-                    if (ft == o.GetType() || CodeReads.OnlyCleared(f) || CodeReads.NeverRead(f)) continue;
+                    if (ft == o.GetType() || CodeReads.OnlyCleared(f) || (CodeReads.NeverRead(f) && !IsGameType(ft))) continue;
                     var made = Blank(f, ft, o, owner, depth, -1);
                     if (made != null) try { f.SetValue(o, made); } catch { }
                 }
