@@ -85,12 +85,12 @@ namespace UnityEngine
         class Val
         {
             public Type type, origin, constType;
-            public FieldInfo field;
+            public FieldInfo field, copyOf;
             public int arg = -1;
             public string path;
             public bool isNull;
             public int constInt = -1;
-            public Val With(Type t) => new Val { type = t, origin = origin, constType = constType, field = field, arg = arg, path = path };
+            public Val With(Type t) => new Val { type = t, origin = origin, constType = constType, field = field, copyOf = copyOf, arg = arg, path = path };
         }
         class CallSite { public MethodBase caller, callee; public Val[] args; }
 
@@ -255,7 +255,8 @@ namespace UnityEngine
             var ret = (callee as MethodInfo)?.ReturnType;
             if (callee.Name == "GetTypeFromHandle") return args.Length > 0 ? args[0] : null;
             if (dt == typeof(Resources) && callee.Name == "Load" && args.Length > 0 && args[0]?.path != null) return new Val { type = ret, path = args[0].path };
-            if (dt == typeof(Object) && callee.Name == "Instantiate" && args.Length > 0 && args[0] != null) return new Val { type = ret, path = args[0].path };
+            // A copy of a prefab holds what the prefab holds: what the code reads from the copy, the prefab (its field or path) carries.
+            if (dt == typeof(Object) && callee.Name == "Instantiate" && args.Length > 0 && args[0] != null) return new Val { type = ret, path = args[0].path, copyOf = args[0].field };
             if (callee.Name == "get_Item" && dt != null && dt.IsGenericType && dt.GetGenericTypeDefinition() == typeof(List<>) && args.Length == 2)
             {
                 Indexed(args[0], args[1]);
@@ -274,6 +275,7 @@ namespace UnityEngine
                     {
                         var r = args[0];
                         if (r.field != null) Add(s_ByField, Key(r.field), read);
+                        else if (r.copyOf != null) Add(s_ByField, Key(r.copyOf), read);
                         else if (r.path != null) Add(s_ByPath, r.path, read);
                         else if (r.origin != null && Cloner.IsGameType(r.origin) && r.origin != read) Add(s_ByClass, r.origin, read);
                     }
