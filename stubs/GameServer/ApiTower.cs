@@ -53,17 +53,19 @@ namespace GameServer
             else if (score >= (int)best["score"]) { best["score"] = score; best["grade"] = grade; }
         }
 
-        // {tower_id} → TowerGetByTowerIdResponseDto: the user's total, rank (0 without a score) and count of scored stages.
+        // {tower_id} → TowerGetByTowerIdResponseDto: the user's total, rank (0 without a score) and the count of ranked
+        // users (the ranking's pages stop there).
         static JToken towerGetByTowerId(Call call)
         {
             var tower = Tower(call, (string)call.Body["tower_id"]);
             string userId = (string)User(call)["base"]["user_id"];
-            var me = TowerRanking(call, tower).FirstOrDefault(r => (string)r["user_id"] == userId);
+            var ranking = TowerRanking(call, tower);
+            var me = ranking.FirstOrDefault(r => (string)r["user_id"] == userId);
             return new JObject
             {
                 ["tower_id"] = tower["tower_id"], ["tower_story_id"] = tower["tower_story_id"],
                 ["total_rank"] = (int?)me?["ranking"] ?? 0, ["total_score"] = TowerTotal(tower),
-                ["total_count"] = tower["scores"].Count(s => (int)s["score"] > 0),
+                ["total_count"] = ranking.Length,
                 ["received_rank_reward"] = tower["received_rank_reward"]?.DeepClone(),
             };
         }
