@@ -10,9 +10,9 @@ using Xunit;
 [Collection("engine")]
 public class ArenaJobTests
 {
-    // My page → arena top → the rivals → the first rival → its confirm's start (a BP spent) → the battle on auto → the
-    // result with arenaEnd's points and grade → the arena top, a point nearer the next grade. The server keeps the win,
-    // the points and the BP.
+    // My page → arena top → its rewards (the grades) and back → the rivals → the first rival → its confirm's start (a BP
+    // spent) → the battle on auto → the result with arenaEnd's points and grade → the arena top, a point nearer the next
+    // grade. The server keeps the win, the points and the BP.
     [Fact]
     public void ArenaRivalFoughtFromItsListEndsOnTheResultAndBackOnTheTop()
     {
@@ -23,6 +23,12 @@ public class ArenaJobTests
             Tap("arenaButton");
             Assert.True(Player.RunUntil(() => Label("_arenaPointLabel") == "2", 300));
             Player.RunUntil(() => false, 30);
+            Tap("_rewardPageButton");
+            Assert.True(Player.RunUntil(() => CellWith<Home.ArenaRewardListRealCell>("Gold") != null, 300));
+            Player.RunUntil(() => false, 30);
+            Tap("backButton");
+            Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.ARENA, 300));
+            Player.RunUntil(() => false, 60);
             Tap("_rivalPageButton");
             Assert.True(Player.RunUntil(() => CellWith<Home.ArenaRivalListRealCell>("Rival Aki") != null, 300));
             Player.RunUntil(() => false, 30);
@@ -55,7 +61,8 @@ public class ArenaJobTests
     }
 
     // Quest top → the tower's icon → its floors: Floor 2 is locked (a tap does nothing), Floor 1 → its deck's start
-    // (stamina spent) → the battle → the result and the tower's result window → the floors, Floor 2 open, rank 3 of three.
+    // (stamina spent) → the battle → the result and the tower's result window → the floors, Floor 2 open, rank 3 of three,
+    // and the ranking lists the rivals and the user.
     // The server keeps the cleared floor and its score.
     [Fact]
     public void TowerFloorFoughtOpensTheNextAndScores()
@@ -85,6 +92,9 @@ public class ArenaJobTests
                 () => TapAny("touchScreen", "memberResultContent/executeButton", "DalnomexWindowButton(Clone)")));
             Assert.True(Player.RunUntil(() => Label("floor/totalRank") == "3", 300));
             Assert.True(CellWith<Home.Tower.TowerFloorRealCell>("Floor 2").transform.Find("_lockedScreen/root")?.gameObject.activeInHierarchy != true);
+            Player.RunUntil(() => false, 30);
+            Tap("rankingBtn");
+            Assert.True(Player.RunUntil(() => CellWith<Home.BattleSetting.BattleRankingRealCell>("Rival Ren") != null && CellWith<Home.BattleSetting.BattleRankingRealCell>("Player") != null, 300));
             lock (server.State)
             {
                 Assert.NotEqual(0UL, (ulong)server.State.Data["user"]["stages"].First(s => (string)s["stage_id"] == "stage_tower_01_1")["time"]["complete"]);
