@@ -60,6 +60,9 @@ public class HomeJobTests
             var line = Under(mypage, "_messageWindow/_myLabel").GetComponent<UILabel>();
             // The centre's greeting (the login one, or, with an earlier my page of this process, the return one).
             Assert.True(Player.RunUntil(() => line.text == "Miyu: Welcome back!" || line.text == "Miyu: Oh, you are back.", 150));
+            // The ticker runs through the masters' tickers in turn.
+            var ticker = Under(mypage, "_ticker").GetComponent<UILabel>();
+            Assert.True(Player.RunUntil(() => ticker.text == "Welcome to my page! Your login bonus waits in the gift box.", 30));
 
             Tap(Icon(MypageDisplayIcon.IconType.GIFT));
             WaitReady(home, HomeSceneManager.DisplayState.GIFT_BOX);
