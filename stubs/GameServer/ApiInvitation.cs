@@ -31,7 +31,7 @@ namespace GameServer
             if (inv["registered_code"]?.Type == JTokenType.String) throw new ApiError(400, "invitation.already_registered", "an invitation code is registered already");
             if (code == (string)User(call)["base"]["invitation_id"]) throw new ApiError(400, "invitation.self", "this is your own invitation code");
             var inviter = inv["codes"].FirstOrDefault(c => (string)c["invitation_id"] == code);
-            if (inviter == null) throw new ApiError(404, "invitation.not_found", "no user has this invitation code");
+            if (inviter == null) throw new ApiError(404, "not_found", "No user has this invitation code.");
             if ((int)inviter["invitation_count"] >= (int)inviter["limit"]) throw new ApiError(400, "invitation.limit", "this code reached its limit");
             inviter["invitation_count"] = (int)inviter["invitation_count"] + 1;
             inv["registered_code"] = code;

@@ -18,5 +18,11 @@ namespace Network
 			}, 0));
 			Execute(false, false);
 		}
+
+		// An id no user has: sending it again answers the same, so its window ends the search and the id window stays open.
+		protected override DalnomexConnectionError.ErrorResultHandler GetErrorResultHandler()
+		{
+			return (string code) => code == NetworkErrorDefine.NOT_FOUND ? ConnectionResult.Cancel : ConnectionResult.None;
+		}
 	}
 }
