@@ -22,6 +22,10 @@ public class CharacterJobTests
             StartTests.CloseNotices(home);
             Tap(Find("characterButton"));
             Assert.True(Player.RunUntil(() => Label("_charaName") == "Miyu" && Label("_intimacyLevel") == "Lv 2", 300));
+            // The first visit's tips ("Characters"), closed.
+            Assert.True(Player.RunUntil(() => Find("_popupTutorialController/modulePrefab(Clone)/titleLabel") != null, 60));
+            Assert.Equal("Characters", Label("_popupTutorialController/modulePrefab(Clone)/titleLabel"));
+            Tap(Find("_popupTutorialController/closeButton"));
             Tap(Find("_moveRightButton"));
             Assert.True(Player.RunUntil(() => Label("_charaName") == "Shiori", 120));
             Tap(Cell<Home.Character.CharacterListCell>(c => c.CharacterId == "sio"));
@@ -144,7 +148,11 @@ public class CharacterJobTests
             TypeInto("_idInput", "999999999");
             Tap(WindowButton("Search", Find("_idInput")));
             Assert.True(Player.RunUntil(() => Message() == "No such user.", 120));
+            // Its window ends the search (no retry of an id no one has): the id window stays.
+            Tap(WindowButton("Cancel", MessageLabel("No such user.")));
+            Assert.True(Player.RunUntil(() => MessageLabel("No such user.") == null, 60));
             Assert.Equal(HomeSceneManager.DisplayState.FRIEND_TOP, home.currentState);
+            Assert.NotNull(Find("_idInput"));
         }
         finally
         {
@@ -152,8 +160,8 @@ public class CharacterJobTests
         }
     }
 
-    // Invitation (a my page banner opens it): the OK of an empty code takes no touch; a code is registered once and
-    // gives its quartz; the screen then says a code is registered.
+    // Invitation (a my page banner opens it): the OK of an empty code takes no touch; a code no user has is refused; a code
+    // is registered once and gives its quartz; the screen then says a code is registered.
     [Fact]
     public void AnInvitationCodeIsRegisteredOnce()
     {
@@ -168,6 +176,12 @@ public class CharacterJobTests
             Tap(Find("_invitationInputBtn"));
             Assert.True(Player.RunUntil(() => Find("_idInput") != null, 60));
             Assert.False(UICamera.Tap(WindowButton("OK", Find("_idInput"))));
+            // A code no user has: the server refuses it, its window ends the request and the input stays open.
+            TypeInto("_idInput", "INV0009");
+            Tap(WindowButton("OK", Find("_idInput")));
+            Assert.True(Player.RunUntil(() => Message() == "No user has this invitation code.", 120));
+            Tap(WindowButton("Cancel", MessageLabel("No user has this invitation code.")));
+            Assert.True(Player.RunUntil(() => MessageLabel("No user has this invitation code.") == null && Find("_idInput") != null, 60));
             TypeInto("_idInput", "inv0002");
             Assert.Equal("INV0002", Find("_idInput").GetComponent<UIInput>().value);
             Tap(WindowButton("OK", Find("_idInput")));
