@@ -255,6 +255,7 @@ namespace UnityEngine
                 {
                     if (v is Object uo && !uo.m_Destroyed) continue;
                     if (ft == o.GetType() || CodeReads.OnlyCleared(f) || (CodeReads.NeverRead(f) && !IsGameType(ft))) continue;
+                    if (EngineHost.EmptyFields.Contains(o.GetType().Name + "." + f.Name)) continue;
                     var made = Blank(f, ft, o, owner, depth, -1);
                     if (made != null) try { f.SetValue(o, made); } catch { }
                 }

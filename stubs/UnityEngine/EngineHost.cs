@@ -43,6 +43,9 @@ namespace UnityEngine
         /// <summary>How many parts a blank list or array field holds ("Class.field" → count) where the code does not tell
         /// (it reads the list by constant indices otherwise: as many as those).</summary>
         public static readonly Dictionary<string, int> BlankCounts = new Dictionary<string, int>();
+        /// <summary>Fields that a prefab's author left empty where the code checks for it ("Class.field", by the class of the
+        /// object that holds the field): no blank is made for them.</summary>
+        public static readonly HashSet<string> EmptyFields = new HashSet<string>();
         /// <summary>Called with each component made to fill a blank field: add what such a component always carries with it.</summary>
         public static Action<Component> BlankBuilder;
 
