@@ -31,7 +31,7 @@ public class QuestJobTests
             Assert.True(Player.RunUntil(() => Label("afterStamina") == "55", 300));
             Player.RunUntil(() => false, 60);
             Tap("confirm/executeButton");
-            StartBattleOnAuto();
+            StartBattleOnAuto(tapASkill: true);
 
             // A turn saved (the battle's resume data), the Player quits; the next start's title goes back to the battle, which
             // opens paused on its menu (the stage, the luna so far); closing it goes on from that turn, on auto as before.
@@ -66,16 +66,20 @@ public class QuestJobTests
         }
     }
 
-    // Stage 1-3's dragon wins: the continue popup offers a revive for quartz (1500 → 1450), its "no" and the dropout
-    // confirm retire, the result shows the loss; with 20 stamina left the stage (40) is refused by the short stamina window.
+    // A deck edited from the card top (a swipe to team 2; a leader missing; two cards in, one taken out) is the one the next
+    // quest starts with: Stage 1-3's dragon wins: the continue popup offers a revive for quartz (1500 → 1450), its "no" and
+    // the dropout confirm retire, the result shows the loss; with 20 stamina left the stage (40) is refused by the short
+    // stamina window.
     [Fact]
-    public void ALostBattleOffersTheContinuePopupItsRetireAndThenTooLittleStaminaIsRefused()
+    public void AnEditedDeckGoesToTheQuestWhoseLostBattleOffersTheContinuePopupItsRetireAndThenTooLittleStaminaIsRefused()
     {
         var server = StartTests.StartToNotices(out var home);
         try
         {
             StartTests.CloseNotices(home);
+            EditTeam2(server, home);
             ToStage(home, "Stage 1-3");
+            Assert.Equal("Team 2", Label("deck/teamNumLabel"));
             Tap("deck/executeButton");
             Assert.True(Player.RunUntil(() => Find("suppoterPrefab(Clone)") != null, 300));
             Player.RunUntil(() => false, 30);
@@ -84,6 +88,7 @@ public class QuestJobTests
             Player.RunUntil(() => false, 60);
             Tap("confirm/executeButton");
             StartBattleOnAuto();
+            lock (server.State) Assert.Equal("DECK2", (string)server.State.Data["quest"]["battle"]["deck_name"]);
 
             Assert.True(Player.RunUntil(() => Find("BattleUIContinuePopups(Clone)") != null && Label("_after") == "1450", 3000));
             Assert.Equal("1500", Label("_before"));
@@ -131,10 +136,69 @@ public class QuestJobTests
         Player.RunUntil(() => false, 30);
     }
 
+    // Card top → the deck screen (team 1) → a swipe across the members to team 2 (empty) → its first member: back with no
+    // leader is refused → Sakura (the list's second card) → back (saved) → the second member: Miyu's second card (the
+    // fourth) → back (saved: two) → the second member again: the same card taken out → back (saved: one).
+    static void EditTeam2(GameServer.Server server, Home.HomeSceneManager home)
+    {
+        Tap("cardButton");
+        Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.CARD_TOP, 300));
+        Player.RunUntil(() => false, 30);
+        Tap("deck");
+        Assert.True(Player.RunUntil(() => Find("_popupTutorialController/closeButton") != null, 300));
+        Tap("_popupTutorialController/closeButton");
+        Player.RunUntil(() => false, 15);
+        Assert.True(Player.Drag(Find("member2Button"), Find("member1Button")));
+        Assert.True(Player.RunUntil(() => Label("teamNumLabel") == "Team 2", 150));
+        int Cards() { lock (server.State) return ((JArray)server.State.Data["user"]["deck"]["DECK2"]["cards"]).Count; }
+        void Member(string button, string card)
+        {
+            Player.RunUntil(() => false, 30);
+            Tap(button);
+            Assert.True(Player.RunUntil(() => Find(card) != null && Find("backButton") != null, 300));
+            Player.RunUntil(() => false, 15);
+        }
+        Member("member1Button", "cellPrefab(Clone)#2/container/ThumbnailBase(Clone)");
+        Tap("backButton");
+        Assert.True(Player.RunUntil(() => Label("WindowMessage") == "A team needs a leader: choose a card for its first member.", 60));
+        TapButton<DalnomexCommonWindowBase>(0);
+        Tap("cellPrefab(Clone)#2/container/ThumbnailBase(Clone)");
+        Assert.Equal("Sakura", Label("characterName"));
+        Tap("backButton");
+        Assert.True(Player.RunUntil(() => Cards() == 1 && Find("member2Button") != null, 300));
+        Member("member2Button", "cellPrefab(Clone)#4/container/ThumbnailBase(Clone)");
+        Tap("cellPrefab(Clone)#4/container/ThumbnailBase(Clone)");
+        Assert.Equal("Miyu", Label("characterName"));
+        Tap("backButton");
+        Assert.True(Player.RunUntil(() => Cards() == 2, 300));
+        Member("member2Button", "cellPrefab(Clone)#4/container/ThumbnailBase(Clone)");
+        Tap("cellPrefab(Clone)#4/container/ThumbnailBase(Clone)");
+        Tap("backButton");
+        Assert.True(Player.RunUntil(() => Cards() == 1, 300));
+        lock (server.State) Assert.Equal("sak_0001", (string)server.State.Data["user"]["deck"]["DECK2"]["cards"][0]["main"]["card_id"]);
+        Player.RunUntil(() => false, 60);
+    }
+
     // The battle scene's start: the auto button (it takes touches once the first wave shows the header), then the other speed.
-    static void StartBattleOnAuto()
+    // With tapASkill, first the user's own turn: a skill by tap, then the enemy by its target icon; the battle goes on (a
+    // turn is saved) only on the user's command.
+    static void StartBattleOnAuto(bool tapASkill = false)
     {
         Assert.True(Player.RunUntil(() => Find("_headerPanel/_autoButton") is GameObject b && b.GetComponent<Collider>().enabled, 900));
+        if (tapASkill)
+        {
+            const string skill = "_mainPanel/_skillGroup/_buttonHolder/_anchors[1]/buttonPrefab(Clone)/_thumbnailAnchor/ThumbnailBase(Clone)";
+            Assert.True(Player.RunUntil(() => Find(skill) is GameObject s && s.GetComponent<Collider>().enabled, 900));
+            int Turns() => DalnomexDataManager.LoadBattleResumeData(out _, out var saved) && saved != null ? saved.turnCount : 0;
+            int turns = Turns();
+            Player.RunUntil(() => false, 15);
+            Tap(skill);
+            Assert.True(Player.RunUntil(() => Find("_targetGroup/_anchors/_anchors[0]/iconPrefab(Clone)") != null, 60));
+            Assert.Equal("Hits one enemy.", Label("_selectedSkillInfoPanel/_descriptionLabel"));
+            Player.RunUntil(() => false, 15);
+            Tap("_targetGroup/_anchors/_anchors[0]/iconPrefab(Clone)");
+            Assert.True(Player.RunUntil(() => Turns() > turns, 600));
+        }
         Tap("_headerPanel/_autoButton");
         string speed = Label("_speedLabel");
         Tap("_headerPanel/_speedButton");
