@@ -235,13 +235,14 @@ public class ArenaJobTests
         }
     }
 
-    // The battle scene's start (a scene load): the auto button once the first wave shows the header (unless the saved
-    // options keep auto on), then double speed; the battle plays on until home's scene is back.
+    // The battle scene's start (a scene load): the auto button once the first wave shows the header, then double speed
+    // (each unless the saved options, kept from an earlier battle of the process, hold it already); the battle plays on
+    // until home's scene is back.
     static void Battle()
     {
         Assert.True(Player.RunUntil(() => Find("_headerPanel/_autoButton") is GameObject b && b.GetComponent<Collider>().enabled, 900));
         if (!TalsaRa.MonoBehaviourExtendSingleton<Game.BattleManager>.Instance.isAuto) Tap("_headerPanel/_autoButton");
-        Tap("_headerPanel/_speedButton");
+        if (TalsaRa.MonoBehaviourExtendSingleton<Game.BattleManager>.Instance.speedIndex < 2) Tap("_headerPanel/_speedButton");
         Assert.True(Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "HomeScene", 3000));
     }
 
