@@ -7,6 +7,8 @@ namespace GameServer
     public class State
     {
         public JObject Data;
+        // The first sign-in makes a new user (ApiAccount.cs), not the seeded one: the Player's --new-user.
+        public bool NewUser;
         readonly string _file;
 
         public State(string dataFolder, string stateFolder)
