@@ -1,5 +1,5 @@
-// Part of the server stand-in: quests (the stage's battle: its start and end), the story lists and story starts, the
-// tutorial and the API cache key. Data: data/quest.json (State.Data["quest"]: the enemies, the enemy groups a stage's
+// Part of the server stand-in: quests (the stage's battle: its start and end), the story lists and story starts and the
+// API cache key. Data: data/quest.json (State.Data["quest"]: the enemies, the enemy groups a stage's
 // waves name, stage drops and stories; "battle": the battle in progress) and data/master-quest.json (skill, skill_effect).
 // The battle's token is also State.Data["account"]["quest_token"] (ApiAccount.cs: /checkInterruptedData).
 using System;
@@ -406,27 +406,6 @@ namespace GameServer
         // {character_id} → my page's stories of the character (quest.json "mypage_stories"[id]).
         static JToken mypageStoryList(Call call) =>
             new JObject { ["list"] = Quest(call)["mypage_stories"]?[(string)call.Body["character_id"] ?? ""]?.DeepClone() ?? new JArray() };
-
-        // The assets the tutorial loads first (quest.json "tutorial_assets").
-        static JToken tutorialAssetList(Call call) => new JObject { ["list"] = Quest(call)["tutorial_assets"]?.DeepClone() ?? new JArray() };
-
-        // {tutorial_id, step, character_id, name} → the user's tutorial goes on to the step (the last step clears it);
-        // a name sets the user's name.
-        static JToken tutorialProceed(Call call)
-        {
-            var b = (JObject)User(call)["base"];
-            if (!(b["tutorial"] is JArray tutorials)) b["tutorial"] = tutorials = new JArray();
-            string id = (string)call.Body["tutorial_id"];
-            var t = tutorials.OfType<JObject>().FirstOrDefault(o => (string)o["tutorial_id"] == id);
-            if (t == null) tutorials.Add(t = new JObject { ["tutorial_id"] = id, ["step"] = 0, ["is_cleared"] = false });
-            int step = (int?)call.Body["step"] ?? 0;
-            t["step"] = Math.Max((int)t["step"], step);
-            if (step >= ((int?)Quest(call)["tutorial_last_step"]?[id] ?? int.MaxValue)) t["is_cleared"] = true;
-            if (!string.IsNullOrEmpty((string)call.Body["name"])) b["name"] = call.Body["name"];
-            return new JObject { ["success"] = true, ["rewards"] = new JObject() };
-        }
-
-        static JToken tutorialStoryStart(Call call) => new JObject { ["content"] = QuestScript(call, "tutorial") };
 
         // The battle start's cached answer is dropped (apicachekeyGet then answers none).
         static JToken apicachekeyRemove(Call call)
