@@ -16,6 +16,8 @@ namespace GameServer
         {
             string key = (string)call.Body["key"];
             JToken rows = MasterTable(call, key);
+            // A value that names this server ("{server}": the settings' stat.url, where the opening movie stands) gets its address.
+            rows = JToken.Parse(rows.ToString(Formatting.None).Replace("{server}", call.State.Host));
             string hash = MasterHash(rows);
             if ((string)call.Body["hash"] != hash)
                 call.Response[key] = new JObject { ["hash"] = hash, ["data"] = rows.DeepClone() };

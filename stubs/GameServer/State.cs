@@ -9,6 +9,8 @@ namespace GameServer
         public JObject Data;
         // The first sign-in makes a new user (ApiAccount.cs), not the seeded one: the Player's --new-user.
         public bool NewUser;
+        // This server's own address (http://127.0.0.1:port), which a master value names as "{server}" (ApiMaster.cs).
+        public string Host;
         readonly string _file;
 
         public State(string dataFolder, string stateFolder)

@@ -38,14 +38,15 @@ public class StartTests
 
     // The start as the README's: the server stand-in on a free port with its state in a temp folder, the game started as
     // the Player starts it, a tap on the title; home opens on the notices. The other families' tests go on from there.
-    internal static GameServer.Server StartToNotices(out Home.HomeSceneManager home)
+    // newUser: the device's first sign-in makes a new user (the Player's --new-user), whose home opens on the tutorial.
+    internal static GameServer.Server StartToNotices(out Home.HomeSceneManager home, bool newUser = false)
     {
         string run = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        var server = new GameServer.Server(port, run).Start();
+        var server = new GameServer.Server(port, run) { State = { NewUser = newUser } }.Start();
         Environment.SetEnvironmentVariable("GAME_API_HOST", "http://127.0.0.1:" + port);
         Environment.SetEnvironmentVariable("GAME_HTML_HOST", "http://127.0.0.1:" + port + "/page/");
         Environment.SetEnvironmentVariable("GAME_ASSET_HOST", "http://127.0.0.1:" + port + "/assets/");
@@ -58,7 +59,7 @@ public class StartTests
         Assert.True(UICamera.Tap(GameObject.Find("_backHitArea")));
         Home.HomeSceneManager found = null;
         Player.RunUntil(() => (found = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>()) != null && found.currentState != Home.HomeSceneManager.DisplayState.NONE, 900);
-        Assert.Equal(Home.HomeSceneManager.DisplayState.INFORMATION, found?.currentState);
+        Assert.Equal(newUser ? Home.HomeSceneManager.DisplayState.TUTORIAL : Home.HomeSceneManager.DisplayState.INFORMATION, found?.currentState);
         home = found;
         return server;
     }
