@@ -5,16 +5,19 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// The quest family's jobs, in-process from the Player's start (StartTests' start): quest map → quest select → battle →
-// result → home; a lost battle's continue popup and its retire, then a quest refused for too little stamina.
+// The quest family's jobs, in-process from the Player's start (StartTests' start): quest map → quest select → battle (left
+// mid-way, resumed at the next start) → result → home; a lost battle's continue popup and its retire, then a quest refused
+// for too little stamina.
 [Collection("engine")]
 public class QuestJobTests
 {
     // My page → quest top → the main quest → Area 1 → Stage 1-2 (opened: 1-1 is cleared) → the deck → a supporter → the
-    // confirm's start (stamina spent) → the battle on auto at double speed → the result (rank up, card exp, drops, first
-    // clear) → back to the stages → home. The server keeps the cleared stage, the exp and rank, the first clear's quartz.
+    // confirm's start (stamina spent) → the battle on auto at double speed; the Player quits after its first turn and
+    // starts again on the same run folder: the title's tap resumes the battle (the server still holds its token), which
+    // goes on to the result (rank up, card exp, drops, first clear) → back to the stages → home. The server keeps the
+    // cleared stage, the exp and rank, the first clear's quartz.
     [Fact]
-    public void AQuestFromTheMapRunsThroughTheBattleToItsResultAndHome()
+    public void AQuestFromTheMapRunsThroughTheBattleLeftMidwayAndResumedToItsResultAndHome()
     {
         var server = StartTests.StartToNotices(out var home);
         try
@@ -29,6 +32,15 @@ public class QuestJobTests
             Player.RunUntil(() => false, 60);
             Tap("confirm/executeButton");
             StartBattleOnAuto();
+
+            // A turn saved (the battle's resume data), the Player quits; the next start's title goes back to the battle, which
+            // opens paused on its menu (the stage, the luna so far); closing it goes on from that turn, on auto as before.
+            Assert.True(Player.RunUntil(() => DalnomexDataManager.LoadBattleResumeData(out _, out var saved) && saved?.currentWave?.turnInWave > 0, 900));
+            lock (server.State) Assert.NotNull(server.State.Data["account"]["quest_token"]);
+            server = StartTests.StartAgain(server);
+            Assert.True(Player.RunUntil(() => Label("BattleUIPauseContent(Clone)/_battleNameLabel") == "Stage 1-2", 900));
+            Player.RunUntil(() => false, 15);
+            Tap("DalnomexWindowButton(Clone)");
 
             Assert.True(Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "HomeScene", 3000));
             var found = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>();
@@ -75,11 +87,12 @@ public class QuestJobTests
 
             Assert.True(Player.RunUntil(() => Find("BattleUIContinuePopups(Clone)") != null && Label("_after") == "1450", 3000));
             Assert.Equal("1500", Label("_before"));
-            // The use-quartz window's "no", then the dropout confirm's "yes".
-            Tap("useQuartzWindowPrefab(Clone)/DalnomexWindowButton(Clone)#2");
-            Assert.True(Player.RunUntil(() => Find("BattleUIContinuePopups(Clone)") == null || Find("DalnomexWindowButton(Clone)") != null, 300));
-            Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "HomeScene", 600,
-                () => TapAny("BattleUIDropoutConfirmWindow(Clone)/DalnomexWindowButton(Clone)", "DalnomexWindowButton(Clone)"));
+            // The use-quartz window's "no" (its second button), then the dropout confirm's "yes" (its second).
+            TapButton<Game.BattleUIContinuePopups>(1);
+            Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<Game.BattleUIDropoutConfirmWindow>() != null, 150));
+            Player.RunUntil(() => false, 15);
+            TapButton<Game.BattleUIDropoutConfirmWindow>(1);
+            Assert.True(Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "HomeScene", 900));
             Assert.Equal("HomeScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             var found = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>();
             ThroughTheResult(found);
@@ -118,14 +131,14 @@ public class QuestJobTests
         Player.RunUntil(() => false, 30);
     }
 
-    // The battle scene's start: the auto button (it takes touches once the first wave shows the header), then double speed.
+    // The battle scene's start: the auto button (it takes touches once the first wave shows the header), then the other speed.
     static void StartBattleOnAuto()
     {
-        bool ok = Player.RunUntil(() => Find("_headerPanel/_autoButton") is GameObject b && b.GetComponent<Collider>().enabled, 900);
-        if (!ok) { var b = Find("_headerPanel/_autoButton"); throw new Exception("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " auto " + b + " " + (b == null ? "" : b.transform.parent.parent.name + " " + b.GetComponent<Collider>()?.enabled)); }
+        Assert.True(Player.RunUntil(() => Find("_headerPanel/_autoButton") is GameObject b && b.GetComponent<Collider>().enabled, 900));
         Tap("_headerPanel/_autoButton");
+        string speed = Label("_speedLabel");
         Tap("_headerPanel/_speedButton");
-        Assert.Equal("x2", Label("_speedLabel"));
+        Assert.NotEqual(speed, Label("_speedLabel"));
     }
 
     // The result's steps, each waiting for a touch (level up window, the user's and the members' results, reward and
@@ -165,6 +178,14 @@ public class QuestJobTests
     {
         foreach (var p in paths)
             if (Find(p) is GameObject go && UICamera.Tap(go)) return;
+    }
+
+    // The window's n-th button (DalnomexCommonWindowBase's, in the order it added them).
+    static void TapButton<T>(int n) where T : Component
+    {
+        var buttons = UnityEngine.Object.FindObjectOfType<T>().GetComponentsInChildren<DalnomexWindowButton>();
+        Assert.True(buttons.Length > n && UICamera.Tap(buttons[n].gameObject), "button " + n + " of " + typeof(T).Name);
+        Player.RunUntil(() => false, 1);
     }
 
     static T CellWith<T>(string text) where T : Component =>

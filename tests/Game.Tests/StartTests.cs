@@ -40,9 +40,10 @@ public class StartTests
     // The start as the README's: the server stand-in on a free port with its state in a temp folder, the game started as
     // the Player starts it, a tap on the title; home opens on the notices. The other families' tests go on from there.
     // newUser: the device's first sign-in makes a new user (the Player's --new-user), whose home opens on the tutorial.
-    internal static GameServer.Server StartToNotices(out Home.HomeSceneManager home, bool newUser = false)
+    internal static GameServer.Server StartToNotices(out Home.HomeSceneManager home, string run = null, bool newUser = false)
     {
-        string run = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
+        // A run folder of an earlier start (a second start: the same user, the server's state kept), else a fresh one.
+        run ??= Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -81,6 +82,21 @@ public class StartTests
     {
         Assert.True(UICamera.Tap(GameObject.Find("InformationDisplay(Clone)").GetComponentInChildren<DalnomexWindowButton>().gameObject));
         Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.MY_PAGE, 300));
+    }
+
+    // The Player quit and started again on the same run folder: the server stand-in on the state the first start kept, the
+    // game started afresh as StartToNotices starts it, a tap on the title (where it goes is the caller's to check).
+    internal static GameServer.Server StartAgain(GameServer.Server first)
+    {
+        string run = EngineHost.RunFolder;
+        Stop(first);
+        var server = new GameServer.Server(first.Port, run).Start();
+        Environment.SetEnvironmentVariable("GAME_API_HOST", "http://127.0.0.1:" + first.Port);
+        EngineHost.RunFolder = run;
+        Player.Start();
+        Assert.True(Player.RunUntil(() => GameObject.Find("_backHitArea") != null && GameObject.Find("_backHitArea").GetComponent<Collider>().enabled, 150));
+        Assert.True(UICamera.Tap(GameObject.Find("_backHitArea")));
+        return server;
     }
 
     internal static void Stop(GameServer.Server server)
