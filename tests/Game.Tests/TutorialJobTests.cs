@@ -1,0 +1,144 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The tutorial family's job (README "Jobs": the tutorial, a new user; the download), run in-process from the Player's
+// start as StartTests runs the README's start, as a new user (the Player's --new-user).
+[Collection("engine")]
+public class TutorialJobTests
+{
+    // A new user's tutorial as the code leads it: the policy and sound windows, the prologue, the download's warning and
+    // its gauge going up while the opening movie plays, the favourite (its confirm cancelled once), the first battle from
+    // the quest map with its guide's lines, the result, on to the story after it; the server follows each step.
+    [Fact]
+    public void NewUserGoesThroughTheTutorialToItsFirstBattle()
+    {
+        var server = StartTests.StartToNotices(out var home, newUser: true);
+        try
+        {
+            TapWhen("DalnomexWindowButton(Clone)");
+            Story(home);
+
+            Assert.True(Player.RunUntil(() => Label("WindowMessage")?.StartsWith("The game's data will now be downloaded") == true, 300));
+            TapWhen("DalnomexWindowButton(Clone)");
+            string progress = null;
+            Assert.True(Player.RunUntil(() => (progress = Label("_preAssetLoading/_downloadingText")) is string p && p != "" && p != "0%" && p != "100%", 300));
+            Assert.True(Player.RunUntil(() => Find("_preAssetLoading") == null, 300));
+            TapWhen("_skipButton");
+            Story(home);
+
+            TapWhen("_confirmButton", 600);
+            Assert.Equal("Make Miyu your favourite?", Label("_label"));
+            TapWhen("DalnomexWindowButton(Clone)");
+            TapWhen("_confirmButton");
+            TapWhen("DalnomexWindowButton(Clone)#2");
+            Story(home);
+            lock (server.State) Assert.Equal("miy", (string)server.State.Data["home"]["favorites"][0]);
+
+            TapWhen("iconPrefab(Clone)/button", 300);
+            TapWhen("areaPrefab(Clone)");
+            TapWhen("stagePrefab(Clone)");
+            Speak("These are the members who fight with you.");
+            TapWhen("deck/executeButton");
+            TapWhen("suppoterPrefab(Clone)");
+            Speak("Ready? Start the battle!");
+            TapWhen("confirm/executeButton");
+
+            Speak("This gauge shows the order of turns.", 900);
+            Speak("This is your partner's HP.");
+            Speak("Choose a skill.");
+            Skill(0);
+            Speak("Now choose whom to hit.");
+            Speak("The mark shows how well your attack suits the enemy.");
+            Speak("Tap the enemy.");
+            Target("_targetGroup/_anchors/_anchors[0]/iconPrefab(Clone)");
+            Speak("Skills take turns to charge.", 600);
+            Speak("Use this skill next.");
+            Skill(1);
+            Target("_targetGroup/_anchors/_anchors[1]/iconPrefab(Clone)");
+            Speak("Well done! On to the next wave.", 600);
+            Speak("Choose a skill again.", 600);
+            Skill(0);
+            Target("_targetGroup/_anchors/_anchors[0]/iconPrefab(Clone)");
+            Speak("Your partner's soul link went off!", 600);
+            Speak("A critical hit can link your souls.");
+            Speak("Now fight as you like.");
+            Skill(0);
+            Target("_targetGroup/_anchors/_anchors[1]/iconPrefab(Clone)");
+            Speak("This skill hits every enemy.", 600);
+            Skill(3);
+            TapWhen("_allTargetButton");
+
+            Speak("You won your first battle!", 1200);
+            TapWhen("_popupTutorialController/closeButton");
+            TapWhen("touchScreen");
+            TapWhen("memberResultContent/executeButton", 300);
+            Story(home);
+            lock (server.State)
+            {
+                var main = server.State.Data["user"]["base"]["tutorial"].First(t => (string)t["tutorial_id"] == "main");
+                Assert.Equal(4, (int)main["step"]);
+                Assert.False((bool)main["is_cleared"]);
+                Assert.Contains(server.State.Data["user"]["stages"], s => (string)s["stage_id"] == "stage_tutorial_1" && s["time"]?["complete"] != null);
+            }
+        }
+        finally
+        {
+            StartTests.Stop(server);
+        }
+    }
+
+    static GameObject Find(string path) =>
+        (GameObject)typeof(Player).GetMethod("Find", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { path });
+
+    static string Label(string path) => Find(path)?.GetComponent<UILabel>()?.text;
+
+    static bool Touchable(GameObject go) => go != null && (go.GetComponent<Collider>() == null || go.GetComponent<Collider>().enabled);
+
+    // Waits for the object to take a touch, then touches it as the Player's tap does.
+    static void TapWhen(string path, int frames = 150)
+    {
+        Assert.True(Player.RunUntil(() => Touchable(Find(path)), frames), "no " + path);
+        Player.RunUntil(() => false, 10);
+        var go = Find(path);
+        Assert.True(Player.TapUI(go) | UICamera.Tap(go), "tap " + path);
+        Player.RunUntil(() => false, 1);
+    }
+
+    // The guide's line written out whole (it then waits for a touch), touched on.
+    static void Speak(string line, int frames = 300)
+    {
+        Assert.True(Player.RunUntil(() => Label("_tutorialTextSpeak/_textLabel") == "[6d858d]" + line + "[-]", frames), line);
+        Player.RunUntil(() => false, 5);
+        Assert.True(UICamera.Tap(Find("_tutorialTextSpeak/_button")));
+        Player.RunUntil(() => false, 15);
+    }
+
+    // The battle's skill button n, then its targets shown.
+    static void Skill(int n)
+    {
+        TapWhen("_skillGroup/_buttonHolder/_anchors[" + n + "]/buttonPrefab(Clone)/_thumbnailAnchor/ThumbnailBase(Clone)", 600);
+        Assert.True(Player.RunUntil(() => Find("_mainPanel/_targetGroup") != null, 150));
+        Player.RunUntil(() => false, 60);
+    }
+
+    static void Target(string path)
+    {
+        TapWhen(path);
+        Assert.True(Player.RunUntil(() => Find("_mainPanel/_targetGroup") == null, 150), "target " + path);
+    }
+
+    // A story (the tutorial's): its lines touched on until it ends.
+    static void Story(Home.HomeSceneManager home)
+    {
+        Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.STORY_VIEW && Find("touchScreen") != null, 600));
+        for (int i = 0; i < 10 && home.currentState == Home.HomeSceneManager.DisplayState.STORY_VIEW; i++)
+        {
+            var touch = Find("touchScreen");
+            if (touch != null) { Player.TapUI(touch); UICamera.Tap(touch); }
+            Player.RunUntil(() => home.currentState != Home.HomeSceneManager.DisplayState.STORY_VIEW, 45);
+        }
+        Assert.NotEqual(Home.HomeSceneManager.DisplayState.STORY_VIEW, home.currentState);
+    }
+}
