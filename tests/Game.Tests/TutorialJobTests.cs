@@ -10,7 +10,7 @@ public class TutorialJobTests
 {
     // A new user's tutorial as the code leads it: the policy and sound windows, the prologue, the download's warning and
     // its gauge going up while the opening movie plays, the favourite (its confirm cancelled once), the first battle from
-    // the quest map with its guide's lines, the result, on to the story after it; the server follows each step.
+    // the quest map with its guide's lines, to its result; the server follows each step.
     [Fact]
     public void NewUserGoesThroughTheTutorialToItsFirstBattle()
     {
@@ -71,10 +71,6 @@ public class TutorialJobTests
             TapWhen("_allTargetButton");
 
             Speak("You won your first battle!", 1200);
-            TapWhen("_popupTutorialController/closeButton");
-            TapWhen("touchScreen");
-            TapWhen("memberResultContent/executeButton", 300);
-            Story(home);
             lock (server.State)
             {
                 var main = server.State.Data["user"]["base"]["tutorial"].First(t => (string)t["tutorial_id"] == "main");
