@@ -27,7 +27,8 @@ public class SybeVik : MonoBehaviour
     private static Stopwatch activeTimer;
 
     /// <summary>
-    /// Starts timing at app load so the first focus-loss can report the first session's length.
+    /// Starts timing at app load so the first focus-loss can report the first session's length,
+    /// and the poller that runs the bridge's queued results, also before any Init.
     /// </summary>
     [RuntimeInitializeOnLoadMethod]
     static void OnRuntimeInitialized()
@@ -35,6 +36,7 @@ public class SybeVik : MonoBehaviour
         // start active timer
         activeTimer = new Stopwatch();
         activeTimer.Start();
+        CallbackPoller.Create();
     }
 
     /// <summary>

@@ -9,9 +9,9 @@ using System.Linq;
 
 namespace CAB.Bridge {
     /// <summary>
-    /// Android implementation of the bridge. Most account, ad and purchase operations have empty
-    /// bodies and never invoke their callbacks, so callers waiting on a callback will not be
-    /// resumed.
+    /// Android implementation of the bridge: the SDK's native side answers through a CabCallback.
+    /// The product list is asked of the SDK's purchase module; the account, ad and other purchase
+    /// operations have empty bodies and never invoke their callbacks.
     /// </summary>
     public class AndroidBridge : IBridgeBase, IBridge, IAndroidBridge {
         class CabCallback : AndroidJavaProxy {
@@ -245,6 +245,10 @@ namespace CAB.Bridge {
 
         public void GetProducts(BridgeCallback callback)
         {
+            using(var purchase = GetStatic<AndroidJavaObject>("jp.co.cyberagent.base.Base", "purchase"))
+            using(var activity = GetActivity()) {
+                purchase.Call("getProducts", activity, new CabCallback(callback));
+            }
         }
 
         public void Purchase(string productId, string description, BridgeCallback callback)
