@@ -1,6 +1,7 @@
 // Part of the server stand-in: the exchange (exchangeGetItemList, exchangeGetCurrentItemList, exchangeExecute). What each
-// exchange offers, its stock and its price are the exchange master's (data/master-exchange.json, tables "exchange" and
-// "exchange_material"); the user's exchange materials and how often each offer was taken are kept in data/exchange.json.
+// exchange offers, its stock and its price (exchange materials, items, or points: coins or luna) are the exchange master's
+// (data/master-exchange.json, tables "exchange" and "exchange_material"); the user's exchange materials and how often
+// each offer was taken are kept in data/exchange.json, the points in the user's base.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,6 +25,11 @@ namespace GameServer
 
         static int ExchangeItemOwned(Call call, string id) =>
             (int?)OwnedList(call, "items").Cast<JObject>().FirstOrDefault(o => (string)o["item_id"] == id)?["quantity"] ?? 0;
+
+        // The user's points by type: SELL_POINT (coins from selling cards) and LUNA are the user's base's.
+        static string ExchangePointField(string type) => type == "SELL_POINT" ? "sell_point" : type.ToLowerInvariant();
+
+        static int ExchangePointOwned(Call call, string type) => (int?)User(call)["base"][ExchangePointField(type)] ?? 0;
 
         static IEnumerable<JObject> Exchanges(Call call)
         {
@@ -58,6 +64,13 @@ namespace GameServer
                 {
                     ["exchange_material_id"] = "", ["quantity"] = m["quantity"], ["stock"] = ExchangeItemOwned(call, (string)m["item_id"]),
                     ["consumption_type"] = "ITEM", ["type"] = "ITEM", ["item_id"] = m["item_id"],
+                });
+            // A coin (SELL_POINT) or luna price: what the user holds of that point.
+            foreach (JObject m in consumptions["point"] as JArray ?? new JArray())
+                materials.Add(new JObject
+                {
+                    ["exchange_material_id"] = "", ["quantity"] = m["quantity"], ["stock"] = ExchangePointOwned(call, (string)m["type"]),
+                    ["consumption_type"] = "POINT", ["type"] = m["type"], ["item_id"] = "",
                 });
             return new JObject
             {
@@ -103,6 +116,15 @@ namespace GameServer
             }
             foreach (JObject m in offer["consumptions"]?["item"] as JArray ?? new JArray())
                 ((JArray)consumptions["item"]).Add(GiftSpendItem(call, (string)m["item_id"], (int)m["quantity"] * amount)["item"][0]);
+            foreach (JObject m in offer["consumptions"]?["point"] as JArray ?? new JArray())
+            {
+                string type = (string)m["type"];
+                int n = (int)m["quantity"] * amount;
+                if (ExchangePointOwned(call, type) < n) throw new ApiError(400, "exchange_material.limit", "not enough " + type);
+                User(call)["base"][ExchangePointField(type)] = ExchangePointOwned(call, type) - n;
+                if (consumptions["point"] == null) consumptions["point"] = new JArray();
+                ((JArray)consumptions["point"]).Add(new JObject { ["type"] = type, ["quantity"] = n, ["current"] = ExchangePointOwned(call, type) });
+            }
             var opened = new Dictionary<string, int>();
             for (int k = 0; k < amount; k++)
                 GiftGiveRewards(call, offer["reward"]?["normal"] as JObject, opened, new JArray(), new JArray());

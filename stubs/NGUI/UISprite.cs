@@ -1,4 +1,5 @@
-// Stands in for NGUI's UISprite, UISpriteData and UIAtlas: a sprite names a region of an atlas texture.
+// Stands in for NGUI's UISprite, UISpriteData and UIAtlas: a sprite names a region of an atlas texture; a blank atlas
+// (no material: missing art) holds every sprite asked of it, blank.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -51,6 +52,13 @@ public class UIAtlas : MonoBehaviour
         if (mReplacement != null) return mReplacement.GetSprite(name);
         if (string.IsNullOrEmpty(name)) return null;
         foreach (UISpriteData s in mSprites) if (s.name == name) return s;
+        // A blank atlas (missing art: no material) holds each sprite asked of it, blank.
+        if (material == null)
+        {
+            var blank = new UISpriteData { name = name };
+            mSprites.Add(blank);
+            return blank;
+        }
         return null;
     }
 
