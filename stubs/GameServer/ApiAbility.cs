@@ -105,7 +105,7 @@ namespace GameServer
         {
             var ability = OwnedAbility(call, (string)call.Body["base"]);
             var consumptions = new JObject();
-            string itemId = (string)MasterRow(call, "settings", "key", "ability.reset_item_id")?["value"];
+            string itemId = (string)MasterRow(call, "settings", "key", "ability.reset_item_id")?["str_value"];
             if (!string.IsNullOrEmpty(itemId))
             {
                 GainItem(call, itemId, -1);

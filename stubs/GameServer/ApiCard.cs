@@ -30,7 +30,7 @@ namespace GameServer
         static int SettingInt(Call call, string key, int fallback)
         {
             var row = MasterRow(call, "settings", "key", key);
-            return row != null && int.TryParse((string)row["value"], out int v) ? v : fallback;
+            return (int?)row?["int_value"] ?? fallback;
         }
 
         // The exp each level starts at for a rarity (master card_exp), as CardExpDefine reads it.
