@@ -26,6 +26,14 @@ namespace GameServer
 
         static JObject MasterCard(Call call, JObject card) => MasterRow(call, "card", "card_id", (string)card["card_id"]) ?? new JObject();
 
+        // A new card's skill levels, as the game's SkillsInfo.GetFirstSkillLevelList counts them: 1 for each skill its card
+        // master has, 0 for none.
+        static JObject FirstSkillLevels(Call call, string cardId)
+        {
+            var skills = MasterRow(call, "card", "card_id", cardId)?["skills"];
+            return new JObject(new[] { "skill1", "skill2", "skill3" }.Select(k => new JProperty(k, string.IsNullOrEmpty((string)skills?[k]) ? 0 : 1)));
+        }
+
         // The settings master's value of a key, else the game's own default (GameDefine reads them the same way).
         static int SettingInt(Call call, string key, int fallback)
         {
@@ -236,7 +244,7 @@ namespace GameServer
             if (found == null) throw new ApiError(404, "proteus.parameter_invalid", "no card " + id);
             var card = (JObject)found.DeepClone();
             card["level"] = card["level"] ?? 1; card["exp"] = card["exp"] ?? 0; card["phase"] = card["phase"] ?? 0;
-            card["skill_levels"] = card["skill_levels"] ?? new JObject { ["skill1"] = 1, ["skill2"] = 1, ["skill3"] = 1 };
+            card["skill_levels"] = card["skill_levels"] ?? FirstSkillLevels(call, (string)card["card_id"]);
             return card;
         }
 

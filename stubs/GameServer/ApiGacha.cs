@@ -159,7 +159,7 @@ namespace GameServer
                     ["level"] = 1,
                     ["phase"] = 0,
                     ["locked"] = false,
-                    ["skill_levels"] = new JObject { ["skill1"] = 1, ["skill2"] = 1, ["skill3"] = 1 },
+                    ["skill_levels"] = FirstSkillLevels(call, cardId),
                     ["time"] = new JObject { ["create"] = now, ["update"] = now },
                 });
                 drawn.Add(new JObject { ["card_id"] = cardId, ["is_new_card"] = isNew, ["is_bonus"] = false });
