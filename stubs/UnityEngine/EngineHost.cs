@@ -46,17 +46,23 @@ namespace UnityEngine
 
         /// <summary>Creates a scene root object with the given components; null component/GameObject fields get blank children;
         /// Awake/OnEnable run once all are filled (as when a scene loads).</summary>
-        public static GameObject CreateSceneObject(string name, params Type[] components)
+        public static GameObject CreateSceneObject(string name, params Type[] components) => CreateSceneObject(name, null, components);
+        /// <summary>The same, below a parent (placed there before its fields are filled, so that they find their owner above).</summary>
+        public static GameObject CreateSceneObject(string name, Transform parent, params Type[] components)
         {
             return EngineLoop.Suspend(() =>
             {
                 var go = new GameObject(name);
+                if (parent != null) go.transform.SetParent(parent, false);
                 foreach (var t in components) go.AddComponent(t);
                 Cloner.FillBlankFields(go, 0);
                 return go;
             }, g => g);
         }
         /// <summary>Fills each null [SerializeField]/public field of a component or GameObject type in go's tree with a fresh blank child.</summary>
+        /// <summary>The blank animator's controller takes each state it plays on to the given exit state (as a prefab's
+        /// controller does: e.g. every state → "end"), on the next frame.</summary>
+        public static void SetBlankStateExit(Animator animator, string exitState) => animator.m_BlankExit = exitState;
         public static void FillBlankFields(GameObject go) => EngineLoop.Suspend(() => { Cloner.FillBlankFields(go, 0); return go; }, g => g);
 
         /// <summary>Runs every [RuntimeInitializeOnLoadMethod] of the given assemblies with the given load type (null: all).</summary>
