@@ -22,6 +22,7 @@ namespace UnityEngine
         static readonly HashSet<FieldInfo> s_Prefabs = new HashSet<FieldInfo>();
         static readonly Dictionary<FieldInfo, int> s_Counts = new Dictionary<FieldInfo, int>();
         static readonly HashSet<FieldInfo> s_Cleared = new HashSet<FieldInfo>(), s_Set = new HashSet<FieldInfo>(), s_ParentRead = new HashSet<FieldInfo>();
+        static readonly HashSet<FieldInfo> s_Loaded = new HashSet<FieldInfo>();
         static readonly HashSet<Assembly> s_Read = new HashSet<Assembly>();
         static readonly Type[] s_None = new Type[0];
 
@@ -74,6 +75,10 @@ namespace UnityEngine
         /// none where the code fills the field itself.</summary>
         internal static int Count(FieldInfo field) { lock (s_ByClass) { Update(); var k = Key(field); return !s_Set.Contains(k) && s_Counts.TryGetValue(k, out int n) ? n : 0; } }
 
+        /// <summary>True if no code reads the field (no load of it or of its address): what it would hold is never reached,
+        /// and a blank left in its place would stand among the owner's children (a grid's cells, a table's rows).</summary>
+        internal static bool NeverRead(FieldInfo field) { lock (s_ByClass) { Update(); return !s_Loaded.Contains(Key(field)); } }
+
         static FieldInfo Key(FieldInfo f) => f.DeclaringType.IsGenericType && !f.DeclaringType.IsGenericTypeDefinition
             ? f.DeclaringType.GetGenericTypeDefinition().GetField(f.Name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) ?? f : f;
 
@@ -81,12 +86,12 @@ namespace UnityEngine
         class Val
         {
             public Type type, origin, constType;
-            public FieldInfo field;
+            public FieldInfo field, copyOf;
             public int arg = -1;
             public string path;
             public bool isNull;
             public int constInt = -1, capacity = -1;
-            public Val With(Type t) => new Val { type = t, origin = origin, constType = constType, field = field, arg = arg, path = path };
+            public Val With(Type t) => new Val { type = t, origin = origin, constType = constType, field = field, copyOf = copyOf, arg = arg, path = path };
         }
         class CallSite { public MethodBase caller, callee; public Val[] args; }
 
@@ -191,6 +196,8 @@ namespace UnityEngine
                     default: operand = BitConverter.ToInt32(il, pc); pc += 4; break;
                 }
                 string name = op.Name;
+                if (name == "ldfld" || name == "ldflda")
+                    try { var lf = module.ResolveField(operand, typeArgs, methodArgs); if (lf != null) lock (s_Calls) s_Loaded.Add(Key(lf)); } catch (Exception) { }
                 if (name.StartsWith("ldarg") && !name.StartsWith("ldarga")) stack.Add(Arg(name.Length > 6 && name[6] != 's' ? name[6] - '0' : operand));
                 else if (name.StartsWith("ldloc") && !name.StartsWith("ldloca")) stack.Add(Local(name.Length > 6 && name[6] != 's' ? name[6] - '0' : operand));
                 else if (name.StartsWith("stloc")) locals[name.Length > 6 && name[6] != 's' ? name[6] - '0' : operand] = Pop();
@@ -251,7 +258,8 @@ namespace UnityEngine
             var ret = (callee as MethodInfo)?.ReturnType;
             if (callee.Name == "GetTypeFromHandle") return args.Length > 0 ? args[0] : null;
             if (dt == typeof(Resources) && callee.Name == "Load" && args.Length > 0 && args[0]?.path != null) return new Val { type = ret, path = args[0].path };
-            if (dt == typeof(Object) && callee.Name == "Instantiate" && args.Length > 0 && args[0] != null) return new Val { type = ret, path = args[0].path };
+            // A copy of a prefab holds what the prefab holds: what the code reads from the copy, the prefab (its field or path) carries.
+            if (dt == typeof(Object) && callee.Name == "Instantiate" && args.Length > 0 && args[0] != null) return new Val { type = ret, path = args[0].path, copyOf = args[0].field };
             if (callee.Name == "get_Item" && dt != null && dt.IsGenericType && dt.GetGenericTypeDefinition() == typeof(List<>) && args.Length == 2)
             {
                 Indexed(args[0], args[1]);
@@ -270,6 +278,7 @@ namespace UnityEngine
                     {
                         var r = args[0];
                         if (r.field != null) Add(s_ByField, Key(r.field), read);
+                        else if (r.copyOf != null) Add(s_ByField, Key(r.copyOf), read);
                         else if (r.path != null) Add(s_ByPath, r.path, read);
                         else if (r.origin != null && Cloner.IsGameType(r.origin) && r.origin != read) Add(s_ByClass, r.origin, read);
                     }
