@@ -107,8 +107,9 @@ public class GachaJobTests
         }
     }
 
-    // Abilities (a health slot with no health ability lists none; an attack ability set on Miyu; enhance, sell, reset),
-    // then the medal exchange (one offer, and one the medals don't reach), the item catalogue and the shop's card slots.
+    // Abilities (a health slot with no health ability lists none; an attack ability set on Miyu, then all taken off;
+    // enhance, sell, reset), then the medal exchange (one offer, and one the medals don't reach), the item catalogue and
+    // the shop (stamina refused while full; card slots).
     [Fact]
     public void AbilitiesExchangeCatalogueAndShop()
     {
@@ -124,8 +125,12 @@ public class GachaJobTests
             Step("_emptyIcons[2]", "_abilityListPrefab(Clone)#2");
             Step("_abilityListPrefab(Clone)#2", "_setupButton");
             Step(() => Find("_setupButton"), () => Server(server, d => (string)Miyu(d)["abilities"]["ability2"] == "ua0001"), 300, "set");
+            Step("_backButton/backButton", "_allUnsetButton");
+            Step("_allUnsetButton", "Root:DalnomexCommonWindowBase(Clone)");
+            Step(() => Find("Root:DalnomexCommonWindowBase(Clone)")?.GetComponentsInChildren<DalnomexWindowButton>().ElementAtOrDefault(1)?.gameObject,
+                () => Server(server, d => (string)Miyu(d)["abilities"]["ability2"] == ""), 300, "all taken off");
 
-            Step("_backButton/backButton", "_abilityTopView/_enhanceButton");
+            Player.RunUntil(() => false, 30);
             Step("_abilityTopView/_enhanceButton", "_abilityListPrefab(Clone)#1");
             Step("_abilityListPrefab(Clone)#1", "AbilityEnhanceContent(Clone)");
             Step(() => Button("AbilityEnhanceContent(Clone)", 1), () => Server(server, d => (int)Ability(d, "ua0003")["level"] == 4), 300, "enhance");
@@ -173,6 +178,9 @@ public class GachaJobTests
             // The shop: ten card slots for 50 quartz.
             Step("menuButton", "shopButton");
             Step("shopButton", "_buttons[3]");
+            Step("_buttons[1]", "Root:DalnomexCommonWindowBase(Clone)");
+            Assert.Equal("Already full.", Label("Root:DalnomexCommonWindowBase(Clone)/DalnomexCommonWindowBase(Clone)/WindowBase/WindowMessage"));
+            Step(() => Find("Root:DalnomexCommonWindowBase(Clone)")?.GetComponentInChildren<DalnomexWindowButton>()?.gameObject, () => Find("Root:DalnomexCommonWindowBase(Clone)") == null, 300, "close");
             Step("_buttons[3]", "AddSlotContent(Clone)");
             Assert.Equal("110", Label("AddSlotContent(Clone)/_labelSlotAfter"));
             Step(() => Button("AddSlotContent(Clone)", 0), () => Server(server, d => (int)d["user"]["base"]["card_limit"] == 110), 300, "buy slots");
