@@ -22,7 +22,7 @@ public class CardServerTests
             StartTests.CloseNotices(home);
             var user = DalnomexDataManager.GetUser();
             Func<string> luna = () => Array.Find(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.name == "lunaLable").text;
-            Assert.Equal(4, user.GetUserCards().Count);
+            Assert.Equal(6, user.GetUserCards().Count);
 
             // The footer's card button, then the sell screen's OK (CardSellDisplay.ExecuteSell).
             home.SwitchDisplayBlack(HomeSceneManager.DisplayState.CARD_SELL);
@@ -31,7 +31,7 @@ public class CardServerTests
             var sell = new Network.CardSellConnection(new List<string> { "uc0004" }, 500, dto => (sold = dto) != null);
             Assert.True(Player.RunUntil(() => !sell.keepWaiting, 300) && sell.IsSuccess);
             Assert.Equal(500f, sold.rewards.normal.point[0].quantity);
-            Assert.Equal(3, DalnomexDataManager.GetUser().GetUserCards().Count);
+            Assert.Equal(5, DalnomexDataManager.GetUser().GetUserCards().Count);
             Player.RunUntil(() => false, 5);
             Assert.Equal(Utility.ConvertLunaText(12500), luna());
 

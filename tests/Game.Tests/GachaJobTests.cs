@@ -25,7 +25,7 @@ public class GachaJobTests
             Step("ContentView0/_gachaLeftBtn", "_drawCon/Root:DalnomexCommonWindowBase(Clone)");
             Step(() => Button("_consumptionBox", 0), () => Find("GachaAnimationDisplay(Clone)/_touchArea") != null, 300, "draw one");
             string name = "GachaResultDisplay(Clone)/_cardContainer/CardDetailUIModule(Clone)/commonContainer/cardNameLabel";
-            Step(() => Find("GachaAnimationDisplay(Clone)/_touchArea"), () => Label(name) != null, 900, "the animation's touches");
+            Step(() => Find("GachaAnimationDisplay(Clone)/_touchArea"), () => new[] { "Miyu", "Shiori", "Sakura" }.Contains(Label(name)), 900, "the animation's touches");
             Assert.Contains(Label(name), new[] { "Miyu", "Shiori", "Sakura" });
             Assert.True(Server(server, d => (int)d["user"]["quartz"]["earned"] == 990 && ((JArray)d["user"]["cards"]).Count == 7));
 

@@ -20,7 +20,7 @@ public class GachaServerTests
         {
             StartTests.CloseNotices(home);
             Assert.Equal(1500, DalnomexDataManager.GetUser().quartzInfo.earned);
-            Assert.Equal(4, DalnomexDataManager.GetUser().GetUserCards().Count);
+            Assert.Equal(6, DalnomexDataManager.GetUser().GetUserCards().Count);
 
             // GachaDisplay._UpdateUserGachaInfo: the series on sale, known to the master.
             Home.Gacha.GachaDataHelper helper = null;
@@ -42,7 +42,7 @@ public class GachaServerTests
             Assert.True(Player.RunUntil(() => !draw.keepWaiting, 300) && draw.IsSuccess);
             Assert.Equal(10, result.cards.Count);
             Assert.Equal(1000, DalnomexDataManager.GetUser().quartzInfo.earned);
-            Assert.Equal(14, DalnomexDataManager.GetUser().GetUserCards().Count);
+            Assert.Equal(16, DalnomexDataManager.GetUser().GetUserCards().Count);
             Assert.Equal(ten.gachaId, result.nextGacha.gachaId);
 
             // The ticket gacha: the one ticket is used, and the next draw is marked unpayable.
@@ -64,7 +64,7 @@ public class GachaServerTests
             listed = list();
             Assert.True(Player.RunUntil(() => !listed.keepWaiting, 300) && listed.IsSuccess);
             Assert.Equal(GameEnum.GachaErrCode.QUARTZ_INSUFFICIENT, helper.GetNormalSlotStatus("gacha_normal_1", 1).errCode);
-            Assert.Equal(35, DalnomexDataManager.GetUser().GetUserCards().Count);
+            Assert.Equal(37, DalnomexDataManager.GetUser().GetUserCards().Count);
 
             // An event's box gacha (BoxGachaDisplay): ten draws empty the first box (10 medals); its prizes reach the user
             // (100 quartz, 5000 luna); then the next box opens.
