@@ -13,7 +13,7 @@ public class ArenaJobTests
     // My page → arena top → its rewards (the grades) and back → the rivals → the first rival → its confirm's start (a BP
     // spent) → the battle on auto → the result with arenaEnd's points and grade → the arena top, a point nearer the next
     // grade. The server keeps the win, the points and the BP.
-    [Fact(Skip = "Passes alone (--filter ArenaJobTests); in the whole suite its battle does not reach home within 3000 frames: state kept between in-process starts, not yet found")]
+    [Fact]
     public void ArenaRivalFoughtFromItsListEndsOnTheResultAndBackOnTheTop()
     {
         var server = StartTests.StartToNotices(out var home);
@@ -64,7 +64,7 @@ public class ArenaJobTests
     // (stamina spent) → the battle → the result and the tower's result window → the floors, Floor 2 open, rank 3 of three,
     // and the ranking lists the rivals and the user.
     // The server keeps the cleared floor and its score.
-    [Fact(Skip = "Passes alone (--filter ArenaJobTests); in the whole suite its battle does not reach home within 3000 frames: state kept between in-process starts, not yet found")]
+    [Fact]
     public void TowerFloorFoughtOpensTheNextAndScores()
     {
         var server = StartTests.StartToNotices(out var home);
@@ -108,10 +108,11 @@ public class ArenaJobTests
         }
     }
 
-    // Quest top → the event's icon → its area → its stages → the event top (points, box gacha material) → the box gacha: a
-    // draw spends a medal and a prize of the box lands → the event top → its quest: Festival 1 → deck, supporter, confirm →
-    // the battle → the result (its points) → the stages; the event's points (120) reach its first score reward (30 quartz).
-    [Fact(Skip = "Passes alone (--filter ArenaJobTests); in the whole suite its battle does not reach home within 3000 frames: state kept between in-process starts, not yet found")]
+    // Quest top → the event's icon → its area → its stages → the event top (points, box gacha material) → the box gacha: its
+    // skip to the next box refused (the special prize still in the box), a draw spends a medal and a prize of the box lands
+    // → the event top → its quest: Festival 1 → deck, supporter, confirm → the battle → the result (its points) → the
+    // stages; the event's points (120) reach its first score reward (30 quartz).
+    [Fact]
     public void EventBoxGachaDrawsAndItsQuestScoresPointsAndRewards()
     {
         var server = StartTests.StartToNotices(out var home);
@@ -133,6 +134,8 @@ public class ArenaJobTests
             Tap("_goBoxGachaButton");
             Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.GACHA_BOX, 300));
             Player.RunUntil(() => false, 60);
+            // The next box can't be had while this one still holds its special prize: the skip button takes no touch.
+            Assert.False(UICamera.Tap(Find("_contentView/_skipGachaBtn")));
             Tap("_contentView/_gachaOnceBtn");
             Assert.True(Player.RunUntil(() => Label("_contentView/_gachaMultiBtn/_itemCount") == "9", 300));
             lock (server.State)
@@ -235,14 +238,13 @@ public class ArenaJobTests
         }
     }
 
-    // The battle scene's start (a scene load): the auto button once the first wave shows the header, then double speed
-    // (each unless the saved options, kept from an earlier battle of the process, hold it already); the battle plays on
-    // until home's scene is back.
+    // The battle scene's start (a scene load): the auto button once the first wave shows the header, then double speed (a
+    // fresh run folder's settings: auto off, normal speed); the battle plays on until home's scene is back.
     static void Battle()
     {
         Assert.True(Player.RunUntil(() => Find("_headerPanel/_autoButton") is GameObject b && b.GetComponent<Collider>().enabled, 900));
-        if (!TalsaRa.MonoBehaviourExtendSingleton<Game.BattleManager>.Instance.isAuto) Tap("_headerPanel/_autoButton");
-        if (TalsaRa.MonoBehaviourExtendSingleton<Game.BattleManager>.Instance.speedIndex < 2) Tap("_headerPanel/_speedButton");
+        Tap("_headerPanel/_autoButton");
+        Tap("_headerPanel/_speedButton");
         Assert.True(Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "HomeScene", 3000));
     }
 
