@@ -4,6 +4,7 @@ using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static StartTests;
 
 // The arena family's jobs (arena, tower, events and their box gacha, end content), in-process from the Player's start
 // (StartTests' start), each as the README's Jobs commands run it, through the game's own screens and the quest's battle.
@@ -244,46 +245,5 @@ public class ArenaJobTests
         if (!TalsaRa.MonoBehaviourExtendSingleton<Game.BattleManager>.Instance.isAuto) Tap("_headerPanel/_autoButton");
         if (TalsaRa.MonoBehaviourExtendSingleton<Game.BattleManager>.Instance.speedIndex < 2) Tap("_headerPanel/_speedButton");
         Assert.True(Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "HomeScene", 3000));
-    }
-
-    // Runs frames until the condition holds (at most maxFrames), doing the action every half second.
-    static bool Until(Func<bool> condition, int maxFrames, Action each)
-    {
-        for (int i = 0; i < maxFrames; i += 15)
-        {
-            if (condition()) return true;
-            each();
-            Player.RunUntil(condition, 15);
-        }
-        return condition();
-    }
-
-    // The Player's find (the README's tap paths).
-    static GameObject Find(string path) =>
-        (GameObject)typeof(Player).GetMethod("Find", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { path });
-
-    static string Label(string path) => Find(path)?.GetComponent<UILabel>()?.text;
-
-    static void Tap(string path)
-    {
-        var go = Find(path);
-        Assert.True(go != null && UICamera.Tap(go), "tap " + path);
-        Player.RunUntil(() => false, 1);
-    }
-
-    static void TapAny(params string[] paths)
-    {
-        foreach (var p in paths)
-            if (Find(p) is GameObject go && UICamera.Tap(go)) return;
-    }
-
-    static T CellWith<T>(string text) where T : Component =>
-        UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy && c.GetComponentsInChildren<UILabel>().Any(l => l.text == text));
-
-    static void TapCell<T>(string text) where T : Component
-    {
-        var cell = CellWith<T>(text);
-        Assert.True(cell != null && UICamera.Tap(cell.gameObject), "cell " + text);
-        Player.RunUntil(() => false, 1);
     }
 }

@@ -4,6 +4,7 @@ using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static StartTests;
 
 // The gacha family's jobs (README "Jobs": gacha, cards, abilities, exchange, item catalogue, shop), each run in-process
 // from the Player's start as StartTests runs the README's start, with the README's taps.
@@ -200,30 +201,6 @@ public class GachaJobTests
 
     static JObject Miyu(JToken data) =>
         ((JArray)data["user"]["characters"]).OfType<JObject>().First(c => (string)c["character_id"] == "miy");
-
-    // Runs frames until the condition holds (at most maxFrames), doing the action every half second.
-    static bool Until(Func<bool> condition, int maxFrames, Action each)
-    {
-        for (int i = 0; i < maxFrames; i += 15)
-        {
-            if (condition()) return true;
-            each();
-            Player.RunUntil(condition, 15);
-        }
-        return condition();
-    }
-
-    static GameObject Find(string path) =>
-        (GameObject)typeof(Player).GetMethod("Find", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { path });
-
-    static string Label(string path) => Find(path)?.GetComponent<UILabel>()?.text;
-
-    static void Tap(string path)
-    {
-        var go = Find(path);
-        Assert.True(go != null && UICamera.Tap(go), "tap " + path);
-        Player.RunUntil(() => false, 5);
-    }
 
     static void TapIf(string path)
     {

@@ -4,6 +4,7 @@ using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static StartTests;
 
 // The quest family's jobs, in-process from the Player's start (StartTests' start): quest map → quest select → battle (left
 // mid-way, resumed at the next start) → result → home; a lost battle's continue popup and its retire, then a quest refused
@@ -214,51 +215,11 @@ public class QuestJobTests
         Player.RunUntil(() => false, 60);
     }
 
-    // Runs frames until the condition holds (at most maxFrames), doing the action every half second.
-    static bool Until(Func<bool> condition, int maxFrames, Action each)
-    {
-        for (int i = 0; i < maxFrames; i += 15)
-        {
-            if (condition()) return true;
-            each();
-            Player.RunUntil(condition, 15);
-        }
-        return condition();
-    }
-
-    static GameObject Find(string path) =>
-        (GameObject)typeof(Player).GetMethod("Find", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { path });
-
-    static string Label(string path) => Find(path)?.GetComponent<UILabel>()?.text;
-
-    static void Tap(string path)
-    {
-        var go = Find(path);
-        Assert.True(go != null && UICamera.Tap(go), "tap " + path);
-        Player.RunUntil(() => false, 1);
-    }
-
-    static void TapAny(params string[] paths)
-    {
-        foreach (var p in paths)
-            if (Find(p) is GameObject go && UICamera.Tap(go)) return;
-    }
-
     // The window's n-th button (DalnomexCommonWindowBase's, in the order it added them).
     static void TapButton<T>(int n) where T : Component
     {
         var buttons = UnityEngine.Object.FindObjectOfType<T>().GetComponentsInChildren<DalnomexWindowButton>();
         Assert.True(buttons.Length > n && UICamera.Tap(buttons[n].gameObject), "button " + n + " of " + typeof(T).Name);
-        Player.RunUntil(() => false, 1);
-    }
-
-    static T CellWith<T>(string text) where T : Component =>
-        UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy && c.GetComponentsInChildren<UILabel>().Any(l => l.text == text));
-
-    static void TapCell<T>(string text) where T : Component
-    {
-        var cell = CellWith<T>(text);
-        Assert.True(cell != null && UICamera.Tap(cell.gameObject), "cell " + text);
         Player.RunUntil(() => false, 1);
     }
 }

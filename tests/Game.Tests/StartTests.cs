@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -118,5 +119,49 @@ public class StartTests
     {
         typeof(Evvivia.EvviviaManager).GetField("_isSetup", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         Evvivia.EvviviaManager.Internal._caching = null;
+    }
+
+    // The job tests' helpers (the quest, arena, gacha and tutorial families' tests take them with `using static StartTests`).
+    // Runs frames until the condition holds (at most maxFrames), doing the action every half second.
+    internal static bool Until(Func<bool> condition, int maxFrames, Action each)
+    {
+        for (int i = 0; i < maxFrames; i += 15)
+        {
+            if (condition()) return true;
+            each();
+            Player.RunUntil(condition, 15);
+        }
+        return condition();
+    }
+
+    // The Player's find (the README's tap paths).
+    internal static GameObject Find(string path) =>
+        (GameObject)typeof(Player).GetMethod("Find", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { path });
+
+    internal static string Label(string path) => Find(path)?.GetComponent<UILabel>()?.text;
+
+    // A tap that must land, then a frame for it to take.
+    internal static void Tap(string path)
+    {
+        var go = Find(path);
+        Assert.True(go != null && UICamera.Tap(go), "tap " + path);
+        Player.RunUntil(() => false, 1);
+    }
+
+    // The first of the paths that is up and takes the tap (none may).
+    internal static void TapAny(params string[] paths)
+    {
+        foreach (var p in paths)
+            if (Find(p) is GameObject go && UICamera.Tap(go)) return;
+    }
+
+    internal static T CellWith<T>(string text) where T : Component =>
+        UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy && c.GetComponentsInChildren<UILabel>().Any(l => l.text == text));
+
+    internal static void TapCell<T>(string text) where T : Component
+    {
+        var cell = CellWith<T>(text);
+        Assert.True(cell != null && UICamera.Tap(cell.gameObject), "cell " + text);
+        Player.RunUntil(() => false, 1);
     }
 }

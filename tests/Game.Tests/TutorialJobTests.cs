@@ -2,6 +2,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static StartTests;
 
 // The tutorial family's job (README "Jobs": the tutorial, a new user; the download), run in-process from the Player's
 // start as StartTests runs the README's start, as a new user (the Player's --new-user).
@@ -84,11 +85,6 @@ public class TutorialJobTests
             StartTests.Stop(server);
         }
     }
-
-    static GameObject Find(string path) =>
-        (GameObject)typeof(Player).GetMethod("Find", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { path });
-
-    static string Label(string path) => Find(path)?.GetComponent<UILabel>()?.text;
 
     static bool Touchable(GameObject go) => go != null && (go.GetComponent<Collider>() == null || go.GetComponent<Collider>().enabled);
 
