@@ -172,8 +172,10 @@ public class ArenaJobTests
             lock (server.State)
             {
                 Assert.Equal(120, (int)server.State.Data["event"]["points"]["event_01"]);
-                // 1500, the stage's first clear (20) and the 100 points' reward (30).
-                Assert.Equal(1550, (int)server.State.Data["user"]["quartz"]["earned"]);
+                // 1500, the stage's first clear (20) and the 100 points' reward (30), and the box's 100 quartz when the draw
+                // (the server's random pick) was that prize, the box's first.
+                int quartzDrawn = (int)server.State.Data["gacha"]["box_state"]["box_gacha_event_01"]["drawn"]["box_gacha_event_01_1"][0];
+                Assert.Equal(1550 + 100 * quartzDrawn, (int)server.State.Data["user"]["quartz"]["earned"]);
             }
         }
         finally
