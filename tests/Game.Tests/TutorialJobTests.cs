@@ -10,7 +10,8 @@ public class TutorialJobTests
 {
     // A new user's tutorial as the code leads it: the policy and sound windows, the prologue, the download's warning and
     // its gauge going up while the opening movie plays, the favourite (its confirm cancelled once), the first battle from
-    // the quest map with its guide's lines, to its result; the server follows each step.
+    // the quest map with its guide's lines (the first stage's and supporter's among them), to its result; the server
+    // follows each step.
     [Fact]
     public void NewUserGoesThroughTheTutorialToItsFirstBattle()
     {
@@ -38,9 +39,11 @@ public class TutorialJobTests
 
             TapWhen("iconPrefab(Clone)/button", 300);
             TapWhen("areaPrefab(Clone)");
+            Speak("This is your first battle. Tap the stage.");
             TapWhen("stagePrefab(Clone)");
             Speak("These are the members who fight with you.");
             TapWhen("deck/executeButton");
+            Speak("A supporter lends you a hand. Pick one.");
             TapWhen("suppoterPrefab(Clone)");
             Speak("Ready? Start the battle!");
             TapWhen("confirm/executeButton");
