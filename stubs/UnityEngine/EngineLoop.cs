@@ -87,7 +87,10 @@ namespace UnityEngine
         /// <summary>Destroys every scene object and clears timers and coroutines (for tests).</summary>
         public static void Reset()
         {
-            foreach (var go in s_GameObjects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
+            // In passes: what a teardown's own OnDestroy makes (a singleton asked for anew) goes too, or it would stay alive out
+            // of these lists with its static still on it.
+            for (int pass = 0; pass < 8 && RootObjects().Length > 0; pass++)
+                foreach (var go in RootObjects()) DestroyNow(go);
             s_GameObjects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroys.Clear(); s_Operations.Clear();
             Suspended = 0; CreatingAssets = 0;
         }

@@ -53,7 +53,6 @@ public class StartTests
         Environment.SetEnvironmentVariable("GAME_API_HOST", "http://127.0.0.1:" + port);
         Environment.SetEnvironmentVariable("GAME_HTML_HOST", "http://127.0.0.1:" + port + "/page/");
         Environment.SetEnvironmentVariable("GAME_ASSET_HOST", "http://127.0.0.1:" + port + "/assets/");
-        DestroyAll();
         EngineLoop.Reset();
         EngineHost.RunFolder = run;
         ForgetLocalSaves();
@@ -105,7 +104,6 @@ public class StartTests
     internal static void Stop(GameServer.Server server)
     {
         server.Stop();
-        DestroyAll();
         EngineLoop.Reset();
         EngineHost.Platform = RuntimePlatform.LinuxPlayer;
         EngineHost.JavaClasses.Clear();
@@ -115,16 +113,6 @@ public class StartTests
         EngineHost.ResourcesFolder = null;
         Environment.SetEnvironmentVariable("GAME_API_HOST", "http://127.0.0.1:9/");
         ForgetAssetSetup();
-    }
-
-    // As at a process's end nothing of it is left: every object of the start goes, and so does each one that the teardown
-    // itself makes (TrainingCharacter's OnDestroy asks CharacterManager.Instance for its model, which makes a manager anew).
-    // EngineLoop.Reset alone would leave such an object alive out of the engine's lists, its singleton's static still on it:
-    // a later start's battle would build its models on that manager's destroyed controllers and never begin.
-    internal static void DestroyAll()
-    {
-        for (int pass = 0; pass < 8 && EngineLoop.RootObjects().Length > 0; pass++)
-            foreach (var go in EngineLoop.RootObjects()) UnityEngine.Object.DestroyImmediate(go);
     }
 
     // As a new process on its run folder: the device's saved data (the local settings, the cached masters, a battle's
