@@ -40,10 +40,7 @@ namespace GameServer
             if (row != null)
             {
                 points[(string)row["event_id"]] = after;
-                var scores = (JArray)EventData(call)["scores"];
-                var best = scores.FirstOrDefault(b => (string)b["stage_id"] == stageId);
-                if (best == null) scores.Add(new JObject { ["stage_id"] = stageId, ["score"] = score, ["grade"] = grade });
-                else if (score >= (int)best["score"]) { best["score"] = score; best["grade"] = grade; }
+                KeepBestScore((JArray)EventData(call)["scores"], stageId, score, grade);
             }
             return new JObject { ["before_total"] = before, ["after_total"] = after, ["reward_list"] = reached };
         }

@@ -47,7 +47,12 @@ namespace GameServer
             string areaId = (string)MasterRow(call, "stage", "stage_id", stageId)?["area_id"];
             var master = MasterTable(call, "tower").FirstOrDefault(t => areaId != null && (string)t["area_id"] == areaId);
             if (master == null) return;
-            var scores = (JArray)Tower(call, (string)master["tower_id"])["scores"];
+            KeepBestScore((JArray)Tower(call, (string)master["tower_id"])["scores"], stageId, score, grade);
+        }
+
+        // A stage's score and grade stand in the scores ({stage_id, score, grade}) when they are its first or its best.
+        static void KeepBestScore(JArray scores, string stageId, int score, string grade)
+        {
             var best = scores.FirstOrDefault(b => (string)b["stage_id"] == stageId);
             if (best == null) scores.Add(new JObject { ["stage_id"] = stageId, ["score"] = score, ["grade"] = grade });
             else if (score >= (int)best["score"]) { best["score"] = score; best["grade"] = grade; }
