@@ -1,7 +1,8 @@
 // Part of the server stand-in: the game's web pages under /page/ (GameDefine.MakeHtmlUrl: the notices and their tabs, help,
 // terms), from data/page.json (State.Data["page"]): each page's title, text and the parameters its script hands the app
 // (dalnomex.common.getPageParams(), which the information window reads: which tab it is, whether the bug report and PR
-// tabs have news). "notice_detail/<id>" is one notice of "notices". A tab's news stands until the user opens its page
+// tabs have news). The notices' page links each notice ("uniwebview://move?page=notice_detail&pid=<id>"), which the app
+// opens: "notice_detail/<id>", one of "notices", whose page links back. A tab's news stands until the user opens its page
 // (State.Data["page"]["read"]). Under /stat/ (the settings' stat.url, Server.cs): the movies the game plays (the opening
 // movie, the stories' movies), blank placeholders of the length that data/story.json "movies" gives each (seconds).
 using System;
@@ -30,7 +31,7 @@ namespace GameServer
             param["hasNewPR"] = !read.Any(r => (string)r == "notice_pr");
             string list = name == "notice"
                 ? string.Concat((pages["notices"] ?? new JArray()).Select(n => "<li><a href=\"uniwebview://move?page=notice_detail&pid=" + n["notice_id"] + "\">" + WebUtility.HtmlEncode((string)n["title"]) + "</a></li>"))
-                : "";
+                : name.StartsWith("notice_detail/") ? "<li><a href=\"../notice\">" + WebUtility.HtmlEncode((string)pages["pages"]?["notice"]?["title"]) + "</a></li>" : "";
             return "<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>" + WebUtility.HtmlEncode((string)page["title"]) + "</title>\n"
                 + "<script>var dalnomex = { common: { getPageParams: function () { return JSON.stringify(" + param.ToString(Newtonsoft.Json.Formatting.None) + "); } } };</script>\n"
                 + "</head><body><h1>" + WebUtility.HtmlEncode((string)page["title"]) + "</h1><p>" + WebUtility.HtmlEncode((string)page["text"]) + "</p>"

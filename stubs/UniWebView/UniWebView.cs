@@ -2,8 +2,9 @@
 // begun, fetches the address over HTTP (GET, with the header fields set) and, on the frame after the answer, reports it
 // complete (a 2xx answer) or failed (no answer, or an error status, with its message); the page's own scripts run in a
 // JavaScript interpreter (Jint), so EvaluatingJavaScript answers what the page's script returns. Nothing is drawn: the
-// shown page's title and address are kept (PageTitle, currentUrl). Pages' messages to the app
-// ("uniwebview://path?key=value") can be handed in with ReceiveMessage.
+// shown page's title, address and links are kept (PageTitle, currentUrl, Links). A finger on a link (TapLink) follows it:
+// a link of the app's scheme ("uniwebview://path?key=value") goes to the app as the page's message (ReceiveMessage),
+// another loads in the view.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -95,6 +96,8 @@ public class UniWebView : MonoBehaviour
     public string currentUrl { get { return current; } }
     /// <summary>The title of the page loaded last (its &lt;title&gt;), null before a page loads.</summary>
     public string PageTitle { get; private set; }
+    /// <summary>The links of the page loaded last (each its text and address, as the page's HTML gives them).</summary>
+    public List<KeyValuePair<string, string>> Links { get; } = new List<KeyValuePair<string, string>>();
     public bool isShowing { get; private set; }
     public bool verticalScrollBarShown { get; private set; } = true;
     public bool horizontalScrollBarShown { get; private set; } = true;
@@ -159,6 +162,9 @@ public class UniWebView : MonoBehaviour
     {
         var title = Regex.Match(html, "<title>(.*?)</title>", RegexOptions.Singleline | RegexOptions.IgnoreCase);
         PageTitle = title.Success ? System.Net.WebUtility.HtmlDecode(title.Groups[1].Value.Trim()) : string.Empty;
+        Links.Clear();
+        foreach (Match a in Regex.Matches(html, "<a\\s[^>]*href=\"([^\"]*)\"[^>]*>(.*?)</a>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+            Links.Add(new KeyValuePair<string, string>(System.Net.WebUtility.HtmlDecode(Regex.Replace(a.Groups[2].Value, "<[^>]*>", "").Trim()), System.Net.WebUtility.HtmlDecode(a.Groups[1].Value)));
         page = new Jint.Engine();
         page.Execute("var window = this;");
         foreach (Match script in Regex.Matches(html, "<script[^>]*>(.*?)</script>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
@@ -212,6 +218,19 @@ public class UniWebView : MonoBehaviour
     public void ReceiveMessage(string rawMessage)
     {
         if (OnReceivedMessage != null) OnReceivedMessage(this, new UniWebViewMessage(rawMessage));
+    }
+
+    /// <summary>A finger on the page's link of this text or address: one of the app's scheme goes to the app as the page's
+    /// message (on the next frame, as the native view sends it); another loads in the view (an address relative to the
+    /// page's). False if the page has no such link.</summary>
+    public bool TapLink(string link)
+    {
+        int i = Links.FindIndex(l => l.Key == link || l.Value == link);
+        if (i < 0) return false;
+        string href = Links[i].Value;
+        if (href.StartsWith("uniwebview://", StringComparison.OrdinalIgnoreCase)) pending.Enqueue(() => ReceiveMessage(href));
+        else Load(new Uri(new Uri(current), href).ToString());
+        return true;
     }
 
     /// <summary>The user asks to close the view (e.g. the back key); it hides unless a listener says no.</summary>
