@@ -115,11 +115,14 @@ namespace GameServer
             return new JObject { ["target_user_id"] = userId, ["friend_status"] = FriendStatus(call, userId) };
         }
 
-        // body {user_id}: the user stops following the other (no longer a friend, and no longer a favorite).
+        // body {user_id}: the user and the other part (the game sends it to unfollow and to release a follower): neither
+        // follows the other nor asks to (no longer a friend, a follower or a favorite).
         static JToken friendRemove(Call call)
         {
             string userId = (string)call.Body["user_id"];
             FriendDrop(FriendIds(call, "follows"), userId);
+            FriendDrop(FriendIds(call, "followers"), userId);
+            FriendDrop(HomeList(call, "friend_requests"), userId);
             FriendDrop(FriendIds(call, "favorite_friends"), userId);
             return new JObject { ["target_user_id"] = userId, ["friend_status"] = FriendStatus(call, userId) };
         }

@@ -63,7 +63,7 @@ namespace GameServer
             ["normal"] = new JArray(GachaSeriesRows(call).OfType<JObject>().Select(s => new JObject
             {
                 ["gacha_series_id"] = s["gacha_series_id"],
-                ["banners"] = s["banners"]?.DeepClone() ?? new JArray(),
+                ["banners"] = BannersOnServer(s["banners"]),
                 ["gachas"] = new JArray(((JArray)s["gachas"]).OfType<JObject>().Select(g => GachaSlot(call, g))),
             })),
             ["arena"] = new JArray(),
@@ -76,7 +76,7 @@ namespace GameServer
             return new JObject
             {
                 ["gacha_series_id"] = s["gacha_series_id"],
-                ["banners"] = s["banners"]?.DeepClone() ?? new JArray(),
+                ["banners"] = BannersOnServer(s["banners"]),
                 ["gachas"] = new JArray(((JArray)s["gachas"]).OfType<JObject>().Select(g => GachaSlot(call, g))),
             };
         }

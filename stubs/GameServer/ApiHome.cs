@@ -18,12 +18,14 @@ namespace GameServer
 
         // The login bonuses not yet given on this game day: each goes one day on (after its last day, round on and day 1
         // again) and is kept as given today, so a second check of the same day gives none. The day's reward goes to the
-        // user's gift box (the bonus screen's notice), a gift named after the bonus and its day.
+        // user's gift box (the bonus screen's notice), a gift named after the bonus and its day. A user in the main tutorial
+        // gets none until it is cleared: its end checks the login bonus (HomeTutorialManager.TutorialEndCoroutine).
         static JToken loginbonusCheck(Call call)
         {
             var list = new JArray();
             string today = GameDay();
-            foreach (JObject bonus in HomeList(call, "login_bonuses"))
+            bool inTutorial = !UserTutorials(call).Any(t => (string)t["tutorial_id"] == "main" && (bool?)t["is_cleared"] == true);
+            foreach (JObject bonus in inTutorial ? new JArray() : HomeList(call, "login_bonuses"))
             {
                 if ((string)bonus["last_date"] == today) continue;
                 var bonuses = bonus["bonuses"] as JArray ?? new JArray();
@@ -125,12 +127,15 @@ namespace GameServer
         internal static string ServerUrl;
 
         // My page's banners; an image path of the data is on this server.
-        static JToken mypageBannerList(Call call)
+        static JToken mypageBannerList(Call call) => new JObject { ["list"] = BannersOnServer(HomeList(call, "banners")) };
+
+        // Banners (my page's, the gacha's) as the game downloads them: an image path of the data is on this server.
+        static JArray BannersOnServer(JToken banners)
         {
-            var list = (JArray)HomeList(call, "banners").DeepClone();
+            var list = (JArray)banners?.DeepClone() ?? new JArray();
             foreach (JObject banner in list)
                 if (!((string)banner["image_path"] ?? "").Contains("://")) banner["image_path"] = ServerUrl + banner["image_path"];
-            return new JObject { ["list"] = list };
+            return list;
         }
 
         // The events open now (no term, or now before the term's close).

@@ -22,7 +22,8 @@ namespace GameServer
         static JToken tutorialAssetList(Call call) => new JObject { ["list"] = Tutorial(call)["assets"]?.DeepClone() ?? new JArray() };
 
         // {tutorial_id, step, character_id, name} → the user's tutorial goes on to the step (a tutorial with no row yet, as a
-        // new user's "main", starts at 0); its last step (tutorial.json "last_step") clears it. The character chosen in
+        // new user's "main", starts at 0); its last step (tutorial.json "last_step") clears it and gives the welcome quartz
+        // (the settings' tutorial.reward_quartz, which the tutorial's reward window shows). The character chosen in
         // the tutorial becomes the user's favorite; a name becomes the user's name.
         static JToken tutorialProceed(Call call)
         {
@@ -31,11 +32,17 @@ namespace GameServer
             if (t == null) UserTutorials(call).Add(t = new JObject { ["tutorial_id"] = id, ["step"] = 0, ["is_cleared"] = false });
             int step = (int?)call.Body["step"] ?? 0;
             t["step"] = Math.Max((int)t["step"], step);
-            if (step >= ((int?)Tutorial(call)["last_step"]?[id] ?? int.MaxValue)) t["is_cleared"] = true;
+            var rewards = new JObject();
+            if (step >= ((int?)Tutorial(call)["last_step"]?[id] ?? int.MaxValue) && (bool?)t["is_cleared"] != true)
+            {
+                t["is_cleared"] = true;
+                rewards["normal"] = new JObject { ["quartz"] = new JArray(new JObject { ["quantity"] = (int?)MasterRow(call, "settings", "key", "tutorial.reward_quartz")?["int_value"] ?? 0, ["description"] = "" }) };
+                QuestGive(call, (JObject)rewards["normal"]);
+            }
             string character = (string)call.Body["character_id"];
             if (!string.IsNullOrEmpty(character)) Home(call)["favorites"] = new JArray(character);
             if (!string.IsNullOrEmpty((string)call.Body["name"])) User(call)["base"]["name"] = call.Body["name"];
-            return new JObject { ["success"] = true, ["rewards"] = new JObject() };
+            return new JObject { ["success"] = true, ["rewards"] = rewards };
         }
 
         // The story of the main tutorial's step the user is at (tutorial.json "stories"), else the smallest that plays.
