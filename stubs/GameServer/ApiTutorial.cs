@@ -22,23 +22,23 @@ namespace GameServer
         static JToken tutorialAssetList(Call call) => new JObject { ["list"] = Tutorial(call)["assets"]?.DeepClone() ?? new JArray() };
 
         // {tutorial_id, step, character_id, name} → the user's tutorial goes on to the step (a tutorial with no row yet, as a
-        // new user's "main", starts at 0); its last step (tutorial.json "last_step") clears it and gives the welcome quartz
-        // (the settings' tutorial.reward_quartz, which the tutorial's reward window shows). The character chosen in
+        // new user's "main", starts at 0; the main one's start gives the welcome quartz, the settings' tutorial.reward_quartz
+        // that the tutorial's reward window shows); its last step (tutorial.json "last_step") clears it. The character chosen in
         // the tutorial becomes the user's favorite; a name becomes the user's name.
         static JToken tutorialProceed(Call call)
         {
             string id = (string)call.Body["tutorial_id"];
             var t = UserTutorials(call).OfType<JObject>().FirstOrDefault(o => (string)o["tutorial_id"] == id);
-            if (t == null) UserTutorials(call).Add(t = new JObject { ["tutorial_id"] = id, ["step"] = 0, ["is_cleared"] = false });
-            int step = (int?)call.Body["step"] ?? 0;
-            t["step"] = Math.Max((int)t["step"], step);
             var rewards = new JObject();
-            if (step >= ((int?)Tutorial(call)["last_step"]?[id] ?? int.MaxValue) && (bool?)t["is_cleared"] != true)
+            if (t == null && id == "main")
             {
-                t["is_cleared"] = true;
                 rewards["normal"] = new JObject { ["quartz"] = new JArray(new JObject { ["quantity"] = (int?)MasterRow(call, "settings", "key", "tutorial.reward_quartz")?["int_value"] ?? 0, ["description"] = "" }) };
                 QuestGive(call, (JObject)rewards["normal"]);
             }
+            if (t == null) UserTutorials(call).Add(t = new JObject { ["tutorial_id"] = id, ["step"] = 0, ["is_cleared"] = false });
+            int step = (int?)call.Body["step"] ?? 0;
+            t["step"] = Math.Max((int)t["step"], step);
+            if (step >= ((int?)Tutorial(call)["last_step"]?[id] ?? int.MaxValue)) t["is_cleared"] = true;
             string character = (string)call.Body["character_id"];
             if (!string.IsNullOrEmpty(character)) Home(call)["favorites"] = new JArray(character);
             if (!string.IsNullOrEmpty((string)call.Body["name"])) User(call)["base"]["name"] = call.Body["name"];

@@ -138,8 +138,8 @@ public class HomeJobTests
         }
     }
 
-    // Missions: one cleared mission's reward (10 quartz), then all the others (1000 luna, a stamina drink); with none
-    // cleared, "receive all" is greyed and refuses the touch; the server marks them received.
+    // Missions: one cleared mission's reward (10 quartz), then all the others, of every tab (1000 luna, a stamina drink,
+    // three exp notes); with none cleared, "receive all" is greyed and refuses the touch; the server marks them received.
     [Fact]
     public void MissionsGiveOneRewardThenAll()
     {
@@ -163,7 +163,7 @@ public class HomeJobTests
             DalnomexWindowButton ok = null;
             Assert.True(Player.RunUntil(() => (ok = missions.GetComponentsInChildren<DalnomexWindowButton>().ElementAtOrDefault(1)) != null, 60));
             Tap(ok.gameObject);
-            CloseReceived("Luna x1000\nItems x1");
+            CloseReceived("Luna x1000\nItems x4");
             Assert.Equal(13000, DalnomexDataManager.GetUser().luna);
             Assert.True(Player.RunUntil(() => !UICamera.CanReceiveTouch(all), 150));
             Assert.False(UICamera.Tap(all));
