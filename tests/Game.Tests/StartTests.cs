@@ -25,11 +25,11 @@ public class StartTests
             Assert.Equal(Home.HomeSceneManager.DisplayState.MY_PAGE, home.currentState);
             Assert.True(UnityEngine.Object.FindObjectOfType<Home.Mypage.MypageDisplay>().gameObject.activeInHierarchy);
             // My page shows what the answers hold: the gifts in the box (with the login bonus of today), the friend requests,
-            // the three cleared missions of five.
+            // the six cleared missions of ten.
             Assert.Equal(3, home.ui.menu.notiCountList[Home.HomeMenuController.NotiType.GIFT]);
             Assert.Equal(1, home.ui.menu.notiCountList[Home.HomeMenuController.NotiType.FRIEND]);
             var missionIcon = Array.Find(UnityEngine.Object.FindObjectsOfType<Home.Mypage.MypageDisplayIcon>(), i => i.iconType == Home.Mypage.MypageDisplayIcon.IconType.MISSION);
-            Assert.Contains(missionIcon.GetComponentsInChildren<UILabel>(), l => l.text == "3");
+            Assert.Contains(missionIcon.GetComponentsInChildren<UILabel>(), l => l.text == "6");
             lock (server.State) Assert.Equal(token, (string)server.State.Data["account"]["token"]);
         }
         finally
