@@ -115,8 +115,8 @@ namespace GameServer
             return new JObject { ["target_user_id"] = userId, ["friend_status"] = FriendStatus(call, userId) };
         }
 
-        // body {user_id}: the user and the other part (the game sends it to unfollow and to release a follower): neither
-        // follows the other nor asks to (no longer a friend, a follower or a favorite).
+        // body {user_id}: the game sends it to unfollow the other and to remove him as a follower: neither follows the other
+        // any more (no longer a friend, a follower, a friend request or a favorite).
         static JToken friendRemove(Call call)
         {
             string userId = (string)call.Body["user_id"];
