@@ -18,9 +18,21 @@ namespace GameServer
         static JObject StoryData(Call call) => (JObject)(call.State.Data["story"] ?? (call.State.Data["story"] = new JObject()));
 
         // The script the story engine reads (ScriptEngine.Parser: one [command param=value] a line): a story's own
-        // from story.json (or quest.json) "stories", else the smallest that plays and ends.
+        // from story.json (or quest.json) "stories"; a story without one is refused (the game takes no content as a failure).
         static string QuestScript(Call call, string storyId) =>
-            (string)StoryData(call)["stories"]?[storyId ?? ""] ?? (string)Quest(call)["stories"]?[storyId ?? ""] ?? "[wait time=0]\n";
+            (string)StoryData(call)["stories"]?[storyId ?? ""] ?? (string)Quest(call)["stories"]?[storyId ?? ""]
+                ?? throw new ApiError(400, "story.not_found", "no story " + storyId);
+
+        // The story's reward (story.json "rewards"[id]), given to the user; none: an empty reward.
+        static JObject StoryReward(Call call, string storyId)
+        {
+            var reward = (JObject)(StoryData(call)["rewards"]?[storyId ?? ""]?.DeepClone() ?? new JObject());
+            QuestGive(call, QuestNormal(reward));
+            return reward;
+        }
+
+        static bool InTerm(JToken term, ulong now) =>
+            term == null || (((ulong?)term["start"] ?? 0) <= now && (((ulong?)term["end"] ?? 0) == 0 || (ulong)term["end"] > now));
 
         // A skill as the quest start sends an enemy's (its level 1 with its effects, from the skill masters).
         static JObject QuestEnemySkill(Call call, string skillId)
@@ -365,7 +377,24 @@ namespace GameServer
             return new JObject { ["stories"] = new JArray(stories) };
         }
 
-        static JToken storyEventStories(Call call) => new JObject { ["events"] = new JArray() };
+        // The stories of the events (event.json) and towers (tower.json, the tower master's term) open now: each with its
+        // banner (image_path, on this server) and stories ("stories": stage_id, story_id, name, sub_title, background; a tower's stage_id is its tower story's id).
+        static JToken storyEventStories(Call call)
+        {
+            ulong now = NowMs();
+            var events = (call.State.Data["event"]?["events"] ?? new JArray()).OfType<JObject>().Select(e => (e, (string)e["event_id"], e["term"], false))
+                .Concat((call.State.Data["tower"]?["towers"] ?? new JArray()).OfType<JObject>()
+                    .Select(t => (t, (string)t["tower_id"], MasterRow(call, "tower", "tower_id", (string)t["tower_id"])?["term"], true)))
+                .Where(e => e.Item1["stories"] is JArray a && a.Count > 0 && InTerm(e.Item3, now));
+            return new JObject
+            {
+                ["events"] = new JArray(events.Select(e => new JObject
+                {
+                    ["event_id"] = e.Item2, ["image_path"] = ServerUrl + e.Item1["image_path"], ["is_tower"] = e.Item4,
+                    ["term"] = new JObject { ["start"] = e.Item3?["start"] ?? 0, ["end"] = e.Item3?["end"] ?? 0 }, ["stages"] = e.Item1["stories"].DeepClone(),
+                })),
+            };
+        }
 
         // {character_id} → the character's stories (story.json, else quest.json "character_stories"[id]) and card stories.
         static JToken storyCharacterStories(Call call)
@@ -375,11 +404,43 @@ namespace GameServer
             return new JObject { ["character_stories"] = own?["character_stories"]?.DeepClone() ?? new JArray(), ["card_stories"] = own?["card_stories"]?.DeepClone() ?? new JArray() };
         }
 
-        static JToken storyEcStories(Call call) => new JObject { ["stories"] = new JArray() };
+        // The end content stories open to the user: those of each unlocked door (ec.json), by the door's character.
+        static JToken storyEcStories(Call call) => new JObject
+        {
+            ["stories"] = new JArray(EcMaster(call, "ec").Where(e => (bool?)EcDoor(call, (string)e["ec_id"])["unlock"] == true)
+                .Select(e => new JObject { ["character_id"] = e["character_id"],
+                    ["ec_story_ids"] = new JArray(EcMaster(call, "ec_story").Where(s => (string)s["ec_id"] == (string)e["ec_id"]).Select(s => s["ec_story_id"])) })),
+        };
 
-        static JToken storyCheckBirthday(Call call) => new JObject { ["content"] = "" };
+        // The birthday story (home.json force_stories, type BIRTHDAY) in its term: its script; none: no content.
+        static JObject BirthdayStory(Call call) =>
+            HomeList(call, "force_stories").OfType<JObject>().FirstOrDefault(s => (string)s["type"] == "BIRTHDAY" && InTerm(s["term"], NowMs()));
 
-        static JToken storyCheckEcForceStory(Call call) => new JObject { ["content"] = "", ["first_time_rewards"] = new JObject() };
+        static JToken storyCheckBirthday(Call call) => new JObject { ["content"] = BirthdayStory(call) is JObject s ? QuestScript(call, (string)s["force_story_id"]) : "" };
+
+        // The forced story of an unlocked door (ec_story is_forced_story) the user has not read: it is read now (as
+        // storyStartEcStory); none: no content.
+        static JToken storyCheckEcForceStory(Call call)
+        {
+            var read = Ec(call)["read_stories"] as JArray ?? new JArray();
+            var story = EcMaster(call, "ec_story").FirstOrDefault(s => (bool?)s["is_forced_story"] == true && (bool?)EcDoor(call, (string)s["ec_id"])["unlock"] == true
+                && !read.Any(r => (string)r == (string)s["ec_story_id"]));
+            return story == null ? new JObject { ["content"] = "", ["first_time_rewards"] = new JObject() } : EcStoryRead(call, story);
+        }
+
+        // An end content story's script (its story_data_id); its first reading gives its first_time_reward (ec.json read_stories).
+        static JObject EcStoryRead(Call call, JObject story)
+        {
+            var read = (JArray)(Ec(call)["read_stories"] ?? (Ec(call)["read_stories"] = new JArray()));
+            var firstTime = new JObject();
+            if (!read.Any(r => (string)r == (string)story["ec_story_id"]))
+            {
+                firstTime = (JObject)(story["first_time_reward"]?.DeepClone() ?? new JObject());
+                QuestGive(call, QuestNormal(firstTime));
+                read.Add(story["ec_story_id"]);
+            }
+            return new JObject { ["content"] = QuestScript(call, (string)story["story_data_id"]), ["first_time_rewards"] = firstTime };
+        }
 
         // {stage_id} → the script of the stage's story (the stage master's mode.story_data_id).
         static string StageStoryId(Call call) =>
@@ -397,7 +458,7 @@ namespace GameServer
             var master = MasterRow(call, "character_story", "character_story_id", id);
             var mine = (StoryData(call)["character_stories"] as JObject)?.Properties()
                 .SelectMany(c => c.Value["character_stories"] as JArray ?? new JArray()).FirstOrDefault(s => (string)s["character_story_id"] == id);
-            if (master == null || mine == null) return new JObject { ["content"] = QuestScript(call, id), ["first_time_rewards"] = new JObject() };
+            if (master == null || mine == null) throw new ApiError(400, "story.not_found", "no story " + id);
             if ((bool?)mine["locked"] == true) throw new ApiError(400, "story.locked", "story " + id + " is locked");
             var firstTime = new JObject();
             if ((bool?)mine["is_new"] != false)
@@ -409,26 +470,45 @@ namespace GameServer
             return new JObject { ["content"] = QuestScript(call, (string)master["story_data_id"] ?? id), ["first_time_rewards"] = firstTime };
         }
 
-        static JToken storyStartCard(Call call) => new JObject { ["content"] = QuestScript(call, (string)call.Body["card_story_id"]) };
-
-        // A choice or force story is read once: it leaves my page's lists (home.json) when it starts.
-        static JToken storyStartChoice(Call call)
+        // {card_story_id} → its script (the card_story master's story_data_id); the user's card story is then not new.
+        static JToken storyStartCard(Call call)
         {
-            string id = (string)call.Body["choice_story_id"];
-            foreach (var s in (call.State.Data["home"]?["choice_stories"] as JArray ?? new JArray()).Where(s => (string)s["choice_story_id"] == id).ToList()) s.Remove();
-            return new JObject { ["content"] = QuestScript(call, id), ["rewards"] = new JObject() };
+            string id = (string)call.Body["card_story_id"];
+            var master = MasterRow(call, "card_story", "card_story_id", id) ?? throw new ApiError(400, "story.not_found", "no story " + id);
+            foreach (var mine in (StoryData(call)["character_stories"] as JObject)?.Properties().SelectMany(c => c.Value["card_stories"] as JArray ?? new JArray())
+                .Where(s => (string)s["card_story_id"] == id) ?? Enumerable.Empty<JToken>()) mine["is_new"] = false;
+            return new JObject { ["content"] = QuestScript(call, (string)master["story_data_id"]) };
         }
 
-        static JToken storyStartForce(Call call)
+        // A choice or force story (home.json) is played: its first playing gives its reward (story.json "rewards").
+        static JToken StoryStartMyPage(Call call, string list, string idName)
         {
-            string id = (string)call.Body["force_story_id"];
-            foreach (var s in (call.State.Data["home"]?["force_stories"] as JArray ?? new JArray()).Where(s => (string)s["force_story_id"] == id).ToList()) s.Remove();
-            return new JObject { ["content"] = QuestScript(call, id), ["rewards"] = new JObject() };
+            string id = (string)call.Body[idName];
+            var story = HomeList(call, list).OfType<JObject>().FirstOrDefault(s => (string)s[idName] == id) ?? throw new ApiError(400, "story.not_found", "no story " + id);
+            var rewards = (bool?)story["is_played"] == true ? new JObject() : StoryReward(call, id);
+            story["is_played"] = true;
+            return new JObject { ["content"] = QuestScript(call, id), ["rewards"] = rewards };
         }
 
-        static JToken storyStartBirthday(Call call) => new JObject { ["content"] = QuestScript(call, "birthday") };
+        static JToken storyStartChoice(Call call) => StoryStartMyPage(call, "choice_stories", "choice_story_id");
 
-        static JToken storyStartEcStory(Call call) => new JObject { ["content"] = QuestScript(call, (string)call.Body["ec_story_id"]), ["first_time_rewards"] = new JObject() };
+        static JToken storyStartForce(Call call) => StoryStartMyPage(call, "force_stories", "force_story_id");
+
+        static JToken storyStartBirthday(Call call)
+        {
+            var story = BirthdayStory(call) ?? throw new ApiError(400, "story.not_found", "no birthday story");
+            story["is_played"] = true;
+            return new JObject { ["content"] = QuestScript(call, (string)story["force_story_id"]) };
+        }
+
+        // {ec_story_id} → the end content story (ec_story master) of an unlocked door.
+        static JToken storyStartEcStory(Call call)
+        {
+            string id = (string)call.Body["ec_story_id"];
+            var story = EcMaster(call, "ec_story").FirstOrDefault(s => (string)s["ec_story_id"] == id);
+            if (story == null || (bool?)EcDoor(call, (string)story["ec_id"])["unlock"] != true) throw new ApiError(400, "story.not_found", "no story " + id);
+            return EcStoryRead(call, story);
+        }
 
         static JToken storyStartTower(Call call) => new JObject { ["content"] = QuestScript(call, (string)call.Body["tower_story_id"]) };
 
@@ -443,9 +523,13 @@ namespace GameServer
             return new JObject { ["content"] = QuestScript(call, id) };
         }
 
-        // {character_id} → my page's stories of the character (quest.json "mypage_stories"[id]).
-        static JToken mypageStoryList(Call call) =>
-            new JObject { ["list"] = Quest(call)["mypage_stories"]?[(string)call.Body["character_id"] ?? ""]?.DeepClone() ?? new JArray() };
+        // {character_id} → the VR my page's scenes of the character (quest.json "mypage_stories"[id]), each with its script.
+        static JToken mypageStoryList(Call call) => new JObject
+        {
+            ["list"] = new JArray((Quest(call)["mypage_stories"]?[(string)call.Body["character_id"] ?? ""] ?? new JArray()).OfType<JObject>()
+                .Select(s => new JObject { ["story_data_id"] = s["story_data_id"], ["gadget"] = s["gadget"]?.DeepClone() ?? new JArray(),
+                    ["content"] = QuestScript(call, (string)s["story_data_id"]) })),
+        };
 
         // The battle start's cached answer is dropped (apicachekeyGet then answers none).
         static JToken apicachekeyRemove(Call call)

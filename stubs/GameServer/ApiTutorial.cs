@@ -42,7 +42,7 @@ namespace GameServer
         static JToken tutorialStoryStart(Call call)
         {
             int step = (int?)UserTutorials(call).OfType<JObject>().FirstOrDefault(o => (string)o["tutorial_id"] == "main")?["step"] ?? 0;
-            return new JObject { ["content"] = (string)Tutorial(call)["stories"]?[step.ToString()] ?? QuestScript(call, null) };
+            return new JObject { ["content"] = (string)Tutorial(call)["stories"]?[step.ToString()] ?? "[wait time=0]\n" };
         }
     }
 }
