@@ -179,7 +179,7 @@ namespace GameServer
                     ["access"] = rival["access"], ["average_level"] = rival["average_level"],
                     ["card"] = new JObject { ["main"] = ArenaBattleCard(call, rival["cards"][0]["main"]), ["sub"] = new JArray() },
                 },
-                ["rival_status"] = "UNRELATED",
+                ["rival_status"] = FriendStatus(call, (string)rival["user_id"]),
             };
         }
     }

@@ -1,8 +1,8 @@
 // Part of the server stand-in: end content (ecTop, ecUnlock, ecProgress, ecMissionClear, ecEvolution, ecLimitbreak). Its doors,
 // stages and missions are the masters "ec", "ec_stage", "ec_mission" (data/master-ec.json); State.Data["ec"] (data/ec.json)
 // keeps which doors the user unlocked and each mission's progress and clear. A door opens for its consumptions; a stage is
-// unlocked with its door and cleared when all its missions are; a mission is unlocked when the one before it (by sequence)
-// is cleared, and is cleared by ecMissionClear (once its progress reaches its value: an ARENA mission counts arena wins, a
+// unlocked with its door and cleared when all its missions are; a mission is unlocked with its stage (the game checks its
+// conditions too: none in the data), and is cleared by ecMissionClear (once its progress reaches its value: an ARENA mission counts arena wins, a
 // STAGE_CLEAR mission its stage's clear), or by the limit break / evolution it names.
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -44,13 +44,8 @@ namespace GameServer
         static bool EcStageCleared(Call call, JObject stage) =>
             EcMaster(call, "ec_mission").Where(m => (string)m["ec_stage_id"] == (string)stage["ec_stage_id"]).All(m => (bool)EcMissionState(call, (string)m["ec_mission_id"])["cleared"]);
 
-        static bool EcMissionUnlocked(Call call, JObject mission)
-        {
-            var stage = EcMaster(call, "ec_stage").First(s => (string)s["ec_stage_id"] == (string)mission["ec_stage_id"]);
-            if (!(bool)EcDoor(call, (string)stage["ec_id"])["unlock"]) return false;
-            var before = EcMaster(call, "ec_mission").LastOrDefault(m => (string)m["ec_stage_id"] == (string)mission["ec_stage_id"] && (int)m["sequence"] < (int)mission["sequence"]);
-            return before == null || (bool)EcMissionState(call, (string)before["ec_mission_id"])["cleared"];
-        }
+        static bool EcMissionUnlocked(Call call, JObject mission) =>
+            (bool)EcDoor(call, (string)EcMaster(call, "ec_stage").First(s => (string)s["ec_stage_id"] == (string)mission["ec_stage_id"])["ec_id"])["unlock"];
 
         // {} → EcTopResponseDto: each door, unlocked or not, with its stages.
         static JToken ecTop(Call call) => new JObject

@@ -58,13 +58,14 @@ namespace GameServer
             return waves.Select(w => w is JObject o ? (string)o["enemy_group_set_id"] : (string)w).ToList();
         }
 
-        // A deck card in battle: its parameters at its level (master initial_parameter × the level's card_parameter percent).
+        // A deck card in battle: its parameters at its level (master initial_parameter × the level's card_parameter rate per mille,
+        // rounded up as the game's MasterParameterInfo.Calc does).
         static JObject QuestDeckCard(Call call, JObject card)
         {
             var master = MasterRow(call, "card", "card_id", (string)card["card_id"]);
             var levels = MasterRow(call, "card_parameter", "card_parameter_id", (string)master?["card_parameter_id"])?["levels"];
-            int percent = (int?)levels?.LastOrDefault(l => (int)l["level"] <= (int)card["level"])?["value"] ?? 100;
-            int P(string name) => ((int?)master?["initial_parameter"]?[name] ?? 0) * percent / 100;
+            int rate = (int?)levels?.LastOrDefault(l => (int)l["level"] <= (int)card["level"])?["value"] ?? 1000;
+            int P(string name) => (int)Math.Ceiling(((int?)master?["initial_parameter"]?[name] ?? 0) * rate / 1000d);
             var zero = new JObject { ["health"] = 0, ["attack"] = 0, ["defense"] = 0, ["speed"] = 0, ["critical_rate"] = 0, ["agility"] = 0, ["accuracy"] = 0 };
             return new JObject
             {
@@ -76,8 +77,9 @@ namespace GameServer
             };
         }
 
-        // {stage_id, deck_name, supporter_id} → QuestStartResponseDto: the stage's waves of enemies and the deck's cards;
-        // spends the stage's stamina and keeps the battle (quest.json "battle", account quest_token) until questEnd.
+        // {stage_id, deck_name, supporter_id} → QuestStartResponseDto: the stage's waves of enemies, the deck's cards and the
+        // supporter (the leader of friend.json's user of supporter_id); the deck becomes the current one; spends the stage's
+        // stamina and keeps the battle (quest.json "battle", account quest_token) until questEnd.
         // With stage_id null (a start fetched again after its answer was lost) the battle in progress is answered.
         static JToken questStart(Call call)
         {
@@ -101,6 +103,8 @@ namespace GameServer
                 deckCards.Add(new JObject { ["main"] = QuestDeckCard(call, owned), ["sub"] = new JArray(subs) });
             }
             if (deckCards.Count == 0) throw new ApiError(400, "quest.invalid", "deck " + deckName + " has no cards");
+            user["deck"]["current"] = deckName;
+            var supporter = FriendUser(call, (string)call.Body["supporter_id"]);
 
             int stamina = (int?)stage["stamina"] ?? (int?)stage["mode"]?["stamina"] ?? 0;
             var st = (JObject)b["stamina"];
@@ -118,10 +122,10 @@ namespace GameServer
             var start = new JObject
             {
                 ["stage_id"] = stageId, ["token"] = Guid.NewGuid().ToString("N"), ["return_stamina"] = (bool?)stage["is_tower_stage"] == true ? stamina : 0, ["waves"] = waves,
-                ["deck_cards"] = deckCards, ["supporter"] = null,
+                ["deck_cards"] = deckCards, ["supporter"] = supporter == null ? null : new JObject { ["main"] = QuestDeckCard(call, (JObject)supporter["leader"]), ["sub"] = new JArray() },
                 ["stage_model"] = model?.DeepClone() ?? new JObject { ["stage_model_id"] = stage["stage_model_id"] ?? "", ["resource_id"] = "" },
             };
-            quest["battle"] = new JObject { ["start"] = start, ["deck_name"] = deckName };
+            quest["battle"] = new JObject { ["start"] = start, ["deck_name"] = deckName, ["supporter_id"] = supporter?["user_id"] };
             Account(call)["quest_token"] = start["token"];
 
             // The stage joins the user's stages at its first start (cleared at its first win).
@@ -205,6 +209,9 @@ namespace GameServer
             card["time"]["update"] = NowMs();
         }
 
+        // The stage grades, best first (GameEnum.QuestStageGrade's order: None below every grade).
+        static readonly string[] QuestGrades = { "SSS", "SS", "S", "A", "B", "C", "None" };
+
         static JObject QuestNormal(JObject rewards) => rewards?["normal"] as JObject ?? new JObject();
 
         // {stage_id, token, waves (enemy ids of each wave reached), ..., player_remain_hp_list, attack_score} →
@@ -235,14 +242,22 @@ namespace GameServer
             var mine = OwnedList(call, "stages").OfType<JObject>().First(s => (string)s["stage_id"] == (string)start["stage_id"]);
             var beforeData = new JObject
             {
-                ["score"] = mine["score"] ?? 0, ["grade"] = mine["grade"] ?? "None", ["total_damage"] = mine["total_damage"] ?? 0,
+                ["score"] = TowerScores(call, (string)start["stage_id"])?.FirstOrDefault(s => (string)s["stage_id"] == (string)start["stage_id"])?["score"] ?? mine["score"] ?? 0,
+                ["grade"] = mine["grade"] ?? "None", ["total_damage"] = mine["total_damage"] ?? 0,
                 ["max_boss_damage"] = mine["max_boss_damage"] ?? 0, ["hp_remain_percentage"] = mine["remain_hp_percentage"] ?? 0, ["turn"] = mine["turn"] ?? 0,
             };
-            int maxHp = start["deck_cards"].Sum(c => (int)c["main"]["parameter"]["health"]);
+            int maxHp = start["deck_cards"].Append(start["supporter"]).OfType<JObject>().Sum(c => (int)c["main"]["parameter"]["health"]);
             int hpPercent = maxHp > 0 ? Math.Min(100, hps.Sum() * 100 / maxHp) : 0;
             string grade = !win ? "None" : hpPercent >= 80 ? "S" : hpPercent >= 50 ? "A" : hpPercent >= 20 ? "B" : "C";
             int score = (int?)call.Body["attack_score"] ?? 0;
             var scoreEvent = new JObject { ["before_total"] = 0, ["after_total"] = 0, ["reward_list"] = new JArray() };
+            // The supporter the start took (friend.json's user) and how the user stands to it: a win gives the support points of
+            // that status (the settings master's supporter.reward_support_point.<status>, else the game's own defaults).
+            var supporter = FriendUser(call, (string)battle["supporter_id"]);
+            string supporterStatus = supporter == null ? "UNRELATED" : FriendStatus(call, (string)supporter["user_id"]);
+            if (win && supporter != null)
+                user["base"]["support_point"] = (int)user["base"]["support_point"] + SettingInt(call, "supporter.reward_support_point." + supporterStatus,
+                    supporterStatus == "FRIEND" ? 10 : supporterStatus == "FOLLOW" ? 3 : 2);
 
             int exp = win ? (int?)stage?["mode"]?["exp"] ?? 0 : 0;
             QuestGainUserExp(call, exp);
@@ -289,11 +304,12 @@ namespace GameServer
 
                 mine["time"]["complete"] = mine["time"]["complete"] is JValue v && (ulong)v != 0 ? v : NowMs();
                 if (score >= (int)mine["score"]) mine["score"] = score;
-                mine["turn"] = call.Body["battle_turn"] ?? 0;
+                int turn = (int?)call.Body["battle_turn"] ?? 0;
+                if ((int)mine["turn"] == 0 || turn < (int)mine["turn"]) mine["turn"] = turn;
                 mine["total_damage"] = Math.Max((int)mine["total_damage"], (int?)call.Body["total_damage"] ?? 0);
                 mine["max_boss_damage"] = Math.Max((int)mine["max_boss_damage"], (int?)call.Body["max_boss_damage"] ?? 0);
                 mine["remain_hp_percentage"] = Math.Max((int)mine["remain_hp_percentage"], hpPercent);
-                if ((string)mine["grade"] == "None" || string.CompareOrdinal(grade, (string)mine["grade"]) < 0) mine["grade"] = grade;
+                if (Array.IndexOf(QuestGrades, grade) < Array.IndexOf(QuestGrades, (string)mine["grade"])) mine["grade"] = grade;
             }
             // A lost tower floor gives back the stamina its start named (the tower's loser window shows it).
             if (!win) user["base"]["stamina"]["current"] = (int)user["base"]["stamina"]["current"] + (int)start["return_stamina"];
@@ -307,7 +323,9 @@ namespace GameServer
                 ["card"] = cardRows, ["character"] = characterRows, ["status"] = status,
                 ["enemy_rewards"] = enemyRewards, ["luna_rewards"] = lunaRewards, ["first_time_rewards"] = firstTime, ["intimacy_rewards"] = new JObject(),
                 ["score_event_result"] = scoreEvent,
-                ["grade_reward_list"] = new JArray(), ["supporter"] = null, ["supporter_status"] = "UNRELATED",
+                ["grade_reward_list"] = new JArray(), ["supporter_status"] = supporterStatus,
+                ["supporter"] = supporter == null ? null : new JObject { ["name"] = supporter["name"], ["user_id"] = supporter["user_id"], ["rank"] = supporter["rank"],
+                    ["grade_id"] = supporter["grade_id"], ["average_level"] = supporter["average_level"], ["access"] = supporter["last_login"], ["card"] = start["supporter"].DeepClone() },
                 ["score"] = win ? score : 0, ["bonus_score"] = 0, ["stage_grade"] = grade, ["before_stage_grade"] = beforeData["grade"],
                 ["before_data"] = beforeData,
             };

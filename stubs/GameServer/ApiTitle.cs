@@ -1,6 +1,7 @@
 // Part of the server stand-in: the API methods of the title's start (after /login): the user's data that the title
 // loads with the master tables (data/user.json, one user), the API cache key, the ban check.
 using System;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
@@ -88,11 +89,15 @@ namespace GameServer
 
         static JToken vrkaraokeGet(Call call) => new JObject { ["vr_karaoke"] = UserPart(call, "vr_karaoke") ?? new JArray() };
 
-        // The key of a battle the server still holds for the user (set when one starts, dropped when it ends): none here
-        // unless user.json's "api_cache" names one ({"key_type": "QUEST"|"ARENA", "api_cache_key": ...}).
+        // The key of a battle the server still holds for the user: the x-cache-key of the answered start (Server.cs "answered")
+        // of the quest's or the arena's battle in progress, else user.json's "api_cache" ({"key_type": "QUEST"|"ARENA", "api_cache_key": ...}).
         static JToken apicachekeyGet(Call call)
         {
-            var cache = User(call)["api_cache"] as JObject;
+            string quest = (string)Quest(call)["battle"]?["start"]?["token"], arena = (string)call.State.Data["arena"]?["battle"]?["token"];
+            var held = (call.State.Data["answered"] as JObject)?.Properties().LastOrDefault(p =>
+                quest != null && (string)p.Value["questStart"]?["token"] == quest || arena != null && (string)p.Value["arenaStart"]?["token"] == arena);
+            var cache = held == null ? User(call)["api_cache"] as JObject
+                : new JObject { ["key_type"] = held.Value["questStart"] != null ? "QUEST" : "ARENA", ["api_cache_key"] = held.Name };
             return new JObject
             {
                 ["key_type"] = cache?["key_type"] ?? "NONE",

@@ -39,15 +39,21 @@ namespace GameServer
             return ordered;
         }
 
+        // The best scores of the tower whose area holds the stage (null: not a tower floor).
+        static JArray TowerScores(Call call, string stageId)
+        {
+            string areaId = (string)MasterRow(call, "stage", "stage_id", stageId)?["area_id"];
+            var master = MasterTable(call, "tower").FirstOrDefault(t => areaId != null && (string)t["area_id"] == areaId);
+            return master == null ? null : (JArray)Tower(call, (string)master["tower_id"])["scores"];
+        }
+
         // A tower floor's end (questEnd): a won battle on a floor of a tower's area scores the floor's points (tower.json
         // "stage_points") and the battle's own score, which stands as the floor's best when it is.
         static void TowerStageEnd(Call call, string stageId, int score, string grade)
         {
             score += (int?)call.State.Data["tower"]?["stage_points"]?[stageId] ?? 0;
-            string areaId = (string)MasterRow(call, "stage", "stage_id", stageId)?["area_id"];
-            var master = MasterTable(call, "tower").FirstOrDefault(t => areaId != null && (string)t["area_id"] == areaId);
-            if (master == null) return;
-            KeepBestScore((JArray)Tower(call, (string)master["tower_id"])["scores"], stageId, score, grade);
+            var scores = TowerScores(call, stageId);
+            if (scores != null) KeepBestScore(scores, stageId, score, grade);
         }
 
         // A stage's score and grade stand in the scores ({stage_id, score, grade}) when they are its first or its best.
