@@ -99,7 +99,7 @@ namespace Game
                         }
                     }
 
-                    return null;
+                    return key;
                 });
                 
             yield return connection;
