@@ -13,8 +13,9 @@ using Xunit;
 public class QuestServerTests
 {
     // A stage's battle through the game's own connections: the start spends the stage's stamina, builds the battle from
-    // its enemy waves and the deck and leaves a resumable battle; the won end clears it, marks the stage cleared and
-    // gives its first clear's quartz and the enemies' drops.
+    // its enemy waves, the deck and the supporter and leaves a resumable battle; the won end clears it, marks the stage
+    // cleared and gives its first clear's quartz, the enemies' drops and the supporter's points. A second battle's revive,
+    // resent with its x-cache-key after the server's restart, is charged once; its weaker win keeps the stage's S.
     [Fact]
     public void QuestStartSpendsStaminaAndAWonEndClearsTheStageWithItsRewards()
     {
@@ -24,19 +25,19 @@ public class QuestServerTests
             var user = DalnomexDataManager.GetUser();
             int quartz = user.quartzInfo.earned, items = user.GetUserItem("item_exp_01").quantity;
 
-            // The confirm screen's start (QuestSelectDisplay._SelectConfirm) with no supporter.
-            var start = new Network.QuestStartConnection("stage_1_2", "DECK1", null, Network.QuestStartHelper.StartResponseCallbacks.OnQuestStart);
+            // The confirm screen's start (QuestSelectDisplay._SelectConfirm) with a supporter (friend.json's Kaede).
+            var start = new Network.QuestStartConnection("stage_1_2", "DECK1", "100000002", Network.QuestStartHelper.StartResponseCallbacks.OnQuestStart);
             Assert.True(Player.RunUntil(() => !start.keepWaiting, 300) && start.IsSuccess);
             Assert.Equal(55, DalnomexDataManager.GetUser().lifeCount);
             Assert.True(DalnomexDataManager.HasBattleResumeData());
             var battle = DalnomexDataManager.GetQuestStartinfo(false);
             Assert.Equal(2, battle.enemyWaves.Count);
-            Assert.Equal(3, battle.characters.Count);
+            Assert.Equal(4, battle.characters.Count);
             lock (server.State) Assert.Equal(battle.token, (string)server.State.Data["account"]["quest_token"]);
 
             // The battle's end as BattleApiRequester sends it after a win: every wave reached, the party standing.
             var waves = battle.enemyWaves.Select(w => new QuestEndWavesDto { enemies = w.enemies.Select(e => e.enemyId).ToList() }).ToList();
-            var hps = battle.characters.Select(c => c.mainParameter.health / 2).ToList();
+            var hps = battle.characters.Select(c => c.mainParameter.health).ToList();
             var end = new Network.QuestEndConnection("stage_1_2", battle.token, waves, 300, 200, 6, 0, 0, 6, hps, 1200,
                 (QuestEndResponseDto dto, MissionCheckResponseDto mission) => dto != null && dto.status != null, key => key);
             Assert.True(Player.RunUntil(() => !end.keepWaiting, 300) && end.IsSuccess);
@@ -46,6 +47,30 @@ public class QuestServerTests
             Assert.Equal(GameEnum.UserStageStatusType.CLEAR, user.GetUserStage("stage_1_2").status);
             Assert.Equal(quartz + 50, user.quartzInfo.earned);
             Assert.Equal(items + 4, user.GetUserItem("item_exp_01").quantity);
+            lock (server.State) Assert.Equal(52, (int)server.State.Data["user"]["base"]["support_point"]);
+
+            start = new Network.QuestStartConnection("stage_1_2", "DECK1", null, Network.QuestStartHelper.StartResponseCallbacks.OnQuestStart);
+            Assert.True(Player.RunUntil(() => !start.keepWaiting, 300) && start.IsSuccess);
+            battle = DalnomexDataManager.GetQuestStartinfo(false);
+            quartz = DalnomexDataManager.GetUser().quartzInfo.earned;
+            for (int i = 0; i < 2; i++)
+            {
+                var revive = new Network.ShopReviveConnection(50, battle.token, dto => dto != null, key => new TalsaRa.Proteus.XCacheKey().UpdateKey("revive-1"));
+                Assert.True(Player.RunUntil(() => !revive.keepWaiting, 300) && revive.IsSuccess);
+                Assert.Equal(quartz - 50, DalnomexDataManager.GetUser().quartzInfo.earned);
+                server.Stop();
+                server = new GameServer.Server(server.Port, EngineHost.RunFolder).Start();
+            }
+            end = new Network.QuestEndConnection("stage_1_2", battle.token, waves, 300, 200, 8, 0, 0, 8, battle.characters.Select(c => c.mainParameter.health / 2).ToList(), 1200,
+                (QuestEndResponseDto dto, MissionCheckResponseDto mission) => dto != null && dto.status != null, key => key);
+            Assert.True(Player.RunUntil(() => !end.keepWaiting, 300) && end.IsSuccess);
+            Assert.Equal(GameEnum.QuestStageGrade.A, end.questEnd.stage_grade);
+            lock (server.State)
+            {
+                var stage = server.State.Data["user"]["stages"].First(s => (string)s["stage_id"] == "stage_1_2");
+                Assert.Equal("S", (string)stage["grade"]);
+                Assert.Equal(6, (int)stage["turn"]);
+            }
         }
         finally
         {
