@@ -90,6 +90,7 @@ public class QuestJobTests
             Tap("confirm/executeButton");
             StartBattleOnAuto();
             lock (server.State) Assert.Equal("DECK2", (string)server.State.Data["quest"]["battle"]["deck_name"]);
+            lock (server.State) Assert.Equal("DECK2", (string)server.State.Data["user"]["deck"]["current"]);
 
             Assert.True(Player.RunUntil(() => Find("BattleUIContinuePopups(Clone)") != null && Label("_after") == "1450", 3000));
             Assert.Equal("1500", Label("_before"));
