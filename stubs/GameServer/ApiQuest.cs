@@ -465,10 +465,12 @@ namespace GameServer
         static JToken mypageStoryList(Call call) =>
             new JObject { ["list"] = Quest(call)["mypage_stories"]?[(string)call.Body["character_id"] ?? ""]?.DeepClone() ?? new JArray() };
 
-        // The battle start's cached answer is dropped (apicachekeyGet then answers none).
+        // The battle start's cached answer is dropped (user.json's api_cache and the kept answers of the starts, Server.cs
+        // "answered": apicachekeyGet then answers none).
         static JToken apicachekeyRemove(Call call)
         {
             User(call).Remove("api_cache");
+            (call.State.Data["answered"] as JObject)?.Properties().Where(p => p.Value["questStart"] != null || p.Value["arenaStart"] != null).ToList().ForEach(p => p.Remove());
             return new JObject { ["success"] = true };
         }
     }
