@@ -22,6 +22,9 @@ namespace GameServer
             JToken page = name.StartsWith("notice_detail/")
                 ? pages["notices"]?.FirstOrDefault(n => (string)n["notice_id"] == name.Substring("notice_detail/".Length))
                 : pages["pages"]?[name];
+            // help_list/<section id> and help_detail/<page id> (HelpWindow.ConvertURL): that section of "help_list", that page of "help_detail".
+            string[] help = name.Split('/');
+            if (help.Length == 2 && (help[0] == "help_list" || help[0] == "help_detail")) page = pages[help[0]]?[help[1]];
             if (page == null) return null;
             if (!read.Any(r => (string)r == name)) read.Add(name);
             var param = (JObject)(page["params"]?.DeepClone() ?? new JObject());
@@ -31,6 +34,10 @@ namespace GameServer
             string list = name == "notice"
                 ? string.Concat((pages["notices"] ?? new JArray()).Select(n => "<li><a href=\"uniwebview://move?page=notice_detail&pid=" + n["notice_id"] + "\">" + WebUtility.HtmlEncode((string)n["title"]) + "</a></li>"))
                 : "";
+            // The help's top lists its sections, a section its pages, as the notices list theirs.
+            string links = name == "help" ? "help_list" : help[0] == "help_list" ? "help_detail" : null;
+            if (links != null) list = string.Concat(((JObject)pages[links] ?? new JObject()).Properties().Where(p => name == "help" || (string)p.Value["list"] == help[1])
+                .Select(p => "<li><a href=\"uniwebview://move?page=" + links + "&pid=" + p.Name + "\">" + WebUtility.HtmlEncode((string)p.Value["title"]) + "</a></li>"));
             return "<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>" + WebUtility.HtmlEncode((string)page["title"]) + "</title>\n"
                 + "<script>var dalnomex = { common: { getPageParams: function () { return JSON.stringify(" + param.ToString(Newtonsoft.Json.Formatting.None) + "); } } };</script>\n"
                 + "</head><body><h1>" + WebUtility.HtmlEncode((string)page["title"]) + "</h1><p>" + WebUtility.HtmlEncode((string)page["text"]) + "</p>"
