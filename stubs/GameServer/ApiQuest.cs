@@ -90,7 +90,7 @@ namespace GameServer
         }
 
         // {stage_id, deck_name, supporter_id} → QuestStartResponseDto: the stage's waves of enemies, the deck's cards and the
-        // supporter (the leader of friend.json's user of supporter_id); the deck becomes the current one; spends the stage's
+        // supporter (the leader of friend.json's user of supporter_id, but on a tutorial stage); the deck becomes the current one; spends the stage's
         // stamina and keeps the battle (quest.json "battle", account quest_token) until questEnd.
         // With stage_id null (a start fetched again after its answer was lost) the battle in progress is answered.
         static JToken questStart(Call call)
@@ -116,7 +116,9 @@ namespace GameServer
             }
             if (deckCards.Count == 0) throw new ApiError(400, "quest.invalid", "deck " + deckName + " has no cards");
             user["deck"]["current"] = deckName;
-            var supporter = FriendUser(call, (string)call.Body["supporter_id"]);
+            // The tutorial's battle (BattleTutorial: a checkpoint at each turn's start) is led for the partner and the enemies
+            // alone, so a supporter picked there does not fight.
+            var supporter = (string)MasterRow(call, "area", "area_id", (string)stage["area_id"])?["type"] == "TUTORIAL" ? null : FriendUser(call, (string)call.Body["supporter_id"]);
 
             int stamina = (int?)stage["stamina"] ?? (int?)stage["mode"]?["stamina"] ?? 0;
             var st = (JObject)b["stamina"];

@@ -23,7 +23,7 @@ public class CharacterJobTests
             Tap(Find("characterButton"));
             Assert.True(Player.RunUntil(() => Label("_charaName") == "Miyu" && Label("_intimacyLevel") == "Lv 2", 300));
             // The first visit's tips ("Characters"), closed.
-            Assert.True(Player.RunUntil(() => Find("_popupTutorialController/modulePrefab(Clone)/titleLabel") != null, 60));
+            Assert.True(Player.RunUntil(() => Find("_popupTutorialController/closeButton") != null, 60));
             Assert.Equal("Characters", Label("_popupTutorialController/modulePrefab(Clone)/titleLabel"));
             Tap(Find("_popupTutorialController/closeButton"));
             Tap(Find("_moveRightButton"));
