@@ -32,7 +32,7 @@ namespace GameServer
             var rewards = new JObject();
             if (t == null && id == "main")
             {
-                rewards["normal"] = new JObject { ["quartz"] = new JArray(new JObject { ["quantity"] = (int?)MasterRow(call, "settings", "key", "tutorial.reward_quartz")?["int_value"] ?? 0, ["description"] = "" }) };
+                rewards["normal"] = new JObject { ["quartz"] = new JArray(new JObject { ["quantity"] = SettingInt(call, "tutorial.reward_quartz", 0), ["description"] = "" }) };
                 QuestGive(call, (JObject)rewards["normal"]);
             }
             if (t == null) UserTutorials(call).Add(t = new JObject { ["tutorial_id"] = id, ["step"] = 0, ["is_cleared"] = false });
