@@ -138,8 +138,9 @@ public class HomeJobTests
         }
     }
 
-    // Missions: one cleared mission's reward (10 quartz), then all the others, of every tab (1000 luna, a stamina drink,
-    // three exp notes); with none cleared, "receive all" is greyed and refuses the touch; the server marks them received.
+    // Missions: one cleared mission's reward (10 quartz), an event's in the event's own list (an exp note), then all the
+    // others, of every tab (1000 luna, a stamina drink, two exp notes); with none cleared, "receive all" is greyed and
+    // refuses the touch; the server marks them received.
     [Fact]
     public void MissionsGiveOneRewardThenAll()
     {
@@ -158,12 +159,38 @@ public class HomeJobTests
                 .Single(c => c.GetComponentsInChildren<UILabel>().Any(l => l.text == "Log in")), "cellNormal/button"));
             Assert.True(Player.RunUntil(() => DalnomexDataManager.GetUser().quartzInfo.all == 1510 && !missions.busy, 300));
 
+            // The events tab's cell opens the event's missions; the cleared one's reward is received there (a second
+            // touch while it goes receives nothing); back returns to the tabs, the event at "1/2".
+            Tap(Under(missions, "categoryTabs[3]/button"));
+            Home.Mission.MissionEventListRealCell spring = null;
+            Assert.True(Player.RunUntil(() => !missions.busy && (spring = UnityEngine.Object.FindObjectOfType<Home.Mission.MissionEventListRealCell>()) != null, 150));
+            Tap(spring.gameObject);
+            WaitReady(home, HomeSceneManager.DisplayState.MISSION_EVENT);
+            GameObject receive = null;
+            Assert.True(Player.RunUntil(() => (receive = UnityEngine.Object.FindObjectsOfType<Home.Mission.MissionRealCell>()
+                .SingleOrDefault(c => c.GetComponentsInChildren<UILabel>().Any(l => l.text == "Clear an event stage"))?.transform.Find("cellNormal/button").gameObject) != null
+                && UICamera.CanReceiveTouch(receive), 150));
+            Tap(receive);
+            Tap(receive);
+            Assert.True(Player.RunUntil(() => !receive.activeInHierarchy, 150));
+            lock (server.State)
+            {
+                Assert.Equal("received", (string)server.State.Data["home"]["missions"].Single(m => (string)m["mission_id"] == "mission_event_quest_1")["status"]);
+                Assert.Equal(11, (int)server.State.Data["user"]["items"].Single(i => (string)i["item_id"] == "item_exp_01")["quantity"]);
+            }
+            Tap(Under(home.ui.backButton, "backButton"));
+            WaitReady(home, HomeSceneManager.DisplayState.MISSION);
+            Assert.True(Player.RunUntil(() => !missions.busy && UnityEngine.Object.FindObjectOfType<Home.Mission.MissionEventListRealCell>()?
+                .transform.Find("_progressLabel").GetComponent<UILabel>().text == "1/2", 150));
+            Tap(Under(missions, "categoryTabs[0]/button"));
+            Assert.True(Player.RunUntil(() => !missions.busy, 150));
+
             var all = Under(missions, "_allProvideButton");
             Tap(all);
             DalnomexWindowButton ok = null;
             Assert.True(Player.RunUntil(() => (ok = missions.GetComponentsInChildren<DalnomexWindowButton>().ElementAtOrDefault(1)) != null, 60));
             Tap(ok.gameObject);
-            CloseReceived("Luna x1000\nItems x4");
+            CloseReceived("Luna x1000\nItems x3");
             Assert.Equal(13000, DalnomexDataManager.GetUser().luna);
             Assert.True(Player.RunUntil(() => !UICamera.CanReceiveTouch(all), 150));
             Assert.False(UICamera.Tap(all));
