@@ -31,6 +31,8 @@ public class CharacterJobTests
             Tap(Cell<Home.Character.CharacterListCell>(c => c.CharacterId == "sio"));
             Assert.True(Player.RunUntil(() => home.currentState == HomeSceneManager.DisplayState.CHARACTER && Label("_charaNameJa") == "Shiori", 300));
             Assert.Equal("8/12", Label("_birthday"));
+            // Her CHARACTER_TOP voice (data/master-home.json) is found, fetched and played.
+            Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectsOfType<AudioSource>().Any(s => s.clip?.name == "vo_cmn_sio_chrtop-01"), 60));
             Tap(Find("_intimacyListBtn"));
             Assert.True(Player.RunUntil(() => Labels("_level").SequenceEqual(new[] { "Lv 2", "Lv 3" }), 120));
             Tap(WindowButton("Close", Find("_intimacyLv")));
