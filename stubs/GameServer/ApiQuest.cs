@@ -91,7 +91,7 @@ namespace GameServer
 
         // {stage_id, deck_name, supporter_id} → QuestStartResponseDto: the stage's waves of enemies, the deck's cards and the
         // supporter (the leader of friend.json's user of supporter_id, but on a tutorial stage); the deck becomes the current one; spends the stage's
-        // stamina and keeps the battle (quest.json "battle", account quest_token) until questEnd.
+        // stamina and its keys (too few: item.not_have) and keeps the battle (quest.json "battle", account quest_token) until questEnd.
         // With stage_id null (a start fetched again after its answer was lost) the battle in progress is answered.
         static JToken questStart(Call call)
         {
@@ -123,6 +123,12 @@ namespace GameServer
             int stamina = (int?)stage["stamina"] ?? (int?)stage["mode"]?["stamina"] ?? 0;
             var st = (JObject)b["stamina"];
             if ((int)st["current"] < stamina) throw new ApiError(400, "quest.stamina.invalid", "not enough stamina");
+            // A key stage (mode.key_item_quantity) takes that many of its area's key_item_id from the user's key_items.
+            int keys = (int?)stage["mode"]?["key_item_quantity"] ?? 0;
+            string keyId = (string)MasterRow(call, "area", "area_id", (string)stage["area_id"])?["key_item_id"];
+            var key = OwnedList(call, "key_items").OfType<JObject>().FirstOrDefault(k => (string)k["key_item_id"] == keyId);
+            if (keys > 0 && ((int?)key?["quantity"] ?? 0) < keys) throw new ApiError(400, "item.not_have", "not enough " + keyId);
+            if (keys > 0) key["quantity"] = (int)key["quantity"] - keys;
             st["current"] = (int)st["current"] - stamina;
             st["last_decreased"] = NowMs();
 

@@ -171,10 +171,11 @@ public class GachaJobTests
             Step(() => Find("ExchangeSuccessContent(Clone)")?.GetComponentInParent<DalnomexCommonWindowBase>()?.GetComponentInChildren<DalnomexWindowButton>()?.gameObject,
                 () => Find("ExchangeSuccessContent(Clone)") == null, 300, "close");
             Step("menuButton", "itemButton");
-            Step("itemButton", "itemListRealCellPrefab(Clone)#4/_nameLbl");
-            Assert.Equal("Stamina drink", Label("itemListRealCellPrefab(Clone)#1/_nameLbl"));
-            Assert.Equal("4", Label("itemListRealCellPrefab(Clone)#1/_totalCountLbl"));
-            Assert.Equal("Reset scroll", Label("itemListRealCellPrefab(Clone)#4/_nameLbl"));
+            Step("itemButton", "itemListRealCellPrefab(Clone)#5/_nameLbl");
+            Assert.Equal("Gate key", Label("itemListRealCellPrefab(Clone)#1/_nameLbl"));
+            Assert.Equal("Stamina drink", Label("itemListRealCellPrefab(Clone)#2/_nameLbl"));
+            Assert.Equal("4", Label("itemListRealCellPrefab(Clone)#2/_totalCountLbl"));
+            Assert.Equal("Reset scroll", Label("itemListRealCellPrefab(Clone)#5/_nameLbl"));
 
             // The shop: ten card slots for 50 quartz.
             Step("menuButton", "shopButton");

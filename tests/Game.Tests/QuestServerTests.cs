@@ -15,7 +15,8 @@ public class QuestServerTests
     // A stage's battle through the game's own connections: the start spends the stage's stamina, builds the battle from
     // its enemy waves, the deck and the supporter and leaves a resumable battle; the won end clears it, marks the stage
     // cleared and gives its first clear's quartz, the enemies' drops and the supporter's points. A second battle's revive,
-    // resent with its x-cache-key after the server's restart, is charged once; its weaker win keeps the stage's S.
+    // resent with its x-cache-key after the server's restart, is charged once; its weaker win keeps the stage's S. A key
+    // stage's start spends its key, and with none left it is refused.
     [Fact]
     public void QuestStartSpendsStaminaAndAWonEndClearsTheStageWithItsRewards()
     {
@@ -71,6 +72,21 @@ public class QuestServerTests
                 Assert.Equal("S", (string)stage["grade"]);
                 Assert.Equal(6, (int)stage["turn"]);
             }
+
+            // The key stage (Treasure room: one of the user's two Gate keys) takes a key at each start; with none left the
+            // start is refused (item.not_have) and spends nothing.
+            for (int keys = 1; keys >= 0; keys--)
+            {
+                start = new Network.QuestStartConnection("stage_daily_key_01_1", "DECK1", null, Network.QuestStartHelper.StartResponseCallbacks.OnQuestStart);
+                Assert.True(Player.RunUntil(() => !start.keepWaiting, 300) && start.IsSuccess);
+                lock (server.State) Assert.Equal(keys, (int)server.State.Data["user"]["key_items"][0]["quantity"]);
+            }
+            int stamina;
+            lock (server.State) stamina = (int)server.State.Data["user"]["base"]["stamina"]["current"];
+            start = new Network.QuestStartConnection("stage_daily_key_01_1", "DECK1", null, Network.QuestStartHelper.StartResponseCallbacks.OnQuestStart);
+            Assert.True(Player.RunUntil(() => start.connectionError != null, 300));
+            Assert.Equal("item.not_have", start.connectionError.Code);
+            lock (server.State) Assert.Equal(stamina, (int)server.State.Data["user"]["base"]["stamina"]["current"]);
         }
         finally
         {
