@@ -110,7 +110,8 @@ public class StoryJobTests
     }
 
     // VR my page: the VR icon, my page's VR (a cancelled popup first leaves my page as it was), the gyro mode, where the
-    // device's turn turns the VR camera; the back button leaves for my page.
+    // device's turn turns the VR camera, before and after the gaze scenes and a character change; the back button leaves
+    // for my page.
     [Fact]
     public void VRMyPageTurnsWithTheGyroAndLeaves()
     {
@@ -136,6 +137,38 @@ public class StoryJobTests
             EngineInput.SetGyroAttitude(Quaternion.Euler(0, 30, 0));
             Player.RunUntil(() => false, 1);
             Assert.Equal(330f, eye.eulerAngles.y, 1);
+
+            // A look at Miyu's neck (above and behind) for the game's 2 s plays one of her scenes; a touch ends it. The
+            // scene's clear keeps the gyro mode: the same camera turns again, and a second look plays her other scene.
+            var engine = Object.FindObjectOfType<ScriptEngine.MypageVR.MypageVREngine>();
+            var scenes = new[] { "You keep looking at me.", "Is there something on my face?" };
+            var said = new System.Collections.Generic.List<string>();
+            for (int n = 0; n < 2; n++)
+            {
+                EngineInput.SetGyroAttitude(Quaternion.Euler(70.6f, 180, 0));
+                var text = engine.MypageVRUI.MessageWindow.transform.Find("_messageText").GetComponent<UnityEngine.UI.Text>();
+                Assert.True(Player.RunUntil(() => engine.IsPlaying && scenes.Contains(text.text), 200));
+                said.Add(text.text);
+                Player.RunUntil(() => false, 30);
+                Player.TapUI(GameObject.Find("touchScreen"));
+                EngineInput.SetGyroAttitude(Quaternion.Euler(0, 30 + n * 10, 0));
+                Assert.True(Player.RunUntil(() => !engine.IsPlaying, 100));
+                Player.RunUntil(() => false, 1);
+                Assert.True(eye.gameObject.activeInHierarchy);
+                Assert.Equal(330f - n * 10, eye.eulerAngles.y, 1);
+            }
+            Assert.Equal(scenes.OrderBy(t => t), said.OrderBy(t => t));
+
+            // The character change keeps the mode too.
+            var models = TalsaRa.MonoBehaviourSingleton<Home.Mypage.MypageModelManager>.Instance;
+            string centre = models.GetCenterCharacterId();
+            Tap("gyroModeCharacterChangeButtonContainer/UIButton", 0);
+            Assert.True(Player.RunUntil(() => models.GetCenterCharacterId() != centre, 200));
+            Player.RunUntil(() => false, 60);
+            Assert.Equal(GameCameraController.VRMode.SIMPLE, GameCameraController.Instance.GetVRMode());
+            EngineInput.SetGyroAttitude(Quaternion.Euler(20, 0, 0));
+            Player.RunUntil(() => false, 1);
+            Assert.Equal(340f, eye.eulerAngles.x, 1);
 
             Tap("gyroModeBackButtonContainer/UIButton", 0);
             Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.MY_PAGE, 150));

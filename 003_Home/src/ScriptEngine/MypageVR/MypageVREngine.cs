@@ -19,5 +19,13 @@ namespace ScriptEngine.MypageVR
             // Registers the system sound effects when the engine loads.
             SystemSE.Register();
         }
+
+		protected override void OnClear()
+		{
+			// The camera (the play mode picked, the VR rig, its place) is the VR my page's, set before its scenes, and stays
+			// through a scene's clear as through its load: the camera manager is left out of the managers cleared.
+			managers.Remove(typeof(CameraManager));
+			base.OnClear();
+		}
 	}
 }
