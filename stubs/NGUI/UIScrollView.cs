@@ -71,6 +71,9 @@ public class UIScrollView : MonoBehaviour
     {
         mTrans = transform;
         mPanel = GetComponent<UIPanel>();
+        // As NGUI's does: a scroll view's panel at least constrains, so its clip region (the window) keeps its place while
+        // MoveRelative and the springs move the content and the clip offset against it.
+        if (mPanel.clipping == UIDrawCall.Clipping.None) mPanel.clipping = UIDrawCall.Clipping.ConstrainButDontClip;
     }
 
     /// <summary>Moves the content and the clip offset against it, so the window stays where it is.</summary>

@@ -11,8 +11,9 @@ using Xunit;
 [Collection("engine")]
 public class CharacterJobTests
 {
-    // Characters: the list's balloon follows the centred character; a character's detail and her intimacy rewards; a dress
-    // dropped onto her is saved by the server; a second character's change left unsaved raises the leave alert.
+    // Characters: the list's balloon follows the centred character (the arrows step one each); a character's detail and
+    // her intimacy rewards; a dress dropped onto her is saved by the server; a second character's change left unsaved
+    // raises the leave alert.
     [Fact]
     public void ACharacterDetailAndADressChangedOnTheDressingScreen()
     {
@@ -26,8 +27,13 @@ public class CharacterJobTests
             Assert.True(Player.RunUntil(() => Find("_popupTutorialController/closeButton") != null, 60));
             Assert.Equal("Characters", Label("_popupTutorialController/modulePrefab(Clone)/titleLabel"));
             Tap(Find("_popupTutorialController/closeButton"));
-            Tap(Find("_moveRightButton"));
-            Assert.True(Player.RunUntil(() => Label("_charaName") == "Shiori", 120));
+            // Each arrow steps one character its way, round the master's four (Nao, whom the user lacks, shows "???").
+            foreach (var (arrow, name) in new[] { ("_moveLeftButton", "???"), ("_moveLeftButton", "Sakura"), ("_moveRightButton", "???"),
+                ("_moveRightButton", "Miyu"), ("_moveRightButton", "Shiori") })
+            {
+                Tap(Find(arrow));
+                Assert.True(Player.RunUntil(() => Label("_charaName") == name, 120), arrow + ": " + Label("_charaName") + ", not " + name);
+            }
             Tap(Cell<Home.Character.CharacterListCell>(c => c.CharacterId == "sio"));
             Assert.True(Player.RunUntil(() => home.currentState == HomeSceneManager.DisplayState.CHARACTER && Label("_charaNameJa") == "Shiori", 300));
             Assert.Equal("8/12", Label("_birthday"));
