@@ -108,7 +108,7 @@ public class GachaJobTests
         }
     }
 
-    // Abilities (a health slot with no health ability lists none; an attack ability set on Miyu, then all taken off;
+    // Abilities (Shiori, then Miyu, picked in the character select; a health slot with no health ability lists none; an attack ability set on Miyu, then all taken off;
     // enhance, sell, reset), then the medal exchange (one offer, and one the medals don't reach), the item catalogue and
     // the shop (stamina refused while full; card slots).
     [Fact]
@@ -120,6 +120,11 @@ public class GachaJobTests
             StartTests.CloseNotices(home);
             Step("cardButton", "CardTopDisplay/ability");
             Step("CardTopDisplay/ability", "_emptyIcons[0]");
+            // The tips' close opens the character select (each cell with the character's six ability icons).
+            Step("_popupTutorialController/closeButton", "CharacterSelectCell(Clone)#2");
+            Step(() => Find("CharacterSelectCell(Clone)#2"), () => Label("_jaNameLabel") == "Shiori", 300, "Shiori");
+            Step("_changeButton", "CharacterSelectCell(Clone)#1");
+            Step(() => Find("CharacterSelectCell(Clone)#1"), () => Label("_jaNameLabel") == "Miyu", 300, "Miyu");
             Step("_emptyIcons[0]", "_abilitySetUpView/_stockLabel");
             Assert.Equal("0/100", Label("_abilitySetUpView/_stockLabel"));
             Step("_backButton/backButton", "_emptyIcons[2]");
