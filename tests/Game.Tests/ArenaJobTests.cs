@@ -186,7 +186,9 @@ public class ArenaJobTests
 
     // Quest top → the end content's icon → its doors: Shiori's door wants three gacha tickets of the one held (its unlock
     // can't be confirmed), Miyu's is unlocked for five exp notes → its map → its first stage → the mission's move to the
-    // quest select of Miyu's stages (the battle goes on as a quest's).
+    // quest select of Miyu's stages (the battle goes on as a quest's; the stage shows its first clear's reward). With three
+    // tickets (as other jobs give them), the footer's quest top, the icon again (Miyu's door's forced story, its reward):
+    // Shiori's door opens and her map shows her six trials.
     [Fact]
     public void EndContentDoorUnlocksForItsItemsAndItsMapLeadsToItsStages()
     {
@@ -227,13 +229,38 @@ public class ArenaJobTests
             Assert.True(Player.RunUntil(() => Find("DalnomexCommonWindowBase(Clone)/DalnomexWindowButton(Clone)#2") != null, 150));
             Tap("DalnomexCommonWindowBase(Clone)/DalnomexWindowButton(Clone)#2");
             Assert.True(Player.RunUntil(() => CellWith<Home.Quest.QuestSelectStageRealCell>("Miyu's trial 1") != null, 300));
+            Assert.Contains(CellWith<Home.Quest.QuestSelectStageRealCell>("Miyu's trial 1").GetComponentsInChildren<UILabel>(),
+                l => l.name == "_nomalLabel" && l.text == "x20");
             lock (server.State)
             {
                 Assert.False((bool)server.State.Data["ec"]["ecs"][1]["unlock"]);
                 var items = server.State.Data["user"]["items"];
                 Assert.Equal(5, (int)items.First(i => (string)i["item_id"] == "item_exp_01")["quantity"]);
                 Assert.Equal(1, (int)items.First(i => (string)i["item_id"] == "item_gacha_ticket_01")["quantity"]);
+                items.First(i => (string)i["item_id"] == "item_gacha_ticket_01")["quantity"] = 3;
             }
+            Assert.True(Player.RunUntil(() => Find("_popupTutorialController/closeButton") != null, 300));
+            Tap("_popupTutorialController/closeButton");
+            Player.RunUntil(() => false, 30);
+            Tap("_footerController/questButton");
+            Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.QUEST_TOP, 300));
+            Player.RunUntil(() => false, 30);
+            Tap("iconPrefab(Clone)#4/button");
+            Assert.True(Until(() => Find("DalnomexWindowButton(Clone)") != null, 900, () => { if (Find("touchScreen") is GameObject t) Player.TapUI(t); }));
+            Tap("DalnomexWindowButton(Clone)");
+            Assert.True(Player.RunUntil(() => Label("_characterPopup/characterName") == "Miyu", 300));
+            Player.RunUntil(() => false, 30);
+            Tap("_rightArrow");
+            Assert.True(Player.RunUntil(() => Label("_characterPopup/characterName") == "Shiori" && Label("openContainer/afterLabel") == "0", 300));
+            Player.RunUntil(() => false, 30);
+            Tap("unlockButton");
+            Assert.True(Player.RunUntil(() => Find("EndContentTopUnlockConfirmContent(Clone)") != null, 150));
+            Tap("DalnomexCommonWindowBase(Clone)/DalnomexWindowButton(Clone)#1");
+            Assert.True(Player.RunUntil(() => { lock (server.State) return (bool)server.State.Data["ec"]["ecs"][1]["unlock"]; }, 300));
+            Player.RunUntil(() => false, 90);
+            Tap("_ui/_container/_doorPrefab(Clone)#3/_button");
+            Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.END_CONTENT_MAP && Label("_iconPrefab(Clone)#6/_title") == "Shiori's trial 6", 300));
+            Assert.Equal("Shiori's trial 1", Label("_iconPrefab(Clone)#1/_title"));
         }
         finally
         {
