@@ -110,9 +110,10 @@ public class TutorialJobTests
         Player.RunUntil(() => false, 15);
     }
 
-    // The battle's skill button n, then its targets shown.
+    // The battle's skill button n (after 60 frames: the guide's line closes first), then its targets shown.
     static void Skill(int n)
     {
+        Player.RunUntil(() => false, 60);
         TapWhen("_skillGroup/_buttonHolder/_anchors[" + n + "]/buttonPrefab(Clone)/_thumbnailAnchor/ThumbnailBase(Clone)", 600);
         Assert.True(Player.RunUntil(() => Find("_mainPanel/_targetGroup") != null, 150));
         Player.RunUntil(() => false, 60);
