@@ -217,11 +217,13 @@ namespace GameServer
             return list;
         }
 
-        // A box may be left for the next one once its special prizes (priority above 1) are drawn, or when it is empty.
-        static bool BoxIsNext(JObject group, int index, JArray prizes) =>
-            index + 1 < ((JArray)group["boxes"]).Count && prizes.All(p => (int)p["priority"] <= 1 || (int)p["remaining"] == 0);
+        // A box may be left once its special prizes (priority above 1) are drawn, or when it is empty: for the next one, or,
+        // the last box, to have it refilled (the game's "Refill box").
+        static bool BoxMayLeave(JArray prizes) => prizes.All(p => (int)p["priority"] <= 1 || (int)p["remaining"] == 0);
 
-        // body {box_gacha_group_id}: the open box.
+        static bool BoxIsNext(JObject group, int index, JArray prizes) => index + 1 < ((JArray)group["boxes"]).Count && BoxMayLeave(prizes);
+
+        // body {box_gacha_group_id}: the open box; its round counted from 1, as the game reads it (the last is num_of_gacha).
         static JToken boxgachaGet(Call call)
         {
             var group = BoxGroup(call, (string)call.Body["box_gacha_group_id"]);
@@ -237,7 +239,7 @@ namespace GameServer
                 ["is_next"] = BoxIsNext(group, index, prizes),
                 ["is_reset"] = false,
                 ["num_of_gacha"] = ((JArray)group["boxes"]).Count,
-                ["current_gacha_index"] = index,
+                ["current_gacha_index"] = index + 1,
                 ["term"] = group["term"]?.DeepClone() ?? new JObject { ["start"] = 0, ["end"] = 0 },
                 ["prize_list"] = prizes,
                 ["consumption"] = new JObject
@@ -309,7 +311,7 @@ namespace GameServer
             };
         }
 
-        // body {box_gacha_id}: the open box is left for the next one (when it may be).
+        // body {box_gacha_id}: the open box is left for the next one, the last one refilled (when it may be left).
         static JToken boxgachaProceed(Call call)
         {
             string boxId = (string)call.Body["box_gacha_id"];
@@ -317,9 +319,10 @@ namespace GameServer
             var state = BoxState(call, group);
             int index = (int)state["index"];
             var box = (JObject)group["boxes"][index];
-            if ((string)box["box_gacha_id"] != boxId || !BoxIsNext(group, index, BoxPrizes(call, group, box)))
+            if ((string)box["box_gacha_id"] != boxId || !BoxMayLeave(BoxPrizes(call, group, box)))
                 throw new ApiError(400, "invalid", "box " + boxId + " cannot be left yet");
-            state["index"] = index + 1;
+            if (index + 1 < ((JArray)group["boxes"]).Count) state["index"] = index + 1;
+            else ((JObject)state["drawn"]).Remove(boxId);
             return new JObject { ["success"] = true };
         }
     }

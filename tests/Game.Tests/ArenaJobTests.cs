@@ -135,6 +135,9 @@ public class ArenaJobTests
             Tap("_goBoxGachaButton");
             Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.GACHA_BOX, 300));
             Player.RunUntil(() => false, 60);
+            // The first of the two boxes: the game counts the rounds from 1.
+            Assert.Equal("Box 1", Label("_contentView/_title"));
+            Assert.Equal("Box 1 prizes", Label("_contentView/_detailBtnLabel"));
             // The next box can't be had while this one still holds its special prize: the skip button takes no touch.
             Assert.False(UICamera.Tap(Find("_contentView/_skipGachaBtn")));
             Tap("_contentView/_gachaOnceBtn");
