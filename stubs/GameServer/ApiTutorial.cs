@@ -24,10 +24,14 @@ namespace GameServer
         // {tutorial_id, step, character_id, name} → the user's tutorial goes on to the step (a tutorial with no row yet, as a
         // new user's "main", starts at 0; the main one's start gives the welcome quartz, the settings' tutorial.reward_quartz
         // that the tutorial's reward window shows); its last step (tutorial.json "last_step") clears it. The character chosen in
-        // the tutorial becomes the user's favorite; a name becomes the user's name.
+        // the tutorial becomes the user's favorite: one the user holds (the select offers the master's DOG team, which a new
+        // user holds, data/newuser.json: this call refreshes only the user's base); a name becomes the user's name.
         static JToken tutorialProceed(Call call)
         {
             string id = (string)call.Body["tutorial_id"];
+            string character = (string)call.Body["character_id"];
+            if (!string.IsNullOrEmpty(character) && !OwnedList(call, "characters").Any(c => (string)c["character_id"] == character))
+                throw new ApiError(400, "not_found", "No such character.");
             var t = UserTutorials(call).OfType<JObject>().FirstOrDefault(o => (string)o["tutorial_id"] == id);
             var rewards = new JObject();
             if (t == null && id == "main")
@@ -39,7 +43,6 @@ namespace GameServer
             int step = (int?)call.Body["step"] ?? 0;
             t["step"] = Math.Max((int)t["step"], step);
             if (step >= ((int?)Tutorial(call)["last_step"]?[id] ?? int.MaxValue)) t["is_cleared"] = true;
-            string character = (string)call.Body["character_id"];
             if (!string.IsNullOrEmpty(character)) Home(call)["favorites"] = new JArray(character);
             if (!string.IsNullOrEmpty((string)call.Body["name"])) User(call)["base"]["name"] = call.Body["name"];
             return new JObject { ["success"] = true, ["rewards"] = rewards };

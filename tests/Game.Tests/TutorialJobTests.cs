@@ -10,9 +10,9 @@ using static StartTests;
 public class TutorialJobTests
 {
     // A new user's tutorial as the code leads it: the policy and sound windows, the prologue, the download's warning and
-    // its gauge going up while the opening movie plays, the favourite (its confirm cancelled once), the first battle from
-    // the quest map with its guide's lines (the first stage's and supporter's among them), to its result; the server
-    // follows each step.
+    // its gauge going up while the opening movie plays, the favourite (Miyu's confirm cancelled, then Nao), the first
+    // battle from the quest map with its guide's lines (the first stage's and supporter's among them), to its result; the
+    // server follows each step.
     [Fact]
     public void NewUserGoesThroughTheTutorialToItsFirstBattle()
     {
@@ -33,10 +33,18 @@ public class TutorialJobTests
             TapWhen("_confirmButton", 600);
             Assert.Equal("Make Miyu your favourite?", Label("_label"));
             TapWhen("DalnomexWindowButton(Clone)");
+            // The team's other character (a new user holds both): chosen, she is the favourite that my page and the training's
+            // guide show, one the user holds.
+            TapWhen("_rightArrow[0]");
             TapWhen("_confirmButton");
+            Assert.Equal("Make Nao your favourite?", Label("_label"));
             TapWhen("DalnomexWindowButton(Clone)#2");
             Story(home);
-            lock (server.State) Assert.Equal("miy", (string)server.State.Data["home"]["favorites"][0]);
+            lock (server.State)
+            {
+                Assert.Equal("nao", (string)server.State.Data["home"]["favorites"][0]);
+                Assert.Contains(server.State.Data["user"]["characters"], c => (string)c["character_id"] == "nao" && c["dresses"].HasValues);
+            }
 
             TapWhen("iconPrefab(Clone)/button", 300);
             TapWhen("areaPrefab(Clone)");
