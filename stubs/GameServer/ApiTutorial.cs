@@ -30,8 +30,7 @@ namespace GameServer
         {
             string id = (string)call.Body["tutorial_id"];
             string character = (string)call.Body["character_id"];
-            if (!string.IsNullOrEmpty(character) && !OwnedList(call, "characters").Any(c => (string)c["character_id"] == character))
-                throw new ApiError(400, "not_found", "No such character.");
+            if (!string.IsNullOrEmpty(character)) OwnedCharacter(call, character);
             var t = UserTutorials(call).OfType<JObject>().FirstOrDefault(o => (string)o["tutorial_id"] == id);
             var rewards = new JObject();
             if (t == null && id == "main")
