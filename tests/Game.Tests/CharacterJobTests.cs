@@ -106,7 +106,7 @@ public class CharacterJobTests
     }
 
     // Friends: the follower who asked is followed back from her profile; a user found by his id is followed and
-    // unfollowed; an id no one has gets the server's answer.
+    // unfollowed, then refused with the follow list full; an id no one has gets the server's answer.
     [Fact]
     public void AFollowerIsFollowedBackAndAUserFoundByIdIsFollowedAndUnfollowed()
     {
@@ -143,6 +143,14 @@ public class CharacterJobTests
             Tap(WindowButton("OK", MessageLabel("Stop following this player?")));
             Assert.True(Player.RunUntil(() => Label("_friendStatusChangeLbl") == "Follow" && MessageLabel("You no longer follow this player.") != null, 120));
             Tap(WindowButton("Close", MessageLabel("You no longer follow this player.")));
+            // With the follow list full the server refuses: its window's Cancel ends the follow (no retry) on Ren's profile.
+            lock (server.State) server.State.Data["friend"]["follow_limit"] = 1;
+            Tap(Find("_friendStatusChangeBtn"));
+            Tap(WindowButton("OK", MessageLabel("Follow this player?")));
+            Assert.True(Player.RunUntil(() => Message() == "Follow limit.", 120));
+            Tap(WindowButton("Cancel", MessageLabel("Follow limit.")));
+            Assert.True(Player.RunUntil(() => MessageLabel("Follow limit.") == null, 60));
+            Assert.Equal("Follow", Label("_friendStatusChangeLbl"));
             lock (server.State)
             {
                 Assert.Equal(new[] { "100000002" }, ((JArray)server.State.Data["friend"]["follows"]).Select(i => (string)i));

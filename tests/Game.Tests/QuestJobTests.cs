@@ -15,8 +15,8 @@ public class QuestJobTests
     // My page → quest top → the main quest → Area 1 → Stage 1-2 (opened: 1-1 is cleared) → the deck → a supporter → the
     // confirm's start (stamina spent) → the battle on auto at double speed; the Player quits after its first turn and
     // starts again on the same run folder: the title's tap resumes the battle (the server still holds its token), which
-    // goes on to the result (rank up, card exp, drops, first clear) → back to the stages → home. The server keeps the
-    // cleared stage, the exp and rank, the first clear's quartz.
+    // goes on to the result (rank up, card exp, drops, first clear; the supporter's follow refused, the follow list full)
+    // → back to the stages → home. The server keeps the cleared stage, the exp and rank, the first clear's quartz.
     [Fact]
     public void AQuestFromTheMapRunsThroughTheBattleLeftMidwayAndResumedToItsResultAndHome()
     {
@@ -47,6 +47,18 @@ public class QuestJobTests
             var found = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>();
             Assert.True(Player.RunUntil(() => Label("headlineTitle") == "Stage 1-2", 600));
             Assert.Equal("150", Label("expLabel"));
+            // The supporter's follow offer with the follow list full: its OK gets the server's refusal, whose Cancel closes both.
+            lock (server.State) server.State.Data["friend"]["follow_limit"] = 0;
+            Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<Home.Quest.QuestResultSupporterWindow>() != null, 2400,
+                () => TapAny("touchScreen", "memberResultContent/executeButton", "DalnomexWindowButton(Clone)")));
+            Player.RunUntil(() => false, 30);
+            TapButton<Home.Quest.QuestResultSupporterWindow>(1);
+            Func<UILabel> refusal = () => UnityEngine.Object.FindObjectsOfType<UILabel>().FirstOrDefault(l => l.name == "WindowMessage" && l.text == "Follow limit.");
+            Assert.True(Player.RunUntil(() => refusal() != null, 120));
+            var cancel = refusal().GetComponentInParent<DalnomexCommonWindowBase>().GetComponentInChildren<DalnomexWindowButton>();
+            Assert.Equal("Cancel", cancel.GetComponentInChildren<UILabel>().text);
+            Assert.True(UICamera.Tap(cancel.gameObject));
+            Assert.True(Player.RunUntil(() => found.currentState == Home.HomeSceneManager.DisplayState.QUEST_SELECT, 300));
             ThroughTheResult(found);
             Tap("homeButton");
             Assert.True(Player.RunUntil(() => found.currentState == Home.HomeSceneManager.DisplayState.MY_PAGE, 300));
@@ -59,6 +71,7 @@ public class QuestJobTests
                 Assert.Equal(1550, (int)user["quartz"]["earned"]);
                 Assert.NotEqual(0UL, (ulong)user["stages"].First(s => (string)s["stage_id"] == "stage_1_2")["time"]["complete"]);
                 Assert.Null(server.State.Data["account"]["quest_token"]);
+                Assert.Empty((JArray)server.State.Data["friend"]["follows"]);
             }
         }
         finally

@@ -35,5 +35,11 @@ namespace Network
 				_onFailed();
 			}
 		}
+
+		// A full follow list: sending it again answers the same, so its window ends the follow (onFailed runs).
+		protected override DalnomexConnectionError.ErrorResultHandler GetErrorResultHandler()
+		{
+			return (string code) => code == NetworkErrorDefine.FRIEND_FOLLOW_LIMIT ? ConnectionResult.Cancel : ConnectionResult.None;
+		}
 	}
 }
