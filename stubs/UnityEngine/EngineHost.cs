@@ -40,6 +40,8 @@ namespace UnityEngine
         public static Action<string> SceneBuilder;
         /// <summary>Called when Resources.Load/AssetBundle.LoadAsset makes a blank prefab: (path, prefab root) → add the components it should carry.</summary>
         public static Action<string, GameObject> PrefabBuilder;
+        /// <summary>Called when a load makes a blank data asset (a ScriptableObject with no file): (path, asset) → fill what it holds.</summary>
+        public static Action<string, Object> AssetBuilder;
         /// <summary>How many parts a blank list or array field holds ("Class.field" → count) where the code does not tell
         /// (it reads the list by constant indices otherwise: as many as those).</summary>
         public static readonly Dictionary<string, int> BlankCounts = new Dictionary<string, int>();

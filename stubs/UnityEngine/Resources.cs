@@ -1,6 +1,6 @@
 // Stands in for the engine's Resources, ResourceRequest, AssetBundle(+Request/CreateRequest/Manifest) and Caching:
 // a load returns a blank asset of the asked type (a file below EngineHost.ResourcesFolder gives a TextAsset its
-// content, a ScriptableObject the fields of its JSON; a prefab is a blank GameObject that EngineHost.PrefabBuilder may furnish); loads are cached by path and type.
+// content, a ScriptableObject the fields of its JSON, else what EngineHost.AssetBuilder fills in; a prefab is a blank GameObject that EngineHost.PrefabBuilder may furnish); loads are cached by path and type.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -102,6 +102,7 @@ namespace UnityEngine
                 // A data asset saved as the engine's JSON (a file below EngineHost.ResourcesFolder) is read back into it.
                 o = ScriptableObject.CreateInstance(type);
                 if (file != null) JsonUtility.FromJsonOverwrite(System.IO.File.ReadAllText(file), o);
+                else { o.name = name; EngineHost.AssetBuilder?.Invoke(path, o); }
             }
             else if (type == typeof(Texture2D)) o = new Texture2D(2, 2);
             else if (type == typeof(Material)) o = new Material(Shader.Find("Standard"));

@@ -15,10 +15,21 @@ public class StartTests
     [Fact]
     public void TapOnTitleSignsInAndReachesMyPage()
     {
+        // No sound group or clip is missing (the title's music, my page's, the common SE group's sounds).
+        var missing = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        Application.LogCallback sounds = (message, stack, type) =>
+        {
+            if (new[] { "bgm group is not contains", "Clip not loaded", "PlaySE Failed", "SE ERROR" }.Any(message.Contains)) missing.Enqueue(message);
+        };
+        Application.logMessageReceived += sounds;
         var server = StartToNotices(out var home);
         try
         {
             CloseNotices(home);
+            // My page's music plays; the close button played its sound.
+            Assert.Equal(DalnomexResourceDefine.BGM.Home.MYROOM, TalsaRa.SoundManager.GetPlayingBGMFile());
+            Assert.Equal(DalnomexResourceDefine.SE.Common.BACK, TalsaRa.SoundManager.GetSESource(9).clip.name);
+            Assert.Empty(missing);
 
             string token = GalleTec.API.GetUserInfo().token;
             Assert.NotEmpty(token);
@@ -34,6 +45,7 @@ public class StartTests
         }
         finally
         {
+            Application.logMessageReceived -= sounds;
             Stop(server);
         }
     }
@@ -109,6 +121,7 @@ public class StartTests
         EngineHost.JavaClasses.Clear();
         EngineHost.SceneBuilder = null;
         EngineHost.PrefabBuilder = null;
+        EngineHost.AssetBuilder = null;
         EngineHost.BlankBuilder = null;
         EngineHost.ResourcesFolder = null;
         Environment.SetEnvironmentVariable("GAME_API_HOST", "http://127.0.0.1:9/");

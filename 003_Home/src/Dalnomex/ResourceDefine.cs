@@ -52,12 +52,13 @@ namespace Dalnomex
 		{
 			/// <summary>
 			/// The SE group that stays loaded the whole game: ASSET_NAME is its asset,
-			/// GROUP_NAME the name SoundManager plays it by.
+			/// GROUP_NAME the name SoundManager plays it by: the group's name, which is its asset's
+			/// (AudioGroupDefine.groupName), so the code plays it by either.
 			/// </summary>
 			public static class Common
 			{
 				public const string ASSET_NAME = "se_common";
-				public const string GROUP_NAME = "common";
+				public const string GROUP_NAME = "se_common";
 
 				public const string OK = "se_ok";
 				public const string BACK = "se_back";
