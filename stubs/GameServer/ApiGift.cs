@@ -31,7 +31,7 @@ namespace GameServer
                 string type = (string)p["type"];
                 if (type == "LUNA") { b["luna"] = (int)b["luna"] + n; Add("LUNA", n); }
                 else if (type == "SUPPORT") { b["support_point"] = (int)b["support_point"] + n; Add("SUPPORT", n); }
-                else if (type == "STAMINA") { b["stamina"]["current"] = (int)b["stamina"]["current"] + n; Add("OTHER", n); }
+                else if (type == "STAMINA") { var st = Stamina(call); st["current"] = (int)st["current"] + n; Add("OTHER", n); }
                 else if (type == "BP") { b["bp"]["current"] = (int)b["bp"]["current"] + n; Add("OTHER", n); }
                 else Add("OTHER", n);
             }
@@ -256,10 +256,10 @@ namespace GameServer
             if (category != "HEAL_STAMINA" && category != "HEAL_BP") throw new ApiError(400, "item.not_have", id + " is not for use here");
             var consumptions = GiftSpendItem(call, id, quantity);
             var b = (JObject)User(call)["base"];
-            var point = (JObject)b[category == "HEAL_STAMINA" ? "stamina" : "bp"];
+            var point = category == "HEAL_STAMINA" ? Stamina(call) : (JObject)b["bp"];
             int gain = ((int?)effect["value"] ?? 0) * quantity;
             point["current"] = category == "HEAL_STAMINA" ? (int)point["current"] + gain : Math.Min((int)point["max"], (int)point["current"] + gain);
-            point["last_recovered"] = NowMs();
+            if (category == "HEAL_BP") point["last_recovered"] = NowMs();
             return new JObject { ["stamina"] = b["stamina"].DeepClone(), ["bp"] = b["bp"].DeepClone(), ["consumptions"] = consumptions };
         }
 
@@ -284,9 +284,8 @@ namespace GameServer
         static JToken shopStamina(Call call)
         {
             var consumptions = ShopSpendQuartz(call, "recover_stamina");
-            var stamina = (JObject)User(call)["base"]["stamina"];
+            var stamina = Stamina(call);
             stamina["current"] = (int)stamina["current"] + (int)stamina["max"];
-            stamina["last_recovered"] = NowMs();
             return new JObject { ["stamina"] = stamina.DeepClone(), ["consumptions"] = consumptions };
         }
 

@@ -89,6 +89,28 @@ namespace GameServer
             };
         }
 
+        // The user's stamina brought up to what the game counts (UserStaminaInfo.lifecount): below its max, one point back every
+        // five minutes up to the max, from last_recovered, or from last_decreased where last_recovered is more than five
+        // minutes old. Both times then hold the base the count goes on from (the last whole step; now at or past the max),
+        // so the game counts on the same whichever it takes. Each check or change of the stamina goes through here first (the
+        // user's data answers the stored fields: the game counts from them itself).
+        static JObject Stamina(Call call)
+        {
+            var st = (JObject)User(call)["base"]["stamina"];
+            ulong now = NowMs(), step = 300000UL, last = (ulong)st["last_recovered"], at = now;
+            int max = (int)st["max"];
+            if ((int)st["current"] < max)
+            {
+                ulong full = (last < now - step ? (ulong)st["last_decreased"] : last) + (ulong)(max - (int)st["current"]) * step;
+                int counted = now >= full ? max : max - (int)((full - now) / step) - 1;
+                st["current"] = counted;
+                if (counted < max) at = full - (ulong)(max - counted) * step;
+            }
+            st["last_recovered"] = at;
+            st["last_decreased"] = at;
+            return st;
+        }
+
         // {stage_id, deck_name, supporter_id} → QuestStartResponseDto: the stage's waves of enemies, the deck's cards and the
         // supporter (the leader of friend.json's user of supporter_id, but on a tutorial stage); the deck becomes the current one; spends the stage's
         // stamina and its keys (too few: item.not_have) and keeps the battle (quest.json "battle", account quest_token) until questEnd.
@@ -101,7 +123,6 @@ namespace GameServer
                 return quest["battle"]?["start"]?.DeepClone() ?? throw new ApiError(400, "quest.not_found", "no battle in progress");
             var stage = MasterRow(call, "stage", "stage_id", stageId) ?? throw new ApiError(400, "quest.not_found", "no stage " + stageId);
             var user = User(call);
-            var b = (JObject)user["base"];
 
             string deckName = (string)call.Body["deck_name"] ?? (string)user["deck"]?["current"] ?? "DECK1";
             var slots = user["deck"]?[deckName]?["cards"] as JArray ?? new JArray();
@@ -121,7 +142,7 @@ namespace GameServer
             var supporter = (string)MasterRow(call, "area", "area_id", (string)stage["area_id"])?["type"] == "TUTORIAL" ? null : FriendUser(call, (string)call.Body["supporter_id"]);
 
             int stamina = (int?)stage["stamina"] ?? (int?)stage["mode"]?["stamina"] ?? 0;
-            var st = (JObject)b["stamina"];
+            var st = Stamina(call);
             if ((int)st["current"] < stamina) throw new ApiError(400, "quest.stamina.invalid", "not enough stamina");
             // A key stage (mode.key_item_quantity) takes that many of its area's key_item_id from the user's key_items.
             int keys = (int?)stage["mode"]?["key_item_quantity"] ?? 0;
@@ -130,7 +151,6 @@ namespace GameServer
             if (keys > 0 && ((int?)key?["quantity"] ?? 0) < keys) throw new ApiError(400, "item.not_have", "not enough " + keyId);
             if (keys > 0) key["quantity"] = (int)key["quantity"] - keys;
             st["current"] = (int)st["current"] - stamina;
-            st["last_decreased"] = NowMs();
 
             var waves = new JArray();
             foreach (string group in QuestWaveGroups(call, stage))
@@ -173,6 +193,7 @@ namespace GameServer
             if ((int)rank["rank"] > (int)b["rank"])
             {
                 b["rank"] = rank["rank"];
+                Stamina(call);
                 b["stamina"]["max"] = rank["max_stamina"];
                 b["stamina"]["current"] = Math.Max((int)b["stamina"]["current"], (int)rank["max_stamina"]);
             }
@@ -332,7 +353,7 @@ namespace GameServer
                 if (Array.IndexOf(QuestGrades, grade) < Array.IndexOf(QuestGrades, (string)mine["grade"])) mine["grade"] = grade;
             }
             // A lost tower floor gives back the stamina its start named (the tower's loser window shows it).
-            if (!win) user["base"]["stamina"]["current"] = (int)user["base"]["stamina"]["current"] + (int)start["return_stamina"];
+            if (!win) { var st = Stamina(call); st["current"] = (int)st["current"] + (int)start["return_stamina"]; }
             mine["time"]["update"] = NowMs();
             quest.Remove("battle");
             Account(call).Remove("quest_token");

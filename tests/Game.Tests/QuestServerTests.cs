@@ -16,7 +16,7 @@ public class QuestServerTests
     // its enemy waves, the deck and the supporter and leaves a resumable battle; the won end clears it, marks the stage
     // cleared and gives its first clear's quartz, the enemies' drops and the supporter's points. A second battle's revive,
     // resent with its x-cache-key after the server's restart, is charged once; its weaker win keeps the stage's S. A key
-    // stage's start spends its key, and with none left it is refused.
+    // stage's start spends its key, and with none left it is refused. The stamina is counted as the game counts it.
     [Fact]
     public void QuestStartSpendsStaminaAndAWonEndClearsTheStageWithItsRewards()
     {
@@ -81,6 +81,23 @@ public class QuestServerTests
                 Assert.True(Player.RunUntil(() => !start.keepWaiting, 300) && start.IsSuccess);
                 lock (server.State) Assert.Equal(keys, (int)server.State.Data["user"]["key_items"][0]["quantity"]);
             }
+            // The stamina as the game counts it (a point back every five minutes): 35 stored, last decreased 26 minutes
+            // ago, is 40, and Stage 1-3 (40) starts and leaves 0; ten minutes on, the shop's recovery adds its max to the 2.
+            ulong now = (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            lock (server.State)
+            {
+                var st = server.State.Data["user"]["base"]["stamina"];
+                st["current"] = 35;
+                st["last_recovered"] = 0;
+                st["last_decreased"] = now - 26 * 60000;
+            }
+            start = new Network.QuestStartConnection("stage_1_3", "DECK1", null, Network.QuestStartHelper.StartResponseCallbacks.OnQuestStart);
+            Assert.True(Player.RunUntil(() => !start.keepWaiting, 300) && start.IsSuccess);
+            lock (server.State) Assert.Equal(0, (int)server.State.Data["user"]["base"]["stamina"]["current"]);
+            lock (server.State) server.State.Data["user"]["base"]["stamina"]["last_recovered"] = server.State.Data["user"]["base"]["stamina"]["last_decreased"] = now - 10 * 60000 - 1000;
+            var recover = new Network.ShopStaminaConnection(DalnomexDataManager.GetMaster().GetShopInfo(GameEnum.ShopType.RECOVER_STAMINA).price, dto => dto != null);
+            Assert.True(Player.RunUntil(() => !recover.keepWaiting, 300) && recover.IsSuccess);
+            lock (server.State) Assert.Equal(2 + 65, (int)server.State.Data["user"]["base"]["stamina"]["current"]);
             int stamina;
             lock (server.State) stamina = (int)server.State.Data["user"]["base"]["stamina"]["current"];
             start = new Network.QuestStartConnection("stage_daily_key_01_1", "DECK1", null, Network.QuestStartHelper.StartResponseCallbacks.OnQuestStart);
