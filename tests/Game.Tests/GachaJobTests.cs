@@ -120,8 +120,11 @@ public class GachaJobTests
             StartTests.CloseNotices(home);
             Step("cardButton", "CardTopDisplay/ability");
             Step("CardTopDisplay/ability", "_emptyIcons[0]");
-            // The tips' close opens the character select (each cell with the character's six ability icons).
+            // The tips' close opens the character select (each cell with the character's six ability icons; the last, "???"
+            // "Lv 0", a character not held, takes no touch).
             Step("_popupTutorialController/closeButton", "CharacterSelectCell(Clone)#2");
+            Assert.Equal("???", Label("CharacterSelectCell(Clone)#4/_nameJa"));
+            Assert.False(UICamera.Tap(Find("CharacterSelectCell(Clone)#4")));
             Step(() => Find("CharacterSelectCell(Clone)#2"), () => Label("_jaNameLabel") == "Shiori", 300, "Shiori");
             Step("_changeButton", "CharacterSelectCell(Clone)#1");
             Step(() => Find("CharacterSelectCell(Clone)#1"), () => Label("_jaNameLabel") == "Miyu", 300, "Miyu");
