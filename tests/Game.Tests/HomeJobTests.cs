@@ -47,7 +47,7 @@ public class HomeJobTests
     }
 
     // My page's icons and buttons go where the code sends them: the gift and friend icons, the centre banner (its
-    // mission), the centre change (a second touch while it changes is refused), the view mode and back.
+    // mission), the view mode, its centre change round the favourites (a second touch while it changes is refused) and back.
     [Fact]
     public void MyPageIconsAndButtonsGoWhereTheCodeSends()
     {
@@ -76,19 +76,24 @@ public class HomeJobTests
             CloseTutorialPage(home);
             GoHome(home);
 
-            // The centre change moves Miyu out of the centre (the button greyed meanwhile) and offers the button again.
+            // The centre change starts off; the view mode offers it once every favourite has her model, and it turns the centre
+            // round them, Miyu, Shiori, Sakura, Miyu (the button greyed while it changes).
             var models = TalsaRa.MonoBehaviourSingleton<MypageModelManager>.Instance;
             Assert.Equal("miy", models.GetCenterCharacterId());
             var change = Under(mypage, "_centerChangeButton");
-            Tap(change);
-            Assert.True(Player.RunUntil(() => !UICamera.CanReceiveTouch(change), 60));
             Assert.False(UICamera.Tap(change));
-            Assert.True(Player.RunUntil(() => UICamera.CanReceiveTouch(change), 450));
-            Assert.NotEqual("miy", models.GetCenterCharacterId());
-
             Tap(Under(mypage, "_mypageTopUIContainer/viewModeButton"));
             CloseTutorialPage(home);
             Assert.True(Player.RunUntil(() => !home.ui.header.gameObject.activeInHierarchy && !home.ui.footer.gameObject.activeInHierarchy, 150));
+            Assert.True(Player.RunUntil(() => UICamera.CanReceiveTouch(change), 450));
+            foreach (var next in new[] { "sio", "sak", "miy" })
+            {
+                Tap(change);
+                Assert.True(Player.RunUntil(() => !UICamera.CanReceiveTouch(change), 60));
+                Assert.False(UICamera.Tap(change));
+                Assert.True(Player.RunUntil(() => UICamera.CanReceiveTouch(change), 450));
+                Assert.Equal(next, models.GetCenterCharacterId());
+            }
             Tap(Under(mypage, "_mypageViewUIContainer/backButton"));
             Assert.True(Player.RunUntil(() => home.ui.header.gameObject.activeInHierarchy, 150));
         }
