@@ -1,6 +1,7 @@
 // Stands in for the engine's web requests: UnityWebRequest, DownloadHandler(s), UploadHandler(s) (namespace
 // UnityEngine.Experimental.Networking, as the game names it), WWW and WWWForm — over real HTTP (System.Net.Http);
-// "file://" URLs read local files. The body streams into the download handler on a worker thread.
+// "file://" URLs read local files. The body streams into the download handler on a worker thread; as the engine's, a
+// request is seen done (isDone, a yield on it) only in the frame loop, from the next frame's start, never inside the call that sent it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -147,7 +148,7 @@ namespace UnityEngine.Experimental.Networking
                 n => Interlocked.Add(ref m_DownloadedBytes, n),
                 n => Interlocked.Exchange(ref m_UploadedBytes, n),
                 err => m_Error = err, false))
-                .ContinueWith(t => { if (t.Exception != null && m_Error == null) m_Error = t.Exception.InnerException?.Message ?? "error"; m_Done = true; });
+                .ContinueWith(t => { if (t.Exception != null && m_Error == null) m_Error = t.Exception.InnerException?.Message ?? "error"; EngineLoop.PostToMainThread(() => m_Done = true); });
             m_Op = new UnityWebRequestAsyncOperation(this, () => m_Done);
             return m_Op;
         }
@@ -330,7 +331,7 @@ namespace UnityEngine
             if (postData != null && !h.ContainsKey("Content-Type")) h["Content-Type"] = "application/x-www-form-urlencoded";
             Task.Run(() => Http.Run(url, postData != null ? "POST" : "GET", h, postData, m_Handler, m_Cancel.Token,
                 (code, hdrs) => { m_Code = code; m_ResponseHeaders = hdrs; }, n => { }, n => { }, err => m_Error = m_Error ?? err))
-                .ContinueWith(t => { if (t.Exception != null && m_Error == null) m_Error = t.Exception.InnerException?.Message; m_Done = true; });
+                .ContinueWith(t => { if (t.Exception != null && m_Error == null) m_Error = t.Exception.InnerException?.Message; EngineLoop.PostToMainThread(() => m_Done = true); });
         }
         [Obsolete] public WWW(string url, byte[] postData, System.Collections.Hashtable headers) : this(url, postData, ToDict(headers)) { }
         static Dictionary<string, string> ToDict(System.Collections.Hashtable h) { var d = new Dictionary<string, string>(); if (h != null) foreach (System.Collections.DictionaryEntry e in h) d[e.Key.ToString()] = e.Value?.ToString(); return d; }

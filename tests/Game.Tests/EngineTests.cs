@@ -61,4 +61,20 @@ public class EngineTests
         Assert.False(wait.keepWaiting);
         Object.Destroy(window.gameObject);
     }
+
+    // A web request (a banner image's WWW, FileDownloadConnection's) is seen done only in the frame loop, as the engine's:
+    // its bytes come first, but the coroutine that yields it right after sending it never goes on inside that call.
+    [Fact]
+    public void AWebRequestIsSeenDoneOnlyInTheFrameLoop()
+    {
+        var file = System.IO.Path.GetTempFileName();
+        System.IO.File.WriteAllBytes(file, new byte[] { 1, 2, 3 });
+        var www = new WWW("file://" + file);
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => www.bytesDownloaded == 3, 5000));
+        System.Threading.Thread.Sleep(100);
+        Assert.False(www.isDone);
+        Assert.True(EngineLoop.RunUntil(() => www.isDone, 2));
+        Assert.Equal(3, www.bytes.Length);
+        System.IO.File.Delete(file);
+    }
 }
