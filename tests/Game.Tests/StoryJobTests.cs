@@ -84,6 +84,32 @@ public class StoryJobTests
         }
     }
 
+    // End content stories (menu → story → end content stories; Miyu's door open): Shiori's list is empty, with the empty
+    // message; Miyu's, picked after hers, lists her two stories and hides the message.
+    [Fact]
+    public void EndContentStoriesShowTheEmptyMessageForAnEmptyListAlone()
+    {
+        var server = StartTests.StartToNotices(out var home);
+        try
+        {
+            lock (server.State) server.State.Data["ec"]["ecs"][0]["unlock"] = true;
+            StartTests.CloseNotices(home);
+            Tap("menuButton", 60);
+            Tap("storyButton", 150);
+            Tap("_ecStoryBtn", 150);
+            Tap(Showing("Shiori").transform.parent.gameObject, 150);
+            Assert.NotNull(GameObject.Find("_emptyMessage"));
+            Tap("_btnChangeCharacter", 60);
+            Tap(Showing("Miyu").transform.parent.gameObject, 150);
+            Assert.NotNull(Showing("One at a time"));
+            Assert.Null(GameObject.Find("_emptyMessage"));
+        }
+        finally
+        {
+            StartTests.Stop(server);
+        }
+    }
+
     // A touch as the Player's tap gives it (the engine's own UI and NGUI), then the frames that the screen needs.
     static void Tap(GameObject go, int frames)
     {

@@ -172,6 +172,7 @@ namespace Home.Storymap
             if (_storyDragArea.StoryCellCount > 0)
             {
                 _storyDragArea.gameObject.SetActive(true);
+                _emptyMessage.gameObject.SetActive(false);
                 _storyDragArea.ListAppearAnimation();
             }
             else
