@@ -70,6 +70,20 @@ namespace GameServer
         // A card in battle as a quest's deck card is (ApiQuest's QuestDeckCard: its parameters at its level, no ability bonus).
         static JObject ArenaBattleCard(Call call, JToken card) => QuestDeckCard(call, (JObject)card);
 
+        // The user's BP brought up to what the game counts (UserInfo.bpCount): one back an hour since last_recovered, up to
+        // its max; last_recovered then holds the base the count goes on from (the last whole hour; now at the max). The
+        // arena's start and a BP item count it here first.
+        static JObject Bp(Call call)
+        {
+            var bp = (JObject)User(call)["base"]["bp"];
+            ulong now = NowMs(), hour = 3600000UL, last = (ulong)bp["last_recovered"];
+            int max = (int)bp["max"], back = now > last ? (int)((now - last) / hour) : 0;
+            if ((int)bp["current"] + back >= max) { bp["current"] = max; last = now; }
+            else { bp["current"] = (int)bp["current"] + back; last += (ulong)back * hour; }
+            bp["last_recovered"] = last;
+            return bp;
+        }
+
         // {rival_id, deck_name} → ArenaStartResponseDto. With rival_id null the battle in progress is resumed.
         static JToken arenaStart(Call call)
         {
@@ -84,17 +98,11 @@ namespace GameServer
             else
             {
                 if (arena["rivals"].All(r => (string)r["user_id"] != rivalId)) throw new ApiError(400, "arena.enemy.invalid", "no such rival");
-                var bp = (JObject)User(call)["base"]["bp"];
+                var bp = Bp(call);
                 int cost = (int)arena["bp_cost"];
-                // As the game counts it (UserInfo.bpCount): one BP back an hour since last_recovered, up to max.
-                ulong now = NowMs(), hour = 3600000UL, last = (ulong)bp["last_recovered"];
-                int max = (int)bp["max"], back = now > last ? (int)((now - last) / hour) : 0;
-                if ((int)bp["current"] + back >= max) { bp["current"] = max; last = now; }
-                else { bp["current"] = (int)bp["current"] + back; last += (ulong)back * hour; }
                 if ((int)bp["current"] < cost) throw new ApiError(400, "arena.stamina.invalid", "not enough BP");
                 bp["current"] = (int)bp["current"] - cost;
-                bp["last_recovered"] = last;
-                bp["last_decreased"] = now;
+                bp["last_decreased"] = NowMs();
                 string deckName = (string)call.Body["deck_name"] ?? (string)User(call)["deck"]["current"];
                 battle = new JObject { ["token"] = Guid.NewGuid().ToString("N"), ["rival_id"] = rivalId, ["deck_name"] = deckName };
                 arena["battle"] = battle;

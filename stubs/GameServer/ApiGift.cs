@@ -256,10 +256,9 @@ namespace GameServer
             if (category != "HEAL_STAMINA" && category != "HEAL_BP") throw new ApiError(400, "item.not_have", id + " is not for use here");
             var consumptions = GiftSpendItem(call, id, quantity);
             var b = (JObject)User(call)["base"];
-            var point = category == "HEAL_STAMINA" ? Stamina(call) : (JObject)b["bp"];
+            var point = category == "HEAL_STAMINA" ? Stamina(call) : Bp(call);
             int gain = ((int?)effect["value"] ?? 0) * quantity;
             point["current"] = category == "HEAL_STAMINA" ? (int)point["current"] + gain : Math.Min((int)point["max"], (int)point["current"] + gain);
-            if (category == "HEAL_BP") point["last_recovered"] = NowMs();
             return new JObject { ["stamina"] = b["stamina"].DeepClone(), ["bp"] = b["bp"].DeepClone(), ["consumptions"] = consumptions };
         }
 

@@ -14,7 +14,8 @@ public class GiftServerTests
     // From my page to the gift box, then through the game's own connections: opening the three gifts (two and the login
     // bonus of today) empties the box (the count my page shows drops to 0), moves them to the history and gives their quartz
     // (100 + 50) and stamina drink; receiving the cleared missions' rewards gives the login mission's quartz (10); a stamina
-    // recovery in the shop spends the master's price (50) and adds the stamina's max; an exchange spends its medals and gives its item.
+    // recovery in the shop spends the master's price (50) and adds the stamina's max; a BP drink adds to the BP as counted;
+    // an exchange spends its medals and gives its item.
     [Fact]
     public void GiftsMissionRewardsShopAndExchangeChangeWhatTheUserHas()
     {
@@ -57,6 +58,12 @@ public class GiftServerTests
             Assert.True(Player.RunUntil(() => !recover.keepWaiting, 300) && recover.IsSuccess);
             Assert.Equal(1610, DalnomexDataManager.GetUser().quartzInfo.all);
             Assert.Equal(120, DalnomexDataManager.GetUser().lifeCount);
+
+            // A BP drink (HealBPItemUse) on BP 2 stored two hours back: the 4 counted and the drink's 1 make 5.
+            lock (server.State) { var bp = server.State.Data["user"]["base"]["bp"]; bp["current"] = 2; bp["last_recovered"] = (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 7260000; }
+            var drink = new Network.ItemUseConnection("item_bp_01", 1, dto => dto != null);
+            Assert.True(Player.RunUntil(() => !drink.keepWaiting, 300) && drink.IsSuccess);
+            Assert.Equal(5, DalnomexDataManager.GetUser().bpCount);
 
             // The exchange's OK (ExchangeItemListRealCell): two stamina drinks for 2 x 10 medals of the 30 held; 3 of 5 left.
             List<Network.ExchangeListInfo> offers = null;
