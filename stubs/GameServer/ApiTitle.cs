@@ -50,13 +50,15 @@ namespace GameServer
 
         static JToken userDeck(Call call) => new JObject { ["deck"] = UserPart(call, "deck") ?? new JObject { ["current"] = "DECK1" } };
 
-        // body {"category": an item category's name, or null for all}: the user's items with what the item master says of them.
+        // body {"category": an item category's name, or null for all}: the items the user holds (a spent one's row, at 0,
+        // is left out) with what the item master says of them.
         static JToken itemList(Call call)
         {
             string category = (string)call.Body["category"];
             var list = new JArray();
             foreach (JObject owned in (JArray)User(call)["items"] ?? new JArray())
             {
+                if (((int?)owned["quantity"] ?? 0) <= 0) continue;
                 JObject master = null;
                 foreach (JObject row in (JArray)call.State.Data["master"]?["item"] ?? new JArray())
                     if ((string)row["item_id"] == (string)owned["item_id"]) master = row;

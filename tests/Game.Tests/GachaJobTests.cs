@@ -184,6 +184,11 @@ public class GachaJobTests
             Assert.Equal("Stamina drink", Label("itemListRealCellPrefab(Clone)#2/_nameLbl"));
             Assert.Equal("4", Label("itemListRealCellPrefab(Clone)#2/_totalCountLbl"));
             Assert.Equal("Reset scroll", Label("itemListRealCellPrefab(Clone)#5/_nameLbl"));
+            // All four drinks used (Max): the list no longer holds them.
+            Step("itemListRealCellPrefab(Clone)#2/_useBtn", "_bulkButton");
+            Tap("_bulkButton");
+            Step(() => Button("_bulkButton", 1), () => Label("itemListRealCellPrefab(Clone)#2/_nameLbl") == "Exp note", 300, "use all");
+            Step(() => Find("Root:DalnomexCommonWindowBase(Clone)")?.GetComponentInChildren<DalnomexWindowButton>()?.gameObject, () => Find("Root:DalnomexCommonWindowBase(Clone)") == null, 300, "close");
 
             // The shop: ten card slots for 50 quartz.
             Step("menuButton", "shopButton");

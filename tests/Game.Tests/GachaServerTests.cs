@@ -51,7 +51,7 @@ public class GachaServerTests
             var ticketDraw = new Network.GachaDrawConnection(ticket.gachaSeriesId, ticket.gachaId, 1, (dto, mission, get) => (result = new Network.UserGachaResultInfo(dto)) != null);
             Assert.True(Player.RunUntil(() => !ticketDraw.keepWaiting, 300) && ticketDraw.IsSuccess);
             Assert.Single(result.cards);
-            Assert.Equal(0, DalnomexDataManager.GetUser().GetUserItem("item_gacha_ticket_01").quantity);
+            Assert.Null(DalnomexDataManager.GetUser().GetUserItem("item_gacha_ticket_01"));
             Assert.Equal(GameEnum.GachaErrCode.ITEM_INSUFFICIENT, result.nextGacha.errCode);
 
             // Two more ten draws spend the rest: the list then asks the quartz shop for both quartz slots.
