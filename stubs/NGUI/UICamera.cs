@@ -141,12 +141,17 @@ public class UICamera : MonoBehaviour
         return null;
     }
 
-    /// <summary>Whether a touch on the object would land: it is active and its collider (if it has one) is enabled.</summary>
+    /// <summary>Whether a touch on the object would land: it is active, its collider (if it has one) is enabled and it is
+    /// visible as NGUI's raycast counts it (its widget's final alpha, else its nearest rect's, above 0.001).</summary>
     public static bool CanReceiveTouch(GameObject go)
     {
         if (!NGUITools.GetActive(go)) return false;
         Collider col = go.GetComponent<Collider>();
-        return col == null || col.enabled;
+        if (col != null && !col.enabled) return false;
+        UIWidget w = go.GetComponent<UIWidget>();
+        if (w != null) return w.isVisible;
+        UIRect rect = NGUITools.FindInParents<UIRect>(go);
+        return rect == null || rect.CalculateFinalAlpha(Time.frameCount) > 0.001f;
     }
 
     static void BeginEvent(GameObject go)

@@ -125,6 +125,7 @@ public class CharacterJobTests
             Tap(WindowButton("OK", MessageLabel("Follow this player?")));
             Assert.True(Player.RunUntil(() => Label("_friendStatusChangeLbl") == "Unfollow" && MessageLabel("You now follow this player.") != null, 120));
             Tap(WindowButton("Close", MessageLabel("You now follow this player.")));
+            Assert.True(Player.RunUntil(() => MessageLabel("You now follow this player.") == null, 60));
 
             Tap(Find("_backButton/backButton"));
             Assert.True(Player.RunUntil(() => home.currentState == HomeSceneManager.DisplayState.FRIEND_TOP && Find("_IDSearchBtn") != null, 300));
@@ -322,7 +323,7 @@ public class CharacterJobTests
 
     static void Tap(GameObject go)
     {
-        Assert.True(go != null && UICamera.Tap(go), "tap " + go?.name);
+        Assert.True(go != null && Player.RunUntil(() => UICamera.CanReceiveTouch(go), 30) && UICamera.Tap(go), "tap " + go?.name);
         Player.RunUntil(() => false, 1);
     }
 
@@ -347,7 +348,7 @@ public class CharacterJobTests
     static void TypeInto(string name, string text)
     {
         var input = Find(name).GetComponentInChildren<UIInput>();
-        Assert.True(UICamera.Tap(input.gameObject));
+        Assert.True(Player.RunUntil(() => UICamera.CanReceiveTouch(input.gameObject), 30) && UICamera.Tap(input.gameObject));
         input.Type(text);
         UICamera.selectedObject = null;
         Player.RunUntil(() => false, 1);

@@ -47,7 +47,8 @@ public class HomeJobTests
     }
 
     // My page's icons and buttons go where the code sends them: the gift and friend icons, the centre banner (its
-    // mission), the view mode, its centre change round the favourites (a second touch while it changes is refused) and back.
+    // mission), the view mode, its centre change round the favourites (a second touch while it changes is refused) and back;
+    // after a return the top view refuses the centre change.
     [Fact]
     public void MyPageIconsAndButtonsGoWhereTheCodeSends()
     {
@@ -80,7 +81,7 @@ public class HomeJobTests
             // round them, Miyu, Shiori, Sakura, Miyu (the button greyed while it changes).
             var models = TalsaRa.MonoBehaviourSingleton<MypageModelManager>.Instance;
             Assert.Equal("miy", models.GetCenterCharacterId());
-            var change = Under(mypage, "_centerChangeButton");
+            var change = Under(mypage, "_mypageViewUIContainer/_centerChangeButton");
             Assert.False(UICamera.Tap(change));
             Tap(Under(mypage, "_mypageTopUIContainer/viewModeButton"));
             CloseTutorialPage(home);
@@ -96,6 +97,11 @@ public class HomeJobTests
             }
             Tap(Under(mypage, "_mypageViewUIContainer/backButton"));
             Assert.True(Player.RunUntil(() => home.ui.header.gameObject.activeInHierarchy, 150));
+            // The view UI it stands in is hidden in the top view.
+            Tap(Icon(MypageDisplayIcon.IconType.GIFT));
+            WaitReady(home, HomeSceneManager.DisplayState.GIFT_BOX);
+            GoHome(home);
+            Assert.False(UICamera.Tap(change));
         }
         finally
         {
@@ -288,7 +294,7 @@ public class HomeJobTests
     static Home.Training.TrainingDragDropTraining Menu(string trainingId) =>
         UnityEngine.Object.FindObjectsOfType<Home.Training.TrainingDragDropTraining>().FirstOrDefault(m => m.TrainingId == trainingId);
 
-    static void Tap(GameObject go) => Assert.True(UICamera.Tap(go), "the touch does not land on " + go.name);
+    static void Tap(GameObject go) => Assert.True(Player.RunUntil(() => UICamera.CanReceiveTouch(go), 30) && UICamera.Tap(go), "the touch does not land on " + go.name);
 
     // The display has come (the manager's change is over).
     static void WaitReady(HomeSceneManager home, HomeSceneManager.DisplayState state) =>

@@ -86,7 +86,8 @@ public class StartTests
     {
         GameObject close = null;
         Assert.True(Player.RunUntil(() => (close = Array.Find(UnityEngine.Object.FindObjectsOfType<LoginbonusGetContent>(),
-            popup => popup.GetComponentInParent<DalnomexCommonWindowBase>() != null)?.GetComponentInParent<DalnomexCommonWindowBase>().GetComponentInChildren<DalnomexWindowButton>()?.gameObject) != null, 600));
+            popup => popup.GetComponentInParent<DalnomexCommonWindowBase>() != null)?.GetComponentInParent<DalnomexCommonWindowBase>().GetComponentInChildren<DalnomexWindowButton>()?.gameObject) != null
+            && UICamera.CanReceiveTouch(close), 600));
         Assert.True(UICamera.Tap(close));
         Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.INFORMATION, 600));
     }
@@ -94,7 +95,9 @@ public class StartTests
     // Closing the notices' window goes on to my page.
     internal static void CloseNotices(Home.HomeSceneManager home)
     {
-        Assert.True(UICamera.Tap(GameObject.Find("InformationDisplay(Clone)").GetComponentInChildren<DalnomexWindowButton>().gameObject));
+        var close = GameObject.Find("InformationDisplay(Clone)").GetComponentInChildren<DalnomexWindowButton>().gameObject;
+        Assert.True(Player.RunUntil(() => UICamera.CanReceiveTouch(close), 60));
+        Assert.True(UICamera.Tap(close));
         Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.MY_PAGE, 300));
     }
 
@@ -163,11 +166,11 @@ public class StartTests
 
     internal static string Label(string path) => Find(path)?.GetComponent<UILabel>()?.text;
 
-    // A tap that must land, then a frame for it to take.
+    // A tap that must land (once its window has faded in), then a frame for it to take.
     internal static void Tap(string path)
     {
         var go = Find(path);
-        Assert.True(go != null && UICamera.Tap(go), "tap " + path);
+        Assert.True(go != null && Player.RunUntil(() => UICamera.CanReceiveTouch(go), 30) && UICamera.Tap(go), "tap " + path);
         Player.RunUntil(() => false, 1);
     }
 
