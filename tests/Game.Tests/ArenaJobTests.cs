@@ -210,7 +210,8 @@ public class ArenaJobTests
             Assert.Equal("-2", Label("openContainer/afterLabel"));
             Player.RunUntil(() => false, 30);
             Tap("unlockButton");
-            Assert.True(Player.RunUntil(() => Find("EndContentTopUnlockConfirmContent(Clone)") != null, 150));
+            Assert.True(Player.RunUntil(() => Find("EndContentTopUnlockConfirmContent(Clone)") != null
+                && UICamera.CanReceiveTouch(Find("DalnomexCommonWindowBase(Clone)/DalnomexWindowButton(Clone)#2")), 150));
             Assert.False(UICamera.Tap(Find("DalnomexCommonWindowBase(Clone)/DalnomexWindowButton(Clone)#1")));
             Tap("DalnomexCommonWindowBase(Clone)/DalnomexWindowButton(Clone)#2");
             Player.RunUntil(() => false, 30);

@@ -191,7 +191,7 @@ public class CharacterJobTests
             Tap(UnityEngine.Object.FindObjectOfType<BannerInfiniteScroll>().transform.GetChild(2).gameObject);
             Assert.True(Player.RunUntil(() => home.currentState == HomeSceneManager.DisplayState.INVITATION && Label("_myInvitationIDValLbl") == "INV0001", 300));
             Tap(Find("_invitationInputBtn"));
-            Assert.True(Player.RunUntil(() => Find("_idInput") != null, 60));
+            Assert.True(Player.RunUntil(() => UICamera.CanReceiveTouch(WindowButton("Cancel", Find("_idInput"))), 60));
             Assert.False(UICamera.Tap(WindowButton("OK", Find("_idInput"))));
             // A code no user has: the server refuses it, its window ends the request and the input stays open.
             TypeInto("_idInput", "INV0009");
