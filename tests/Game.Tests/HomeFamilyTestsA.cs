@@ -88,6 +88,7 @@ public class HomeFamilyTestsA
         var data = DalnomexDataManager.GetEndContentData();
         try
         {
+            data.UpdateInfo((Dalnomex.Api.EcTopResponseDto)null); // a job test run before may have left its top data
             Assert.Equal(0, Home.EndContent.EndContentHelper.GetEnableChallengeECCount());
             data.UpdateInfo(new Dalnomex.Api.EcTopResponseDto
             {

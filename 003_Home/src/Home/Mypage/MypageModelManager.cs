@@ -363,7 +363,8 @@ namespace Home.Mypage
             _AddMotionCache(param.idleMotionName);
             // When this model will become center next, its camera-front idle motion is cached now
             // so the switch does not wait on a download.
-            CharacterModelParam nextParam = _GetCharaParam(_GetNextCenterParamIndex());
+            int nextParamIndex = _GetNextCenterParamIndex();
+            CharacterModelParam nextParam = nextParamIndex != -1 ? _charaModelParams[nextParamIndex] : null;
             // 次にフォーカスされるキャラなら、デフォルトモーションもキャッシュする.
             if (nextParam != null && param.modelIndex == nextParam.modelIndex)
             {
