@@ -323,7 +323,7 @@ public class CharacterJobTests
 
     static void Tap(GameObject go)
     {
-        Assert.True(go != null && Player.RunUntil(() => UICamera.CanReceiveTouch(go), 30) && UICamera.Tap(go), "tap " + go?.name);
+        Assert.True(go != null && StartTests.TapWhenTouchable(go), "tap " + go?.name);
         Player.RunUntil(() => false, 1);
     }
 
@@ -348,7 +348,7 @@ public class CharacterJobTests
     static void TypeInto(string name, string text)
     {
         var input = Find(name).GetComponentInChildren<UIInput>();
-        Assert.True(Player.RunUntil(() => UICamera.CanReceiveTouch(input.gameObject), 30) && UICamera.Tap(input.gameObject));
+        Assert.True(StartTests.TapWhenTouchable(input.gameObject));
         input.Type(text);
         UICamera.selectedObject = null;
         Player.RunUntil(() => false, 1);

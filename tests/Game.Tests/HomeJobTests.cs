@@ -294,7 +294,7 @@ public class HomeJobTests
     static Home.Training.TrainingDragDropTraining Menu(string trainingId) =>
         UnityEngine.Object.FindObjectsOfType<Home.Training.TrainingDragDropTraining>().FirstOrDefault(m => m.TrainingId == trainingId);
 
-    static void Tap(GameObject go) => Assert.True(Player.RunUntil(() => UICamera.CanReceiveTouch(go), 30) && UICamera.Tap(go), "the touch does not land on " + go.name);
+    static void Tap(GameObject go) => Assert.True(StartTests.TapWhenTouchable(go), "the touch does not land on " + go.name);
 
     // The display has come (the manager's change is over).
     static void WaitReady(HomeSceneManager home, HomeSceneManager.DisplayState state) =>

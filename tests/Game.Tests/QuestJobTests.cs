@@ -57,7 +57,7 @@ public class QuestJobTests
             Assert.True(Player.RunUntil(() => refusal() != null, 120));
             var cancel = refusal().GetComponentInParent<DalnomexCommonWindowBase>().GetComponentInChildren<DalnomexWindowButton>();
             Assert.Equal("Cancel", cancel.GetComponentInChildren<UILabel>().text);
-            Assert.True(Player.RunUntil(() => UICamera.CanReceiveTouch(cancel.gameObject), 30) && UICamera.Tap(cancel.gameObject));
+            Assert.True(StartTests.TapWhenTouchable(cancel.gameObject));
             Assert.True(Player.RunUntil(() => found.currentState == Home.HomeSceneManager.DisplayState.QUEST_SELECT, 300));
             ThroughTheResult(found);
             Tap("homeButton");
@@ -233,8 +233,7 @@ public class QuestJobTests
     static void TapButton<T>(int n) where T : Component
     {
         var buttons = UnityEngine.Object.FindObjectOfType<T>().GetComponentsInChildren<DalnomexWindowButton>();
-        Assert.True(buttons.Length > n && Player.RunUntil(() => UICamera.CanReceiveTouch(buttons[n].gameObject), 30) && UICamera.Tap(buttons[n].gameObject),
-            "button " + n + " of " + typeof(T).Name);
+        Assert.True(buttons.Length > n && StartTests.TapWhenTouchable(buttons[n].gameObject), "button " + n + " of " + typeof(T).Name);
         Player.RunUntil(() => false, 1);
     }
 }

@@ -95,9 +95,7 @@ public class StartTests
     // Closing the notices' window goes on to my page.
     internal static void CloseNotices(Home.HomeSceneManager home)
     {
-        var close = GameObject.Find("InformationDisplay(Clone)").GetComponentInChildren<DalnomexWindowButton>().gameObject;
-        Assert.True(Player.RunUntil(() => UICamera.CanReceiveTouch(close), 60));
-        Assert.True(UICamera.Tap(close));
+        Assert.True(TapWhenTouchable(GameObject.Find("InformationDisplay(Clone)").GetComponentInChildren<DalnomexWindowButton>().gameObject, 60));
         Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.MY_PAGE, 300));
     }
 
@@ -170,9 +168,13 @@ public class StartTests
     internal static void Tap(string path)
     {
         var go = Find(path);
-        Assert.True(go != null && Player.RunUntil(() => UICamera.CanReceiveTouch(go), 30) && UICamera.Tap(go), "tap " + path);
+        Assert.True(go != null && TapWhenTouchable(go), "tap " + path);
         Player.RunUntil(() => false, 1);
     }
+
+    // A touch once the object can take one (a window fading in from alpha 0 takes none), within the frames given.
+    internal static bool TapWhenTouchable(GameObject go, int frames = 30) =>
+        Player.RunUntil(() => UICamera.CanReceiveTouch(go), frames) && UICamera.Tap(go);
 
     // The first of the paths that is up and takes the tap (none may).
     internal static void TapAny(params string[] paths)
