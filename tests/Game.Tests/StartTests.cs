@@ -86,9 +86,8 @@ public class StartTests
     {
         GameObject close = null;
         Assert.True(Player.RunUntil(() => (close = Array.Find(UnityEngine.Object.FindObjectsOfType<LoginbonusGetContent>(),
-            popup => popup.GetComponentInParent<DalnomexCommonWindowBase>() != null)?.GetComponentInParent<DalnomexCommonWindowBase>().GetComponentInChildren<DalnomexWindowButton>()?.gameObject) != null
-            && UICamera.CanReceiveTouch(close), 600));
-        Assert.True(UICamera.Tap(close));
+            popup => popup.GetComponentInParent<DalnomexCommonWindowBase>() != null)?.GetComponentInParent<DalnomexCommonWindowBase>().GetComponentInChildren<DalnomexWindowButton>()?.gameObject) != null, 600));
+        Assert.True(TapWhenTouchable(close, 600));
         Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.INFORMATION, 600));
     }
 
