@@ -40,7 +40,7 @@ namespace GameServer
                     ["invitation_id"] = b["invitation_id"],
                     ["last_access_time"] = user["access"]?["access"]?["time"] ?? NowMs(),
                     ["friend_status"] = "UNRELATED",
-                    ["grade_id"] = b["grade_id"] ?? "",
+                    ["grade_id"] = Arena(call)["grade_id"],
                     ["deck"] = new JArray(deck.Select(d => cards.FirstOrDefault(c => (string)c["user_card_id"] == (string)d["main"]?["user_card_id"]))
                         .Where(c => c != null).Select(c => c.DeepClone())),
                     ["favorite"] = ProfileFavorite(favorite),

@@ -67,7 +67,7 @@ public class CharacterJobTests
         }
     }
 
-    // Profile: a name and a message typed and saved; an empty name sends nothing and the name stays.
+    // Profile: the user's arena grade shown; a name and a message typed and saved; an empty name sends nothing and the name stays.
     [Fact]
     public void TheProfilesNameAndMessageAreSavedAndAnEmptyNameIsNot()
     {
@@ -77,6 +77,7 @@ public class CharacterJobTests
             StartTests.CloseNotices(home);
             FromMenu("profileButton");
             Assert.True(Player.RunUntil(() => Label("_userNameLbl") == "Player" && Label("_userMessage") == "Nice to meet you!", 300));
+            Assert.Equal("Bronze", Label("_gradeLbl"));
             Tap(Find("_nameChangeBtn"));
             Assert.True(Player.RunUntil(() => Find("_nameInput") != null, 60));
             TypeInto("_nameInput", "Ayaka");
