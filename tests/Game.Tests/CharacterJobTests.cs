@@ -227,6 +227,9 @@ public class CharacterJobTests
             Player.RunUntil(() => false, 30);
             Tap(ToggleButton(0, 1));
             Tap(ToggleButton(4, 0));
+            // The chosen button shows plain and its sibling dimmed, past the touch's release (no press colour to restore).
+            Player.RunUntil(() => false, 30);
+            Assert.Equal(new[] { 0.4f, 1f }, new[] { 0, 1 }.Select(b => ToggleButton(0, b).GetComponent<UIWidget>().alpha));
             Tap(Find("_saveBtn"));
             Assert.True(Player.RunUntil(() => Message() == "The options were saved.", 120));
             Tap(WindowButton("OK", MessageLabel("The options were saved.")));

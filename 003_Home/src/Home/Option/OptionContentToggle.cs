@@ -14,7 +14,7 @@ namespace Home.Option
 
 		//選択肢ボタンのプレハブ
 		[SerializeField]
-		private DalnomexButtonBase _buttonPrefab;
+		private OptionContentToggleButton _buttonPrefab;
 
 		//選択肢ボタンを並べる親
 		[SerializeField]
