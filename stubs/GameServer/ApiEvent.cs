@@ -26,8 +26,8 @@ namespace GameServer
 
         // An event stage's end (questEnd's score_event_result): a won battle on a stage of an event's area scores the stage's
         // points (event.json "stage_points") and the battle's own score; that adds to the event's points and stands as the
-        // stage's best when it is; each score reward that the new total reaches is given. Another stage's end gives no points.
-        static JObject EventStageEnd(Call call, string stageId, int score, string grade)
+        // stage's best when it is (questEnd's score); each score reward that the new total reaches is given. Another stage's end gives no points.
+        static JObject EventStageEnd(Call call, string stageId, ref int score, string grade)
         {
             score += (int?)EventData(call)["stage_points"]?[stageId] ?? 0;
             string areaId = (string)MasterRow(call, "stage", "stage_id", stageId)?["area_id"];

@@ -339,9 +339,9 @@ namespace GameServer
                 if (first) firstTime = (JObject)(stage?["first_time_rewards"] ?? Quest(call)["first_time_rewards"]?[(string)start["stage_id"]] ?? new JObject()).DeepClone();
                 foreach (var normal in new[] { QuestNormal(lunaRewards), drops, QuestNormal(firstTime) })
                     QuestGive(call, normal);
-                // A tower floor's or an event stage's score (ApiTower.cs, ApiEvent.cs).
-                TowerStageEnd(call, (string)start["stage_id"], score, grade);
-                scoreEvent = EventStageEnd(call, (string)start["stage_id"], score, grade);
+                // A tower floor's or an event stage's score (ApiTower.cs, ApiEvent.cs): the battle's score and the stage's points.
+                TowerStageEnd(call, (string)start["stage_id"], ref score, grade);
+                scoreEvent = EventStageEnd(call, (string)start["stage_id"], ref score, grade);
 
                 mine["time"]["complete"] = mine["time"]["complete"] is JValue v && (ulong)v != 0 ? v : NowMs();
                 if (score >= (int)mine["score"]) mine["score"] = score;

@@ -48,8 +48,8 @@ namespace GameServer
         }
 
         // A tower floor's end (questEnd): a won battle on a floor of a tower's area scores the floor's points (tower.json
-        // "stage_points") and the battle's own score, which stands as the floor's best when it is.
-        static void TowerStageEnd(Call call, string stageId, int score, string grade)
+        // "stage_points") and the battle's own score, which stands as the floor's best when it is (questEnd's score).
+        static void TowerStageEnd(Call call, string stageId, ref int score, string grade)
         {
             score += (int?)call.State.Data["tower"]?["stage_points"]?[stageId] ?? 0;
             var scores = TowerScores(call, stageId);

@@ -89,6 +89,9 @@ public class ArenaJobTests
             Battle();
             var found = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>();
             Assert.True(Player.RunUntil(() => Label("headlineTitle") == "Floor 1", 600));
+            // The tower's window counts up questEnd's score: the floor's score the server keeps (its points and the battle's).
+            Assert.True(Until(() => Find("TowerResultContent(Clone)") != null, 2400, () => TapAny("touchScreen", "memberResultContent/executeButton", "DalnomexWindowButton(Clone)")));
+            Assert.True(Player.RunUntil(() => Label("content/_stageScore") == "1,000 pt", 300));
             Assert.True(Until(() => found.currentState == Home.HomeSceneManager.DisplayState.TOWER_SETTING, 2400,
                 () => TapAny("touchScreen", "memberResultContent/executeButton", "DalnomexWindowButton(Clone)")));
             Assert.True(Player.RunUntil(() => Label("floor/totalRank") == "3", 300));
