@@ -62,9 +62,10 @@ public class ArenaJobTests
     }
 
     // Quest top → the tower's icon → its floors: Floor 2 is locked (a tap does nothing), Floor 1 → its deck's start
-    // (stamina spent) → the battle → the result and the tower's result window → the floors, Floor 2 open, rank 3 of three,
-    // and the ranking lists the rivals and the user.
-    // The server keeps the cleared floor and its score.
+    // (stamina spent) → the battle → the result and the tower's result window (1,000 pt) → the floors, Floor 2 open, rank 3
+    // of three → Floor 2 the same way (a two-wave battle, left alone: its window 1,500 pt, the floor's points and nothing
+    // more) → the floors, and the ranking lists the rivals and the user.
+    // The server keeps the cleared floors and their scores.
     [Fact]
     public void TowerFloorFoughtOpensTheNextAndScores()
     {
@@ -82,28 +83,40 @@ public class ArenaJobTests
             Player.RunUntil(() => false, 30);
             Assert.NotEqual("Floor 2", Label("deck/stageName"));
             Assert.True(CellWith<Home.Tower.TowerFloorRealCell>("Floor 2").transform.Find("_lockedScreen/root").gameObject.activeInHierarchy);
-            TapCell<Home.Tower.TowerFloorRealCell>("Floor 1");
-            Assert.True(Player.RunUntil(() => Label("deck/stageName") == "Floor 1", 300));
-            Player.RunUntil(() => false, 30);
-            Tap("deck/executeButton");
-            Battle();
-            var found = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>();
-            Assert.True(Player.RunUntil(() => Label("headlineTitle") == "Floor 1", 600));
-            // The tower's window counts up questEnd's score: the floor's score the server keeps (its points and the battle's).
-            Assert.True(Until(() => Find("TowerResultContent(Clone)") != null, 2400, () => TapAny("touchScreen", "memberResultContent/executeButton", "DalnomexWindowButton(Clone)")));
-            Assert.True(Player.RunUntil(() => Label("content/_stageScore") == "1,000 pt", 300));
-            Assert.True(Until(() => found.currentState == Home.HomeSceneManager.DisplayState.TOWER_SETTING, 2400,
-                () => TapAny("touchScreen", "memberResultContent/executeButton", "DalnomexWindowButton(Clone)")));
+            // A floor's cell → its deck's start → the battle → the result → the tower's window, which counts up questEnd's
+            // score (the floor's score the server keeps: its points and the battle's) → the floors.
+            void Fight(string floor, string score)
+            {
+                TapCell<Home.Tower.TowerFloorRealCell>(floor);
+                Assert.True(Player.RunUntil(() => Label("deck/stageName") == floor, 300));
+                Player.RunUntil(() => false, 30);
+                Tap("deck/executeButton");
+                Battle();
+                var found = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>();
+                Assert.True(Player.RunUntil(() => Label("headlineTitle") == floor, 600));
+                Assert.True(Until(() => Find("TowerResultContent(Clone)") != null, 2400, () => TapAny("touchScreen", "memberResultContent/executeButton", "DalnomexWindowButton(Clone)")));
+                Assert.True(Player.RunUntil(() => Label("content/_stageScore") == score, 300), floor + ": " + Label("content/_stageScore"));
+                Assert.True(Until(() => found.currentState == Home.HomeSceneManager.DisplayState.TOWER_SETTING, 2400,
+                    () => TapAny("touchScreen", "memberResultContent/executeButton", "DalnomexWindowButton(Clone)")));
+            }
+            Fight("Floor 1", "1,000 pt");
             Assert.True(Player.RunUntil(() => Label("floor/totalRank") == "3", 300));
             Assert.True(CellWith<Home.Tower.TowerFloorRealCell>("Floor 2").transform.Find("_lockedScreen/root")?.gameObject.activeInHierarchy != true);
+            Player.RunUntil(() => false, 30);
+            Fight("Floor 2", "1,500 pt");
+            Assert.True(Player.RunUntil(() => Label("floor/totalRank") == "3", 300));
             Player.RunUntil(() => false, 30);
             Tap("rankingBtn");
             Assert.True(Player.RunUntil(() => CellWith<Home.BattleSetting.BattleRankingRealCell>("Rival Ren") != null && CellWith<Home.BattleSetting.BattleRankingRealCell>("Player") != null, 300));
             lock (server.State)
             {
-                Assert.NotEqual(0UL, (ulong)server.State.Data["user"]["stages"].First(s => (string)s["stage_id"] == "stage_tower_01_1")["time"]["complete"]);
-                Assert.Equal(1000, (int)server.State.Data["tower"]["towers"][0]["scores"].First(s => (string)s["stage_id"] == "stage_tower_01_1")["score"]);
-                Assert.Equal(57, (int)server.State.Data["user"]["base"]["stamina"]["current"]);
+                var scores = server.State.Data["tower"]["towers"][0]["scores"];
+                foreach (var stage in new[] { "stage_tower_01_1", "stage_tower_01_2" })
+                    Assert.NotEqual(0UL, (ulong)server.State.Data["user"]["stages"].First(s => (string)s["stage_id"] == stage)["time"]["complete"]);
+                Assert.Equal(1000, (int)scores.First(s => (string)s["stage_id"] == "stage_tower_01_1")["score"]);
+                Assert.Equal(1500, (int)scores.First(s => (string)s["stage_id"] == "stage_tower_01_2")["score"]);
+                // Each floor's start costs 3: 60 - 3 - 3.
+                Assert.Equal(54, (int)server.State.Data["user"]["base"]["stamina"]["current"]);
             }
         }
         finally

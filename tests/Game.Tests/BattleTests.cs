@@ -149,6 +149,27 @@ public class BattleTests
         Assert.Equal(1, battle.executeInfo.waveInfo.waveCount);
         Assert.True(Find(battle, "hero").isAlive);
         Assert.True(Find(battle, "golem").isDie);
+        // Left alone, the battle's check finds nothing (the next wave's new speeds are its own change): questEnd's attack_score 0.
+        Assert.Equal(0, battle.executeInfo.userPlayingInfo.GetZkStonePoint());
+    }
+
+    [Fact]
+    public void AValueChangedOutsideACheckIsCountedAtTheNextCheck()
+    {
+        var battle = StartBattle(
+            new[] { Unit("hero", GameEnum.Attribute.RED, 3000, 200, 100, 200) },
+            new[] { Unit("slime", GameEnum.Attribute.RED, 1000, 1, 100, 50) },
+            new[] { Unit("golem", GameEnum.Attribute.RED, 900, 1, 0, 50) });
+        var manager = Skills(battle);
+        var hero = Find(battle, "hero");
+        Act(manager, battle, hero);
+        Assert.Equal(0, battle.executeInfo.userPlayingInfo.GetZkStonePoint());
+
+        // The slime's health drops behind the battle's back, with no check and seal round it.
+        Find(battle, "slime").Damage(500);
+        Act(manager, battle, hero);
+
+        Assert.Equal(1, battle.executeInfo.userPlayingInfo.GetZkStonePoint());
     }
 
     [Fact]

@@ -16,11 +16,12 @@ public class ChecksumableManager : IChecksumable {
     public bool hasError { get; private set; }
 
     /// <summary>
-    /// 対象を追加する。null は追加しない。
+    /// 対象を追加し、今の値で封をする（作り直した管理は作り直した時の値を持つ）。null は追加しない。
     /// </summary>
     public void Add(IChecksumable target) {
         if (target != null) {
             _targets.Add(target);
+            target.UpdateCheckSum();
         }
     }
 
