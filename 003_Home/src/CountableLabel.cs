@@ -61,8 +61,7 @@ public class CountableLabel : MonoBehaviourExtend
     }
     set
     {
-      // The setter adds to the current target, so writing 5 counts up by 5 rather than to 5.
-      _Tween.To(_Tween.DistValue + value, tweenDuration);
+      _Tween.To(value, tweenDuration);
     }
   }
 }

@@ -43,7 +43,15 @@ public class QuestJobTests
             Player.RunUntil(() => false, 15);
             Tap("DalnomexWindowButton(Clone)");
 
-            Assert.True(Player.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "HomeScene", 3000));
+            // The header counts the drops found so far: after the last, the stage's 400 luna and 4 treasures.
+            string luna = null, treasures = null;
+            Assert.True(Player.RunUntil(() =>
+            {
+                luna = Label("_headerPanel/_lunaCountLabel") ?? luna;
+                treasures = Label("_headerPanel/_treasureCountLabel") ?? treasures;
+                return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "HomeScene";
+            }, 3000));
+            Assert.Equal(("400", "4"), (luna, treasures));
             var found = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>();
             Assert.True(Player.RunUntil(() => Label("headlineTitle") == "Stage 1-2", 600));
             Assert.Equal("150", Label("expLabel"));
