@@ -399,7 +399,7 @@ public abstract class AbstInfiniteScroll<T> : MonoBehaviourExtend where T : Comp
         var seq = DOTween.Sequence();
         var curScrollY = _scrollView.transform.localPosition.x;
         var next = moveLeft ? cellSize*0.6f+curScrollY : -cellSize*0.6f + curScrollY;
-        seq.Append(DOTween.To(()=> curScrollY, (v) => _scrollView.MoveRelative(new Vector3(curScrollY + v, 0f, 0f)), next, _autoScrollTransitionTime)
+        seq.Append(DOTween.To(()=> curScrollY, (v) => { _scrollView.MoveRelative(new Vector3(v - curScrollY, 0f, 0f)); curScrollY = v; }, next, _autoScrollTransitionTime)
             .SetEase(Ease.Linear));
         seq.SetTarget(_scrollView.transform);
         seq.Play();
