@@ -32,6 +32,9 @@ public class BannerInfiniteScroll : AbstInfiniteScroll<Banner>
 
     List<Coroutine> _bannerLoadCors;
 
+    // 読込世代（LoadBanners毎に更新）
+    int _loadGeneration;
+
     public Transform BannerRoot { get { return _bannerRoot; } }
 
     // 使用バナーセット情報
@@ -86,6 +89,7 @@ public class BannerInfiniteScroll : AbstInfiniteScroll<Banner>
     /// </summary>
     public void LoadBanners(List<BannerSetting> bannerParamList)
     {
+        _loadGeneration++;
         ResetBanner();
 
         // 通信中は画面から干渉させない
@@ -233,10 +237,21 @@ public class BannerInfiniteScroll : AbstInfiniteScroll<Banner>
     /// </summary>
     IEnumerator _LoadImage(int index, string imageURL, Action loadEndProcess = null)
     {
+        int generation = _loadGeneration;
         yield return StartCoroutine(DalnomexBannerUtility.LoadImage(imageURL, (texture, success) => 
         {
+            if (generation != _loadGeneration) {
+                if (texture != null) {
+                    DestroyImmediate(texture);
+                }
+                return;
+            }
             _bannerParams[index].texture = texture;
         }));
+
+        if (generation != _loadGeneration) {
+            yield break;
+        }
 
         if (loadEndProcess != null) {
             loadEndProcess();
