@@ -220,10 +220,14 @@ public partial class BattleApiRequester : MonoBehaviour
 					var result = waveResultInfos.Find(x => x.wave.wave_enemy_token.Equals(ene.token));
 					if (result != null)
 					{
-						// ene.index must be a key recorded for a target enemy above, or the
-						// indexer throws KeyNotFoundException.
-						result.damaged_hps.Add(enemyTokens[ene.index]);
-						result.hp_damages.Add(ene.currentHp);
+						// Enemies whose ene.index was not recorded for a target enemy above
+						// are skipped.
+						string enemyToken;
+						if (enemyTokens.TryGetValue(ene.index, out enemyToken))
+						{
+							result.damaged_hps.Add(enemyToken);
+							result.hp_damages.Add(ene.currentHp);
+						}
 					}
 				}
 			}
