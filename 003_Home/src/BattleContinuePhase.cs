@@ -53,8 +53,12 @@ public partial class BattleContinuePhase : MonoBehaviourExtend
 			{
 				CharacterModelController model = BattleUtility.GetModel(character);
 
-				// Assumes every model is present here; the motion loop below checks for null but
-				// this one does not.
+				// Missing models are skipped here, as in the motion loop below.
+				if (model == null)
+				{
+					continue;
+				}
+
 				allPositionList.Add(model.transform.position);
 			}
 
