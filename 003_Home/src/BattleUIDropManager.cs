@@ -24,6 +24,7 @@ public class BattleUIDropManager : MonoBehaviourExtend
     public void CleanupImmediate()
     {
         _dropModelList.ForEach(model => { model.DestroySelf(); });
+        _dropModelList.Clear();
     }
 
     public void SetVisibility(bool isVisible)
