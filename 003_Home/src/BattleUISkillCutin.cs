@@ -183,7 +183,7 @@ public class BattleUISkillCutin : TalsaRa.MonoBehaviourExtend
             }
             // The wait is polled every frame, so the action runs on the first frame where the
             // condition is false.
-            yield return new WaitUntil(() => waiting());
+            yield return new WaitWhile(() => waiting());
 
             action();
         }
