@@ -140,11 +140,11 @@ namespace CSwing
 		}
 
 		/// <summary>
-		/// Breast bones are not counted, so a group holding only breast bones reports empty. The
-		/// manager removes such a group on unregister.
+		/// Dynamic, static and breast bones are all counted. The manager removes an empty group
+		/// on unregister.
 		/// </summary>
 		public bool IsEmpty() {
-			if (_dynamicList.Count == 0 && _staticList.Count == 0) {
+			if (_dynamicList.Count == 0 && _staticList.Count == 0 && _breastList.Count == 0) {
 				return true;
 			}
 			return false;
