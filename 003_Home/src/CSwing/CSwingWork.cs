@@ -187,7 +187,7 @@ namespace CSwing {
                         {
                             continue;
                         }
-                        if (!allDic.TryGetValue(chain.transform, out bone2)) 
+                        if (!allDic.TryGetValue(chain.bone.transform, out bone2)) 
                         {
                             continue;
                         }
