@@ -251,7 +251,7 @@ public class CachingEffectHolder : IDisposable
 	{
 		this.Prepare(1);
 
-		CachingEffect effect = _cachingPool.Dequeue();
+		CachingEffect effect = (_cachingPool.Count > 0) ? _cachingPool.Dequeue() : null;
 		if (effect == null)
 		{
 			Debug.LogError("destroyed");
