@@ -206,7 +206,7 @@ public class CardThumbController : MonoBehaviourExtend, DalnomexThumbnailControl
         Enable(true);
         lbIcon.enabled = false;
         frame.spriteName = GetFrameSprite(rarity);
-        weponIcon.spriteName = GameEnumExtend.GetIconName(weapon);
+        weponIcon.spriteName = GameEnumExtend.GetIconNameS(weapon);
         attrIcon.spriteName = GameEnumExtend.GetSmallIconName(attr);
         SetText(string.Format("Lv.{0}", level));
         _lockedIcon.enabled = false;
