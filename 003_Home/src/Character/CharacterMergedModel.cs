@@ -245,9 +245,9 @@ namespace Character
             // instantiated under the same transform.
             if (_rootData == null)
             {
-                foreach (Transform child in transform)
+                for (int i = transform.childCount - 1; i >= 0; i--)
                 {
-                    DestroyImmediate(child.gameObject);
+                    DestroyImmediate(transform.GetChild(i).gameObject);
                 }
                 _rootData = new ChildResourceRoot();
             }
@@ -289,10 +289,10 @@ namespace Character
                             fxMotion = WeakAddComponent<FXMotion>(rootCache);
                             // A height of 0 means "not set yet", so the first body part to be
                             // loaded seeds the height scale from its prefab's X scale. This branch
-                            // uses the parameter, which is dereferenced without a null check.
-                            if (characterData.height == 0)
+                            // uses the current data, which may be the default created above.
+                            if (this.characterData.height == 0)
                             {
-                                characterData.UpdateHeightScale(rootCache.localScale.x);
+                                this.characterData.UpdateHeightScale(rootCache.localScale.x);
                             }
                             resData = new ChildBodyResourceData(modelIndex, resName, rootCache, _bodyController, this.characterData);
                         }
@@ -311,9 +311,9 @@ namespace Character
                     }
                     else
                     {
-                        if (type == ChildResourceType.BODY && characterData.height == 0)
+                        if (type == ChildResourceType.BODY && this.characterData.height == 0)
                         {
-                            characterData.UpdateHeightScale(resData.transform.localScale.x);
+                            this.characterData.UpdateHeightScale(resData.transform.localScale.x);
                         }
                     }
 
@@ -395,22 +395,24 @@ namespace Character
                     // mesh bone name with no entry keeps its own transform, and only an error is
                     // logged.
                     skin.rootBone = _rootData.root.transform;
-                    for (int i = 0; i < skin.bones.Length; i++)
+                    Transform[] bones = skin.bones;
+                    for (int i = 0; i < bones.Length; i++)
                     {
-                        Transform bone = skin.bones[i];
+                        Transform bone = bones[i];
                         BoneData boneData;
                         if (_boneMap.TryGetValue(bone.name, out boneData))
                         {
                             if (boneData.transform == null) {
                                 Debug.LogError("Bone error " + bone.name);
                             }
-                            skin.bones[i] = boneData.transform;
+                            bones[i] = boneData.transform;
                         }
                         else
                         {
                             Debug.LogError("Bone is not existed. Mesh:" + skin.name + " Bone:" + bone.name);
                         }
                     }
+                    skin.bones = bones;
                 }
 
                 // The renderers stay hidden after a re-merge unless the body was already drawing
