@@ -483,6 +483,7 @@ public CharacterModelController UpdateModel(int index, IEnumerable<string> parts
 		Ray ray = GameCameraController.Instance.GetCameraRay();
 		
 		RaycastHit[] hitAll = Physics.RaycastAll(ray, distance, 4096);
+		Array.Sort(hitAll, (RaycastHit x, RaycastHit y) => x.distance.CompareTo(y.distance));
 		
 		List<CharacterTouchData> retList = new List<CharacterTouchData>();
 		
