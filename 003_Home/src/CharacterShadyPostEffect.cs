@@ -40,9 +40,11 @@ public class CharacterShadyPostEffect : MainCameraPostEffectParamBase
         // Depth 0: the temporary texture gets no depth buffer, and the existing target buffer is
         // bound as depth instead.
         commandBuffer.GetTemporaryRT(tempTexID, targetTexture.width, targetTexture.height, 0);
+        commandBuffer.Blit(target, tempTexID);
         commandBuffer.SetRenderTarget(tempTexID, target);
-        // Pass 0 draws the overlay from target back onto target.
-        commandBuffer.Blit(target, target, material, 0);
+        // Pass 0 draws the overlay from target onto the temporary texture, which is then copied back to target.
+        commandBuffer.Blit(target, BuiltinRenderTextureType.CurrentActive, material, 0);
+        commandBuffer.Blit(tempTexID, target);
         commandBuffer.ReleaseTemporaryRT(tempTexID);
     }
 
