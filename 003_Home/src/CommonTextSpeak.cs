@@ -65,7 +65,7 @@ public class CommonTextSpeak
 				// The first '>' in the remaining text is used, even if it comes before the '<';
 				// then the chunk is empty or wrong and parsing stops.
 				var tagEndIndex = currentText.IndexOf(">");
-				if (tagEndIndex > 0)
+				if (tagEndIndex > tagStartIndex)
 				{
 					frontChunk = currentText.Substring(tagStartIndex, tagEndIndex - tagStartIndex + 1);
 				}
@@ -147,10 +147,15 @@ public class CommonTextSpeak
 				}
 
 				currentText = currentText.Substring(tagEndIndex + 1);
+				if (currentText.Length == 0)
+				{
+					data.SpeakText = sb.ToString();
+					_data.Add(data);
+				}
 			}
 			else
 			{
-				data.SpeakText = currentText;
+				data.SpeakText = sb.ToString() + currentText;
 				_data.Add(data);
 				currentText = string.Empty;
 			}
