@@ -69,6 +69,7 @@ namespace CountTween
 
             // 予めTween対象を初期化
             this.DOKill();
+            _resumeTask = null;
 
             #region duration特異値対応
             // A zero or negative duration jumps straight to completion, reporting the target
@@ -176,7 +177,7 @@ namespace CountTween
         /// </summary>
         protected virtual void OnEnable()
         {
-            // The stored request is kept after it runs, so every later OnEnable replays it again.
+            // The stored request is replayed once: To clears it when it runs.
             _resumeTask.InvokeSafe();
 
             this.DOPlay();
