@@ -374,7 +374,7 @@ public static class DalnomexConditionUtility
 		}
 		
 		
-		if ( !CheckDressCondition ( condition.dress, characterId ) ) {
+		if ( condition != null && !CheckDressCondition ( condition.dress, characterId ) ) {
 			return false;
 		}
 		
