@@ -32,14 +32,8 @@ public static class DalnomexConsumptionsUtility {
 
 		// 課金クォーツ必要数
 		if (con.paid_quartz != null) {
-			foreach (ConsumptionQuartzResponseData data in con.quartz) {
-				if (DalnomexDataManager.GetUser().quartzInfo.earned < data.earned) {
-					return false;
-				}
-				if (DalnomexDataManager.GetUser().quartzInfo.paid < data.paid){
-					return false;
-				}
-				if (DalnomexDataManager.GetUser().quartzInfo.all < data.earned + data.paid){
+			foreach (ConsumptionPaidQuartzResponseData data in con.paid_quartz) {
+				if (DalnomexDataManager.GetUser().quartzInfo.paid < data.quantity){
 					return false;
 				}
 			}
