@@ -91,6 +91,9 @@ public class DalnomexThumbnailController : MonoBehaviourExtend
 	private void LoadAssetTexOnLocal( string assetName, Action callback = null )
 	{
 		this.baseTex.LoadAssetOnLocal( assetName );
+		if ( callback != null ) {
+			callback();
+		}
 	}
 
 	public void UpdatePackageItem( string icon_id )
