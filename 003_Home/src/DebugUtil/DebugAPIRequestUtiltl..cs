@@ -52,7 +52,7 @@ namespace DebugUtil
 			yield return login;
 			if (!login.IsSuccess) {
 				Debug.LogError ("login.IsSuccess == false", executor);
-				onComplete.InvokeSafe (isSuccess);
+				onComplete.InvokeSafe (false);
 				yield break;
 			}
 
