@@ -278,6 +278,10 @@ namespace Evvivia
             {
                 for (int i = 0; i < _requestAssetData.Length; i++)
                 {
+                    if (_isDestroyed)
+                    {
+                        yield break;
+                    }
                     // The listed assets are fetched one after another. Each waits for the previous
                     // one to finish, and each reports through its own serialized event.
                     yield return _LoadAssetAsync<Object>(_requestAssetData[i].name, (obj, error) =>
@@ -417,7 +421,9 @@ namespace Evvivia
             // 強制的にアンロードされていた場合
             if (_isDestroyed)
             {
-                onComplete.Call(null, new Error("evvivia.load.cancel", "Loading asset is canceled: AB={0}, asset={1}", _assetBundleName, assetName));
+                AssetLoaderError cancelError = new Error("evvivia.load.cancel", "Loading asset is canceled: AB={0}, asset={1}", _assetBundleName, assetName);
+                data.Fail(cancelError);
+                onComplete.Call(null, cancelError);
                 yield break;
             }
 
