@@ -281,11 +281,15 @@ namespace Evvivia
         public static int[] LoadAssetBundle(IList<string> names, Action<string, IAssetOperator, LoadError> onPartialComplete, Action onComplete, OnDownloadProgress onProgress = null)
         {
             // Each completion, including a synchronous not-found error, counts once, and
-            // onComplete fires when the count reaches len. With an empty list no callback runs, so
-            // onComplete is never called.
+            // onComplete fires when the count reaches len. With an empty list onComplete is
+            // called at once.
             var len = names.Count;
             var completedCount = 0;
             var loadRequestIDs = new int[len];
+            if (len == 0)
+            {
+                onComplete.Call();
+            }
 
             for (var i = 0; i < len; ++i)
             {
