@@ -142,6 +142,7 @@ namespace Evvivia.Network
 						// from the attached response when there is one.
 						_responseCode = (int)resp.StatusCode;
 						_responseDescription = resp.StatusDescription;
+						resp.Close ();
 					}
 				}
 
