@@ -21,7 +21,7 @@ namespace Evvivia.Util
             // so it grows to 16.
             var expectedLength = _len + count;
             if(expectedLength > _bufferLength) {
-                lock(_buffer) {
+                lock(_lock) {
                     var newLength = _bufferLength;
                     // Doubling needs a non-zero starting length to end.
                     for(; expectedLength > newLength; newLength *= 2)
@@ -63,15 +63,15 @@ namespace Evvivia.Util
         /// The caller must keep count at or below Length; this method does not check it.
         /// </summary>
         public void Read(byte[] dstBuffer, int count) {
-            lock(_buffer) {
+            lock(_lock) {
                 _Read(dstBuffer, count);
-            }
-            
-            System.Threading.Interlocked.Add(ref _len, -count);
-            
-            _head += count;
-            if(_head >= _bufferLength) {
-                _head -= _bufferLength;
+                
+                System.Threading.Interlocked.Add(ref _len, -count);
+                
+                _head += count;
+                if(_head >= _bufferLength) {
+                    _head -= _bufferLength;
+                }
             }
         }
 
@@ -92,6 +92,7 @@ namespace Evvivia.Util
             return _buffer;
         }
 
+        readonly object _lock = new object();
         byte[] _buffer;
         int _bufferLength;
         volatile int _head;
