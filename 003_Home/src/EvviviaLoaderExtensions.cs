@@ -9,6 +9,11 @@ public static class EvviviaLoaderExtensions
     public static void PreDownload(this Evvivia.ILoader loader, IList<string> names, System.Action<string, Evvivia.DownloadError> onPartialComplete, System.Action onComplete, Evvivia.OnDownloadProgress onProgress = null)
     {
         var count = names.Count;
+        if (count == 0)
+        {
+            if (onComplete != null) onComplete();
+            return;
+        }
         var completedCount = 0;
 
         for (var i = 0; i < count; i++)
@@ -37,6 +42,11 @@ public static class EvviviaLoaderExtensions
     public static void LoadFromCacheOrDownload<T>(this Evvivia.ILoader<T> loader, IList<string> names, System.Action<string, T, Evvivia.LoadError> onPartialComplete, System.Action onComplete, Evvivia.OnDownloadProgress onProgress = null)
     {
         var count = names.Count;
+        if (count == 0)
+        {
+            if (onComplete != null) onComplete();
+            return;
+        }
         var completedCount = 0;
 
         for (var i = 0; i < count; i++)
