@@ -236,6 +236,8 @@ namespace GalleTec
 			case RuntimePlatform.IPhonePlayer:							
 				break;
 			case RuntimePlatform.OSXEditor:
+				GalletecEditorLogin();
+
 				break;
 			default:
 				// Off-device the callback fires at once with false, inside this call.
