@@ -119,9 +119,11 @@ public class GalletecManager : MonoBehaviourExtendSingleton<GalletecManager>
     }
 
 
+    private const float RetryDelaySeconds = 5f;
+
     /// <summary>
-    /// Passes true only when the response body is exactly "true". A failed request retries at once,
-    /// with no delay and no limit.
+    /// Passes true only when the response body is exactly "true". A failed request retries after
+    /// RetryDelaySeconds.
     /// </summary>
     public IEnumerator GetAPPReviewStat(Action<Boolean> callback)
     {
@@ -140,6 +142,7 @@ public class GalletecManager : MonoBehaviourExtendSingleton<GalletecManager>
         else
         {
             // Starts a new coroutine, so the callback is reached only after a request succeeds.
+            yield return new WaitForSeconds(RetryDelaySeconds);
             StartCoroutine(GetAPPReviewStat(callback));
         }
     }
