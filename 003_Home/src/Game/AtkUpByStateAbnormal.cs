@@ -33,7 +33,9 @@ namespace Game
 				for (int i = 0; i < num; i++) {
 					atkUp = Mathf.CeilToInt (atkUp * ((signedEffectValue + 100.0f) / 100.0f));
 					if (this.isNegative) {
-						atkUp = Mathf.Max (atkUp, this.effectInfo.signedValueCap);
+						if (this.effectInfo.hasValueCap) {
+							atkUp = Mathf.Max (atkUp, this.effectInfo.signedValueCap + 100);
+						}
 					} else {
 						if (this.effectInfo.hasValueCap) {
 							// The cap is stored as an increase, so 100 is added to compare it with
