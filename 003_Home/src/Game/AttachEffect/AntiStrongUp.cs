@@ -8,12 +8,12 @@ namespace Game.AttachEffect
     public class AntiStrongUp : DefParameterUpBase
     {
         /// <summary>
-        /// A negative value reports ENHANCE and a positive one reports WEAKENING; release effects
+        /// A negative value reports WEAKENING and a positive one reports ENHANCE; release effects
         /// use this flag when picking targets.
         /// </summary>
         public override AttachEffectBase.EffectFlag effectFlag
         {
-            get { return isNegative ? EffectFlag.ENHANCE : EffectFlag.WEAKENING; }
+            get { return isNegative ? EffectFlag.WEAKENING : EffectFlag.ENHANCE; }
         }
 
         public override void PreAttack(AttachEffectTempData temp)
