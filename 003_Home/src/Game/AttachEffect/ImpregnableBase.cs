@@ -53,7 +53,7 @@ namespace Game.AttachEffect
             if (!effectInfo.isNegative && result.isCritical) return result.defensedDamage;
 
             // 防御属性以下のダメージなら軽減しない
-            if (!effectInfo.isNegative && result.defensedDamage < 0) return result.defensedDamage;
+            if (!effectInfo.isNegative && result.defensedDamage <= 0) return result.defensedDamage;
 
             // A mismatched attacker attribute leaves the damage unchanged.
             if (!IsEnable(temp, result.plainDamage, result.defensedDamage)) return result.defensedDamage;

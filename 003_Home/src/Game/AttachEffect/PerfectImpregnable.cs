@@ -25,7 +25,7 @@ namespace Game.AttachEffect
             if (null == temp) return result.defensedDamage;
 
             //// プラス効果で防御属性以下のダメージなら軽減しない
-            if (!effectInfo.isNegative && result.defensedDamage < 0) return result.defensedDamage;
+            if (!effectInfo.isNegative && result.defensedDamage <= 0) return result.defensedDamage;
 
             if (!IsEnable(temp, result.plainDamage, result.defensedDamage)) return result.defensedDamage;
 
