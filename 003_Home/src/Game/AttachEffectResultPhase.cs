@@ -565,7 +565,14 @@ namespace Game
 				{
 					++playWaitingCount;
 					var resurrectModel		= BattleUtility.GetModel(targetCharacter);
-					Utility.StartCoroutineIfExist(resurrectModel, _PlayResurrection(targetCharacter, resurrectEffect, () => --playWaitingCount));
+					if (resurrectModel != null)
+					{
+						Utility.StartCoroutineIfExist(resurrectModel, _PlayResurrection(targetCharacter, resurrectEffect, () => --playWaitingCount));
+					}
+					else
+					{
+						Utility.StartCoroutineIfExist(this, _PlayResurrection(targetCharacter, resurrectEffect, () => --playWaitingCount));
+					}
 				}
 
 				if (result.isAttacked)
