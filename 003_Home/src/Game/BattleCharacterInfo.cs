@@ -676,7 +676,7 @@ namespace Game
 				{
 					for ( int i = 0; i < this._attachEffects.Count; ++i )
 					{
-						if ( !this._attachEffects[ i ].destroyed )
+						if ( this._attachEffects[ i ] != null && !this._attachEffects[ i ].destroyed )
 						{
 							list.Add( this._attachEffects[ i ] );
 						}
@@ -754,7 +754,10 @@ namespace Game
 			var flag = AttachEffectBase.EffectFlag.NONE;
 			foreach( var att in this._attachEffects )
 			{
-				flag |= att.disallowFlag;
+				if ( att != null )
+				{
+					flag |= att.disallowFlag;
+				}
 			}
 			return flag;
 		}
@@ -771,7 +774,7 @@ namespace Game
 			for ( int i = 0; i < this._attachEffects.Count; )
 			{
 				var effect = this._attachEffects[i];
-				if ( effect.destroyed )
+				if ( effect != null && effect.destroyed )
 				{
 					this._attachEffects.RemoveAt( i );
 					this._data.attachEffects.RemoveAt( i );
@@ -788,7 +791,7 @@ namespace Game
 		{
 			foreach ( var eff in this._attachEffects )
 			{
-				if ( !eff.isPermanent )
+				if ( eff != null && !eff.isPermanent )
 				{
 					eff.MarkDestroy( false );
 				}
@@ -880,6 +883,11 @@ namespace Game
 			if ( effect == null )
 			{
 				effect = AttachEffectManager.CreateAttachEffectInstance( effectData.type );
+				if ( effect == null )
+				{
+					this._attachEffects.Add( null );
+					return;
+				}
 				AttachEffectManager.InitializeAttachEffect( effectData, effect );
 			}
 			this._MergeAttachEffects( effect );
