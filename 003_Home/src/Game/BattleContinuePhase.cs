@@ -65,7 +65,9 @@ namespace Game
 				var characterPositionList = new List<Vector3> ();
 				foreach (var characterInfo in characterList) {
 					var model = BattleUtility.GetModel (characterInfo);
-					characterPositionList.Add (model.transform.position);
+					if (model != null) {
+						characterPositionList.Add (model.transform.position);
+					}
 				}
 				var playArgs = CachingEffectorHelper.CreatePlayArgsFrom(
 					MonoBehaviourExtendSingleton<CachingAssetBundleEffector>.Instance.GetLoadedDefine(DalnomexResourceDefine.Effect.Battle.CONTINUE_ALL),
