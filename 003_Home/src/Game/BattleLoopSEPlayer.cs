@@ -105,9 +105,9 @@ namespace Game
                     this._loadedClips.Remove(current);
                 }
             }
-            // Clearing pending ids makes any load still in flight discard its result when it
-            // arrives, since its id is no longer found there.
-            this._loadingSeIds.Clear();
+            // Dropping pending ids that are no longer wanted makes any such load still in flight
+            // discard its result when it arrives, since its id is no longer found there.
+            this._loadingSeIds.RemoveWhere(id => !this._seEntries.Contains(id));
         }
 
         public void PlayAll()
@@ -148,6 +148,7 @@ namespace Game
             {
                 return;
             }
+            this._playingLayers.Add(playedLayer);
             float time = audioTuple.Item2.length;
             // Replays the clip after one clip length, so the loop continues until StopAll cancels
             // the pending call.
