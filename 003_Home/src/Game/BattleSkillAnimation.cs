@@ -304,7 +304,8 @@ namespace Game
 			
 			// The release is delayed by 0.5 seconds so that effects still playing from the motion
 			// are not unloaded immediately after Stop.
-			DelayCaller.DelayCall(0.5f, () => BattleResourceManager.Instance.ReleaseSkillMotion( _skill ));
+			var finishedSkill = _skill;
+			DelayCaller.DelayCall(0.5f, () => BattleResourceManager.Instance.ReleaseSkillMotion( finishedSkill ));
 			
 			this.Stop();
 		}
