@@ -39,6 +39,10 @@ namespace Game
                 return null;
             }
             SkillAndTarget skillAndTarget = this._SelectSkillAndTarget(skill, target);
+            if (skillAndTarget.IsEmpty)
+            {
+                return null;
+            }
             skill = skillAndTarget.skill;
             target = skillAndTarget.targetIndex;
             // Only ACTIVE skills leave their effects in the unstable cache until a callback timing
