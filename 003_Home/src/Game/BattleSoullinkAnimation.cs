@@ -7,7 +7,7 @@ namespace Game
 	public class BattleSoullinkAnimation : MonoBehaviour
 	{
 		/// <summary>
-		/// True from Play until the coroutine calls Stop or is stopped; skip mode never sets it.
+		/// True from Play until the coroutine clears it or is stopped; skip mode never sets it.
 		/// </summary>
 		public bool IsPlay{ get; private set; }
 		private BattleCharacterInfo _attacker;		// 攻撃役
@@ -91,10 +91,11 @@ namespace Game
 			TalsaRa.MonoBehaviourExtendSingleton<BattleUIManager>.Instance.ShowScreenshotAndFadeOut(0.3f);
 			// IsPlay turns false here, a frame before the stage transform is restored, while the
 			// second screenshot fade covers the switch.
-			Stop ();
+			IsPlay = false;
 			yield return 0;
 
 			TalsaRa.MonoBehaviourExtendSingleton<BattleManager>.Instance.stage.UpdateBasicStageTransform (false);
+			_coroutine = null;
 		}
 
 		// Spineの再生
