@@ -109,11 +109,15 @@ namespace Game
                 // loading finishes.
                 StageController = StageController.Create(Container);
                 RestoreBaseTransform();
+                var controller = StageController;
                 StageController.LoadStage(stageName, (bool isSuccess)=>
                             {
                                 // Every newly loaded stage starts hidden; it only becomes visible
                                 // through a switch.
-                                StageController.gameObject.SetActive(false);
+                                if (controller != null)
+                                {
+                                    controller.gameObject.SetActive(false);
+                                }
                                 onLoad.InvokeSafe(isSuccess);
                             });
             }
@@ -144,7 +148,7 @@ namespace Game
                 if (
                     StageController != null &&
                     Container != null &&
-                    Container.Equals(StageController.transform.parent)
+                    Container.transform.Equals(StageController.transform.parent)
                 )
                 {
                     UnityEngine.Object.Destroy(StageController.gameObject);
