@@ -69,9 +69,9 @@ namespace Game
         {
             base.UpdateCharacterInfo(info);
 
-            // Outside down mode the base gauge is forced empty right after the base update sets it
+            // In down mode the base gauge is forced empty right after the base update sets it
             // from the HP rate.
-            if (info != null && info.bigBossInfo != null && info.bigBossInfo.isDownMode == false)
+            if (info != null && info.bigBossInfo != null && info.bigBossInfo.isDownMode)
             {
                 _gauge.ChangeHPGauge(0, 0);
             }
