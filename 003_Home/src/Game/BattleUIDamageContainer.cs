@@ -77,6 +77,8 @@ namespace Game
 
 		private readonly HashSet<int?> _showResultCallIds = new HashSet<int?>();
 
+		private readonly HashSet<BattleUIDamage> _reservedInstances = new HashSet<BattleUIDamage>();
+
 		private readonly float _resultDelayTime = 1f;
 		
 
@@ -141,6 +143,7 @@ namespace Game
 			}
 
 			_playingDamage.Clear();
+			_reservedInstances.Clear();
 		}
 
 		private void OnApplicationQuit()
@@ -241,8 +244,10 @@ namespace Game
 				// The instance is reserved now, even though it shows later, so the container stays
 				// active until the delayed show completes.
 				var currentInstance = _ReusableInstance(0f);
+				_reservedInstances.Add(currentInstance);
 				var resistCallId = DelayCaller.DelayCall(resistDelayTime, () =>
 				{
+					_reservedInstances.Remove(currentInstance);
 					currentInstance.ShowResist(_CollectDamageInstance);
 				});
 				_showResultCallIds.Add(resistCallId);
@@ -259,8 +264,10 @@ namespace Game
 				var tempImmunity = HasImmunityBuff;
 				var immunityDelayTime = DurationAdjust(totalDelayTime);
 				var currentInstance = _ReusableInstance(offset);
+				_reservedInstances.Add(currentInstance);
 				var resistCallId = DelayCaller.DelayCall(immunityDelayTime, () =>
 				{
+					_reservedInstances.Remove(currentInstance);
 					currentInstance.ShowImmunity(tempImmunity, _CollectDamageInstance);
 				});
 				_showResultCallIds.Add(resistCallId);
@@ -274,6 +281,17 @@ namespace Game
 			{
 				// Cancels the resist and immunity calls scheduled just above, as well as any still
 				// pending from an earlier Play.
+				if (DelayCaller.HasInstance)
+				{
+					foreach (var reserved in _reservedInstances)
+					{
+						if (reserved != null && _playingDamage.Remove(reserved))
+						{
+							_damageCaching.Enqueue(reserved);
+						}
+					}
+					_reservedInstances.Clear();
+				}
 				CancelDelay();
 				for (int i = 0; i < _attachResultData.Count; i++)
 				{
@@ -282,8 +300,10 @@ namespace Game
 					// 2) waits 1 + 2 = 3 seconds before adjustment.
 					var delayTime = DurationAdjust(totalDelayTime + _resultDelayTime * i);
 					var currentInstance = _ReusableInstance(0f);
+					_reservedInstances.Add(currentInstance);
 					var resultCallId = DelayCaller.DelayCall(delayTime, () =>
 					{
+						_reservedInstances.Remove(currentInstance);
 						currentInstance.ShowAttachResult(data.Item1, data.Item2, data.Item3, _CollectDamageInstance);
 					});
 					_showResultCallIds.Add(resultCallId);
