@@ -152,6 +152,9 @@ namespace Game
 			_totalDamageNumContainer.eulerAngles = _startRot;
 			for(int i=0; i<_alphaAnimList.Count; ++i){
 				BattleUIDamageCounterAlphaAnimation anim = _alphaAnimList[i];
+				if(anim.label == null){
+					continue;
+				}
 				anim.label.transform.DOKill (true);
 				anim.label.alpha = _startAlphas[anim];
 			}
@@ -162,6 +165,9 @@ namespace Game
 		/// saves the current transform as the value EndAnimation restores.
 		/// </summary>
 		private void StartAnimation(){
+			if(_animation){
+				EndAnimation ();
+			}
 			_animationTime = 0;
 			_animation = true;
 
@@ -239,6 +245,9 @@ namespace Game
 			if(_alphaAnimList != null){
 				for(int i=0; i<_alphaAnimList.Count; ++i){
 					BattleUIDamageCounterAlphaAnimation anim = _alphaAnimList[i];
+					if(anim.label == null){
+						continue;
+					}
 					_startAlphas[anim] = anim.label.alpha;
 					if(anim.anim.time > 0){
 						anim.label.alpha = anim.anim.start;
