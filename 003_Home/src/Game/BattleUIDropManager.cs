@@ -13,6 +13,7 @@ namespace Game
     public class BattleUIDropManager : MonoBehaviourExtend
     {
         private readonly List<BattleUIDrop> _dropModelList = new List<BattleUIDrop>();
+        private readonly Dictionary<BattleUIDrop, Action> _pendingCompletes = new Dictionary<BattleUIDrop, Action>();
         private const float DROP_RANGE = 3.5f;
         private const float BOX_SCALE = 1.5f;
         private bool _isVisible = true;
@@ -27,7 +28,19 @@ namespace Game
 
         public void CleanupImmediate()
         {
-            this._dropModelList.ForEach(model => model.DestroySelf());
+            List<BattleUIDrop> models = new List<BattleUIDrop>(this._dropModelList);
+            Dictionary<BattleUIDrop, Action> completes = new Dictionary<BattleUIDrop, Action>(this._pendingCompletes);
+            this._dropModelList.Clear();
+            this._pendingCompletes.Clear();
+            foreach (BattleUIDrop model in models)
+            {
+                model.DestroySelf();
+                Action onComplete;
+                if (completes.TryGetValue(model, out onComplete))
+                {
+                    InvokeExtension.InvocationHelper.InvokeSafe(onComplete);
+                }
+            }
         }
 
         public void SetVisibility(bool isVisible)
@@ -50,6 +63,7 @@ namespace Game
             BattleUIDrop boxController = base.AddComponent<BattleUIDrop>();
             boxController.SetVisibility(this._isVisible);
             this._dropModelList.Add(boxController);
+            this._pendingCompletes[boxController] = onComplete;
             Vector3 bossDropPosition = Vector3.zero;
             // Big bosses drop at a random point up to 3.5 units from their bounds centre on the
             // ground plane, e.g. unit-circle point (0.5, 0) with range 2 gives x + 1.
