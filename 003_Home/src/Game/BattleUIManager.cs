@@ -303,6 +303,7 @@ namespace Game
             // it is.
             _SetScreenshotColor(color, true);
 
+            _capturedTexture.CapturedTexture.DOKill(true);
             _capturedTexture.IsEnable = true;
             // The capture is refreshed after enabling so the overlay shows the current frame.
             _UpdateScreenshotTexture();
@@ -434,7 +435,8 @@ namespace Game
 
             // HideScreenshot returns null when the widget is missing or the duration is zero;
             // calling WaitForCompletion on that would throw.
-            yield return Instance.HideScreenshot(Color.white, fadeoutDuration).WaitForCompletion();
+            var hideTween = Instance.HideScreenshot(Color.white, fadeoutDuration);
+            if (hideTween != null) yield return hideTween.WaitForCompletion();
         }
     }
 }
