@@ -126,9 +126,9 @@ namespace Game
 		{
 			if( index < 0 )
 			{
-				// A negative index maps to the last slot. The auto layout relies on this when it
-				// shifts by one, so icon 0 goes to the far end instead of off the left edge.
-				index = _icons.Count - 1;
+				// A negative index maps to the hidden slot past the row. The auto layout relies on this
+				// when it shifts by one, so icon 0 leaves the row instead of showing as an upcoming turn.
+				index = _icons.Count + 1;
 			}
 
 			if( index == 0 )
@@ -235,7 +235,7 @@ namespace Game
 				_icons[ i ].transform.localScale = Vector3.one;
 			}
 
-			// With a previous actor, icon 0 was moved to the far slot by the shift above, so the
+			// With a previous actor, icon 0 was moved off the row by the shift above, so the
 			// current actor is icon 1 and gets the enlarged scale.
 			_icons[ offset ].transform.localScale = new Vector3( 1.4f, 1.4f, 1f );
 		}
