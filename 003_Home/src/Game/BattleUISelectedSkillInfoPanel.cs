@@ -60,9 +60,8 @@ namespace Game
         {
             if (skill == null)
             {
-                // Uses the cache directly, so this needs Awake or another _root access to have run
-                // first. Otherwise the cache is still null.
-                _rootCache.alpha = 0f;
+                // Goes through the lazy root property, so this also works before Awake has run.
+                _root.alpha = 0f;
                 return;
             }
 
@@ -107,7 +106,7 @@ namespace Game
             base.gameObject.SetActive(true);
 
             DG.Tweening.DOTween.Kill(_root);
-            DG.Tweening.DOTween.To(() => _root.alpha, v => _root.alpha = v, 1.0f, 0.1f);
+            DG.Tweening.DOTween.To(() => _root.alpha, v => _root.alpha = v, 1.0f, 0.1f).SetTarget(_root);
         }
 
         public void Hide()
@@ -119,6 +118,7 @@ namespace Game
 
             DG.Tweening.DOTween.Kill(_root);
             DG.Tweening.DOTween.To(() => _root.alpha, v => _root.alpha = v, 0.0f, 0.1f)
+                .SetTarget(_root)
                 .OnComplete(() => SetActiveGameObject(gameObjectSafe, false));
         }
 
