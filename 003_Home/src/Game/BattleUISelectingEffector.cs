@@ -49,6 +49,12 @@ namespace Game
 			_selectingEffect = null;
 			_selectingCharacter = null;
 			_selectingSeClip = null;
+
+			if( _effectColorTween != null )
+			{
+				_effectColorTween.Kill();
+				_effectColorTween = null;
+			}
 		}
 
 		public void ShowSelection( BattleCharacterInfo selecting )
