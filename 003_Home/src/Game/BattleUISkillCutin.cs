@@ -419,9 +419,9 @@ namespace Game
 			private IEnumerator _DelayCall(Func<bool> waiting, Action action)
 			{
 				if(waiting == null || action == null) yield break;
-				// Waits until the condition becomes true; callers pass IsLoading, so the action
-				// runs while loading is still in progress.
-				yield return new WaitUntil(waiting);
+				// Waits while the condition stays true; callers pass IsLoading, so the action
+				// runs once loading has finished.
+				yield return new WaitWhile(waiting);
 				action();
 			}
 			#endregion
