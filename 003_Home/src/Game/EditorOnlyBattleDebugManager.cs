@@ -58,7 +58,9 @@ namespace Game
 			base.OnAwake();
 			
 			// Destroy because it is unnecessary at runtime of the game build.
+#if !UNITY_EDITOR
 			Destroy(gameObject);
+#endif
 			
 			Initialized	 = true;
 			DebugStatus  = Status.Initialize;
