@@ -68,7 +68,7 @@ public class GameCameraPostTransparent : MonoBehaviour
         if (_isDirty)
         {
             UpdateCommand();
-            _isDirty = false;
+            _isDirty = _targetTexture == null;
         }
     }
 
