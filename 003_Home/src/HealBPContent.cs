@@ -135,9 +135,11 @@ public class HealBPContent : RecoverItemContent
 
     private void ChangeItemCount(int plusNum)
     {
-        // The use count is kept between 1 and the per-use limit, but the BP and stock previews
-        // below still move by the full plusNum.
-        useItemQuantity = Mathf.Clamp(useItemQuantity + plusNum, 1, _itemLimitPerUse);
+        // The use count is kept between 1 and the per-use limit, and the BP and stock previews
+        // below move by the step that was actually applied.
+        int newQuantity = Mathf.Clamp(useItemQuantity + plusNum, 1, _itemLimitPerUse);
+        plusNum = newQuantity - useItemQuantity;
+        useItemQuantity = newQuantity;
         _enhanceQuantity.text = GetQuantityText(useItemQuantity);
 
         // 体力の値
@@ -148,8 +150,8 @@ public class HealBPContent : RecoverItemContent
         int itemCount = int.Parse(_itemAfterVal.text) - plusNum;
         _itemAfterVal.text = Utility.ConvertItemMaxQuantityText(itemCount);
 
-        // Plus stays active only while stock remains and BP has not reached the cap.
-        EnablePlus(itemCount > 0 && _currentBPcount < _maxBPcount);
+        // Plus stays active only while stock remains, BP has not reached the cap and the per-use limit is not reached.
+        EnablePlus(itemCount > 0 && _currentBPcount < _maxBPcount && useItemQuantity < _itemLimitPerUse);
         EnableMinus(useItemQuantity > 1);
 
         if (useItemQuantity < _itemLimitPerUse && useItemQuantity != _itemInfo.quantity && _currentBPcount < _maxBPcount)
@@ -164,17 +166,18 @@ public class HealBPContent : RecoverItemContent
 
     private void OnMaxButton()
     {
-        // Adds as many items as fit under the BP cap, limited by the remaining stock. Example: cap
-        // 5, current 2, quantity 4 gives min(3, 3) = 3.
-        int maxPlus = Mathf.Min(_maxBPcount - _currentBPcount, _itemInfo.quantity - 1);
+        // Adds as many items as are needed to reach the BP cap, limited by the remaining stock. Example
+        // with effect 1: cap 5, current 2, quantity 4 gives min(3, 3) = 3.
+        int effect = _itemInfo.effect.value;
+        int maxPlus = Mathf.Min((_maxBPcount - _currentBPcount + effect - 1) / effect, _itemInfo.quantity - 1);
         ChangeItemCount(maxPlus);
         _bulkButton.SetMode(Home.Card.EnhanceItemBulkButton.ButtonMode.RESET);
     }
 
     private void OnResetButton()
     {
-        // Steps back to the one-item state: BP before 1 and current 4 gives 1 - 4 + 1 = -2.
-        int minusPlus = (_beforeBPcount - _currentBPcount + 1);
+        // Steps back to the one-item state: a use count of 3 gives 1 - 3 = -2.
+        int minusPlus = (1 - useItemQuantity);
         ChangeItemCount(minusPlus);
         _bulkButton.SetMode(Home.Card.EnhanceItemBulkButton.ButtonMode.MAX);
     }
