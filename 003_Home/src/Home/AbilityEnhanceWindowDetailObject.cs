@@ -89,14 +89,14 @@ namespace Home
         public void SetNewSubAbility(UserAbilityInfo newInfo)
         {
             // Slot indexes to animate are collected only when the count of sub effects grew;
-            // otherwise the stored list is redrawn unchanged.
+            // otherwise the sorted new list is stored and redrawn.
+            var subEffects = new List<AbilityEffectInfo>(newInfo.subEffects);
+            subEffects.Sort(delegate (AbilityEffectInfo a, AbilityEffectInfo b)
+            {
+                return AbilityHelper.GetSubEffectOrder(a.effectType) - AbilityHelper.GetSubEffectOrder(b.effectType);
+            });
             if (_currentInfo.subEffects.Count < newInfo.subEffects.Count)
             {
-                var subEffects = new List<AbilityEffectInfo>(newInfo.subEffects);
-                subEffects.Sort(delegate (AbilityEffectInfo a, AbilityEffectInfo b)
-                {
-                    return AbilityHelper.GetSubEffectOrder(a.effectType) - AbilityHelper.GetSubEffectOrder(b.effectType);
-                });
                 _playGetSubAbilityAnimationIndex = new List<int>();
                 FindNewSubEffect(subEffects);
                 // Each pass records at most one mismatched slot plus any slots past the old count,
@@ -109,12 +109,23 @@ namespace Home
                     int count = 0;
                     foreach (var index in _playGetSubAbilityAnimationIndex)
                     {
-                        // count goes negative, so index - count rises with each removal. With
-                        // recorded indexes {1, 3} this removes temp[1] and then temp[4].
+                        // count rises with each removal, so index - count points into the shortened
+                        // copy. With recorded indexes {1, 3} this removes temp[1] and then temp[2].
                         temp.RemoveAt(index - count); // 新規獲得枠は除く
-                        count--;
+                        count++;
                     }
                     FindNewSubEffect(temp);
+                    // Indexes found in the shortened copy are mapped back to slots of the full list.
+                    for (int n = count; n < _playGetSubAbilityAnimationIndex.Count; n++)
+                    {
+                        for (int k = 0; k < count; k++)
+                        {
+                            if (_playGetSubAbilityAnimationIndex[k] <= _playGetSubAbilityAnimationIndex[n])
+                            {
+                                _playGetSubAbilityAnimationIndex[n]++;
+                            }
+                        }
+                    }
                 }
 
                 _currentSubEffects = subEffects;
@@ -131,6 +142,7 @@ namespace Home
             }
             else
             {
+                _currentSubEffects = subEffects;
                 SetAndShowSubAbility(_currentSubEffects);
             }
 
