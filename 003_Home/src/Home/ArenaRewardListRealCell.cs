@@ -146,11 +146,15 @@ namespace Home
 		/// </summary>
 		private void UpdateItemIcon()
 		{
-			// With no rewards the method returns at once, so slots keep whatever the cell last
-			// showed.
+			// With no rewards every slot is reset to the present box image before returning.
 			var rewards = _virtual.Rewards;
 			if (rewards == null)
 			{
+				for (int j = 0; j < _icon.Length; j++)
+				{
+					_baseSprite[j].alpha = 1.0f;
+					_itemController[j].gameObject.SetActive(false);
+				}
 				return;
 			}
 
