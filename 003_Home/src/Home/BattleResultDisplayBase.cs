@@ -247,6 +247,8 @@ namespace Home {
 			this._charaIndex = TalsaRa.MonoBehaviourExtendSingleton<CharacterManager>.Instance.GetFreeModelIndex ( );
 
 			Tuple<UserCharacterInfo, List<string>, string> modelData = this.RandomPickPlayerCharacter ( );
+			this._charaId = null;
+			this._audioClip = null;
 			if ( modelData.Item1 != null ) {
 				this._charaId = modelData.Item1.characterId;
 			}
