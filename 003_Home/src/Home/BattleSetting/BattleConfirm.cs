@@ -102,13 +102,13 @@ namespace Home.BattleSetting
 			SetBusy(true);
 
 			// 挑戦するデッキ番号を表示
-			var deckNum = (int)battleSettingDisplay.selectedUserDeck;
+			var deckNum = (int)battleSettingDisplay.selectedUserDeck.GetValueOrDefault(DalnomexDataManager.CurrentUserDeck);
 			// Deck indices start at 0 and are shown starting at 1.
 			teamNumLabel.text = Localize.Get("home.quest_deck.team_num", deckNum + 1);
 
 			var currentQuest = DalnomexDataManager.CurrentUserDeck;
 			// If no deck is selected, the current user deck is used for the list index. The deck
-			// number label above casts the nullable directly and does not use this fallback.
+			// number label above uses the same fallback.
 			var userDeck = DalnomexDataManager.GetUser().GetUserDecks().userDecks[battleSettingDisplay.selectedUserDeck.GetValueOrDefault(currentQuest)];
 			var suppoter = battleSettingDisplay.selectedSupporter;
 			var cards = new List<Tuple<UserCardInfo, ParameterInfo, ParameterInfo>>();
