@@ -1016,7 +1016,11 @@ namespace Home.BattleSetting
             {
                 return -1;
             }
-            return 1;
+            if (a.user.access < b.user.access)
+            {
+                return 1;
+            }
+            return 0;
         }
 
         /// <summary>
