@@ -324,10 +324,14 @@ namespace Home.BattleSetting
 			}
 
 			var stageInfo = DalnomexDataManager.GetMaster().GetStageInfo( battleSettingDisplay.selectedStageId );
+			if( stageScoreInfo == null )
+			{
+				return;
+			}
 			if( currentInfoType == StageInfoType.HISCORE )
 			{
-				// stageScoreInfo must be set before this runs; SetupUserScore allows it to be
-				// null, but this method dereferences it.
+				// stageScoreInfo is null below the highest floor, as in SetupUserScore; the
+				// list then stays empty.
 				var cur = stageScoreInfo.topList;
 				for( int i = 0; i < cur.Count; i++ )
 				{

@@ -214,6 +214,8 @@ namespace Home.Tower
                 listArea.CellAdd(BattleWinnerRealCell.Create(winnerPrefab, OnClickTeamBtn));
 
             var stageData = DalnomexDataManager.GetMaster().GetStageInfo(battleSettingDisplay.selectedStageId);
+            if (stageScoreInfo == null)
+                return;
             if (currentInfoType == StageInfoType.HISCORE)
             {
                 var hiscoreCalculations = stageScoreInfo.topList;
