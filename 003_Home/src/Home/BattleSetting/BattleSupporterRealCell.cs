@@ -218,11 +218,11 @@ namespace Home.BattleSetting
 
         private void UpdateSub(List<Network.UserCardInfo> subCards)
         {
-            // Loops over the supporter's sub-cards, not the icons. subCards must not be longer
-            // than subIcons, and icons beyond subCards.Count keep their earlier state.
-            for (int i = 0; i < subCards.Count; i++)
+            // Loops over the icons. Icons beyond subCards.Count are hidden so they do not keep an
+            // earlier supporter's cards.
+            for (int i = 0; i < subIcons.Count; i++)
             {
-                if (subCards[i] == null)
+                if (i >= subCards.Count || subCards[i] == null)
                 {
                     subIcons[i].gameObject.SetActive(false);
                 }
