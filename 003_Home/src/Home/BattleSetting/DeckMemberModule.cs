@@ -126,6 +126,7 @@ namespace Home.BattleSetting
 			{
 				thumb.gameObject.SetActive(false);
 			}
+			StopParameterAnimation();
 			_mainCard = null;
             totalParameter = null;
             additionalParameter = null;
