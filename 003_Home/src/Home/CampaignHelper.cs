@@ -45,10 +45,11 @@ namespace Home
                     sb.Append(GetCampaignText(value));
                 }
             }
-            // Both values are ulong, so if the current time is past the end, the subtraction wraps
-            // to a huge value rather than going negative. With no campaigns, end stays 0 and the
-            // subtraction wraps too, so the empty-text branch is never reached.
-            sb.Append(GetRemainingTime(end - DalnomexDataManager.GetTimeInfo().Now));
+            // Both values are ulong, so the difference is taken only while the end is still ahead.
+            // If the current time is past the end, or there are no campaigns and end stays 0, 0 is
+            // passed and the empty text is shown.
+            var now = DalnomexDataManager.GetTimeInfo().Now;
+            sb.Append(GetRemainingTime(end > now ? end - now : 0));
             return sb.ToString();
         }
 
