@@ -93,8 +93,8 @@ namespace Home.Card
 		protected override void OnCardEnableComplete()
 		{
 			nothingLabelRoot.SetActive(virtualCards.Count == 0);
-			// Scrolling is switched off once the cards have loaded.
-			listDragArea.ScrollEnable = false;
+			// Scrolling is switched on once the cards have loaded.
+			listDragArea.ScrollEnable = true;
 		}
 		#region CardThumbView.IClickEventListener
 
