@@ -512,6 +512,7 @@ namespace Home.Card
         {
             itemListArea.ListClear();
             itemReals.Clear();
+            itemVirtuals.Clear();
             // Only ITEM_REAL_CELL pooled real cells are created; the virtual list reuses them for
             // every item row.
             for (int i = 0; i < ITEM_REAL_CELL; ++i)
