@@ -332,6 +332,7 @@ namespace Home.Card
                 // Any failure leaves this screen for the title, so the code below runs only after
                 // success.
                 DalnomexErrorUtility.ReturnToTitleScene();
+                yield break;
             }
 
             var newCard = DalnomexDataManager.GetUser().GetUserCard(this.baseCard.id);
