@@ -53,12 +53,13 @@ namespace Home.Card
         }
 
         /// <summary>
-        /// nonLabel is hidden, but the enabled state of fromLv and toLv is left as a previous call
-        /// set it.
+        /// nonLabel is hidden, and fromLv and toLv are shown.
         /// </summary>
         public void Set(int before, int after)
         {
             nonLabel.enabled = false;
+            this.fromLv.enabled = true;
+            this.toLv.enabled = true;
             this.fromLv.text = before.ToString();
             this.toLv.text = after.ToString();
             this.arrow.SetActive(true);
