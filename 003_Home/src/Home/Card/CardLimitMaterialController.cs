@@ -65,6 +65,7 @@ namespace Home.Card
         /// <param name="needQuantity"></param>
         public void Set(Network.ItemInfo item, int userQuantity, int needQuantity)
         {
+            Setup();
             ItemExtendThumbController.ExtendItemParam itemParam =
                 new ItemExtendThumbController.ExtendItemParam(ItemExtendThumbController.ItemExtendType.VALUE, userQuantity.ToString(), needQuantity.ToString());
             materialThumb.UpdateItem(item, itemParam);
