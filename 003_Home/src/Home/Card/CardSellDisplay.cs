@@ -227,8 +227,8 @@ namespace Home.Card
         {
             nothingLabelRoot.SetActive(virtualCards.Count == 0);
             
-            // Scrolling is switched off once the list is built.
-            listDragArea.ScrollEnable = false;
+            // Scrolling is switched on once the list is built.
+            listDragArea.ScrollEnable = true;
         }
 
         // 売却ボタン押下時の処理
