@@ -74,7 +74,7 @@ namespace Home.Card
                 };
             }
             // If the saved sort type has no button in this layout, LV is marked active instead.
-            // The rarity and number layout has no LV key, so that lookup would throw there.
+            // The rarity and number layout has no LV key, so RARE is marked active there.
             bool defaultSort = true;
             foreach (var buttonPair in sortButtons)
             {
@@ -90,7 +90,7 @@ namespace Home.Card
             }
             if (defaultSort)
             {
-                sortButtons[CardSortParameter.CardSortType.LV].SetStatus(true);
+                sortButtons[isCommonSortParam ? CardSortParameter.CardSortType.LV : CardSortParameter.CardSortType.RARE].SetStatus(true);
             }
         }
 
