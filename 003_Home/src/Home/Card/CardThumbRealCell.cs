@@ -64,9 +64,15 @@ namespace Home.Card
             // カードが存在しない場合
             if (_virtual.userCard == null && _virtual.card == null)
             {
-                // The previous card's thumbnail is left on screen.
+                // The previous card's thumbnail, overlay and collider are hidden.
+                container.gameObject.SetActive(false);
+                _overray.gameObject.SetActive(false);
+                containerCollider.enabled = false;
                 return;
             }
+
+            container.gameObject.SetActive(true);
+            _overray.gameObject.SetActive(true);
 
             // サムネの設定
             SetupThumb();
