@@ -168,7 +168,7 @@ namespace Home.Card
 		/// </summary>
 		public bool CanSetSub(int subIndex)
 		{
-			return main.userCharacter.isOpenSubcard[subIndex] && this.sub.Count < subIndex + 1;
+			return main.userCharacter.isOpenSubcard[subIndex] && subIndex <= this.sub.Count;
 		}
 
 		public Network.UserCardInfo GetMember(int index)
