@@ -95,11 +95,10 @@ namespace Home.CardDetail
 
         public IEnumerator Setup(CardDetailModuleParameter param,Action onComplete = null)
         {
-            // A call during a zoom or evolution transition returns without invoking onComplete, so
-            // a caller waiting on the callback would wait forever.
-            if (busy)
+            // A call during a zoom or evolution transition waits for it to finish before loading.
+            while (busy)
             {
-                yield break;
+                yield return null;
             }
 
             float scale = targetArea.height / (float)TEXTURE_BASE_HEIGHT;
