@@ -74,6 +74,7 @@ namespace Home.CardDetail
 				{
 					inherenceLabels[i].alpha = ENABLE_ALPHA;
 					inherenceIcons[i].spriteName = ACTIVE_SPRITE;
+					inherenceIcons[i].color = Color.white;
 					// Unlocked traits turn off their collider, so only locked ones can open the
 					// popup by long press.
 					inherenceButton[i].enabledCollider = false;
@@ -82,8 +83,7 @@ namespace Home.CardDetail
 				{
 					inherenceLabels[i].alpha = DISABLE_ALPHA;
 					inherenceIcons[i].spriteName = INACTIVE_SPRITE;
-					// Only locked icons get the gray color; nothing here resets it when the same
-					// icon is unlocked later.
+					// Only locked icons get the gray color; unlocked icons are set back to white.
 					inherenceIcons[i].color = UNDEFINED_ATTRIBUTE_COLOR;
 					inherenceButton[i].enabledCollider = true;
 				}
@@ -101,6 +101,10 @@ namespace Home.CardDetail
 			if (!isActive)
 			{
 				titleBase.color = UNDEFINED_ATTRIBUTE_COLOR;
+			}
+			else
+			{
+				titleBase.color = Color.white;
 			}
 		}
 

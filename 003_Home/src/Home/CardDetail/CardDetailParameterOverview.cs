@@ -181,6 +181,7 @@ namespace Home.CardDetail
 			}
 			else
 			{
+				limitBreakBase.color = Color.white;
 				// Phase 0 lights no icons, phase 1 lights the first, and phase 2 or more lights
 				// both.
 				limitBreakIcon1.spriteName = cardParameter.phase <= 0 ? LBICON_INACTIVE : LBICON_ACTIVE;
