@@ -138,11 +138,11 @@ namespace Home.CardDetail
 
 		private void SetupExpGauge(CardDetailModuleParameter cardParameter)
 		{
-			// Hides the gauge for cards the player does not own, but the code below still runs and
-			// can turn it back on.
+			// Hides the gauge for cards the player does not own.
 			if (cardParameter.type != CardDetailModuleType.USER)
 			{
 				gauge.enabled = false;
+				return;
 			}
 
 			// A full gauge (1) is shown when the card is at the level cap for its phase.
