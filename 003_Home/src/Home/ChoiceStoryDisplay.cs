@@ -57,10 +57,12 @@ namespace Home
 
 
             // Returning to the story view or to no state would loop back into playback, so those
-            // keep the my-page default.
+            // go back to my page.
             if (_param.beforeState == HomeSceneManager.DisplayState.STORY_VIEW || _param.beforeState == HomeSceneManager.DisplayState.NONE)
             {
                 // ストーリー再生画面からの遷移の場合はマイページに戻すようにする
+                _beforeState = HomeSceneManager.DisplayState.MY_PAGE;
+                _beforeParam = null;
             }
             else
             {
