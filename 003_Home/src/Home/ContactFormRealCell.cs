@@ -253,7 +253,8 @@ namespace Home
 
 		/// <summary>
 		/// Locking saves the drag area's current scroll state once; a repeated lock does not
-		/// overwrite it. Unlocking only clears the flag, and LateUpdate restores the saved state.
+		/// overwrite it. Unlocking clears the flag, and LateUpdate restores the saved state, or
+		/// unlocking restores it at once when the lock began in the same frame.
 		/// </summary>
 		private void WindowScrollLock(bool locked)
 		{
@@ -268,6 +269,10 @@ namespace Home
 			}
 			else
 			{
+				if (this.scrollLock && !this.lastScrollLock)
+				{
+					this.window.DragArea.ScrollEnable = this.ScrollEnable;
+				}
 				this.scrollLock = false;
 			}
 		}
@@ -291,8 +296,8 @@ namespace Home
 
 		private void LateUpdate()
 		{
-			// Scrolling is restored here only when the lock changes from on to off, and a lock
-			// then unlock within one frame leaves no change to act on.
+			// Scrolling is restored here only when the lock changes from on to off; a lock then
+			// unlock within one frame is restored by WindowScrollLock itself.
 			if (this.scrollLock != this.lastScrollLock)
 			{
 				if (!this.scrollLock)
@@ -428,7 +433,7 @@ namespace Home
 			float listBottom = this.popupListFrequency.BottomY;
 			if (listBottom < bottom)
 			{
-				this.window.DragArea.DragObject.transform.DOLocalMoveY(bottom - y, 0.1f, false).SetEase(Ease.InOutQuad);
+				this.window.DragArea.DragObject.transform.DOLocalMoveY(bottom - listBottom, 0.1f, false).SetEase(Ease.InOutQuad);
 			}
 		}
 
