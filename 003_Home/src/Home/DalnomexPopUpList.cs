@@ -96,6 +96,10 @@ public class DalnomexPopupList : UIPopupList
   {
     if (_cursor == null)
     {
+      if (_highlightPrefab == null)
+      {
+        return;
+      }
       _cursor = Instantiate<DalnomexPopupListHighlight>(_highlightPrefab);
     }
 
