@@ -180,7 +180,7 @@ namespace Home
             DisableTitle();
             titleText.text = title;
             // Alpha starts at 0 so that FadeIn has something to fade from. Without the tween,
-            // alpha stays at 0 here.
+            // alpha is set back to 1 below.
             rootWidget.alpha = 0.0f;
             rootWidget.gameObject.SetActive(true);
 
@@ -191,7 +191,8 @@ namespace Home
             }
             else
             {
-                // Without a tween, only x is zeroed. The y set by DisableTitle is kept.
+                // Without a tween, alpha is restored and only x is zeroed. The y set by DisableTitle is kept.
+                rootWidget.alpha = 1.0f;
                 rootWidget.transform.localPosition = new Vector3(0, rootWidget.transform.localPosition.y, rootWidget.transform.localPosition.z);
             }
         }
