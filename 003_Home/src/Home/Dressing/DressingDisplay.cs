@@ -117,8 +117,8 @@ namespace Home.Dressing
             if (this.characterInfo == null || this.characterInfo.characterId == null)
             {
                 Debug.LogError("キャラクター情報取得失敗.");
-                // This exits without hiding the loading overlay or setting up the model, so the
-                // screen stays behind the loader.
+                // This hides the loading overlay and exits without setting up the model.
+                SceneLoadingManager.Hide();
                 yield break;
             }
 
@@ -389,6 +389,7 @@ namespace Home.Dressing
                 this._modelController.RemoveAcce();
 
                 this._uiController.SetDecideButtonActive(this._modelController.IsChangedDress());
+                this._changeDress = this._modelController.IsChangedDress();
 
                 return GameEnum.DressingType.REMOVE;
             }
