@@ -375,8 +375,8 @@ namespace Home.Dressing
 		}
 
 		/// <summary>
-		/// Counts completions because loads finish asynchronously. A failed load never calls back,
-		/// so the count never reaches the total and this coroutine waits forever.
+		/// Counts completions because loads finish asynchronously. A failed load still calls back,
+		/// so the count always reaches the total.
 		/// </summary>
 		private IEnumerator _CreateMotionCache()
 		{
@@ -410,6 +410,9 @@ namespace Home.Dressing
 					if (!isSuccess) {
 						DebugManager.DrawDebugMessageBox("Motion Fail.", 5.0f);
 						Destroy(motionLoader);
+						if (callBack != null) {
+							callBack();
+						}
 						return;	
 					}
 
@@ -502,15 +505,22 @@ namespace Home.Dressing
 				}
 				else if (dress.isSPVoice)
 				{
-					// SP voices are added without the duplicate check used elsewhere;
-					// Dictionary.Add throws if the same id is already cached.
+					// SP voices use the same duplicate check as the other branches.
 					if (dress.reactionType == DressReactionType.LOVE)
 					{
-						_AddVoiceCache(string.Format(SP_LOVE_VOICE, dress.dressId));
+						string voiceId = string.Format(SP_LOVE_VOICE, dress.dressId);
+						if (!_voiceList.ContainsKey(voiceId))
+						{
+							_AddVoiceCache(voiceId);
+						}
 					}
 					else
 					{
-						_AddVoiceCache(string.Format(SP_LIKE_VOICE, dress.dressId));
+						string voiceId = string.Format(SP_LIKE_VOICE, dress.dressId);
+						if (!_voiceList.ContainsKey(voiceId))
+						{
+							_AddVoiceCache(voiceId);
+						}
 					}
 				}
 				else
