@@ -88,34 +88,37 @@ namespace Home.Card
                 tex = result;
             });
             assetLoaders.Add(texLoader);
-            // tex stays null if loading fails, and Sprite.Create below would then throw.
+            // tex stays null if loading fails, and the card image is then not attached.
             yield return new WaitUntil(() => !texLoader.IsLoading);
 
-            //Spineに画像を貼り付け
-            var attacher = skeletonAnimation.gameObject.AddComponent<Spine.Unity.Modules.SpriteAttacher>();
-            Slot cardSlot = null;
-            // Picks the slot whose name contains "/card" after the first character; if several
-            // match, the last one wins, and if none match cardSlot stays null.
-            skeletonAnimation.Skeleton.Slots.ForEach(slot => {
-                if (slot.Data.Name.LastIndexOf("/card") > 0)
-                {
-                    attacher.slot = slot.Data.Name;
-                    cardSlot = slot;
-                }
-            });
-            attacher.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-            attacher.Attach();
-            Vector2 screenSize = ScreenManager.ScreenSize;
-            var attachment = cardSlot.Attachment as RegionAttachment;
-            float screenHeight = screenSize.y;
-            // Size follows screen height: at a height of 1500 autoScale is 15, so the attachment
-            // is 10 by 15 local units before the scale of 100.
-            var autoScale = screenHeight / 100f;
-            attachment.ScaleX = attachment.ScaleY = 100f;
-            attachment.Width = autoScale / 1.5f;
-            attachment.Height = autoScale;
-            attachment.Rotation = -90f;
-            attachment.UpdateOffset();
+            if (tex != null)
+            {
+                //Spineに画像を貼り付け
+                var attacher = skeletonAnimation.gameObject.AddComponent<Spine.Unity.Modules.SpriteAttacher>();
+                Slot cardSlot = null;
+                // Picks the slot whose name contains "/card" after the first character; if several
+                // match, the last one wins, and if none match cardSlot stays null.
+                skeletonAnimation.Skeleton.Slots.ForEach(slot => {
+                    if (slot.Data.Name.LastIndexOf("/card") > 0)
+                    {
+                        attacher.slot = slot.Data.Name;
+                        cardSlot = slot;
+                    }
+                });
+                attacher.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+                attacher.Attach();
+                Vector2 screenSize = ScreenManager.ScreenSize;
+                var attachment = cardSlot.Attachment as RegionAttachment;
+                float screenHeight = screenSize.y;
+                // Size follows screen height: at a height of 1500 autoScale is 15, so the attachment
+                // is 10 by 15 local units before the scale of 100.
+                var autoScale = screenHeight / 100f;
+                attachment.ScaleX = attachment.ScaleY = 100f;
+                attachment.Width = autoScale / 1.5f;
+                attachment.Height = autoScale;
+                attachment.Rotation = -90f;
+                attachment.UpdateOffset();
+            }
 
             var rarity = param.card.masterCard.rarity;
             var currentPhase = param.afterPhase;

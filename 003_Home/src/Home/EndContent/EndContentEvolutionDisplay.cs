@@ -70,10 +70,17 @@ namespace Home.EndContent
             Texture2D tex = null;
             assetLoader.LoadMainAsset<Texture2D>(DalnomexResourceDefine.Image.GetCardFull(_param.afterCardId), (success, result) =>
             {
-                tex = result;
+                tex = success ? result : null;
             });
-            // If the load fails, tex stays null and Sprite.Create below throws.
+            // If the load fails, tex stays null and the card attachment below is skipped.
             yield return new WaitUntil(() => !assetLoader.IsLoading);
+
+            if (tex == null)
+            {
+                SetExecuteButotn(false);
+                _baseUI.alpha = 0.0f;
+                yield break;
+            }
 
             // Spineにコンポーネントをアタッチして
             var attacher = _spine.gameObject.AddComponent<Spine.Unity.Modules.SpriteAttacher>();
