@@ -69,10 +69,11 @@ namespace Home.EndContent
 
         private void Initialize(Action callback)
         {
-            // A second call also runs _ui.Create again, so the callback fires twice.
+            // A second call only fires the callback; _ui.Create runs once.
             if (_isInitialized)
             {
                 callback.InvokeSafe();
+                return;
             }
             _isInitialized = true;
             _ui.Create(() => callback.InvokeSafe());
@@ -399,6 +400,7 @@ namespace Home.EndContent
             _evolutionConfirmWindow.OpenWindow(this.gameObject, userCard, evo, enableAction, () =>
             {
                 SetEnableInputAction(true);
+                _isBusy = true;
                 callback();
             }, () =>
             {
@@ -416,9 +418,10 @@ namespace Home.EndContent
                 return true;
             });
             yield return conn;
-            // If the connection fails, the coroutine stops and _isBusy stays set.
+            // If the connection fails, the coroutine stops and _isBusy is cleared.
             if (!conn.IsSuccess)
             {
+                _isBusy = false;
                 yield break;
             }
             _clearMissionInfo = missionInfo;
@@ -442,6 +445,7 @@ namespace Home.EndContent
             yield return conn;
             if (!conn.IsSuccess)
             {
+                _isBusy = false;
                 yield break;
             }
             _clearMissionInfo = missionInfo;
