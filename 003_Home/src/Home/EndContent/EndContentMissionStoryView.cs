@@ -91,8 +91,8 @@ namespace Home.EndContent
 
 			if (!enableUnlock)
 			{
-				// The collider is disabled here but never re-enabled in the unlocked branch, so a
-				// reused cell stays unclickable.
+				// The collider is disabled here and re-enabled in the unlocked branch, so a
+				// reused cell becomes clickable again.
 				_button.enabledCollider = false;
 				// A failing time condition gets its own lock message; any other failure shows the
 				// generic unlock message.
@@ -107,6 +107,7 @@ namespace Home.EndContent
 			}
 			else
 			{
+				_button.enabledCollider = true;
 				_lockedScreen.Disable();
 			}
 		}
