@@ -376,7 +376,7 @@ namespace Home.EndContent
         #region 表示ビジュアル要素関連
 
         /// <summary>
-        /// pos is an offset from the current center, limited to -2..2. It wraps once around the
+        /// pos is an offset from the current center, limited to -2..2. It wraps around the
         /// challenge list, for example center 0 and pos -1 with 5 entries gives index 4.
         /// </summary>
         private Network.EndContentTopDetailInfo GetDoorCharacter(int pos)
@@ -386,15 +386,14 @@ namespace Home.EndContent
             int ecCount = EndContentHelper.GetEnableChallengeECCount();
 
             int realIndex = currentCenterPosition + pos;
-            // A single add or subtract is enough only when the list has at least 2 entries. With
-            // fewer entries the index can still fall out of range.
+            // The index is wrapped with a modulo so it stays in range for any list length.
             if (realIndex < 0)
             {
-                realIndex += ecCount;
+                realIndex = ((realIndex % ecCount) + ecCount) % ecCount;
             }
             else if (realIndex >= ecCount)
             {
-                realIndex -= ecCount;
+                realIndex = realIndex % ecCount;
             }
 
             var list = EndContentHelper.GetEnableChallengeEC();
