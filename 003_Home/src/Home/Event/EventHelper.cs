@@ -210,9 +210,8 @@ namespace Home.Event
             settingDto.areaId = areaId;
             BattleSetting.SelectState selectState = BattleSetting.SelectState.STAGE;
             BattleSetting.BattleSettingParameter parameter = new BattleSetting.BattleSettingParameter(selectState, settingDto);
-            // Only the EVENT_SETTING state is passed to the manager. The battle setting parameter
-            // built above is not handed over.
-            return manager.SwitchDisplayBlack(HomeSceneManager.DisplayState.EVENT_SETTING);
+            // The battle setting parameter built above is handed to the EVENT_SETTING screen.
+            return manager.SwitchDisplayBlack(HomeSceneManager.DisplayState.EVENT_SETTING, parameter);
         }
 
         /// <summary>
