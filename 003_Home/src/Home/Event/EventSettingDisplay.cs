@@ -115,6 +115,7 @@ namespace Home.Event
             if (!string.IsNullOrEmpty(param.selectData.stageId))
             {
                 selectedStageId = param.selectData.stageId;
+                selectedDifficulty = param.selectData.difficulty;
             }
 
             if (param.selectData.selectDeck != null)
