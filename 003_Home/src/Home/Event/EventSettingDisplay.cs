@@ -364,12 +364,12 @@ namespace Home.Event
 		}
 		
 		/// <summary>
-		/// Throws if the event's first access answer has not been stored yet. After showing, the
-		/// flag is set false so the hint never shows twice.
+		/// Shows nothing if the event's first access answer has not been stored yet. After showing,
+		/// the flag is set false so the hint never shows twice.
 		/// </summary>
 		public void ShowEventHintWindow()
 		{
-			if(null != eventStatus && _FirstHintState[eventStatus.eventId] == true)
+			if(null != eventStatus && _FirstHintState.ContainsKey(eventStatus.eventId) && _FirstHintState[eventStatus.eventId] == true)
 			{
 				manager.popupTutorialController.Show(PopupTutorialType.EVENT, eventStatus.howToPlayIds, null, null);
 				this._FirstHintState[eventStatus.eventId] = false;

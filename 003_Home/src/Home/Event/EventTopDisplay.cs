@@ -92,8 +92,8 @@ namespace Home.Event {
 				};
 			}
 
-			// This must finish before OnHomeEnableComplete, which indexes _FirstHintState by event
-			// id and throws if the entry is missing.
+			// This must finish before OnHomeEnableComplete, which reads _FirstHintState by event
+			// id and skips the tutorial if the entry is missing.
 			yield return CheckFirstAccess(_changeDisplayParam.info.eventId);
 
 			if (!string.IsNullOrEmpty(_changeDisplayParam.info.bgm)) {
@@ -115,7 +115,8 @@ namespace Home.Event {
 
 			// The tutorial pops up once per event, and not after the event has ended; the cleared
 			// flag is written back so it persists.
-			if (_FirstHintState[_changeDisplayParam.info.eventId]
+			if (_FirstHintState.ContainsKey(_changeDisplayParam.info.eventId)
+				&& _FirstHintState[_changeDisplayParam.info.eventId]
 				&& !_changeDisplayParam.info.term.IsFinished)
 			{
 				manager.popupTutorialController.Show(PopupTutorialType.EVENT,
