@@ -36,7 +36,7 @@ namespace Home {
 			_GetDisplayParam ();
 			yield return StartCoroutine (SetUpCoroutine());
 
-			// _currentExchangeInfo is read below without a null check.
+			// _currentExchangeInfo is null when no master exchange matches the type.
 			if (_itemListInfoDic != null) {
 				List<ListVirtualCellBase> currentList = null;
 				if (_currentExchangeInfo != null && _itemListInfoDic.ContainsKey(_currentExchangeInfo.exchangeId)) {
@@ -53,14 +53,16 @@ namespace Home {
 					userPoint = DalnomexDataManager.GetUser ().luna;
 					break;
 				case GameEnum.ExchangeType.SELL_POINT:
-					userPoint = _param.ExchangeListInfo [0].materials [0].stock;
+					if (currentList != null) {
+						userPoint = _param.ExchangeListInfo [0].materials [0].stock;
+					}
 					break;
 				}
 				yield return 0;
 				_exchangeView.SetView (
 					currentList, 
 					userPoint, 
-					_exchangeType, _hasLimitItemList.Contains(_currentExchangeInfo.exchangeId));
+					_exchangeType, _currentExchangeInfo != null && _hasLimitItemList.Contains(_currentExchangeInfo.exchangeId));
 			}
 			_exchangeView.ResetView (_exchangeType);
 			DalnomexAndroidBackKey.CreateKeyBindObjectHome(
@@ -112,6 +114,7 @@ namespace Home {
 
 		private void SetExchangeInfo() {
 			_eventInfoDic = new Dictionary<string, Network.ExchangeInfo> ();
+			_currentExchangeInfo = null;
 			List<Network.ExchangeInfo> eventInfoList = DalnomexDataManager.GetMaster ().GetExchangeInfoList ();
 			// When several exchanges share the type, the last one in list order is kept.
 			// _eventInfoDic is left empty here.
