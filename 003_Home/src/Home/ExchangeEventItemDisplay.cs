@@ -82,9 +82,12 @@ namespace Home
 
 		protected override void OnHomeDisableComplete()
 		{
-			// This assumes _eventItemView was set during enable; if the cast failed this call
-			// throws.
-			_eventItemView.DestroyImage();
+			// _eventItemView is null when the cast during enable failed; there is then no image
+			// to destroy.
+			if(_eventItemView != null)
+			{
+				_eventItemView.DestroyImage();
+			}
 		}
 
 		protected override void OnExchangeSuccessAction(List<ExchangeListInfo> list)
