@@ -62,8 +62,13 @@ namespace Home {
 			string endPoint = GameDefine.GetStatPath("/" + _virtual.EventExchangeInfo.background);
 			if (!string.IsNullOrEmpty(endPoint))
 			{
+				var requested = _virtual;
 				_dragArea.StartCoroutine(
-					DalnomexBannerUtility.LoadImage(endPoint, _UpdateBannerTexture));
+					DalnomexBannerUtility.LoadImage(endPoint, (texture, success) => {
+						if (requested == _virtual) {
+							_UpdateBannerTexture(texture, success);
+						}
+					}));
 			}
 			else
 			{
@@ -138,8 +143,7 @@ namespace Home {
 		/// <summary>
 		/// Collects unique material ids in first-seen order, with the stock from the first
 		/// occurrence. itemId takes priority over exchangeMaterialId. materialItemFlgs gets one
-		/// entry per material rather than per unique id, so it can fall out of step with
-		/// materialIds when an id repeats.
+		/// entry per unique id, in step with materialIds.
 		/// </summary>
 		void CalcMaterialStock (List<Network.ExchangeListInfo> listInfo)
 		{
@@ -149,14 +153,14 @@ namespace Home {
 			foreach (Network.ExchangeListInfo info in listInfo) {
 				foreach (Network.ExchangeListMaterialInfo item in info.materials) {
 					if (!string.IsNullOrEmpty (item.itemId)) {
-						materialItemFlgs.Add (false);
 						if (!materialStockDic.ContainsKey (item.itemId)) {
+							materialItemFlgs.Add (false);
 							materialIds.Add (item.itemId);
 							materialStockDic.Add (item.itemId, item.stock);
 						}
 					} else if (!string.IsNullOrEmpty (item.exchangeMaterialId)) {
-						materialItemFlgs.Add (true);
 						if (!materialStockDic.ContainsKey (item.exchangeMaterialId)) {
+							materialItemFlgs.Add (true);
 							materialIds.Add (item.exchangeMaterialId);
 							materialStockDic.Add (item.exchangeMaterialId, item.stock);
 						}
