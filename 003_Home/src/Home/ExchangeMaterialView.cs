@@ -14,17 +14,21 @@ namespace Home {
         [SerializeField] private ExchangeMaterialObject[] _possesssItems = null;
 
         /// <summary>
-        /// A single flag for all entries, so the last material read decides how every entry is
-        /// looked up.
+        /// A single flag for all entries, holding the kind of the last material read.
         /// </summary>
         private bool _isMaterialItem = false;
+
+        /// <summary>
+        /// Keys of the entries that are looked up as materials.
+        /// </summary>
+        private HashSet<string> _materialIds = new HashSet<string>();
 
         public void Set(List<ExchangeListInfo> exchangeListInfo) {
             Reset();
             var convertToDic = Convert(exchangeListInfo);
             int cnt = 0;
             foreach (var v in convertToDic) {
-                if (_isMaterialItem) {
+                if (_materialIds.Contains(v.Key)) {
                     var materialInfo = DalnomexDataManager.GetMaster().GetMaterialInfo(v.Key);
                     // The list is filled in order with no bounds check; more distinct materials
                     // than display slots throws.
@@ -56,6 +60,7 @@ namespace Home {
         /// <returns></returns>
         private Dictionary<string, int> Convert(List<ExchangeListInfo> exchangeListInfo) {
             Dictionary<string, int> dic = new Dictionary<string, int>();
+            _materialIds.Clear();
             if (exchangeListInfo == null) {
                 return dic;
             }
@@ -64,11 +69,13 @@ namespace Home {
                 foreach (var item in v.materials) {
                     if (string.IsNullOrEmpty(item.itemId)) {
                         _isMaterialItem = true;
+                        _materialIds.Add(item.exchangeMaterialId);
                         // Entries with no itemId are keyed by exchange material id. A key seen
                         // again is overwritten with the later stock, not summed.
                         dic[item.exchangeMaterialId] = item.stock;
                     } else {
                         _isMaterialItem = false;
+                        _materialIds.Remove(item.itemId);
                         dic[item.itemId] = item.stock;
                     }
                 }
