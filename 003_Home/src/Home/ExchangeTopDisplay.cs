@@ -157,8 +157,7 @@ namespace Home
             _hasLimitCoinItem = false;
             List<ExchangeInfo> infoList = DalnomexDataManager.GetMaster().GetExchangeInfoList();
             ExchangeInfo coinExchangeInfo = null;
-            // If no coin exchange exists, this is null and the id comparison in the callback would
-            // throw.
+            // If no coin exchange exists, this is null and the callback skips the id comparison.
             coinExchangeInfo = infoList.Find((info) => {
                 return info.detail != null && info.detail.exchangeType == GameEnum.ExchangeType.SELL_POINT;
             });
@@ -169,7 +168,7 @@ namespace Home
                     return false;
                 }else {
                     foreach(ExchangeGetCurrentItemListEventListResponseData data in dto.event_list) {
-                        if(data.exchange_id == coinExchangeInfo.exchangeId) {
+                        if(coinExchangeInfo != null && data.exchange_id == coinExchangeInfo.exchangeId) {
                             if(data.list == null) {
                                 return false;
                             }else {
