@@ -91,10 +91,10 @@ namespace Home.Gacha
                     _boxDetailButton.gameObject.SetActive(false);
                     break;
                 case BaloonType.NEXT:
-                    // The next-step balloon shows no thumbnail. The texture loader is enabled here
-                    // without a new LoadAsset call, so it keeps whatever it last loaded.
+                    // The next-step balloon shows no thumbnail. The texture loader is hidden here
+                    // so no previously loaded image remains visible.
                     _thumbRoot.SetActive(false);
-                    _textureLoader.gameObject.SetActive(true);
+                    _textureLoader.gameObject.SetActive(false);
                     // The next slot's step number comes from master data. A missing id would make
                     // nextSlotInfo null and throw on the following step access.
                     Network.GachaSlotInfo nextSlotInfo = DalnomexDataManager.GetMaster().GetGachaSlotInfo(info.nextAdditionalRewardGachaId);
