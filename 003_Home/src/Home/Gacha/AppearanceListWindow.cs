@@ -28,6 +28,7 @@ namespace Home.Gacha
             if (string.IsNullOrEmpty(gachaSeriesId))
             {
                 Debug.LogError("gachaSeries ID is null.");
+                if (OnCloseWindow != null) OnCloseWindow();
                 return;
             }
 
@@ -50,10 +51,11 @@ namespace Home.Gacha
             }
             );
             yield return connection;
-            // On failure no popup is created, so OnCloseWindow is never raised for this opening.
+            // On failure no popup is created, so OnCloseWindow is raised here for this opening.
             if (!connection.IsSuccess)
             {
                 Debug.LogError("GachaAppearanceRateConnection failed.");
+                if (OnCloseWindow != null) OnCloseWindow();
                 yield break;
             }
 
@@ -63,6 +65,7 @@ namespace Home.Gacha
             if (gachaInfo == null)
             {
                 Debug.LogError("GachaMaster not found." + gachaSeriesId);
+                if (OnCloseWindow != null) OnCloseWindow();
                 yield break;
             }
 
