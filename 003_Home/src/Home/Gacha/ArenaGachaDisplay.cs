@@ -202,14 +202,13 @@ namespace Home.Gacha
 			// The redraw button stays hidden if the result has no next draw or fails the checks
 			// below.
 			_gachaRedrawBtn.SetActive(false);
-			if (resultInfo.nextGacha == null) {
-				return;
-			}
 			_gachaDataHelper.UpdateArenaGachaStatus(arenaGacha);
-			var gachaSeries = DalnomexDataManager.GetMaster().GetGachaSeriesInfo(resultInfo.nextGacha.gachaSeriesId);
-			if (gachaSeries == null) {
-				DalnomexErrorUtility.ReturnToTitleScene();
-				return;
+			if (resultInfo.nextGacha != null) {
+				var gachaSeries = DalnomexDataManager.GetMaster().GetGachaSeriesInfo(resultInfo.nextGacha.gachaSeriesId);
+				if (gachaSeries == null) {
+					DalnomexErrorUtility.ReturnToTitleScene();
+					return;
+				}
 			}
 			// A result with no items cannot be shown, so the game goes back to title.
 			if (resultInfo.others.Count == 0) {
@@ -227,11 +226,13 @@ namespace Home.Gacha
 			_isItemFull = resultInfo.isItemFull;
 			_itemFullMessage.gameObject.SetActive(_isItemFull);
 
-			_gachaRedrawBtn.SetActive(true);
-			_gachaRedrawBtn.SetGachaButtonInfo(resultInfo.nextGacha, true);
-			// Hidden until the result animations finish, then shown again at the end of
-			// ResultAnimations.
-			_gachaRedrawBtn.HideGachaButton();
+			if (resultInfo.nextGacha != null) {
+				_gachaRedrawBtn.SetActive(true);
+				_gachaRedrawBtn.SetGachaButtonInfo(resultInfo.nextGacha, true);
+				// Hidden until the result animations finish, then shown again at the end of
+				// ResultAnimations.
+				_gachaRedrawBtn.HideGachaButton();
+			}
 
 			StartCoroutine(ResultAnimations(resultInfo.others));
 		}
