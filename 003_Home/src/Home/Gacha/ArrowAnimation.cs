@@ -92,6 +92,7 @@ namespace Home.Gacha
     {
       // Reset both arrows to their start positions before building the sequence, so a restart does
       // not begin from a mid-bounce offset.
+      KillAnimation();
       moveLeftArrow.SetLocalPosition(moveLeftArrowPos);
       moveRightArrow.SetLocalPosition(moveRightArrowPos);
       moveArrowSeq = DalnomexCommonAnimation.ArrowAnim(moveLeftArrow.transform, moveRightArrow.transform, -1);
