@@ -98,8 +98,8 @@ namespace Home.Gacha
                 yield break;
             }
 
-            bool isReadyBG = false;
-            bool isLoadSuccess = false;
+            bool isReadyBG = string.IsNullOrEmpty(_eventInfo.backgroundId);
+            bool isLoadSuccess = isReadyBG;
             if (!string.IsNullOrEmpty(_eventInfo.backgroundId)) {
                 background.LoadAsset(_eventInfo.backgroundId, success => {
                     isReadyBG = true;
@@ -219,6 +219,8 @@ namespace Home.Gacha
             }
             yield return connection;
             if (!connection.IsSuccess) {
+                _gachaRedrawBtn.SetActive(_viewType != ViewType.GACHA_TOP);
+                SetBusy(false);
                 yield break;
             }
 
@@ -243,6 +245,7 @@ namespace Home.Gacha
             }
             yield return connection;
             if (!connection.IsSuccess) {
+                SetBusy(false);
                 yield break;
             }
             yield return StartCoroutine(_contentView.SetGachaInfo(_gachaInfo, _beforeInfo));
@@ -438,6 +441,7 @@ namespace Home.Gacha
                 .AddButton(DalnomexCommonWindowBase.ButtonType.DOUBLE_OK,
                     () => {
                         StartCoroutine(_GachaSkipExec());
+                        window.OnCloseAction = null;
                         window.Close();
                     })
                 .AddButton(DalnomexCommonWindowBase.ButtonType.DOUBLE_CANCEL,
