@@ -312,9 +312,9 @@ namespace Home.Gacha
             bool isThumb = type == RewardViewContainer.CardViewType.THUMB_MODE;
             // バックボタン表示変更
             manager.ui.backButton.SetActive(isThumb);
-            // The back and redraw buttons show only in thumbnail mode and are hidden in other card
-            // view modes.
-            _btnRedraw.gameObject.SetActive(isThumb);
+            // The back and redraw buttons show only in thumbnail mode, the redraw button only with a
+            // next draw; both are hidden in other card view modes.
+            _btnRedraw.gameObject.SetActive(isThumb && _resultInfo.nextGacha != null);
         }
 
      #region Common Data Getter Setter
@@ -362,6 +362,10 @@ namespace Home.Gacha
             // Slot status is fetched again because buying currency changes how many draws are
             // left.
             yield return StartCoroutine(_UpdateUserGachaInfo(_resultInfo.nextGacha.gachaSeriesId));
+            if (_gachaDataHelper == null) {
+                SetEnableInputAction(true);
+                yield break;
+            }
             // ガチャステータス
             UserGachaSlotInfo gachaStatus = _gachaDataHelper.GetNormalSlotStatus(_resultInfo.nextGacha.gachaId, _resultInfo.nextGacha.drawCount);
             _btnRedraw.SetGachaButtonInfo(gachaStatus, true);
