@@ -79,9 +79,9 @@ namespace Home.Gacha
 
 			//ダミーのパーツは埋め込んであるので透明度を0に設定
 			_rareItemGetAnim.Skeleton.Slots.ForEach(slot => {
-				// LastIndexOf > 0 matches only slot names containing the name after the first
-				// character; a name starting with it is not matched.
-				if (slot.Data.Name.LastIndexOf(DUMMY_SPRITE_NAME) > 0) {
+				// LastIndexOf >= 0 matches any slot name containing the name, including one
+				// that equals or starts with it.
+				if (slot.Data.Name.LastIndexOf(DUMMY_SPRITE_NAME) >= 0) {
 					RegionAttachment attach = slot.Attachment as RegionAttachment;
 					if (attach != null) {
 						attach.A = 0.0f;
