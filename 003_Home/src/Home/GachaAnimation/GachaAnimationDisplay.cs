@@ -444,9 +444,9 @@ namespace Home.GachaAnimation
 				// エフェクトが中断されれば演出がストップできるので
 				// RarityがHighの場合はイベントエフェクト終了後に次を出力する
 				if (isHighRarity) {
-					// For high rarity the state moves back only here, once the effects have
-					// started, so an early tap cannot skip the rare reveal.
-					_currentViewType = ViewType.CHARACTER_MODEL;
+					// For high rarity the state is set to CHARACTER_UP again here, once the
+					// effects have started, so the next tap plays the character motion first.
+					_currentViewType = ViewType.CHARACTER_UP;
 				}
 			}));
 
