@@ -49,7 +49,7 @@ namespace Home
             _setup = true;
 
             // ロジック初期化
-            target = Texture2D.blackTexture;
+            target = Instantiate(Texture2D.blackTexture);
             transition.targetTexture = target;
 
             ruleLoader = gameObject.AddComponent<AssetLoader>();
@@ -106,7 +106,8 @@ namespace Home
                 .WaitForCompletion();
 
             blackSprite.enabled = false;
-            // DestroyImmediate is used on the black texture set as the wipe target in Setup.
+            // DestroyImmediate frees the copy of the black texture that Setup made as the wipe
+            // target.
             DestroyImmediate(target);
 
             callback?.Invoke();
