@@ -122,9 +122,9 @@ namespace Home
 
 		void Start()
 		{
-			Vector3 buttonPosition = inviteButton.transform.localPosition;
-			// buttonPosition is replaced inside the callback, so its initial value from the invite
-			// button is never used for layout.
+			Vector3 buttonPosition = Vector3.zero;
+			// buttonPosition is replaced inside the callback, so its initial value is never used
+			// for layout.
 			StartCoroutine(GalletecManager.Instance.GetAPPReviewStat(success =>
 			{
 				if(success)
