@@ -108,25 +108,25 @@ namespace Home
 
 		public bool Show(PopupTutorialType type, List<string> details, Action onComplete = null, List<string> subTitles = null)
 		{
-			this.onComplete = onComplete;
-
 			string onceTutorialId = GetOnceTutorialId(type);
 
 			// A type with a once-only id is shown only while the user's main tutorial is cleared;
 			// otherwise onComplete still fires so callers never wait forever.
 			if (!(string.IsNullOrEmpty(onceTutorialId) || DalnomexDataManager.GetUser().tutorial.isCleared))
 			{
-				CallComplete();
+				onComplete.InvokeSafe();
 
 				return false;
 			}
 
 			if (!TypeValidation(type))
 			{
-				CallComplete();
+				onComplete.InvokeSafe();
 
 				return false;
 			}
+
+			this.onComplete = onComplete;
 
 			// Registered before the coroutine starts, so the back key maps to the close button
 			// even while pages are still being built.
