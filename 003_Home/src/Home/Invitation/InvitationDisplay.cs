@@ -237,6 +237,10 @@ namespace Home.Invitation
 		private IEnumerator _Initialize()
 		{
 			yield return StartCoroutine(_FetchInvitationGet());
+			if (_invitationInfo == null)
+			{
+				yield break;
+			}
 			yield return StartCoroutine(_LoadBanner());
 			yield return StartCoroutine(_FetchRegistrationStatus());
 			_UpdateUI();
