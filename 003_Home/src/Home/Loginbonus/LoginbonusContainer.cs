@@ -136,6 +136,7 @@ namespace Home.Loginbonus {
 			LoginbonusParam param;
 			if(_loginbonusParams.TryGetValue(_currentLoginbonusType, out param)) {
 				_dayValLbl.text = param.loginbonusTypeInfo.day.ToString();
+				_loginbonusParts.dayList = _GetLoginbonusDayDic()[param.loginbonusType];
 				_dayLbl.text = _loginbonusParts.dayList.Item1;
 				_noticeLbl.text = _loginbonusParts.dayList.Item2;
 				_loginbonusParts.receivedStampList.ForEach((GameObject stampGO) => {
