@@ -37,10 +37,14 @@ namespace Home.Mission {
 			// 残り時間
 			if (missionInfo.mission.category == MissionCategory.DAILY || missionInfo.isDaily) {
 				clockIcon.enabled = remainingTimeLabel.enabled = true;
-				SetRemainingTime(DalnomexDataManager.GetUser().nextDateTime - DalnomexDataManager.GetTimeInfo().Now);
+				var nextTime = DalnomexDataManager.GetUser().nextDateTime;
+				var nowTime = DalnomexDataManager.GetTimeInfo().Now;
+				SetRemainingTime(nextTime > nowTime ? nextTime - nowTime : 0);
 			} else if (DalnomexConditionUtility.HasTimeCondition(missionInfo.mission.conditions) && missionInfo.mission.conditions.time[0].end > 0) {
 				clockIcon.enabled = remainingTimeLabel.enabled = true;
-				SetRemainingTime(missionInfo.mission.conditions.time[0].end - DalnomexDataManager.GetTimeInfo().Now);
+				var endTime = missionInfo.mission.conditions.time[0].end;
+				var currentTime = DalnomexDataManager.GetTimeInfo().Now;
+				SetRemainingTime(endTime > currentTime ? endTime - currentTime : 0);
 			} else {
 				clockIcon.enabled = remainingTimeLabel.enabled = false;
 			}
