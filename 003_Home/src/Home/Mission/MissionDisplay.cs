@@ -172,7 +172,7 @@ namespace Home.Mission
 				if (_param != null && _param.missionId != null)
 				{
 					// The detail window opens only if the mission is still in provide status.
-					MissionListDetailInfo info = _param.missionList.GetMission(_param.missionId);
+					MissionListDetailInfo info = missionList.GetMission(_param.missionId);
 					if (info != null && info.status == GameEnum.MissionStatus.provide) ShowMissionListDetailWindow(info);
 				}
 				listDragArea.ScrollEnable = true;
