@@ -42,6 +42,8 @@ namespace Home.Mission
 
 		private Texture2D _tex;
 
+		private string _bannerUrl;
+
 		public UIWidget BaseWidget { get { return _baseWidget; } }
 
 		#region Initialize
@@ -98,11 +100,22 @@ namespace Home.Mission
 		private void SetUpView()
 		{
 			var bgTextureUrl = GameDefine.GetStatPath("/" + _virtual.eventInfo.masterInfo.resourceId);
+			_bannerUrl = bgTextureUrl;
 
 			if (!string.IsNullOrEmpty(bgTextureUrl))
 			{
 				_bgTexture.enabled = true;
-				_dragArea.StartCoroutine(DalnomexBannerUtility.LoadImage(bgTextureUrl, _UpdateBannerTexture));
+				_dragArea.StartCoroutine(DalnomexBannerUtility.LoadImage(bgTextureUrl, (texture, success) =>
+				{
+					if (bgTextureUrl == _bannerUrl)
+					{
+						_UpdateBannerTexture(texture, success);
+					}
+					else if (texture != null)
+					{
+						Destroy(texture);
+					}
+				}));
 			}
 			else
 			{
