@@ -43,7 +43,9 @@ namespace Home.Mission
 		public void SetStatus(bool status)
 		{
 			this.status = status;
-			// Applies immediately; rootWidget alpha and any running tween are left as they are.
+			// Applies immediately; any running tween is stopped and rootWidget alpha is set to match.
+			Kill();
+			rootWidget.alpha = status ? 1f : 0f;
 			baseSprite.enabled = textLabel.enabled = status;
 		}
 
