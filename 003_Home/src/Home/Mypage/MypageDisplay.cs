@@ -134,14 +134,16 @@ namespace Home.Mypage
             this._missionDto = null;
             yield return new Network.MyPageConnection(new Network.MyPageConnection.ConnectionSuccess((dto, dto2, dto3, dto4, dto5, dto6, dto7, dto8, dto9) =>
             {
+                // The return value tells the connection whether the response is complete. All of
+                // these DTOs, including dto5.list, must be present.
+                if (!(dto != null && dto2 != null && dto3 != null && dto5 != null && dto5.list != null && dto8 != null && dto9 != null))
+                    return false;
                 this._missionDto = dto6;
                 this.manager.ui.menu.UpdateNotiCount(HomeMenuController.NotiType.GIFT, dto.count);
                 this.manager.ui.menu.UpdateNotiCount(HomeMenuController.NotiType.FRIEND, dto2.count);
                 this._uiController.SetupConnectionData(dto, dto2, dto3, dto5);
                 DalnomexDataManager.Instance.UpdateEventList(dto7);
-                // The return value tells the connection whether the response is complete. All of
-                // these DTOs, including dto5.list, must be present.
-                return dto != null && dto2 != null && dto3 != null && dto5 != null && dto5.list != null && dto8 != null && dto9 != null;
+                return true;
             }));
             bool finishedUILoad = false;
             this._uiController.Setup(this.manager, () =>
