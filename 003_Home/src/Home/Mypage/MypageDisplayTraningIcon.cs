@@ -159,6 +159,10 @@ namespace Home.Mypage
         /// </summary>
         private void _SetTraningTime(ulong traningtime)
         {
+            if (traningtime == ulong.MaxValue)
+            {
+                return;
+            }
             _timeLabel.text = Localize.Get("mypage.traning_icon.remainning");
             var remaindTime = TimeSpan.FromMilliseconds(traningtime);
             if (remaindTime.Hours > 0)
