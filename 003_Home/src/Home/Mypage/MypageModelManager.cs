@@ -909,11 +909,11 @@ namespace Home.Mypage
             _chestTouchCount = 0;
             _otherTouchCount = 0;
             _SetUpCharaPlaces();
+            _ClearVoiceCache();
             _SetUpCharaMotions();
             // Old motion caches are cleared only after places and motions have been worked out
             // again, so the new idle and reaction names are kept.
             _RemoveUnnecessaryMotionCache();
-            _ClearVoiceCache();
 
             // The new center blends to its camera-front idle at once, before its model setup
             // finishes.
@@ -1825,6 +1825,14 @@ namespace Home.Mypage
                     {
                         remainList.Add(param.loginMotion.resourceId);
                     }
+
+                    if (_IsCenter(param) && param.autoMotions != null)
+                    {
+                        foreach (var autoMotion in param.autoMotions)
+                        {
+                            remainList.Add(autoMotion.resourceId);
+                        }
+                    }
                 }
                 else
                 {
@@ -2203,7 +2211,7 @@ namespace Home.Mypage
                     param.isLoadingModel = true;
                     param.modelIndex = _manager.CreateCharacterModel(param.chara.characterId, gadgets, (index) =>
                     {
-                        CharacterModelParam p = _GetCharaParam(index);
+                        CharacterModelParam p = param;
                         if (p != null)
                         {
                             p.isLoadingModel = false;
@@ -2215,7 +2223,7 @@ namespace Home.Mypage
                     param.isLoadingModel = true;
                     param.modelIndex = _manager.CreateCharacterModel(param.chara.characterId, motionInfo.gadget, (index) =>
                     {
-                        CharacterModelParam p = _GetCharaParam(index);
+                        CharacterModelParam p = param;
                         if (p != null)
                         {
                             p.isLoadingModel = false;
