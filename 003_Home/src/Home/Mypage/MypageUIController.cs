@@ -243,9 +243,9 @@ namespace Home.Mypage
                                 } 
                                 //イベントの場合は#2初心者、#4イベントミッション
                                 else {
-                                    // Needs _missionList, which is set only when
+                                    // Uses _missionList, which is set only when
                                     // SetupConnectionData received a mission response.
-                                    var tmp = _missionList.GetEvent(info.missionEventId);
+                                    var tmp = (_missionList == null) ? null : _missionList.GetEvent(info.missionEventId);
                                     //イベントデータがなかったり、表示できない場合、ミッション全体を表示
                                     if (tmp == null || tmp.allReceived || tmp.locked) {
                                         GoMissionDisplay(info);
