@@ -188,7 +188,7 @@ namespace Home.Mypage
 		{
 			var cameraAngle = GameCameraController.Instance.GetActiveCameraTransform();
 			// Above 60 degrees of pitch the icon is left where it was and marked near.
-			if ( cameraAngle.localEulerAngles.x < 60 )
+			if ( Mathf.DeltaAngle( 0f, cameraAngle.localEulerAngles.x ) < 60 )
 			{
 				// カメラの位置取得
 				var cameraPos = GameCameraController.Instance.basePosition;
