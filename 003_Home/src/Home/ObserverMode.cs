@@ -47,11 +47,11 @@ namespace Home
 
 		/// <summary>
 		/// Ratios are per screen pixel, so a drag across the full screen width turns the view 180
-		/// degrees whatever the resolution; they are read once when the component is created.
+		/// degrees whatever the resolution; they are refreshed every frame in Update.
 		/// </summary>
-		float _angleRatio = 180f / Screen.width;
-		float _slideRatio = 1.6f / Screen.width;
-		float _pinchRatio = 12f / Screen.width;
+		float _angleRatio;
+		float _slideRatio;
+		float _pinchRatio;
 
 		/// <summary>
 		/// The x component is pitch and the y component is yaw; the y value 180 faces the camera
@@ -153,6 +153,10 @@ namespace Home
 			{
 				return;
 			}
+
+			_angleRatio = 180f / Screen.width;
+			_slideRatio = 1.6f / Screen.width;
+			_pinchRatio = 12f / Screen.width;
 
 			// Touch counts above two are ignored. The smoothing below still runs, so the view
 			// keeps settling toward the last target.
