@@ -35,14 +35,25 @@ namespace Home.Playback
             }
             else
             {
-                // Two requests for the same uncached path load twice, and the second Add throws on
-                // the duplicate key.
+                // Two requests for the same uncached path load twice, and the later load is dropped
+                // in favour of the texture already cached.
                 StartCoroutine(DalnomexBannerUtility.LoadImage(path, (tx, success) =>
                 {
                     // On failure the callback is never called, so callers must not wait on it.
                     if (success == false)
                     {
                         Debug.LogError("バナー画像取得失敗: " + path);
+                        return;
+                    }
+
+                    Texture2D cached;
+                    if (_bannerList.TryGetValue(path, out cached))
+                    {
+                        if (cached != tx)
+                        {
+                            DestroyImmediate(tx);
+                        }
+                        onLoadFinished(cached);
                         return;
                     }
 
