@@ -71,7 +71,10 @@ namespace Home.Profile
             base.OnHomeDisableComplete();
             // The model created in InitializeObserverMode is destroyed here, so a later enable
             // always builds a fresh model rather than reusing this one.
-            MonoBehaviourExtendSingleton<CharacterManager>.Instance.DestroyCharacter(_characterModel.modelIndex);
+            if (_characterModel != null)
+            {
+                MonoBehaviourExtendSingleton<CharacterManager>.Instance.DestroyCharacter(_characterModel.modelIndex);
+            }
             _characterModel = null;
 
             // Shows the window again in case observer mode hid it, so the next open does not start
