@@ -30,7 +30,7 @@ namespace Home.Profile
         /// Index of the model this display created; -1 means none, and Reset passes it on for
         /// destruction.
         /// </summary>
-        private int modelIndex;
+        private int modelIndex = -1;
         protected CharacterModelController _characterModel;
 
 
