@@ -139,10 +139,10 @@ namespace Home.Quest
             w.AddWindowButton(DalnomexCommonWindowBase.ButtonType.DOUBLE_OK, delegate
             {
                 w.ButtonEnabled = false;
-                // On success the wait ends but this code leaves the window open; only the failure
-                // path closes it.
+                // Both the success and the failure path end the wait and close the window.
                 new FriendFollowConnection(this.arenaEndData.rival.userId, delegate (FriendFollowResponseDto result, MissionCheckResponseDto dto2) {
                     wait = true;
+                    w.Close();
                     this.missionHelper.UpdateCheckedMission(dto2, true);
                     return true;
                 }, delegate {
