@@ -56,7 +56,9 @@ namespace Home.Quest
             // The detail button is always hidden here, so OnClickDetailBtn is not reachable from
             // Setup alone.
             _detailBtn.gameObject.SetActive(false);
-            // Each call replaces the stored sequence; only the latest one is killed in OnDestroy.
+            // Each call kills and replaces the stored sequence; the latest one is killed in OnDestroy.
+            if (attrSeq != null)
+                attrSeq.Kill();
             attrSeq = QuestHelper.CreateAttrIconAnimation(_attrIcon, stage.attributes);
             _cost.text = Localize.Get("home.card_stage.consumption_stamina", stage.consumptionStamina);
             if (userStage.isChallengeable)
