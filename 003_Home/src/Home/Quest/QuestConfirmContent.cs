@@ -95,7 +95,7 @@ namespace Home.Quest
 			panel.alpha = 0;
 
 			// チーム番号
-			int deckNum = (int)(questSelectDisplay.selectedData.selectDeck);	// 0始まり
+			int deckNum = (int)(questSelectDisplay.selectedData.selectDeck ?? DalnomexDataManager.CurrentUserDeck);	// 0始まり
 			teamNumLabel.text = Localize.Get("home.quest_deck.team_num", deckNum + 1);	// 表示は1始まり
 
 			DeckType currentQuest = DalnomexDataManager.CurrentUserDeck;
