@@ -95,6 +95,7 @@ public class QuestDeckMemberModule : MonoBehaviourExtend {
 			thumb.gameObject.SetActive(false);
 		}
 		// Clears the cached parameters so a later animation call does nothing for an empty slot.
+		StopParameterAnimation();
 		_mainCard = null;
 		totalParameter = null;
 		additionalParameter = null;
