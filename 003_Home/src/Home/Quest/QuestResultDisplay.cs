@@ -429,17 +429,20 @@ namespace Home.Quest
 		IEnumerator PlayTutorial()
 		{
 			TutorialInfoController t = TutorialInfoController.Create(gameObject);
+			bool popupShown = false;
 			t.OpenController( ()=>{
 				t.OpenSpeak(Localize.Get("tutorial.dalnomex.text.20"), 0.0f, null, () => { 
 					t.CloseController(null);
 
 					manager.popupTutorialController.Show( PopupTutorialType.MAIN_BATTLE );
+					popupShown = true;
 
 				});
 			});
 
 			// Polls one frame at a time, so the popup must be showing when this loop starts or it
 			// ends at once.
+			yield return new WaitUntil(() => popupShown);
 			while(manager.popupTutorialController.isShowing) {
 				yield return 0;
 			}
