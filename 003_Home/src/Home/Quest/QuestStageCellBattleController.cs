@@ -52,8 +52,10 @@ namespace Home.Quest
         {
             title.text = stage.name;
             subTitle.text = stage.subTitle;
-            // Repeated Setup calls replace attrSeq, so only the newest sequence is killed on
-            // destroy.
+            SetupDifficulty(difficulty);
+            // Each call kills and replaces the stored sequence; the latest one is killed in OnDestroy.
+            if (attrSeq != null)
+                attrSeq.Kill();
             attrSeq = QuestHelper.CreateAttrIconAnimation(attrIcon, stage.attributes);
             staminaLabel.text = Localize.Get("home.card_stage.consumption_stamina",stage.consumptionStamina);
 
