@@ -399,6 +399,7 @@ namespace Home.Quest
 
         private IEnumerator GetQuestStageDrop()
         {
+            var difficulty = currentDifficulty;
             var currentStages = normalStages;
             if (currentDifficulty == GameEnum.Difficulty.HARD)
             {
@@ -428,16 +429,15 @@ namespace Home.Quest
                 {
                     rewards.Add(new QuestStageDropInfo(reward));
                 }
-                // Keyed by the difficulty current when the response arrives; a switch during the
-                // request files the result under the new difficulty, and Add throws if that key
-                // already exists.
-                dropRewards.Add(currentDifficulty, rewards);
+                // Keyed by the difficulty current when the request was made; a repeated response
+                // replaces the earlier entry.
+                dropRewards[difficulty] = rewards;
                 return true;
             });
             yield return conn;
             // Reads the entry the callback just added, so a failed request that never adds it
             // makes this throw.
-            ShowQuestStageDrop(dropRewards[currentDifficulty]);
+            ShowQuestStageDrop(dropRewards[difficulty]);
         }
 
         private void ShowQuestStageDrop(List<QuestStageDropInfo> dropList)
