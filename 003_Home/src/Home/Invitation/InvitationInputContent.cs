@@ -82,11 +82,12 @@ namespace Home.Invitation
 			if (!_isBusy)
 			{
 				_isBusy = true;
-				// An empty value reports false. _isBusy stays true in this branch, so later
-				// submits are ignored until the window is rebuilt.
+				// An empty value reports false and clears _isBusy again, so later submits are not
+				// ignored.
 				if (string.IsNullOrEmpty(_idInput.value))
 				{
 					InvocationHelper.InvokeSafe(_onCheckOK, false);
+					_isBusy = false;
 				}
 				else
 				{

@@ -76,11 +76,12 @@ namespace Home.SerialCode
 
             _isBusy = true;
             
-            // The busy flag is already set here and this path does not clear it, so after an empty
-            // submit later submits return at the busy check.
+            // The busy flag is already set here, so this path clears it again before returning and
+            // later submits are not blocked at the busy check.
             if (string.IsNullOrEmpty(_idInput.value))
             {
                 CheckOK.InvokeSafe(false);
+                _isBusy = false;
                 return;
             }
 
