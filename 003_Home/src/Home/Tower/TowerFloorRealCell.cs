@@ -148,6 +148,9 @@ namespace Home.Tower
 		{
 			// The count picks the display: 0 hides the icon, 1 shows it, 5 shows a combined icon
 			// from the first entry, and any other count cycles through the attributes.
+			if (attrSeq != null) {
+				attrSeq.Kill ();
+			}
 			if (attrs.Count == 0) {
 				_attrIcon.enabled = false;
 			} else if (attrs.Count == 1) {
