@@ -86,10 +86,14 @@ namespace Home.Tower
 
 		private void UpdateItemIcon(List<RewardInfo> rewards)
 		{
-			// An empty list leaves every icon and thumbnail in whatever state the previous data
-			// left them, since this cell is reused.
+			// An empty list hides every icon and thumbnail, since this cell is reused.
 			if (rewards.Count == 0)
 			{
+				for (int i = 0; i < icons.Length; i++)
+				{
+					icons[i].SetActive(false);
+					thumbList[i].gameObject.SetActive(false);
+				}
 				return;
 			}
 			
