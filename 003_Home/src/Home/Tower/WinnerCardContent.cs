@@ -282,7 +282,7 @@ namespace Home.Tower
 		{
 			// Paused rather than killed: SUBCARD and SKILL restart it, while ABILITY leaves it
 			// paused because the total box is hidden.
-			_paramSeq.Pause();
+			if (_paramSeq != null) _paramSeq.Pause();
 			SlotViewMode nextMode = Utility.NextEnumValue(_currentViewMode);
 			SetSlotViewMode(nextMode);
 		}
@@ -319,7 +319,7 @@ namespace Home.Tower
 					totalParamBox.ResetParamaterAnimation();
 					// Restart replays the loop from the base values that ResetParamaterAnimation
 					// has just written.
-					_paramSeq.Restart();
+					if (_paramSeq != null) _paramSeq.Restart();
 					break;
 
 				case SlotViewMode.ABILITY:
@@ -345,7 +345,7 @@ namespace Home.Tower
 					if (titleSubParam != null)	titleSubParam.text = Localize.Get("common_parameter.skill");
 
 					totalParamBox.ResetParamaterAnimation();
-					_paramSeq.Restart();
+					if (_paramSeq != null) _paramSeq.Restart();
 					break;
 			}
 
