@@ -53,6 +53,7 @@ namespace Home.Training
         private Vector3 _start = Vector3.zero;
         private List<SkeletonAnimation> _animList = new List<SkeletonAnimation>();
         private Coroutine _seCoroutine;
+        private Coroutine _remaindCoroutine;
         private bool _isFinished;
         private UIWidget _widget;
         #endregion
@@ -125,9 +126,14 @@ namespace Home.Training
         {
             Debug.Log(TrainingHelper.Message("親密度ゲージ更新開始 _finisheAnimPlayd=" + _isFinished));
             // Reset before starting so the new countdown loop runs; an earlier RemaindUpdate still
-            // running also sees false and keeps updating.
+            // running is stopped first so only one countdown updates this view.
+            if (_remaindCoroutine != null)
+            {
+                StopCoroutine(_remaindCoroutine);
+                _remaindCoroutine = null;
+            }
             _isFinished = false;
-            StartCoroutine(RemaindUpdate(status));
+            _remaindCoroutine = StartCoroutine(RemaindUpdate(status));
         }
 
         /// <summary>
