@@ -50,10 +50,10 @@ namespace Home.Training
 				return false;
 			}
 
-			// A character is rejected when an existing entry's ID contains it, so each character
+			// A character is rejected when an existing entry has the same ID, so each character
 			// is listed at most once.
 			if (_list.Exists(
-					temp => temp.characterId.Contains(characterId))
+					temp => temp.characterId == characterId)
 				)
 			{
 				return false;
@@ -70,8 +70,8 @@ namespace Home.Training
 		/// <param name="characterId"></param>
 		public void Release(string characterId)
 		{
-			// Removes every entry whose ID contains characterId, and does nothing when none match.
-			_list.RemoveAll(x => x.characterId.Contains(characterId));
+			// Removes every entry whose ID equals characterId, and does nothing when none match.
+			_list.RemoveAll(x => x.characterId == characterId);
 		}
 
 		/// <summary>
@@ -82,7 +82,7 @@ namespace Home.Training
 		public void Change(string characterId, string trainingId)
 		{
 			// Updates the first matching entry in place. An unknown ID is ignored.
-			var temp = _list.Find(x => x.characterId.Contains(characterId));
+			var temp = _list.Find(x => x.characterId == characterId);
 			if (temp != null)
 			{
 				temp.trainingId = trainingId;
