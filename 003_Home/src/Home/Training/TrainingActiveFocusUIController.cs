@@ -176,16 +176,15 @@ namespace Home.Training
 
         private IEnumerator OnCancelClickCroutine()
         {
-            // Local state is cancelled before the server replies, and the code does not roll it
-            // back when the call fails.
-            MonoBehaviourSingleton<TrainingCharacterManager>.Instance.Complete(this.characterId);
-            this._parameter.StatusList.Cancel(this.characterId);
+            // Local state is cancelled only after the server confirms the cancel.
             bool success = false;
             yield return base.StartCoroutine(TrainingHelper.ExecuteCancelAPI(delegate (bool e) {
                 success = e;
             }, this.characterId, (TrainingCancelResponseDto dto1, UserTrainingResponseDto dto2) => ((dto1 != null) && (dto2 != null)) && (dto1.success == true)));
             if (success)
             {
+                MonoBehaviourSingleton<TrainingCharacterManager>.Instance.Complete(this.characterId);
+                this._parameter.StatusList.Cancel(this.characterId);
                 // Back to the top screen while other characters are still training, otherwise to
                 // the selection screen.
                 if (this._parameter.StatusList.CharacterExist)
@@ -196,6 +195,12 @@ namespace Home.Training
                 {
                     this._trainingTopDispaly.Change(TrainingDefine.TRAINING_UI_TYPE.SELECT);
                 }
+            }
+            else
+            {
+                TrainingStatus status = this._parameter.StatusList.List.Find(x => x.CharacterId == this.characterId);
+                yield return this._view.ShowUI(status);
+                this.RegisterFadeout();
             }
         }
 
