@@ -270,8 +270,11 @@ public class TrainingCharacter : MonoBehaviour
             Debug.LogError("not found model" + _modelIndex);
             yield break;
         }
-        model.PlayMotion(motion, duration);
-        length = motion.length;
+        if (motion != null)
+        {
+            model.PlayMotion(motion, duration);
+            length = motion.length;
+        }
 
         // motionFinished fires after the clip length, which does not include the blend duration.
         StartCoroutine(TalsaRa.MonoBehaviourSingleton<TrainingCharacterManager>.Instance.ActionCallback(new WaitForSeconds(length), () => 
@@ -436,6 +439,10 @@ public class TrainingCharacter : MonoBehaviour
         if (model == null)
         {
             Debug.LogError("not found model" + _modelIndex);
+            _voicePlaying = false;
+            OnDestroyAction = null;
+            Destroy(voice.gameObject);
+            callback.InvokeSafe();
             yield break;
         }
         StartCoroutine(voice.Execute(_characterId, type, () => 
