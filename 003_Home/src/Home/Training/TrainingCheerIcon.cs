@@ -134,14 +134,12 @@ namespace Home.Training
         {
             base.OnDragDropRelease(surface);
             onDragDropReleaseHandler.InvokeSafe();
-            // Unaffordable or off-target drops return before AddDepth(-50), so depth is only
-            // restored when a cheer is possible and a surface was hit.
-            if (!enableCheer)
+            // Unaffordable or off-target drops skip the cheer but still restore depth and the
+            // selection marker.
+            if (!enableCheer || surface == null)
             {
-                return;
-            }
-            if (surface == null)
-            {
+                AddDepth(-50);
+                StartCoroutine(_ActiveSelect());
                 return;
             }
             if (onCheer != null)              
