@@ -74,7 +74,8 @@ namespace Home.Training
             // time is in milliseconds and is shown as whole minutes, truncated. 150000 ms gives
             // "-2".
             ulong min = time / 1000 / 60;
-            _name.text = "-" + min;
+            _name.text = name;
+            _shortcatTime.text = "-" + min;
             _needPoint.text = Localize.Get("training.cheer_item_price", point);
             _point = point;
             UpdateUI();
