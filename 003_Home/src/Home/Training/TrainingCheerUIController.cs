@@ -114,6 +114,7 @@ namespace Home.Training
             _view.UIHide();
             yield return StartCoroutine(RequestCheer(_characterId, _cheerId));
             OnCheerFinished.InvokeSafe();
+            OnCheerFinished = null;
             yield return new WaitForSeconds(0.2f);
             _trainingTopDispaly.SetCommonUIActive(true, true);
             // In the tutorial the panel is not reopened. Setting clickBack stops any further
@@ -180,8 +181,8 @@ namespace Home.Training
                 {
                     _view.clickBack = true;
                     // Back during the effect defers the training motion until UseCheer invokes
-                    // OnCheerFinished. The handler is added on each back press.
-                    OnCheerFinished += () =>
+                    // OnCheerFinished. The handler is replaced on each back press.
+                    OnCheerFinished = () =>
                     {
                         StartCoroutine(_view.PlayTrainingMotionStep(characterId, cheerId));
                     };
