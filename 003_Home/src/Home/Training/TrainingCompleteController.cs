@@ -361,16 +361,25 @@ namespace Home.Training
 		/// <returns></returns>
 		private IEnumerator RequestTrainingStart(List<TrainingFrameInfo> list)
 		{
+			bool started = false;
 			yield return StartCoroutine(RequestTrainingStart(list,
 				success =>
 				{
 					if (success)
 					{
+						started = true;
 					}
 				}));
 
-			// The status is refreshed before the start screen is opened, whatever the start
-			// request returned.
+			if (!started)
+			{
+				// A failed start puts the characters back to waiting, as a NO to the retry does.
+				RetryCancel();
+				yield break;
+			}
+
+			// The status is refreshed before the start screen is opened, once the start
+			// request has succeeded.
 			yield return _trainingTopDispaly.TrainingStatusUpdate(list);
 
 			// The retry path passes a 0.3 second warm-up, while the select screen passes 0.
