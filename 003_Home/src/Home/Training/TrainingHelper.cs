@@ -153,10 +153,10 @@ namespace Home.Training
             var Connection = new Network.TrainingShortcutConnection(characterId, cheerId,
 				(TrainingShortcutResponseDto dto1, UserTrainingResponseDto dto2, MissionCheckResponseDto dto3) =>
 				{
-					// If OnSuccess returns false, Update is skipped but execution falls through.
-					// The tutorial flag is still set and true is returned; false comes back only
-					// when OnSuccess succeeds and Update fails.
-					if (OnSuccess(dto1, dto2, dto3) && !Update(dto2.training))
+					// If OnSuccess returns false, Update is skipped and false is returned.
+					// The tutorial flag is set and true is returned only when both OnSuccess
+					// and Update succeed.
+					if (!OnSuccess(dto1, dto2, dto3) || !Update(dto2.training))
 					{
 						return false;
 					}
