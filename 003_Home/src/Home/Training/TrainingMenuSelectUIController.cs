@@ -397,16 +397,25 @@ namespace Home.Training
 		/// <returns></returns>
 		private IEnumerator RequestTrainingStart(List<TrainingFrameInfo> list)
 		{
+			bool isSuccess = false;
 			yield return StartCoroutine(RequestTrainingStart(list,
 				success =>
 				{
 					if (success)
 					{
+						isSuccess = true;
 					}
 				}));
 
-			// The status is refreshed before the models and motions load, whatever the start
-			// request returned.
+			if (!isSuccess)
+			{
+				_view.SetStartButtonColliderActive(true);
+				_trainingTopDispaly.SetFooterEnableCollider(true);
+				yield break;
+			}
+
+			// The status is refreshed before the models and motions load, once the start
+			// request has succeeded.
 			yield return _trainingTopDispaly.TrainingStatusUpdate(list);
 
 			// モデルを読み込む
