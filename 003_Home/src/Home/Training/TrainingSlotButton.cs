@@ -51,6 +51,8 @@ namespace Home.Training
 
         private DalnomexButtonBase _button;
 
+        private Coroutine _updateCoroutine;
+
         void Start()
         {
 
@@ -94,9 +96,13 @@ namespace Home.Training
                 }
             }
             UIUpdate();
-            // Each Initialize starts another never-ending update coroutine; earlier ones keep
-            // running alongside it.
-            StartCoroutine(UpdateRemaindTimeCoroutine());
+            // Each Initialize restarts the never-ending update coroutine, stopping the
+            // previous one first.
+            if (_updateCoroutine != null)
+            {
+                StopCoroutine(_updateCoroutine);
+            }
+            _updateCoroutine = StartCoroutine(UpdateRemaindTimeCoroutine());
             return this;
         }
 
