@@ -289,7 +289,7 @@ namespace Home.Tutorial
 			_characterInfoObjects[next].SetIdleMotionDefine(_characterIdleMotionDic[nextCharacterIndex]);
 			CharacterInfoMoveAnimation(_currentCharacterInfoIndex, next);
 			// 元いたのを停止させる
-			StopMotionAndTalk(_currentCharacterIndex);
+			StopMotionAndTalk(_characterModelIndexDic[_characterInfoList[_currentCharacterIndex].characterId]);
 			// Indeを入れ替える
 			_currentCharacterInfoIndex = next;
 		}
@@ -314,7 +314,7 @@ namespace Home.Tutorial
 			_characterInfoObjects[next].SetIdleMotionDefine(_characterIdleMotionDic[nextCharacterIndex]);
 			CharacterInfoMoveAnimation(_currentCharacterInfoIndex, next);
 			// 元いたのを停止させる
-			StopMotionAndTalk(_currentCharacterIndex);
+			StopMotionAndTalk(_characterModelIndexDic[_characterInfoList[_currentCharacterIndex].characterId]);
 			// Indeを入れ替える
 			_currentCharacterInfoIndex = next;
 		}
@@ -493,7 +493,7 @@ namespace Home.Tutorial
 					yield return new WaitForSeconds(waitTime - duration);
 					
 					// Idleモーションに戻す
-					model.PlayMotion(_characterIdleMotionDic[modelIndex], 0.5f);
+					model.PlayMotion(_characterIdleMotionDic[GetCharacterIndex(modelIndex)], 0.5f);
 				}
 			}
 
@@ -510,7 +510,7 @@ namespace Home.Tutorial
 				model.StopTalk();
 
 				// Idleモーションに戻す
-				model.PlayMotion(_characterIdleMotionDic[modelIndex]);
+				model.PlayMotion(_characterIdleMotionDic[GetCharacterIndex(modelIndex)]);
 			}
 
 			// Stops an intro still running on the panel that is about to slide out.
@@ -518,6 +518,11 @@ namespace Home.Tutorial
 			{
 				_characterInfoObjects[_currentCharacterInfoIndex].StopIntro();
 			}
+		}
+
+		private int GetCharacterIndex(int modelIndex)
+		{
+			return _characterInfoList.FindIndex(info => _characterModelIndexDic[info.characterId] == modelIndex);
 		}
 		
 		#endregion
