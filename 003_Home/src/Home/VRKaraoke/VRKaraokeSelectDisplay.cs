@@ -98,11 +98,11 @@ namespace Home.VRKaraoke
 					_iconInfinitScroll.CreateCells(length, _iconPref, (param) =>
 					{
 						int index = param.index;
-						// A negative scroll index maps to the last song before the modulo; larger
+						// A negative scroll index is shifted into range before the modulo; larger
 						// indices wrap, e.g. with 5 songs index 7 becomes 2.
 						if (index < 0)
 						{
-							index = length - 1;
+							index = index % length + length;
 						}
 
 						index %= length;
@@ -163,7 +163,7 @@ namespace Home.VRKaraoke
 
 			if(index < 0)
 			{
-				index = _infos.Count -1;
+				index = index % _infos.Count + _infos.Count;
 			}
 
 			index %= _infos.Count;
@@ -204,7 +204,7 @@ namespace Home.VRKaraoke
 
 			if (index < 0)
 			{
-				index = _infos.Count - 1;
+				index = index % _infos.Count + _infos.Count;
 			}
 
 			index %= _infos.Count;
