@@ -67,6 +67,7 @@ namespace Loading
 				// The previous captured texture is destroyed before it is replaced, so it cannot
 				// leak.
 				DestroyImmediate(content.texture);
+				content = null;
 			}
 
 			// An existing tip is kept; a new random tip is chosen only when nothing is showing.
