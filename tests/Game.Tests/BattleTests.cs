@@ -254,6 +254,25 @@ public class BattleTests
     }
 
     [Fact]
+    public void AHitTheAttributeFullyBlocksStaysBlockedUnderADamageCut()
+    {
+        var guard = Skill(SkillBattleTarget.USER, SkillEffectEffectType.RED_DEF_UP, 100, turn: 3);
+        guard.effect.effect_list = guard.effect.effect_list
+            .Concat(Skill(SkillBattleTarget.USER, SkillEffectEffectType.IMPREGNABLE, 20, turn: 3).effect.effect_list).ToArray();
+        var battle = StartBattle(
+            new[] { Unit("hero", GameEnum.Attribute.RED, 3000, 200, 100, 200) },
+            new[] { Unit("slime", GameEnum.Attribute.RED, 1000, 1, 100, 50, guard) });
+        var manager = Skills(battle);
+        var slime = Find(battle, "slime");
+        Act(manager, battle, slime);
+
+        Act(manager, battle, Find(battle, "hero"));
+
+        // A full red resistance blocks the red hit; the damage cut must not turn the block into 1 damage.
+        Assert.Equal(1000, slime.currentHp);
+    }
+
+    [Fact]
     public void AContinueRevivesTheFallenPartyAndGrantsAnotherTurnLimit()
     {
         var battle = StartBattle(
