@@ -279,6 +279,29 @@ public class HomeJobTests
         }
     }
 
+    // Training's cheer list: each cheer shows its name beside the minutes it cuts ("Plum", "-10").
+    [Fact]
+    public void TrainingCheerListShowsEachCheersNameAndMinutes()
+    {
+        var server = StartTests.StartToNotices(out var home);
+        try
+        {
+            StartTests.CloseNotices(home);
+            WaitReady(home, HomeSceneManager.DisplayState.MY_PAGE);
+            Tap(Under(UnityEngine.Object.FindObjectOfType<MypageDisplay>(), "_traningIcon"));
+            WaitReady(home, HomeSceneManager.DisplayState.TRAINING_TOP);
+            Home.Training.TrainingCheerIcon plum = null;
+            Assert.True(Player.RunUntil(() => (plum = UnityEngine.Object.FindObjectsOfTypeAll<Home.Training.TrainingCheerIcon>().FirstOrDefault(i => i.cheerId == "PLUM")) != null, 300));
+            var texts = plum.GetComponentsInChildren<UILabel>(true).Select(l => l.text).ToArray();
+            Assert.Contains("Plum", texts);
+            Assert.Contains("-10", texts);
+        }
+        finally
+        {
+            StartTests.Stop(server);
+        }
+    }
+
     static JArray Gifts(GameServer.Server server) => (JArray)server.State.Data["home"]["gifts"];
 
     static JArray Running(GameServer.Server server) => (JArray)server.State.Data["user"]["training"];
