@@ -222,6 +222,25 @@ public class GachaJobTests
     }
 
     // No screen switch under way (HomeSceneManager holds its changer while one runs).
+    // The luna exchange, which the data gives no offers: the page still opens on the user's luna (ExchangeDisplay read the
+    // missing exchange and threw, leaving the page half built).
+    [Fact]
+    public void LunaExchangeWithNoOffersShowsTheUsersLuna()
+    {
+        var server = StartTests.StartToNotices(out var home);
+        try
+        {
+            StartTests.CloseNotices(home);
+            Step("menuButton", "exchangeButton");
+            Step("exchangeButton", "ExchangeTopDisplay(Clone)/luna");
+            Step(() => Find("ExchangeTopDisplay(Clone)/luna"), () => Label("_LunaPoint/_label") == "12000", 300, "luna");
+        }
+        finally
+        {
+            StartTests.Stop(server);
+        }
+    }
+
     static bool Switched()
     {
         var home = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>();
