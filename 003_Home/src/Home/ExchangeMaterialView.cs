@@ -14,11 +14,6 @@ namespace Home {
         [SerializeField] private ExchangeMaterialObject[] _possesssItems = null;
 
         /// <summary>
-        /// A single flag for all entries, holding the kind of the last material read.
-        /// </summary>
-        private bool _isMaterialItem = false;
-
-        /// <summary>
         /// Keys of the entries that are looked up as materials.
         /// </summary>
         private HashSet<string> _materialIds = new HashSet<string>();
@@ -68,13 +63,11 @@ namespace Home {
                 // Assumes each list entry has a non-null materials list.
                 foreach (var item in v.materials) {
                     if (string.IsNullOrEmpty(item.itemId)) {
-                        _isMaterialItem = true;
                         _materialIds.Add(item.exchangeMaterialId);
                         // Entries with no itemId are keyed by exchange material id. A key seen
                         // again is overwritten with the later stock, not summed.
                         dic[item.exchangeMaterialId] = item.stock;
                     } else {
-                        _isMaterialItem = false;
                         _materialIds.Remove(item.itemId);
                         dic[item.itemId] = item.stock;
                     }
