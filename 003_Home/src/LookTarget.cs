@@ -48,7 +48,7 @@ public class LookTarget : MonoBehaviour {
 
 	private Transform _defaultFocus;
 	/// <summary>
-	/// Created on first use as a child placed 2 units back in local space and 1.6 × 6/7 ≈ 1.37
+	/// Created on first use as a child placed 2 units ahead in local space and 1.6 × 6/7 ≈ 1.37
 	/// units up.
 	/// </summary>
 	private Transform defaultFocus{
@@ -56,7 +56,7 @@ public class LookTarget : MonoBehaviour {
 			if(_defaultFocus == null){
 				_defaultFocus = new GameObject ("defaultLookTarget").transform;
 				_defaultFocus.parent = transform;
-				Vector3 direction = transform.TransformDirection(Vector3.back * 2.0f);
+				Vector3 direction = Vector3.forward * 2.0f;
 				float height = 1.6f;
 				Debug.Log (gameObject.name + " height " + height);
 				direction.y += height / 7.0f * 6.0f;
