@@ -76,11 +76,11 @@ public class MigrationDeviceLinkTokenConfirmContent : MonoBehaviour
                 }
             }));
 
-        // On failure the callback is never invoked, so callers cannot rely on it to close or reset
-        // the dialog.
+        // On failure the callback is invoked with false, so callers can close or reset the dialog.
         if (!isSuccess)
         {
             Debug.LogError("_ExecuteGetUserIdHash fail(isSuccess : " + isSuccess + ")");
+            callback.InvokeSafe<bool, string>(isSuccess, uid);
             yield break;
         }
 

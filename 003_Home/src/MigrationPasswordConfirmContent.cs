@@ -60,6 +60,7 @@ public class MigrationPasswordConfirmContent : MonoBehaviourExtend
         if (isSuccess == false)
         {
             Debug.LogError("_ExecuteGetUserIdHash fail(isSuccess : " + isSuccess + ")");
+            InvocationHelper.InvokeSafe(callback, isSuccess, uid);
             yield break;
         }
 
