@@ -2,6 +2,7 @@ namespace Network
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using GameEnum;
     using Dalnomex.Api;
 
@@ -85,7 +86,7 @@ namespace Network
             var tmp = 0f;
             // probability keeps its default 0 when the string is empty or does not parse, so 0 can
             // mean either "no rate" or a real zero.
-            if (!string.IsNullOrEmpty(dto.probability) && float.TryParse(dto.probability, out tmp))
+            if (!string.IsNullOrEmpty(dto.probability) && float.TryParse(dto.probability, NumberStyles.Float, CultureInfo.InvariantCulture, out tmp))
             {
                 probability = tmp;
             }
@@ -107,7 +108,7 @@ namespace Network
         public GachaAppearanceCardRateInfo(GachaAppearanceRateAppearanceRateRarity2ResponseData dto)
         {
             var tmp = 0f;
-            if (!string.IsNullOrEmpty(dto.probability) && float.TryParse(dto.probability, out tmp))
+            if (!string.IsNullOrEmpty(dto.probability) && float.TryParse(dto.probability, NumberStyles.Float, CultureInfo.InvariantCulture, out tmp))
             {
                 probability = tmp;
             }
@@ -127,7 +128,7 @@ namespace Network
         public GachaAppearanceCardRateInfo(GachaAppearanceRateAppearanceRateRarity3ResponseData dto)
         {
             var tmp = 0f;
-            if (!string.IsNullOrEmpty(dto.probability) && float.TryParse(dto.probability, out tmp))
+            if (!string.IsNullOrEmpty(dto.probability) && float.TryParse(dto.probability, NumberStyles.Float, CultureInfo.InvariantCulture, out tmp))
             {
                 probability = tmp;
             }
@@ -152,7 +153,7 @@ namespace Network
         public GachaAppearanceCardRateInfo(GachaAppearanceRateAppearanceRateRarity4ResponseData dto)
         {
             var tmp = 0f;
-            if (!string.IsNullOrEmpty(dto.probability) && float.TryParse(dto.probability, out tmp))
+            if (!string.IsNullOrEmpty(dto.probability) && float.TryParse(dto.probability, NumberStyles.Float, CultureInfo.InvariantCulture, out tmp))
             {
                 probability = tmp;
             }
