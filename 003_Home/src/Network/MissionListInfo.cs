@@ -177,7 +177,7 @@ namespace Network
                 list.Add(detail);
                 
                 //めでたくクリア
-                if (detail.status == GameEnum.MissionStatus.received){
+                if (detail.status == GameEnum.MissionStatus.received && detail.mission.detail.missionType != GameEnum.MissionType.complete){
                     received++;
                 }
 
