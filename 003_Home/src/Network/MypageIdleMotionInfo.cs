@@ -49,7 +49,7 @@ namespace Network
         public List<string> gadget { get; private set; }
 
         /// <summary>
-        /// Equal when place type and VR flag match; the id is not compared.
+        /// Equal when id, place type and VR flag match.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -65,13 +65,12 @@ namespace Network
             }
             else
             {
-                return this.placeType == compareWithThis.placeType && this.vr == compareWithThis.vr;
+                return this.mypageIdleMotionId == compareWithThis.mypageIdleMotionId && this.placeType == compareWithThis.placeType && this.vr == compareWithThis.vr;
             }
         }
 
         /// <summary>
-        /// The hash uses the id while Equals does not, so two equal objects can hash differently.
-        /// Hashed collections may then keep both.
+        /// The hash uses the id, which Equals also compares, so equal objects hash alike.
         /// </summary>
         public override int GetHashCode()
         {
