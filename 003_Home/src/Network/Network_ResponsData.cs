@@ -936,6 +936,9 @@ namespace Network {
 		public bool isBirthday {
 			get {
 				System.DateTime jst = TalsaRa.TimeUtility.ConvertUnixToJST( DalnomexDataManager.GetTimeInfo().Now );
+				if( month == 2 && day == 29 && !System.DateTime.IsLeapYear( jst.Year ) ) {
+					return false;
+				}
 				// Builds this year's birthday at the daily reset hour, so the check follows the
 				// in-game day rather than the calendar day.
 				var dayOfToday = new System.DateTime( jst.Year , month , day , GameDefine.DAILY_CHECK_HOUR , 0 , 0 );
