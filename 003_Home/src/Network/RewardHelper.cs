@@ -1419,11 +1419,10 @@ namespace Network
                 foreach (RewardTrainingKeyItemResponseData value in dto.training.key_item)
                 {
                     RewardInfo rewardInfo = new RewardInfo();
-                    // This passes the NORMAL category while every other entry in this list passes
-                    // TRAINING.
+                    // This passes the TRAINING category, as every other entry in this list does.
                     rewardInfo.SetRewardKeyItemData
                         (
-                        GameEnum.RewardCategory.NORMAL,
+                        GameEnum.RewardCategory.TRAINING,
                         value.key_item_id,
                         value.min,
                         value.max,
@@ -1637,11 +1636,10 @@ namespace Network
                 foreach (RewardIntimacyKeyItemResponseData value in dto.intimacy.key_item)
                 {
                     RewardInfo rewardInfo = new RewardInfo();
-                    // This passes the NORMAL category while every other entry in this list passes
-                    // INTIMACY.
+                    // This passes the INTIMACY category, as every other entry in this list does.
                     rewardInfo.SetRewardKeyItemData
                         (
-                        GameEnum.RewardCategory.NORMAL,
+                        GameEnum.RewardCategory.INTIMACY,
                         value.key_item_id,
                         value.min,
                         value.max,
