@@ -82,7 +82,7 @@ namespace Network
 			name = dto.name;
 			userId = dto.user_id;
 			rank = dto.rank;
-			access = access;
+			access = dto.access;
 			gradeId = dto.grade_id;
 			status = dto.status;
 		}
@@ -95,7 +95,7 @@ namespace Network
 			name = dto.name;
 			userId = dto.user_id;
 			rank = dto.rank;
-			access = access;
+			access = dto.access;
 			gradeId = dto.grade_id;
 		}
 		
