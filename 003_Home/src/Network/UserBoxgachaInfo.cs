@@ -171,7 +171,7 @@ namespace Network
         {
             for (var i = 0; i < specialPrizes.Count; i++)
             {
-                if (specialPrizes[i].reward.Equals(item))
+                if (specialPrizes[i].reward != null && specialPrizes[i].reward.Equals(item))
                 {
                     return specialPrizes[i].priority;
                 }

@@ -35,7 +35,7 @@ namespace Home.Gacha
 			_thumb.UpdateReward(prize.reward);
 			_thumb.UpdateRewardExpand(prize.reward);
 
-			_itemName.text = prize.reward.detailInfo.name;
+			_itemName.text = prize.reward != null ? prize.reward.detailInfo.name : string.Empty;
 		}
 
 		/// <summary>
