@@ -173,14 +173,14 @@ namespace Network
         }
 
         /// <summary>
-        /// Copy constructor. Skill levels are rebuilt as a new object, and the sort key is copied
+        /// Copy constructor. Skill levels, if set, are rebuilt as a new object, and the sort key is copied
         /// from info.sortKey, which may be its override key. The copy keeps that key as its
         /// original, not as an override. The master card is looked up again lazily.
         /// </summary>
         public UserCardInfo(UserCardInfo info)
         {
             Initialize(info.id, info.cardId, info.level, info.exp, info.locked, info.phase, info.create);
-            InitializeSkillLevels(info.skillLevels);
+            if (info.skillLevels != null) { InitializeSkillLevels(info.skillLevels); }
             sortKey               = new CardSortKey(info.sortKey);
             isUserCard            = info.isUserCard;
         }
