@@ -521,9 +521,9 @@ namespace Network
         public List<UserItemInfo> GetUserItems(params ItemCategory[] args)
         {
             List<ItemCategory> filter = null;
-            // With no filter arguments, params yields an empty array, which is not null, so
-            // nothing matches; only an explicit null returns every item.
-            if (args != null)
+            // With no filter arguments, params yields an empty array; that, like an explicit
+            // null, returns every item.
+            if (args != null && args.Length > 0)
             {
                 filter = new List<ItemCategory>(args);
             }
