@@ -81,9 +81,9 @@ public class NetworkDebugManager : MonoBehaviour
 			yield return null;
 		}
 
-		// Reads _Connection after the loop, so if Onfinished has already set it to null this line
-		// throws.
-		yield return new WaitForSeconds(_Connection.Error.waitSeconds);
+		// Waits the chosen delay only when Onfinished has not already cleared _Connection.
+		if (_Connection != null)
+			yield return new WaitForSeconds(_Connection.Error.waitSeconds);
 	}
 
 	public void Onfinished()
