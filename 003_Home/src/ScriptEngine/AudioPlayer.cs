@@ -90,7 +90,7 @@ namespace ScriptEngine
         public void Play(AudioClip clip, bool loop = false, float volume = 1f, float delay = 0f, Action callback = null)
         {
             // Loops over the whole clip, from 0 to its length.
-            Play(clip, loop, volume, 0f, clip.length, delay, callback);
+            Play(clip, loop, volume, 0f, clip != null ? clip.length : 0f, delay, callback);
         }
         
         public void Play(AudioClip clip, bool loop, float volume, float loopStartTime, float loopEndTime, float delay = 0f, Action callback = null)
@@ -178,8 +178,9 @@ namespace ScriptEngine
             // Runs after the state is reset, so IsPlaying is already false inside the callback.
             if (OnComplete != null)
             {
-                OnComplete();
+                Action callback = OnComplete;
                 OnComplete = null;
+                callback();
             }
         }
 
