@@ -650,7 +650,7 @@ namespace ScriptEngine
 			private static LiteralToken TryParseNumber(string token)
 			{
 				float val;
-				if (float.TryParse(token, NumberStyles.Float, null, out val)) {
+				if (float.TryParse(token, NumberStyles.Float, CultureInfo.InvariantCulture, out val)) {
 					return new LiteralToken() { Literal = new Literal(val) };
 				}
 				return null;

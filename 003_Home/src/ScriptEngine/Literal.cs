@@ -218,7 +218,7 @@ namespace ScriptEngine
 			case LiteralType.String:
 				// A string that does not parse becomes NaN, so arithmetic with it yields NaN and
 				// comparisons with it are false.
-				value = float.TryParse((string)literal.Value, out value) ? value : float.NaN;
+				value = float.TryParse((string)literal.Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : float.NaN;
 				break;
 			case LiteralType.Boolean:
 				value = Convert.ToSingle(literal.Value);
