@@ -53,6 +53,10 @@ namespace ScriptEngine
 				// the implicit conversion.
 				return this == new Literal();
 			}
+			if (obj is Literal) {
+				Literal other = (Literal)obj;
+				return Type == other.Type && object.Equals(Value, other.Value);
+			}
 			if (obj is float) {
 				return this == new Literal((float)obj);
 			}
