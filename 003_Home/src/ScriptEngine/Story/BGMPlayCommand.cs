@@ -128,6 +128,9 @@ namespace ScriptEngine.Story
 		// 実行開始時
 		public override void OnStart()
 		{
+			// If the group or its main define is missing, nothing plays.
+			if(_define == null) return;
+
 			// すでに再生中の場合は再生しない
 			if(Engine.Sound.GetCurrentBGMList().Contains(_id)) {
 				return;
