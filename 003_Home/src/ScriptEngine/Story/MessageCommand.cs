@@ -99,7 +99,9 @@ namespace ScriptEngine.Story
 					Engine.Message.CompleteMessage ();
 				}
 			});
-			Engine.UI.MessageWindow.Open ();
+			if (_visible) {
+				Engine.UI.MessageWindow.Open ();
+			}
 			Engine.Message.SetMessage (_name, _color, _text);
 			Engine.Message.PlayMessage ();
 			yield return Engine.Message.WaitForTypewriting ();
