@@ -170,9 +170,9 @@ namespace ScriptEngine.Story
 		public YieldInstruction FadeOutBGMAll(float duration)
 		{
 			YieldInstruction result = null;
-			foreach (var data in bgmList) {
-				// Each callback removes an entry from bgmList later, not during this loop, so the
-				// foreach is not modified while running.
+			foreach (var data in bgmList.ToArray()) {
+				// Each callback removes an entry from bgmList, possibly during this loop, so the
+				// loop runs over a copy of the list.
 				result = FadeBGM(data.Id, 0, duration, () => { StopBGM(data.Id); });
 			}
 			return result;
@@ -360,7 +360,7 @@ namespace ScriptEngine.Story
 					callback();
 				StopVoice(id);
 				// Restores BGM only when the last voice has ended; a voice stopped through
-				// StopVoice does not run this callback, so BGM can stay ducked.
+				// StopVoice runs this callback too, as the player's Stop fires it.
 				if (voiceList.Count == 0)
 					DuckBGMVolume(MasterBGMVolume, duckInDuration);
 			});
