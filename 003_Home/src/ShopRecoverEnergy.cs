@@ -168,8 +168,8 @@ public class ShopRecoverEnergy : TalsaRa.MonoBehaviourExtend{
 		{
 			// エラー
 			_resultState = ResultState.ERROR;
-			// On error the arena path only records ERROR and leaves the confirmation open with its
-			// buttons disabled.
+			// On error the arena path closes every window and reports ERROR.
+			_CloseAllWindow();
 			yield break;
 		}
 
