@@ -259,6 +259,10 @@ namespace TalsaRa
                 if (_unloaded)
                 {
                     Debug.LogWarning("Load Canceled. " + this.assetName);
+                    if (_useEvvivia)
+                    {
+                        EvviviaManager.UnloadAssetBundle(this.assetName);
+                    }
                     // コンテンツ読み込み前にアンロード呼び出しているケースがあるのでコールバック!!
                     if (_callback != null)
                     {
