@@ -116,6 +116,7 @@ namespace TalsaRa
                     if (string.IsNullOrEmpty(www.error))
                     {
                         data = www.bytes;
+                        error = null;
                         break;
                     }
                     else
