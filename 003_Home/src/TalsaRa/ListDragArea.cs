@@ -82,7 +82,7 @@ namespace TalsaRa
 					// edgeStart is the position at which the last line's far edge meets the view's
 					// right edge. The last term corrects for the first and last lines having
 					// different widths, since positions are measured from the first cell's centre.
-					_dragObject.edgeStart = _dragObject.edgeEnd - virtualCellBase.VirtualPosition.x - virtualCellBase.CellSize.x + ViewRect.width + (_cells[0].CellSize.x - virtualCellBase.CellSize.x) / 2;
+					_dragObject.edgeStart = _dragObject.edgeEnd - virtualCellBase.VirtualPosition.x - virtualCellBase.CellSize.x + ViewRect.width + (virtualCellBase.CellSize.x - _cells[0].CellSize.x) / 2;
 				}
 				else
 				if (ScrollDirection == ListDragObject.ScrollDirection.VERTICAL)
@@ -260,8 +260,8 @@ namespace TalsaRa
 				ListVirtualCellBase cell = _cells[i];
 				// A new line begins every MaxPerLine cells. The line advances by half of the
 				// previous line's first cell plus half of this cell, and the cross position resets
-				// so the line is centred on 0. For 3 per line of height 100 this gives y = -100,
-				// 0, 100.
+				// so the line is centred on 0. For 3 per line of height 100 this gives y = 100,
+				// 0, -100.
 				if (i % MaxPerLine == 0)
 				{
 					size = cell.CellSize;
@@ -273,7 +273,7 @@ namespace TalsaRa
 					}
 					if (ScrollDirection == ListDragObject.ScrollDirection.HORIZONTAL)
 					{
-						pos.y = (-((MaxPerLine-1) / 2.0f)) * size.y;	// 髮・ｲｹ・ｦ闕ｳ蛹・索邵ｺ・ｫ邵ｺ・ｪ邵ｺ・､邵ｺ髮・ｽ・
+						pos.y = ((MaxPerLine-1) / 2.0f) * size.y;	// 髮・ｲｹ・ｦ闕ｳ蛹・索邵ｺ・ｫ邵ｺ・ｪ邵ｺ・､邵ｺ髮・ｽ・
 					}
 					else
 					{
