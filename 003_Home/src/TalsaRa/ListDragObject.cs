@@ -270,9 +270,9 @@ namespace TalsaRa
             }
             if (_dragArea.ScrollDirection == ScrollDirection.HORIZONTAL)
             {
-                // Inverse of SetDragObjectPosition per axis. It divides by edgeEnd - edgeStart, so
+                // Inverse of SetDragObjectPosition per axis. It divides by edgeStart - edgeEnd, so
                 // it is only called once CheckEnableDrag has passed.
-                return (transform.localPosition.x - edgeEnd) / (edgeEnd - edgeStart);
+                return (transform.localPosition.x - edgeEnd) / (edgeStart - edgeEnd);
             }
             else
             {
