@@ -130,14 +130,14 @@ namespace TalsaRa {
             DOTween.To(
                         ()=> _panel.alpha, 
                         x=> _panel.alpha = x,
-                        0f, 0.2f);
+                        0f, 0.2f).SetTarget(_panel);
         }
 
         public void SetShow(){
             DOTween.To(
                         ()=> _panel.alpha, 
                         x=> _panel.alpha = x,
-                        1f, 0.2f);
+                        1f, 0.2f).SetTarget(_panel);
         }
 
         private bool IsBarEnable(){
