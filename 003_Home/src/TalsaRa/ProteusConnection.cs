@@ -114,7 +114,14 @@ namespace TalsaRa
 			bool parsing = true;
 			ThreadPool.QueueUserWorkItem(((object state) => 
 			{
-				this.ParseResponse( httpResponse , this._request.response , this._request.isCompress );
+				try
+				{
+					this.ParseResponse( httpResponse , this._request.response , this._request.isCompress );
+				}
+				catch( Exception )
+				{
+					this.error = new ErrorNetworkDataConvert( ErrorNetworkDataConvert.ConvertType.JSON );
+				}
 				parsing = false;
 			}));
 			
