@@ -33,6 +33,7 @@ namespace TalsaRa
 		// BGM
 		private	SortedDictionary<string, AudioDefine> _bgmClip ;
 		private AudioDefine _currentBgmDefine	= null ;
+		private AudioDefine _setBgmDefine	= null ;
 		private	SoundObject	_bgmObject ;
 		private bool			_bgmLoop ;
 		private FadeMode		_bgmFadeMode ;
@@ -375,6 +376,7 @@ namespace TalsaRa
 			_SetBGMVolume( 1.0f )					;
 
 			_currentBgmDefine		= clip ;
+			_setBgmDefine			= clip ;
 		}
 
 		public static string GetPlayingBGMFile()
@@ -420,7 +422,7 @@ namespace TalsaRa
 
 			// The clip is loaded from Resources here even when shortName is already in _bgmClip.
 			// In that case the add below is skipped.
-			_LoadBGMFile( new AudioDefine( music.fileName, Resources.Load<AudioClip>( music.fileName ), music.loopSTime, music.loopETime ) ) ;
+			_LoadBGMFile( new AudioDefine( music.name, Resources.Load<AudioClip>( music.fileName ), music.loopSTime, music.loopETime ) ) ;
 		}
 
 		public static void LoadBGMFile( AudioGroupDefine group )
@@ -505,6 +507,7 @@ namespace TalsaRa
 		{
 			bgmSource.loop = isLoop ;
 			_bgmLoop = isLoop ;
+			_currentBgmDefine = _setBgmDefine ;
 			// Stopping first makes Play restart from the source's current time rather than being a
 			// no-op. Setting NONE cancels any fade in progress.
 			bgmSource.Stop() ;
