@@ -104,7 +104,8 @@ public class TutorialMotionAssist : MonoBehaviourExtend
 		
 		_startPoint = new Vector3(startPoint.x, startPoint.y, POS_Z);
 		_endPoint = new Vector3(endPoint.x, endPoint.y, POS_Z);
-		// Each call starts a new sequence without killing the previous one.
+		// Each call kills the previous sequence before starting a new one.
+		if (_slideAnim != null) _slideAnim.Kill();
 		_slideAnim = PlayAnimation();
 	}
 
