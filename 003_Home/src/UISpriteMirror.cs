@@ -122,9 +122,10 @@ public class UISpriteMirror : UISprite
 		inner = NGUIMath.ConvertToTexCoords(inner, tex.width, tex.height);
 
 		Flip orgFlip = mFlip;
-		// orgVerts accumulates verts.size after each Fill, and that running total is what
-		// onPostFill receives.
+		// orgVerts accumulates verts.size after each Fill; onPostFill receives startVerts, the
+		// offset before the first Fill.
 		int orgVerts = verts.size;
+		int startVerts = orgVerts;
 
 		dimMode = 0;
 		mFlip = orgFlip;
@@ -169,7 +170,7 @@ public class UISpriteMirror : UISprite
 		mFlip = orgFlip;
 
 		// Called once for all copies together, not once per Fill.
-		if (onPostFill != null) onPostFill(this, orgVerts, verts, uvs, cols);
+		if (onPostFill != null) onPostFill(this, startVerts, verts, uvs, cols);
 	}
 
 	/// <summary>
