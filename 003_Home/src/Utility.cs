@@ -54,13 +54,13 @@ public static class Utility
 
 		// Properties are read from the runtime types, not from T, so a derived receiver gets every
 		// property whose name matches one on the original. A matching name with an incompatible
-		// type or no setter makes SetValue throw.
+		// type makes SetValue throw, and a receiver property with no setter is skipped.
 		PropertyInfo[] receiverProperties = receiver.GetType().GetProperties();
 		for (int i = 0; i < receiverProperties.Length; ++i)
 		{
 			PropertyInfo receiverProperty = receiverProperties[i];
 			PropertyInfo originalProperty = original.GetType().GetProperty(receiverProperty.Name);
-			if (originalProperty != null)
+			if (originalProperty != null && receiverProperty.CanWrite)
 			{
 				var value = originalProperty.GetValue(original, null);
 				receiverProperty.SetValue(receiver, value, null);
