@@ -70,6 +70,23 @@ public class HomeFamilyTestsA
         };
     }
 
+    // Gacha rates: a tier's rate is read with the server's decimal point on a device whose locale writes a decimal comma.
+    [Fact]
+    public void GachaRateReadsTheServersDecimalPointOnACommaLocale()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            var rate = new GachaAppearanceCardRateInfo(new Dalnomex.Api.GachaAppearanceRateAppearanceRateRarity1ResponseData { probability = "2.5" });
+            Assert.Equal(2.5f, rate.probability);
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+    }
+
     // Gacha animation: the show for a multi-card draw grows with the number of cards; a single card keeps the short time.
     [Fact]
     public void GachaAnimationTimeGrowsWithTheCardCount()
