@@ -203,6 +203,41 @@ public class ArenaJobTests
         }
     }
 
+    // A box whose special prize is a title (an honor reward, which the game's reward list leaves out, so the prize has no
+    // reward): the box's prizes window still lists the box's prizes.
+    [Fact]
+    public void BoxGachaPrizesListWhenTheSpecialPrizeIsATitle()
+    {
+        var server = StartTests.StartToNotices(out var home);
+        try
+        {
+            lock (server.State)
+                server.State.Data["gacha"]["box_gachas"][0]["boxes"][0]["prizes"][0]["reward"] = JObject.Parse("{\"normal\":{\"honor\":[{\"honor_id\":\"honor_01\"}]}}");
+            StartTests.CloseNotices(home);
+            Tap("questButton");
+            Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.QUEST_TOP, 300));
+            Player.RunUntil(() => false, 30);
+            Tap("iconPrefab(Clone)#3/button");
+            Assert.True(Player.RunUntil(() => Find("areaPrefab(Clone)") != null, 300));
+            Player.RunUntil(() => false, 30);
+            Tap("areaPrefab(Clone)");
+            Assert.True(Player.RunUntil(() => Find("eventStage/eventTopBtn") != null, 300));
+            Player.RunUntil(() => false, 30);
+            Tap("eventStage/eventTopBtn");
+            Assert.True(Player.RunUntil(() => Find("_goBoxGachaButton") != null, 300));
+            Player.RunUntil(() => false, 30);
+            Tap("_goBoxGachaButton");
+            Assert.True(Player.RunUntil(() => home.currentState == Home.HomeSceneManager.DisplayState.GACHA_BOX, 300));
+            Player.RunUntil(() => false, 60);
+            Tap("_rewardListBtn");
+            Assert.True(Player.RunUntil(() => CellWith<Home.Gacha.PrizeCell>("Stamina drink") != null, 150));
+        }
+        finally
+        {
+            StartTests.Stop(server);
+        }
+    }
+
     // Quest top → the end content's icon → its doors: Shiori's door wants three gacha tickets of the one held (its unlock
     // can't be confirmed), Miyu's is unlocked for five exp notes → its map → its first stage → the mission's move to the
     // quest select of Miyu's stages (the battle goes on as a quest's; the stage shows its first clear's reward). With three
