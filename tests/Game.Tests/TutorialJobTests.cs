@@ -28,6 +28,8 @@ public class TutorialJobTests
             Assert.True(Player.RunUntil(() => (progress = Label("_preAssetLoading/_downloadingText")) is string p && p != "" && p != "0%" && p != "100%", 300));
             Assert.True(Player.RunUntil(() => Find("_preAssetLoading") == null, 300));
             TapWhen("_skipButton");
+            // The music that the download faded out plays again as it was: my page's, with its define (name, loop points).
+            Assert.Equal(DalnomexResourceDefine.BGM.Home.MYROOM, TalsaRa.SoundManager.GetPlayingBGMFile());
             Story(home);
 
             TapWhen("_confirmButton", 600);
