@@ -37,14 +37,10 @@ namespace Home.Mission {
 			// 残り時間
 			if (missionInfo.mission.category == MissionCategory.DAILY || missionInfo.isDaily) {
 				clockIcon.enabled = remainingTimeLabel.enabled = true;
-				var nextTime = DalnomexDataManager.GetUser().nextDateTime;
-				var nowTime = DalnomexDataManager.GetTimeInfo().Now;
-				SetRemainingTime(nextTime > nowTime ? nextTime - nowTime : 0);
+				SetRemainingTime(DalnomexDataManager.GetUser().nextDateTime);
 			} else if (DalnomexConditionUtility.HasTimeCondition(missionInfo.mission.conditions) && missionInfo.mission.conditions.time[0].end > 0) {
 				clockIcon.enabled = remainingTimeLabel.enabled = true;
-				var endTime = missionInfo.mission.conditions.time[0].end;
-				var currentTime = DalnomexDataManager.GetTimeInfo().Now;
-				SetRemainingTime(endTime > currentTime ? endTime - currentTime : 0);
+				SetRemainingTime(missionInfo.mission.conditions.time[0].end);
 			} else {
 				clockIcon.enabled = remainingTimeLabel.enabled = false;
 			}
@@ -70,11 +66,12 @@ namespace Home.Mission {
 		}
 
 		/// <summary>
-		/// Takes milliseconds and shows only the largest unit, e.g. 90,000,000 ms (1 day 1 hour)
-		/// shows as 1 day.
+		/// Takes the end time and shows the milliseconds left until it (0 once it is past; both are
+		/// ulong) in the largest unit only, e.g. 90,000,000 ms (1 day 1 hour) shows as 1 day.
 		/// </summary>
 		void SetRemainingTime(ulong end) {
-			var remainingTimeSpan = TimeSpan.FromMilliseconds(end);
+			var now = DalnomexDataManager.GetTimeInfo().Now;
+			var remainingTimeSpan = TimeSpan.FromMilliseconds(end > now ? end - now : 0);
 
 			if (remainingTimeSpan.Days > 0) {
 				remainingTimeLabel.text = Localize.Get("home.mission.cell.time.day", remainingTimeSpan.Days);
