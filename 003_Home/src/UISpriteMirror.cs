@@ -122,10 +122,8 @@ public class UISpriteMirror : UISprite
 		inner = NGUIMath.ConvertToTexCoords(inner, tex.width, tex.height);
 
 		Flip orgFlip = mFlip;
-		// orgVerts accumulates verts.size after each Fill; onPostFill receives startVerts, the
-		// offset before the first Fill.
+		// onPostFill receives orgVerts, the offset before the first Fill.
 		int orgVerts = verts.size;
-		int startVerts = orgVerts;
 
 		dimMode = 0;
 		mFlip = orgFlip;
@@ -135,21 +133,15 @@ public class UISpriteMirror : UISprite
 
 		if ( MirrorType.BOTH == _mirrorType ) {
 			// クリップ済み頂点をBOTH タイプなので4倍必要
-			orgVerts += verts.size;
-
 			dimMode = 1;
 			// Mirroring is relative to the user's flip, so an already horizontally flipped sprite
 			// yields Nothing for this copy.
 			mFlip = GetFlipType( orgFlip, Flip.Horizontally );
 			Fill(verts, uvs, cols, outer, inner);
 
-			orgVerts += verts.size;
-
 			dimMode = 2;
 			mFlip = GetFlipType( orgFlip, Flip.Vertically );
 			Fill(verts, uvs, cols, outer, inner);
-
-			orgVerts += verts.size;
 
 			dimMode = 3;
 			mFlip = GetFlipType( orgFlip, Flip.Both );
@@ -157,8 +149,6 @@ public class UISpriteMirror : UISprite
 		}
 		else {
 			// クリップ済み頂点を2倍必要
-			orgVerts += verts.size;
-
 			// first
 			dimMode = 1;
 			// mFlip still equals orgFlip here, since it was reset just before the first Fill.
@@ -170,7 +160,7 @@ public class UISpriteMirror : UISprite
 		mFlip = orgFlip;
 
 		// Called once for all copies together, not once per Fill.
-		if (onPostFill != null) onPostFill(this, startVerts, verts, uvs, cols);
+		if (onPostFill != null) onPostFill(this, orgVerts, verts, uvs, cols);
 	}
 
 	/// <summary>
