@@ -1,6 +1,6 @@
 // Stands in for the Google Play Games plug-in's sign-in: PlayGamesPlatform becomes the engine's social platform
 // and signs in a local player (no Google service is reached); the server auth code it hands out is made fresh
-// for each signed-in session. The game's own copies of some plug-in files (GooglePlayGames/ under 003_Home/src)
+// for each signed-in session. The game's own copies of some plug-in files (src/GooglePlayGames/)
 // use the types below.
 using System;
 using UnityEngine;
