@@ -1,20 +1,32 @@
+using TalsaRa.Proteus;
 using System;
-using MsgPack.Serialization;
+
 namespace Dalnomex.Api
 {
-	/// <summary>
-	/// Ids of VR karaoke entries available to the player.
-	/// </summary>
-	[Serializable]
-	public class VrkaraokeGetResponseDto
-	{
-		[MessagePackMember(0)]
-		public VrkaraokeGetVrKaraokeResponseData[] vr_karaoke;
-	}
-	[Serializable]
-	public class VrkaraokeGetVrKaraokeResponseData
-	{
-		[MessagePackMember(0)]
-		public string vr_karaoke_id;
-	}
+    public class VrkaraokeGetResponse : IApiResponseMethod<DalnomexResponseDto>
+    {
+        private Action<VrkaraokeGetResponseDto> _onSuccess;
+        public VrkaraokeGetResponse(Action<VrkaraokeGetResponseDto> onSuccess)
+        {
+            _onSuccess = onSuccess;
+        }
+        /// <summary>
+        /// A null callback is skipped, so success is silently ignored when none was given.
+        /// </summary>
+        public void OnSuccess(DalnomexResponseDto data)
+        {
+            if (_onSuccess != null)
+            {
+                _onSuccess(data.vrkaraokeGet);
+            }
+        }
+
+        /// <summary>
+        /// Returns null, so there is no canned debug payload for this method.
+        /// </summary>
+        public DalnomexResponseDto DebugResponse()
+        {
+            return null;
+        }
+    }
 }
