@@ -6,7 +6,7 @@ using Network;
 using Xunit;
 
 [Collection("engine")]
-public class HomeFamilyTestsA
+public class HomeMypageGachaAndFriendTests
 {
     private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
 

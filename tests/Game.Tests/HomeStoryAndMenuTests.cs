@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class HomeFamilyTestsB
+public class HomeStoryAndMenuTests
 {
     private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
 
