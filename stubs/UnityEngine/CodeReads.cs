@@ -185,7 +185,7 @@ namespace UnityEngine
                 short code = il[pc++];
                 if (code == 0xFE) code = (short)(0xFE00 | il[pc++]);
                 var op = Op(code);
-                int operand = 0; long start = pc;
+                int operand = 0;
                 switch (op.OperandType)
                 {
                     case OperandType.InlineNone: break;
