@@ -46,7 +46,7 @@ namespace UnityEngine
         public bool IsLogTypeAllowed(LogType logType)
         {
             if (!logEnabled) return false;
-            if (logType == LogType.Exception) return filterLogType != LogType.Exception || true;
+            if (logType == LogType.Exception) return true;
             if (filterLogType == LogType.Exception) return false;
             return logType <= filterLogType;
         }
