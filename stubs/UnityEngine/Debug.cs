@@ -87,7 +87,6 @@ namespace UnityEngine
             Application.RaiseLog(message, stackTrace, type);
         }
 
-        static string Str(object m) => m == null ? "Null" : m.ToString();
         public static void Log(object message) => s_Logger.Log(LogType.Log, message);
         public static void Log(object message, Object context) => s_Logger.Log(LogType.Log, message, context);
         public static void LogFormat(string format, params object[] args) => s_Logger.LogFormat(LogType.Log, format, args);
