@@ -221,7 +221,6 @@ public class GachaJobTests
         if (Find(path) is GameObject go) UICamera.Tap(go);
     }
 
-    // No screen switch under way (HomeSceneManager holds its changer while one runs).
     // The luna exchange, which the data gives no offers: the page still opens on the user's luna (ExchangeDisplay read the
     // missing exchange and threw, leaving the page half built).
     [Fact]
@@ -241,6 +240,7 @@ public class GachaJobTests
         }
     }
 
+    // No screen switch under way (HomeSceneManager holds its changer while one runs).
     static bool Switched()
     {
         var home = UnityEngine.Object.FindObjectOfType<Home.HomeSceneManager>();
