@@ -221,8 +221,7 @@ public class GachaJobTests
         if (Find(path) is GameObject go) UICamera.Tap(go);
     }
 
-    // The luna exchange, which the data gives no offers: the page still opens on the user's luna (ExchangeDisplay read the
-    // missing exchange and threw, leaving the page half built).
+    // The luna exchange, which the data gives no offers: the page still opens on the user's luna.
     [Fact]
     public void LunaExchangeWithNoOffersShowsTheUsersLuna()
     {
