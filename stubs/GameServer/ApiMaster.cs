@@ -22,7 +22,7 @@ namespace GameServer
             return new JObject();
         }
 
-        // A master table: master.json's, else the one in a data/master-<family>.json; no table has no rows.
+        // A master table: master.json's, else the one in a data/master-*.json; no table has no rows.
         static JArray MasterTable(Call call, string table)
         {
             JToken rows = call.State.Data["master"]?[table];

@@ -13,7 +13,7 @@ namespace GameServer
     {
         static JObject Quest(Call call) => (JObject)(call.State.Data["quest"] ?? (call.State.Data["quest"] = new JObject()));
 
-        // The story family's data (data/story.json, State.Data["story"]): the stories' scripts ("stories"), each character's
+        // The stories' data (data/story.json, State.Data["story"]): the stories' scripts ("stories"), each character's
         // stories with the user's state of each ("character_stories"), the assets the scripts name ("assets").
         static JObject StoryData(Call call) => (JObject)(call.State.Data["story"] ?? (call.State.Data["story"] = new JObject()));
 

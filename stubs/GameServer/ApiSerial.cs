@@ -14,7 +14,7 @@ namespace GameServer
         public static readonly byte[] BlankImage = Convert.FromBase64String(
             "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
 
-        // The row "stat.url" of the settings master (where the other families' rows are, else a new table), as the game's
+        // The row "stat.url" of the settings master (in the data file that holds the table, else a new one in master.json), as the game's
         // SettingsMasterResponseData holds it.
         public static void SetStatUrl(State state, string url)
         {
