@@ -78,7 +78,7 @@ namespace GameServer
         static JToken abilityUnsetAll(Call call)
         {
             foreach (JObject c in OwnedList(call, "characters"))
-                c["abilities"] = new JObject(Enumerable.Range(0, 6).Select(i => new JProperty("ability" + i, "")));
+                c["abilities"] = new JObject(Enumerable.Range(0, GameDefine.ABILITY_SET_MAX).Select(i => new JProperty("ability" + i, "")));
             return new JObject { ["success"] = true };
         }
 
@@ -87,7 +87,7 @@ namespace GameServer
         {
             var ability = OwnedAbility(call, (string)call.Body["base"]);
             int level = (int)ability["level"];
-            if (level >= 10) throw new ApiError(400, "ability.already_max_level", "ability at max level");
+            if (level >= GameDefine.ABILITY_LV_MAX) throw new ApiError(400, "ability.already_max_level", "ability at max level");
             var before = AbilityEffects(ability);
             int luna = (int?)AbilityLevel(call, ability, level + 1)?["luna"] ?? 0;
             GainLuna(call, -luna);
