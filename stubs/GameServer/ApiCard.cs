@@ -47,9 +47,7 @@ namespace GameServer
             .Select(l => (int)l["exp"]).ToList();
 
         // GameDefine.MAX_CARD_LEVEL: the level cap by rarity and phase.
-        static readonly int[,] MaxCardLevel = { { 20, 30, 40 }, { 30, 40, 50 }, { 40, 50, 60 }, { 50, 60, 70 } };
-
-        static int CardMaxLevel(int rarity, int phase) => MaxCardLevel[Math.Clamp(rarity, 1, 4) - 1, Math.Clamp(phase, 0, 2)];
+        static int CardMaxLevel(int rarity, int phase) => GameDefine.MAX_CARD_LEVEL[Math.Clamp(rarity, 1, 4)][Math.Clamp(phase, 0, 2)];
 
         // CardExpDefine.GetLevel: the count of level thresholds the exp has reached, within the phase's cap (exp stops there).
         static void AddCardExp(Call call, JObject card, int rarity, int exp)
