@@ -97,7 +97,7 @@ namespace GameServer
         static JObject Stamina(Call call)
         {
             var st = (JObject)User(call)["base"]["stamina"];
-            ulong now = NowMs(), step = 300000UL, last = (ulong)st["last_recovered"], at = now;
+            ulong now = NowMs(), step = GameDefine.LIFE_RECOVER_TIME, last = (ulong)st["last_recovered"], at = now;
             int max = (int)st["max"];
             if ((int)st["current"] < max)
             {
