@@ -47,7 +47,7 @@ namespace GameServer
             .Select(l => (int)l["exp"]).ToList();
 
         // GameDefine.MAX_CARD_LEVEL: the level cap by rarity and phase.
-        static int CardMaxLevel(int rarity, int phase) => GameDefine.MAX_CARD_LEVEL[Math.Clamp(rarity, 1, 4)][Math.Clamp(phase, 0, 2)];
+        static int CardMaxLevel(int rarity, int phase) => GameDefine.MAX_CARD_LEVEL[Math.Clamp(rarity, 1, 4)][Math.Clamp(phase, 0, GameDefine.MAX_CARD_PHASE)];
 
         // CardExpDefine.GetLevel: the count of level thresholds the exp has reached, within the phase's cap (exp stops there).
         static void AddCardExp(Call call, JObject card, int rarity, int exp)
@@ -204,7 +204,7 @@ namespace GameServer
             int phase = (int)card["phase"];
             var material = MasterRow(call, "card_material", "card_material_id", (string)master["material"]);
             var consumptions = material?["phase"]?[phase]?["consumptions"] as JObject;
-            if (phase >= 2 || consumptions == null) throw new ApiError(400, "proteus.parameter_invalid", "no limit break for " + card["user_card_id"]);
+            if (phase >= GameDefine.MAX_CARD_PHASE || consumptions == null) throw new ApiError(400, "proteus.parameter_invalid", "no limit break for " + card["user_card_id"]);
             var before = card.DeepClone();
             var used = new JObject { ["item"] = new JArray(), ["point"] = new JArray() };
             foreach (var item in consumptions["item"] as JArray ?? new JArray())
