@@ -13,7 +13,7 @@ namespace GameServer
     {
         static JObject Quest(Call call) => (JObject)(call.State.Data["quest"] ?? (call.State.Data["quest"] = new JObject()));
 
-        // The story family's data (data/story.json, State.Data["story"]): the stories' scripts ("stories"), each character's
+        // The stories' data (data/story.json, State.Data["story"]): the stories' scripts ("stories"), each character's
         // stories with the user's state of each ("character_stories"), the assets the scripts name ("assets").
         static JObject StoryData(Call call) => (JObject)(call.State.Data["story"] ?? (call.State.Data["story"] = new JObject()));
 
@@ -97,7 +97,7 @@ namespace GameServer
         static JObject Stamina(Call call)
         {
             var st = (JObject)User(call)["base"]["stamina"];
-            ulong now = NowMs(), step = 300000UL, last = (ulong)st["last_recovered"], at = now;
+            ulong now = NowMs(), step = GameDefine.LIFE_RECOVER_TIME, last = (ulong)st["last_recovered"], at = now;
             int max = (int)st["max"];
             if ((int)st["current"] < max)
             {
