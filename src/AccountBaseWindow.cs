@@ -27,7 +27,7 @@ public class AccountBaseWindow : MonoBehaviourExtend
 	/// <summary>
 	/// Completion callback from SetParam, run only after the OK button on the success window.
 	/// </summary>
-	protected Action cyc;
+	protected Action completeCallback;
 
 	/// <summary>
 	/// Result of the last _MigrationConnection; callers read it right after the yield and stop the
@@ -89,7 +89,7 @@ public class AccountBaseWindow : MonoBehaviourExtend
 		// One below the main window, so it blocks taps behind the dialog without covering it.
 		_tapdisable.SetPanelDepth(2999);
 		
-		cyc = completeAction;
+		completeCallback = completeAction;
 		_windowGO = windowGO;
 	}
 
@@ -145,7 +145,7 @@ public class AccountBaseWindow : MonoBehaviourExtend
                 // On success EndClose removes this flow's windows before the completion callback
                 // runs.
                 EndClose();
-                if (cyc != null)cyc();
+                if (completeCallback != null)completeCallback();
             })
             .Open();
     }

@@ -190,7 +190,7 @@ public class AccountRestoreWindow : AccountBaseWindow {
                         yield break;
                     EndClose();
                     // The window is torn down first; the saved static callback goes to the result
-                    // window, not to cyc.
+                    // window, not to completeCallback.
                     Migration.MigrationHelper.ShowAccountRestoreResultWindow(transform.root.gameObject, _completeAction);
                     yield break;
             }
