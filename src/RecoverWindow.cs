@@ -4,8 +4,8 @@ using UnityEngine;
 public class RecoverWindow : DalnomexCommonWindowBase
 {
 
-	/// <summary>追加枠表示のウィンドウ縦幅</summary>
-	private const int ADDSLOT_WINDOW_HEIGHT = (int)530;
+	/// <summary>回復ウィンドウの縦幅</summary>
+	private const int WINDOW_HEIGHT = 530;
 
 	/// <summary>コンテンツ</summary>
 	private RecoverContent _content;
@@ -49,7 +49,7 @@ public class RecoverWindow : DalnomexCommonWindowBase
 		_content = RecoverContent.Create(baseSprite.gameObject, type);
 		
 		//ウィンドウをセット
-		this.SetWindowSize<RecoverWindow>(DalnomexCommonWindowBase.WindowSize.SIZE_M, ADDSLOT_WINDOW_HEIGHT).SetTitle<RecoverWindow>(title).SetContentsAnchor<RecoverWindow>(_content.gameObject);
+		this.SetWindowSize<RecoverWindow>(DalnomexCommonWindowBase.WindowSize.SIZE_M, WINDOW_HEIGHT).SetTitle<RecoverWindow>(title).SetContentsAnchor<RecoverWindow>(_content.gameObject);
 	}
 	
 	/// <summary>
