@@ -23,7 +23,7 @@ public class CharacterShadow : MonoBehaviour
 	int[]				_tris;
 	Vector3				_dir;
 	public float		length = 3.0f;
-	public float		size = 0.5f;
+	public float		size = DEFAULT_SHADOW_SIZE;
 	public float		maxHeight = 2.0f;
 
 	public float		rotation = 0f;
