@@ -116,7 +116,7 @@ public class DalnomexErrorUtility
         window.isShowCloseButton = false;
 
         window
-            .SetWindowSize(398, 348)
+            .SetWindowSize(DalnomexCommonWindowBase.WINDOW_S_WIDTH, DalnomexCommonWindowBase.WINDOW_S_MIN_HEIGHT)
             .SetTitle(title)
             .SetMessage(message)
             ;

@@ -44,7 +44,7 @@ namespace Migration
 			content.ExecuteGetUserIdHash((bool isSuccess, string id) => {
 				if(isSuccess) {
 					window.SetTitle(Localize.Get("migration.generate_password_confirm.window.title"))
-						  .SetWindowSize(DalnomexCommonWindowBase.WindowSize.SIZE_M, 506)
+						  .SetWindowSize(DalnomexCommonWindowBase.WindowSize.SIZE_M, DalnomexCommonWindowBase.WINDOW_M_MIN_HEIGHT)
 						  .AddButton(DalnomexCommonWindowBase.ButtonType.DOUBLE_CANCEL, () => {
 							  // Cancel returns to the Migration/DeviceLink selecter instead of
 							  // just closing, so the user can pick the other path.
@@ -101,7 +101,7 @@ namespace Migration
 			};
 
 			window.SetTitle (Localize.Get("migration.generate_password.window.title"))
-				  .SetWindowSize(DalnomexCommonWindowBase.WindowSize.SIZE_M,506)
+				  .SetWindowSize(DalnomexCommonWindowBase.WindowSize.SIZE_M,DalnomexCommonWindowBase.WINDOW_M_MIN_HEIGHT)
 				  .AddContents(content.gameObject)
 				  .AddButton(DalnomexCommonWindowBase.ButtonType.DOUBLE_CANCEL, () => {
 					  window.Close();
@@ -420,7 +420,7 @@ namespace Migration
 			content.ExecuteGetUserIdHash((bool isSuccess, string id) => {
 				if(isSuccess) {
 					window.SetTitle(Localize.Get("migration.confirm_generate_device_link_token.window.title"))
-						  .SetWindowSize(DalnomexCommonWindowBase.WindowSize.SIZE_M, 506)
+						  .SetWindowSize(DalnomexCommonWindowBase.WindowSize.SIZE_M, DalnomexCommonWindowBase.WINDOW_M_MIN_HEIGHT)
 						  .AddButton(DalnomexCommonWindowBase.ButtonType.DOUBLE_CANCEL, () => {
 							  // Cancel goes back to the selecter, matching the migration-password
 							  // confirmation.
@@ -476,7 +476,7 @@ namespace Migration
 			};
 
 			window.SetTitle(Localize.Get("migration.generate_device_link_token.window.title"))
-				  .SetWindowSize(DalnomexCommonWindowBase.WindowSize.SIZE_M,506)
+				  .SetWindowSize(DalnomexCommonWindowBase.WindowSize.SIZE_M,DalnomexCommonWindowBase.WINDOW_M_MIN_HEIGHT)
 				  .AddContents(content.gameObject)
 				  .AddButton(DalnomexCommonWindowBase.ButtonType.DOUBLE_CANCEL, () => {
 					  window.Close();
