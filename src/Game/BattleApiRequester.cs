@@ -370,7 +370,7 @@ namespace Game
             yield return new WaitWhileExist( window );
         }
 
-        [Obsolete( "封印: https://tracker.example/issues/26069", false )]
+        [Obsolete( "封印", false )]
         IEnumerator _SendBattleActionLog( BattleInfo battleInfo )
         {
             Log.BattleLogger.Log( "Start _SendBattleActionLog" );
