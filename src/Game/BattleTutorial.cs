@@ -53,7 +53,7 @@ namespace Game
 				_controller.OpenSpeak(Localize.Get("tutorial.dalnomex.text.7"), 0, () => doNext = true);
 				// Widened by 30 units past the order sprite, e.g. a 200 wide sprite gets a 230
 				// wide highlight.
-				_controller.OpenHighlight((int)(order.width + 30), (int)order.height, mt.localPosition, TutorialHighlight.ArrowType.SMALL, TutorialHighlight.ArrowDirection.DOWN);
+				_controller.OpenHighlight(order.width + 30, order.height, mt.localPosition, TutorialHighlight.ArrowType.SMALL, TutorialHighlight.ArrowDirection.DOWN);
 			});
 
 			while (!doNext)
@@ -63,7 +63,7 @@ namespace Game
 			var hp = TalsaRa.MonoBehaviourExtendSingleton<BattleUIManager>.Instance.GetCharacterPanel().characterPrefab.GetComponent<UIWidget>();
 			mt.position = BattleDefine.GetCharacter2DPosition(0, true);
 			_controller.OpenSpeak(Localize.Get("tutorial.dalnomex.text.8"), -100, () => doNext = true);
-			_controller.OpenHighlight((int)hp.width, (int)hp.height - 30, new Vector3(mt.localPosition.x - 10, mt.localPosition.y, mt.localPosition.z), TutorialHighlight.ArrowType.SMALL, TutorialHighlight.ArrowDirection.UP);
+			_controller.OpenHighlight(hp.width, hp.height - 30, new Vector3(mt.localPosition.x - 10, mt.localPosition.y, mt.localPosition.z), TutorialHighlight.ArrowType.SMALL, TutorialHighlight.ArrowDirection.UP);
 
 			while (!doNext)
 				yield return null;
@@ -305,7 +305,7 @@ namespace Game
 			var allButton = target.GetAllTargetButtonWidget();
 			mt.position = allButton.transform.position;
 			_controller.SetActiveHighlightOutsideCollider(true);
-			_controller.OpenHighlight((int)allButton.width, (int)allButton.height, mt.localPosition, TutorialHighlight.ArrowType.LARGE, TutorialHighlight.ArrowDirection.DOWN);
+			_controller.OpenHighlight(allButton.width, allButton.height, mt.localPosition, TutorialHighlight.ArrowType.LARGE, TutorialHighlight.ArrowDirection.DOWN);
 
 			while (TalsaRa.MonoBehaviourExtendSingleton<BattleUIManager>.Instance.GetMainPanel().CurrentPanelMode != BattleUIMainPanel.MainPanelMode.HIDE)
 				yield return null;
