@@ -88,14 +88,11 @@ namespace Game
                     MonoBehaviourExtendSingleton<CachingAssetBundleEffector>.Instance.PlayEffectByEffectDefineId(effectAssetBundleName, DalnomexResourceDefine.Effect.Battle.DROP_LIGHT, dropper.transform, delegate (CachingEffect effect) {
                         if (dropperInfo.isBigBoss)
                         {
-                            Transform transform = effect.transform;
                             // Scaled for bosses to match the 1.5x box, then moved to the same
                             // random drop point.
-                            transform.localScale *= BOX_SCALE;
-                            Transform transform3 = effect.transform;
-                            transform3.localPosition *= BOX_SCALE;
-                            Transform transform4 = effect.transform;
-                            transform4.localPosition += bossDropPosition;
+                            effect.transform.localScale *= BOX_SCALE;
+                            effect.transform.localPosition *= BOX_SCALE;
+                            effect.transform.localPosition += bossDropPosition;
                         }
                     });
                 }
@@ -123,16 +120,12 @@ namespace Game
                             // Alpha is reset to 1 in case a reused box was faded before.
                             boxController.PropertyAlpha = 1f;
                             boxController.SetVisibility(this._isVisible);
-                            Transform transform = boxController.transform;
-                            transform.position = dropper.transform.position;
-                            Transform transform2 = boxController.transform;
-                            transform2.rotation = dropper.transform.rotation;
+                            boxController.transform.position = dropper.transform.position;
+                            boxController.transform.rotation = dropper.transform.rotation;
                             if (dropperInfo.isBigBoss)
                             {
-                                Transform transform6 = box.transform;
-                                transform6.localScale *= BOX_SCALE;
-                                Transform transform7 = box.transform;
-                                transform7.localPosition += bossDropPosition;
+                                box.transform.localScale *= BOX_SCALE;
+                                box.transform.localPosition += bossDropPosition;
                             }
                             if (!dropperInfo.isBigBoss)
                             {
