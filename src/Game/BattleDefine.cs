@@ -559,8 +559,8 @@ namespace Game
             // The point is projected through the 3D main camera into viewport space (0..1), then
             // back out through the UI camera. This places the gauge over the character in UI world
             // space.
-            Vector3 vector3 = camera.WorldToViewportPoint(new Vector3(position.x, position.y + d, position.z));
-            return uICamera.ViewportToWorldPoint(vector3);
+            Vector3 viewportPoint = camera.WorldToViewportPoint(new Vector3(position.x, position.y + d, position.z));
+            return uICamera.ViewportToWorldPoint(viewportPoint);
         }
 
         /// <summary>
@@ -607,8 +607,8 @@ namespace Game
             float num = isUser ? ALLY_SCALE : 1f;
             // For allies, only the bone's world y is multiplied by ALLY_SCALE (0.7): a bone at y =
             // 2.0 is projected from y = 1.4. Enemies are projected at the bone's actual height.
-            Vector3 vector2 = camera.WorldToViewportPoint(new Vector3(position.x, position.y * num, position.z));
-            return uICamera.ViewportToWorldPoint(vector2);
+            Vector3 viewportPoint = camera.WorldToViewportPoint(new Vector3(position.x, position.y * num, position.z));
+            return uICamera.ViewportToWorldPoint(viewportPoint);
         }
 
 
@@ -641,9 +641,8 @@ namespace Game
 
             Camera uICamera = BattleUIManager.Instance.GetUICamera();
             Camera camera = Game3DManager.Instance.GetCameraController().GetMainCamera();
-            Vector3 vector5 = camera.WorldToViewportPoint(new Vector3(position.x, position.y, position.z));
-            Vector3 vector6 = uICamera.ViewportToWorldPoint(vector5);
-            return vector6;
+            Vector3 viewportPoint = camera.WorldToViewportPoint(new Vector3(position.x, position.y, position.z));
+            return uICamera.ViewportToWorldPoint(viewportPoint);
         }
 
         /// <summary>
