@@ -85,16 +85,16 @@ namespace Game
             this._Checksum();
             Dictionary<BattleCharacterInfo, AttachEffectTempResult> dictionary = new Dictionary<BattleCharacterInfo, AttachEffectTempResult>();
             List<AttachEffectTempData> list = new List<AttachEffectTempData>();
-            Dictionary<BattleCharacterInfo, TempStatus> dictionary2 = this._CreateTempStatusMap(new ICollection<BattleCharacterInfo>[] { turnCharacters, deadCharacters });
+            Dictionary<BattleCharacterInfo, TempStatus> tempStatusMap = this._CreateTempStatusMap(new ICollection<BattleCharacterInfo>[] { turnCharacters, deadCharacters });
             TempStatus ownerStatus;
             // The acting character always gets a TempStatus as the owner, even when it is in
             // neither list, so every AttachEffectTempData built below has an owner.
-            if (!dictionary2.TryGetValue(currentCharacterInfo, out ownerStatus) || (ownerStatus == null))
+            if (!tempStatusMap.TryGetValue(currentCharacterInfo, out ownerStatus) || (ownerStatus == null))
             {
                 ownerStatus = new TempStatus(currentCharacterInfo);
-                dictionary2[currentCharacterInfo] = ownerStatus;
+                tempStatusMap[currentCharacterInfo] = ownerStatus;
             }
-            foreach (TempStatus status in dictionary2.Values)
+            foreach (TempStatus status in tempStatusMap.Values)
             {
                 AttachEffectTempData item = new AttachEffectTempData(this.battleType, ownerStatus, status);
                 item.allies = this.executeInfo.GetAllyCharacter(status.baseCharacter.playerIndex);
@@ -129,21 +129,21 @@ namespace Game
                 });
                 this._ReduceUseCounts(temp, AttachEffectBase.AttachEffectCallbackType.POST_ATTACK);
             }
-            foreach (AttachEffectTempData item2 in list)
+            foreach (AttachEffectTempData temp in list)
             {
                 // A resurrected character leaves the dead list and joins the turn list once. The
                 // Remove call runs first, so a character that was not in the dead list is never
                 // added, and the Contains check stops a duplicate entry.
-                if (item2.result.isResurrected && (deadCharacters.Remove(item2.targetCharacter.baseCharacter) && !turnCharacters.Contains(item2.targetCharacter.baseCharacter)))
+                if (temp.result.isResurrected && (deadCharacters.Remove(temp.targetCharacter.baseCharacter) && !turnCharacters.Contains(temp.targetCharacter.baseCharacter)))
                 {
-                    turnCharacters.Add(item2.targetCharacter.baseCharacter);
+                    turnCharacters.Add(temp.targetCharacter.baseCharacter);
                 }
             }
             // The results are keyed by character. The dictionary is filled after the resurrection
             // pass, but the keys do not depend on it.
-            foreach (AttachEffectTempData item2 in list)
+            foreach (AttachEffectTempData temp in list)
             {
-                dictionary[item2.targetCharacter.baseCharacter] = item2.result;
+                dictionary[temp.targetCharacter.baseCharacter] = temp.result;
             }
             this._Updatesum();
             return dictionary;
@@ -205,14 +205,14 @@ namespace Game
                 turnCharacters.ForEach(delegate (BattleCharacterInfo character) {
                     if (character != null)
                     {
-                        foreach (AttachEffectBase base2 in character.attachEffects)
+                        foreach (AttachEffectBase effect in character.attachEffects)
                         {
-                            if (base2.destroyOnWaveEnd)
+                            if (effect.destroyOnWaveEnd)
                             {
                                 // Effects are only marked here and then dropped by
                                 // RemoveExpiredAttachEffects. That way the attachEffects
                                 // collection is not changed while the foreach walks it.
-                                base2.MarkDestroy(false);
+                                effect.MarkDestroy(false);
                             }
                         }
                         character.RemoveExpiredAttachEffects();
@@ -226,16 +226,16 @@ namespace Game
         {
             this._Checksum();
             List<AttachEffectTempData> list = new List<AttachEffectTempData>();
-            List<BattleCharacterInfo> list2 = new List<BattleCharacterInfo>();
+            List<BattleCharacterInfo> characters = new List<BattleCharacterInfo>();
             if (turnCharacters != null)
             {
-                list2.AddRange(turnCharacters);
+                characters.AddRange(turnCharacters);
             }
             if (deadCharacters != null)
             {
-                list2.AddRange(deadCharacters);
+                characters.AddRange(deadCharacters);
             }
-            foreach (BattleCharacterInfo info in list2)
+            foreach (BattleCharacterInfo info in characters)
             {
                 AttachEffectTempData temp = new AttachEffectTempData(MonoBehaviourExtendSingleton<BattleManager>.Instance.battleType, info);
                 this._WakeUpUnstableEffects(temp, AttachEffectBase.AttachEffectCallbackType.PRE_COUNT_TIME);
@@ -287,23 +287,23 @@ namespace Game
                 }
             }
 
-            List<AttachEffectManager.CharacterSituation> list2 = new List<AttachEffectManager.CharacterSituation>();
-            List<AttachEffectManager.CharacterSituation> list3 = new List<AttachEffectManager.CharacterSituation>();
+            List<AttachEffectManager.CharacterSituation> userSituations = new List<AttachEffectManager.CharacterSituation>();
+            List<AttachEffectManager.CharacterSituation> nonUserSituations = new List<AttachEffectManager.CharacterSituation>();
             foreach (AttachEffectManager.CharacterSituation situation in list)
             {
                 if (situation.character.isUser)
                 {
-                    list2.Add(situation);
+                    userSituations.Add(situation);
                 }
                 else
                 {
-                    list3.Add(situation);
+                    nonUserSituations.Add(situation);
                 }
             }
             // Users and non-users are ranked separately, each within its own side. The returned
             // list keeps its original order, and only the per-situation rank fields change.
-            this._UpdateHpAsc(list2);
-            this._UpdateHpAsc(list3);
+            this._UpdateHpAsc(userSituations);
+            this._UpdateHpAsc(nonUserSituations);
             return list;
         }
 
@@ -315,17 +315,17 @@ namespace Game
         private void _UpdateHpAsc(List<AttachEffectManager.CharacterSituation> list)
         {
             list.Sort((c0, c1) => c0.character.currentHpRate.CompareTo(c1.character.currentHpRate));
-            int num2 = 0;
+            int ascRank = 0;
             for (int i = 0; i < list.Count; i++)
             {
-                list[i].currentHpAsc = num2;
-                num2 += list[i].character.isAlive ? 1 : 0;
+                list[i].currentHpAsc = ascRank;
+                ascRank += list[i].character.isAlive ? 1 : 0;
             }
-            int num3 = 0;
+            int discRank = 0;
             for (int j = list.Count - 1; j >= 0; j--)
             {
-                list[j].currentHpDisc = num3;
-                num3 += list[j].character.isAlive ? 1 : 0;
+                list[j].currentHpDisc = discRank;
+                discRank += list[j].character.isAlive ? 1 : 0;
             }
         }
 
@@ -407,14 +407,14 @@ namespace Game
                     data.target = GameEnum.BattleTargetGroup.ENEMY;
                     break;
             }
-            BattleCharacterSkillInfo info2 = new BattleCharacterSkillInfo(data, owner);
+            BattleCharacterSkillInfo confusionSkill = new BattleCharacterSkillInfo(data, owner);
             int index = targetIndex;
             List<BattleCharacterInfo> characters = new List<BattleCharacterInfo>();
-            foreach (BattleCharacterInfo info3 in this.executeInfo.characters)
+            foreach (BattleCharacterInfo character in this.executeInfo.characters)
             {
-                if (AttachEffectManager.CanSelectSkillTarget(info3, info2))
+                if (AttachEffectManager.CanSelectSkillTarget(character, confusionSkill))
                 {
-                    characters.Add(info3);
+                    characters.Add(character);
                 }
             }
             // When no character can be targeted, the caller's original target index is kept.
@@ -422,7 +422,7 @@ namespace Game
             {
                 index = global::Utility.RandomPick<BattleCharacterInfo>(characters).index;
             }
-            return new SkillAndTarget(info2, index);
+            return new SkillAndTarget(confusionSkill, index);
         }
 
         private void _RegisterEffect(BattleCharacterInfo target, GameEnum.BattleTargetGroup groupType, BattleCharacterSkillEffectInfo info, int runIndex, bool attachImmediate)
@@ -502,29 +502,29 @@ namespace Game
         {
             var effectList = this.executeInfo.unstableAttachEffectsInfo.FindEffectsByTarget(temp.targetCharacter.baseCharacter.index);
             List<AttachEffectBase> list = new List<AttachEffectBase>(effectList.Count);
-            foreach (AttachEffectBase base2 in effectList)
+            foreach (AttachEffectBase effect in effectList)
             {
-                if (base2.IsWakeUpTiming(temp, callbackType))
+                if (effect.IsWakeUpTiming(temp, callbackType))
                 {
-                    list.Add(base2);
-                    if (base2.IsSuccessful(temp))
+                    list.Add(effect);
+                    if (effect.IsSuccessful(temp))
                     {
-                        temp.result.AddSuccessEffect(base2);
-                        this.executeInfo.unstableAttachEffectsInfo.RegisterAttachEffectToBattleCharacter(temp.targetCharacter.baseCharacter, base2);
-                        base2.OnAttachSuccess(temp);
+                        temp.result.AddSuccessEffect(effect);
+                        this.executeInfo.unstableAttachEffectsInfo.RegisterAttachEffectToBattleCharacter(temp.targetCharacter.baseCharacter, effect);
+                        effect.OnAttachSuccess(temp);
                     }
                     else
                     {
-                        temp.result.AddMissEffect(base2);
+                        temp.result.AddMissEffect(effect);
                         TempStatus targetCharacter = temp.targetCharacter;
-                        if (AttachEffectManager.GetAntiAlimentSpeciality(targetCharacter, base2.effectFlag) > 0)
+                        if (AttachEffectManager.GetAntiAlimentSpeciality(targetCharacter, effect.effectFlag) > 0)
                         {
                             temp.result.hasResistEffect = true;
-                            if (AttachEffectManager.IsAilment(base2.sourceType))
+                            if (AttachEffectManager.IsAilment(effect.sourceType))
                             {
                                 if (targetCharacter.speciality.antiStateProbability > 0)
                                 {
-                                    AttachEffectType? nullable = AttachEffectManager.GetAntiAilmentEffectType(base2.effectFlag);
+                                    AttachEffectType? nullable = AttachEffectManager.GetAntiAilmentEffectType(effect.effectFlag);
                                     if (nullable.HasValue)
                                     {
                                         // The ailment counts as immunity only when the target
@@ -533,7 +533,7 @@ namespace Game
                                     }
                                 }
                             }
-                            else if (AttachEffectManager.IsBuff(base2))
+                            else if (AttachEffectManager.IsBuff(effect))
                             {
                                 temp.result.hasImmunityBuffEffect = targetCharacter.speciality.antiStrongProbability > 0;
                             }
@@ -551,7 +551,7 @@ namespace Game
                             // failure, so the effect is marked for destruction instead of being
                             // kept as a resisted effect.
                             temp.result.hasResistEffect = false;
-                            base2.MarkDestroy(false);
+                            effect.MarkDestroy(false);
                         }
                     }
                 }
