@@ -1130,21 +1130,21 @@ namespace Game
         /// </summary>
         public void UpdateRewardCounts(bool isAnimation)
         {
-            int count = 0;
-            int count2 = 0;
+            int lunaCount = 0;
+            int treasureCount = 0;
             foreach (BattleRewardInfo info in _battleInfo.executeInfo.foundRewards)
             {
                 if (info.IsLuna)
                 {
-                    count += info.quantity;
+                    lunaCount += info.quantity;
                 }
                 else if (info.IsTreasure)
                 {
-                    count2++;
+                    treasureCount++;
                 }
             }
-            TalsaRa.MonoBehaviourExtendSingleton<BattleUIManager>.Instance.GetHeaderPanel().LunaCount = count;
-            TalsaRa.MonoBehaviourExtendSingleton<BattleUIManager>.Instance.GetHeaderPanel().TreasureCount = count2;
+            TalsaRa.MonoBehaviourExtendSingleton<BattleUIManager>.Instance.GetHeaderPanel().LunaCount = lunaCount;
+            TalsaRa.MonoBehaviourExtendSingleton<BattleUIManager>.Instance.GetHeaderPanel().TreasureCount = treasureCount;
 
             if (!isAnimation)
             {
