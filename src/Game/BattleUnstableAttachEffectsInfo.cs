@@ -101,26 +101,26 @@ namespace Game
 		{
 			if (this._data.unstableAttachEffects == null)
 			{
-				this._data.unstableAttachEffects = new AttachEffectData[12];
+				this._data.unstableAttachEffects = new AttachEffectData[BattleUnstableAttachEffectsData.DEFAULT_ARRAY_SIZE];
 				return 0;
 			}
-			int num = this._data.unstableAttachEffects.Length;
-			int num2 = 0;
-			while (num2 < num && this._data.unstableAttachEffects[num2] != null && this._data.unstableAttachEffects[num2].type != default(AttachEffect.AttachEffectType))
+			int length = this._data.unstableAttachEffects.Length;
+			int index = 0;
+			while (index < length && this._data.unstableAttachEffects[index] != null && this._data.unstableAttachEffects[index].type != default(AttachEffect.AttachEffectType))
 			{
-				num2++;
+				index++;
 			}
-			if (num2 < num)
+			if (index < length)
 			{
-				return num2;
+				return index;
 			}
-			AttachEffectData[] array = new AttachEffectData[num + 12];
-			for (int i = 0; i < num; i++)
+			AttachEffectData[] array = new AttachEffectData[length + 12];
+			for (int i = 0; i < length; i++)
 			{
 				array[i] = this._data.unstableAttachEffects[i];
 			}
 			this._data.unstableAttachEffects = array;
-			return num;
+			return length;
 		}
 	}
 }
