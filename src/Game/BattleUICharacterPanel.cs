@@ -406,11 +406,11 @@ namespace Game
         {
           if (attachEffectTempResult.hasSuccessEffect)
           {
-            foreach (var current2 in attachEffectTempResult.successEffects)
+            foreach (var effect in attachEffectTempResult.successEffects)
             {
-              if (!EffectTypeManager.IsAttackType(current2.sourceType) && EffectTypeManager.IsRegisterResultLabel(current2.sourceType))
+              if (!EffectTypeManager.IsAttackType(effect.sourceType) && EffectTypeManager.IsRegisterResultLabel(effect.sourceType))
               {
-                player.RegisterAttachResult(current2.sourceType, current2.signedEffectValue, current2.signedRank);
+                player.RegisterAttachResult(effect.sourceType, effect.signedEffectValue, effect.signedRank);
               }
             }
           }
