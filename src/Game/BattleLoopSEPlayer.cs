@@ -48,21 +48,21 @@ namespace Game
                         break;
                     }
                     BattleCharacterInfo current = enumerator.Current;
-                    using (IEnumerator<global::Game.AttachEffect.AttachEffectBase> enumerator2 = current.attachEffects.GetEnumerator())
+                    using (IEnumerator<global::Game.AttachEffect.AttachEffectBase> effectEnumerator = current.attachEffects.GetEnumerator())
                     {
                         while (true)
                         {
-                            if (!enumerator2.MoveNext())
+                            if (!effectEnumerator.MoveNext())
                             {
                                 break;
                             }
-                            global::Game.AttachEffect.AttachEffectBase current2 = enumerator2.Current;
+                            global::Game.AttachEffect.AttachEffectBase effect = effectEnumerator.Current;
                             // Permanent effects never contribute a loop sound.
-                            if (current2.isPermanent)
+                            if (effect.isPermanent)
                             {
                                 continue;
                             }
-                            string loopSeId = DalnomexResourceDefine.SE.Battle.GetLoopSeId(current2.sourceType, current2.unsignedRank, current2.signedEffectValue);
+                            string loopSeId = DalnomexResourceDefine.SE.Battle.GetLoopSeId(effect.sourceType, effect.unsignedRank, effect.signedEffectValue);
                             this._seEntries.Add(loopSeId);
                         }
                     }
