@@ -903,10 +903,10 @@ namespace Game
             loader.Load(assetBundleName, null);
 
             // プレハブ保持領域も作っておく
-            FXEntry entry2 = new FXEntry(assetBundleName, loader, effectDefine.prefab);
-            entry2.Retain(isUser);
+            FXEntry newEntry = new FXEntry(assetBundleName, loader, effectDefine.prefab);
+            newEntry.Retain(isUser);
 
-            _loaders.Add(assetBundleName, entry2);
+            _loaders.Add(assetBundleName, newEntry);
         }
 
         /// <summary>
