@@ -86,11 +86,11 @@ namespace ScriptEngine.Story
 					this._keyframes.RemoveAll((Keyframe x) => this.GetTarget(x.Id).Command.IsInvalid);
 					this._keyframes.ForEach((Keyframe keyframe) => {
 						AbstractTimelineTargetCommand command = this.GetTarget(keyframe.Id).Command;
-						float num = command.GetDuration();
+						float duration = command.GetDuration();
 						// Each keyframe becomes a tween from 0 to its duration over that duration,
 						// delayed by the keyframe time; with duration 2 at time 5 it runs from 5s
 						// to 7s.
-						this._timeline.AddTween(this._manager.Engine.Tween.To<float>(0.0f, num, num, new System.Action<float>(command.OnUpdate)).OnStart(new UnityEngine.Events.UnityAction(command.OnStart)).OnComplete(delegate
+						this._timeline.AddTween(this._manager.Engine.Tween.To<float>(0.0f, duration, duration, new System.Action<float>(command.OnUpdate)).OnStart(new UnityEngine.Events.UnityAction(command.OnStart)).OnComplete(delegate
 						{
 							command.OnComplete(this._isSeeking);
 						}).Delay(keyframe.Time, 0.0f));
@@ -101,10 +101,10 @@ namespace ScriptEngine.Story
 				// they resume in step with the timeline.
 				this._keyframes.ForEach((Keyframe keyframe) => {
 					AbstractTimelineTargetCommand command = this.GetTarget(keyframe.Id).Command;
-					float num = keyframe.Time;
-					float num2 = num + command.GetDuration();
-					if(this.ElapsedTime > num && this.ElapsedTime < num2) {
-						command.GotoAndPlay(this.ElapsedTime - num);
+					float startTime = keyframe.Time;
+					float endTime = startTime + command.GetDuration();
+					if(this.ElapsedTime > startTime && this.ElapsedTime < endTime) {
+						command.GotoAndPlay(this.ElapsedTime - startTime);
 					}
 				});
 				this._timeline.Play();
@@ -115,10 +115,10 @@ namespace ScriptEngine.Story
 				}
 				this._keyframes.ForEach((Keyframe keyframe) => {
 					AbstractTimelineTargetCommand command = this.GetTarget(keyframe.Id).Command;
-					float num = keyframe.Time;
-					float num2 = num + command.GetDuration();
-					if(this.ElapsedTime > num && this.ElapsedTime < num2) {
-						command.GotoAndStop(this.ElapsedTime - num);
+					float startTime = keyframe.Time;
+					float endTime = startTime + command.GetDuration();
+					if(this.ElapsedTime > startTime && this.ElapsedTime < endTime) {
+						command.GotoAndStop(this.ElapsedTime - startTime);
 					}
 				});
 				this._timeline.Stop();
@@ -149,15 +149,15 @@ namespace ScriptEngine.Story
 				}
 				this._keyframes.ForEach((Keyframe keyframe) => {
 					AbstractTimelineTargetCommand command = this.GetTarget(keyframe.Id).Command;
-					float num = keyframe.Time;
-					float num2 = num + command.GetDuration();
+					float startTime = keyframe.Time;
+					float endTime = startTime + command.GetDuration();
 					// Zero-length commands are always positioned, since the strict range test
 					// could never include them.
-					if(toTime > num && toTime < num2 || num == num2) {
+					if(toTime > startTime && toTime < endTime || startTime == endTime) {
 						if(isPlaying) {
-							command.GotoAndPlay(toTime - num);
+							command.GotoAndPlay(toTime - startTime);
 						} else {
-							command.GotoAndStop(toTime - num);
+							command.GotoAndStop(toTime - startTime);
 						}
 					}
 				});
