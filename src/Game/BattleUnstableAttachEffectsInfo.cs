@@ -39,11 +39,11 @@ namespace Game
 		public int Caching(AttachEffectData effectData, AttachEffectBase effect)
 		{
 			// The slot must be found before writing, since this may create or grow the array.
-			int num = this._FindOrCreateEmptyIndex();
-			this._data.unstableAttachEffects[num] = effectData;
+			int index = this._FindOrCreateEmptyIndex();
+			this._data.unstableAttachEffects[index] = effectData;
 			this._targetAndEffectList.AddToList(effectData.targetCharacterIndex, effect);
-			effect.cachingIndex = num;
-			return num;
+			effect.cachingIndex = index;
+			return index;
 		}
 
 		/// <summary>
