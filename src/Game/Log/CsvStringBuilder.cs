@@ -82,17 +82,17 @@ namespace Game.Log
 			{
 				return text;
 			}
-			bool flag = false;
+			bool needsQuotes = false;
 			if (text.Contains("\""))
 			{
 				text = text.Replace("\"", "\"\"");
-				flag = true;
+				needsQuotes = true;
 			}
 			if (text.Contains(","))
 			{
-				flag = true;
+				needsQuotes = true;
 			}
-			if (flag)
+			if (needsQuotes)
 			{
 				// text.Length is read after the first insert, so the closing quote goes at the new
 				// end.
