@@ -368,7 +368,7 @@ namespace Game
         /// </summary>
         public static int CalculateActionCost(int currentGauge, int chargeSpeed)
         {
-            int remainGauge = 1000 - currentGauge;
+            int remainGauge = BattleDefine.ATTACK_GAUGE_MAX - currentGauge;
             if (remainGauge <= 0)
             {
                 return 0;

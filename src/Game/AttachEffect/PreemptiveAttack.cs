@@ -21,7 +21,7 @@ namespace Game.AttachEffect
 
         public override void PreCountTime(AttachEffectTempData temp)
         {
-            temp.targetCharacter.baseCharacter.ChargeAttackGauge(1000);
+            temp.targetCharacter.baseCharacter.ChargeAttackGauge(BattleDefine.ATTACK_GAUGE_MAX);
             // Copies the charged gauge into the temporary status so this pass sees it.
             temp.targetCharacter.attackGauge = temp.targetCharacter.baseCharacter.attackGauge;
         }
