@@ -604,7 +604,7 @@ namespace Game
             Vector3 position = boneTransform.position;
             Camera uICamera = BattleUIManager.Instance.GetUICamera();
             Camera camera = Game3DManager.Instance.GetCameraController().GetMainCamera();
-            float num = isUser ? ALLY_SCALE : 1f;
+            float num = isUser ? ALLY_SCALE : ENEMY_SCALE;
             // For allies, only the bone's world y is multiplied by ALLY_SCALE (0.7): a bone at y =
             // 2.0 is projected from y = 1.4. Enemies are projected at the bone's actual height.
             Vector3 viewportPoint = camera.WorldToViewportPoint(new Vector3(position.x, position.y * num, position.z));

@@ -237,10 +237,10 @@ namespace Game
 
             if (info.isUser)
             {
-                return 0.7f * model.characterHeightScale;
+                return BattleDefine.ALLY_SCALE * model.characterHeightScale;
             }
 
-            return 1f * model.characterHeightScale;
+            return BattleDefine.ENEMY_SCALE * model.characterHeightScale;
         }
 
         /// <summary>

@@ -250,7 +250,7 @@ namespace Game
 					rot);
 
 				var model = BattleCharacterModelManager.Instance.GetModel(allys[i]);
-				model.SetModelScale(Vector3.one * 0.7f);
+				model.SetModelScale(Vector3.one * BattleDefine.ALLY_SCALE);
 				model.SwitchMesh(CharacterPartsMeshType.LOD);
 
 				if (!keepCharacterMotion)
@@ -271,7 +271,7 @@ namespace Game
 					Quaternion.AngleAxis(180f, new Vector3(0, 1, 0)));
 
 				var model = BattleCharacterModelManager.Instance.GetModel(enemys[i]);
-				model.SetModelScale(Vector3.one * 1f);
+				model.SetModelScale(Vector3.one * BattleDefine.ENEMY_SCALE);
 				model.SwitchMesh(CharacterPartsMeshType.LOD);
 
 				if (!keepCharacterMotion)

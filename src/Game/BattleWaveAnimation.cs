@@ -212,7 +212,7 @@ public class BattleWaveAnimation : MonoBehaviour
 													Quaternion.Euler(0F, 180F, 0F)
 												);
 			CharacterModelController character = TalsaRa.MonoBehaviourExtendSingleton<BattleCharacterModelManager>.Instance.GetModel(enemies[index]);
-			character.SetModelScale(Vector3.one * 1F);
+			character.SetModelScale(Vector3.one * BattleDefine.ENEMY_SCALE);
 			character.SwitchMesh(CharacterPartsMeshType.LOD);
 
 			if (enemies[index].isAlive == true)
@@ -233,7 +233,7 @@ public class BattleWaveAnimation : MonoBehaviour
 			TalsaRa.MonoBehaviourExtendSingleton<BattleCharacterModelManager>.Instance.SetCharacterTransform(allies[index], wave.characterCoordinate.GetAllyPosition(allies[index].positionIndex), rotation);
 			CharacterModelController character = TalsaRa.MonoBehaviourExtendSingleton<BattleCharacterModelManager>.Instance.GetModel(allies[index]);
 			// Allies are drawn at 0.7 scale, while enemies are drawn at full scale.
-			character.SetModelScale(Vector3.one * 0.7F);
+			character.SetModelScale(Vector3.one * BattleDefine.ALLY_SCALE);
 			character.SwitchMesh(CharacterPartsMeshType.LOD);
 
 			if (allies[index].isAlive == true)
