@@ -92,7 +92,7 @@ namespace Game
 		{
 			get
 			{
-				return this.continueLimit != 0;
+				return this.continueLimit != BattleDefine.ContinueLimit.FREE;
 			}
 		}
 
@@ -103,7 +103,7 @@ namespace Game
 		{
 			get
 			{
-				return this.continueLimit == -1;
+				return this.continueLimit == BattleDefine.ContinueLimit.NO_CONTINUE;
 			}
 		}
 
