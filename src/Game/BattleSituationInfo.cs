@@ -80,8 +80,7 @@ namespace Game
 		{
 			get
 			{
-				bool flag = true;
-				return this.battleType != GameEnum.BattleType.TUTORIAL && this._data.canAutoMode == flag;
+				return this.battleType != GameEnum.BattleType.TUTORIAL && this._data.canAutoMode == true;
 			}
 		}
 
