@@ -473,7 +473,7 @@ namespace Game
             // A use count of zero or less is stored as -1 for both useCount and remainUseCount.
             if (useCount < 1)
             {
-                useCount = -1;
+                useCount = BattleDefine.PERMANENT_EFFECT_USE_COUNT;
             }
             AttachEffectData data = new AttachEffectData {
                 type = info.type,
