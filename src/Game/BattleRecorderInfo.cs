@@ -46,7 +46,7 @@ namespace Game
 			this._data.skillRecords.Add(battleSkillRecordData);
 			// Keeps only the 200 newest records; the oldest go first from both lists at the same
 			// index so they stay aligned.
-			while (this._skillRecords.Count > 200)
+			while (this._skillRecords.Count > BattleDefine.BattleRecordDefine.RECORD_COUNT)
 			{
 				this._skillRecords.RemoveAt(0);
 				this._data.skillRecords.RemoveAt(0);
@@ -70,15 +70,15 @@ namespace Game
 				// get 1.
 				if (target.isBoss)
 				{
-					battleSkillRecordData.targetCategory = 3;
+					battleSkillRecordData.targetCategory = BattleDefine.BattleRecordDefine.BOSS;
 				}
 				else if (!target.isUser)
 				{
-					battleSkillRecordData.targetCategory = 2;
+					battleSkillRecordData.targetCategory = BattleDefine.BattleRecordDefine.ENEMY;
 				}
 				else
 				{
-					battleSkillRecordData.targetCategory = 1;
+					battleSkillRecordData.targetCategory = BattleDefine.BattleRecordDefine.PLAYER;
 				}
 			}
 			return battleSkillRecordData;
