@@ -482,7 +482,7 @@ namespace CSwing {
                 float sqrt = Mathf.Sqrt(distance);
                 Vector3 normal = Vector3.zero;
 
-                if (sqrt > 0.00001f)
+                if (sqrt > CSwingManager.EPSILON)
                 {
                     normal = vec / sqrt;
                 }
@@ -537,7 +537,7 @@ namespace CSwing {
                 float sqrt = Mathf.Sqrt(distance);
                 Vector3 normal = Vector3.zero;
 
-                if (sqrt > 0.00001f)
+                if (sqrt > CSwingManager.EPSILON)
                 {
                     normal = collisionBaseVec / sqrt;
                 }
@@ -565,7 +565,7 @@ namespace CSwing {
             Vector3 pointA = Vector3.zero;
             Vector3 pointB = Vector3.zero;
 
-            if (a <= 0.00001f && b <= 0.00001f) 
+            if (a <= CSwingManager.EPSILON && b <= CSwingManager.EPSILON) 
             {
                 // both segments are points
                 s = 0.0f;
@@ -573,7 +573,7 @@ namespace CSwing {
                 pointA = capsuleA.startPosition;
                 pointB = capsuleB.startPosition;
             }
-            else if (a <= 0.00001f) 
+            else if (a <= CSwingManager.EPSILON) 
             {
                 // seg1 is a point
                 s = 0.0f;
@@ -585,7 +585,7 @@ namespace CSwing {
             else 
             {
                 float d = Vector3.Dot(u, w);
-                if (b <= 0.00001f) 
+                if (b <= CSwingManager.EPSILON) 
                 {
                     // seg2 is a point
                     s = Mathf.Clamp01(-d / a);
@@ -635,7 +635,7 @@ namespace CSwing {
                 float sqrt = Mathf.Sqrt(distance);
                 Vector3 normal = Vector3.zero;
 
-                if (sqrt > 0.00001f)
+                if (sqrt > CSwingManager.EPSILON)
                 {
                     normal = vec / sqrt;
                 }
@@ -1134,7 +1134,7 @@ namespace CSwing {
             float length = xLength * xLength + yLength * yLength + zLength * zLength;
             length = (float)System.Math.Sqrt(length);
 
-            if (length > 0.00001f)
+            if (length > CSwingManager.EPSILON)
             {
                 // Example: pivot at origin, target (3,4,0), boneLength 1 gives position
                 // (0.6,0.8,0).
