@@ -865,7 +865,7 @@ namespace CSwing {
             float scale = parentBone.bone.scale;
             scale = Mathf.Min(scale, childBone.bone.scale);
             // The radius is taken in thousandths and scaled by the smaller scale of the two ends.
-            capsuleCollider.radius = _chain.radius * 0.001f * scale;
+            capsuleCollider.radius = _chain.radius * CSwingBone.METER_SCALE * scale;
             boneLength = (childBone.position - parentBone.position).magnitude;
         }
 
