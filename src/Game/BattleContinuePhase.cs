@@ -72,7 +72,7 @@ namespace Game
 				var playArgs = CachingEffectorHelper.CreatePlayArgsFrom(
 					MonoBehaviourExtendSingleton<CachingAssetBundleEffector>.Instance.GetLoadedDefine(DalnomexResourceDefine.Effect.Battle.CONTINUE_ALL),
 					transformSafe,
-					false) as CachingEffect.PlayArgs;
+					false);
 				playArgs.targetBone = null;
 				// The effect plays once, at the centre of all continuing characters' positions,
 				// not once per character.
