@@ -80,8 +80,7 @@ namespace Game
 		{
 			get
 			{
-				bool flag = true;
-				return this.battleType != GameEnum.BattleType.TUTORIAL && this._data.canAutoMode == flag;
+				return this.battleType != GameEnum.BattleType.TUTORIAL && this._data.canAutoMode == true;
 			}
 		}
 
@@ -92,7 +91,7 @@ namespace Game
 		{
 			get
 			{
-				return this.continueLimit != 0;
+				return this.continueLimit != BattleDefine.ContinueLimit.FREE;
 			}
 		}
 
@@ -103,7 +102,7 @@ namespace Game
 		{
 			get
 			{
-				return this.continueLimit == -1;
+				return this.continueLimit == BattleDefine.ContinueLimit.NO_CONTINUE;
 			}
 		}
 

@@ -237,10 +237,10 @@ namespace Game
 
             if (info.isUser)
             {
-                return 0.7f * model.characterHeightScale;
+                return BattleDefine.ALLY_SCALE * model.characterHeightScale;
             }
 
-            return 1f * model.characterHeightScale;
+            return BattleDefine.ENEMY_SCALE * model.characterHeightScale;
         }
 
         /// <summary>
@@ -368,7 +368,7 @@ namespace Game
         /// </summary>
         public static int CalculateActionCost(int currentGauge, int chargeSpeed)
         {
-            int remainGauge = 1000 - currentGauge;
+            int remainGauge = BattleDefine.ATTACK_GAUGE_MAX - currentGauge;
             if (remainGauge <= 0)
             {
                 return 0;
