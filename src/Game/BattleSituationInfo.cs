@@ -80,7 +80,7 @@ namespace Game
 		{
 			get
 			{
-				return this.battleType != GameEnum.BattleType.TUTORIAL && this._data.canAutoMode == true;
+				return this.battleType != GameEnum.BattleType.TUTORIAL && this._data.canAutoMode;
 			}
 		}
 
