@@ -7,7 +7,7 @@ using Network;
 using Xunit;
 
 [Collection("engine")]
-public class HomeFamilyTests
+public class HomeScreenRuleTests
 {
     // Abilities: filtered-out rarities and parameters are dropped, the rest sorted by level (DESC first).
     [Fact]
