@@ -216,11 +216,6 @@ public class GachaJobTests
     static JObject Miyu(JToken data) =>
         ((JArray)data["user"]["characters"]).OfType<JObject>().First(c => (string)c["character_id"] == "miy");
 
-    static void TapIf(string path)
-    {
-        if (Find(path) is GameObject go) UICamera.Tap(go);
-    }
-
     // The luna exchange, which the data gives no offers: the page still opens on the user's luna.
     [Fact]
     public void LunaExchangeWithNoOffersShowsTheUsersLuna()
