@@ -285,19 +285,19 @@ namespace Network
                 res.centerPositionY = data.position.y;
                 res.centerPositionZ = data.position.z;
             }
-            // Despite its name, this flag is true when a nonzero animation angle is present.
+            // This flag is true when a nonzero animation angle is present.
             // Otherwise the motion angle falls back to the static angle, so an absent or all-zero
             // value means "no separate motion".
-            bool isMotionAngleZero = data.animation_angle != null && !QuestStartHelper.IsZero(data.animation_angle.x, data.animation_angle.y, data.animation_angle.z);
-            res.motionAngleX = !isMotionAngleZero ? res.angleX : data.animation_angle.x;
-            res.motionAngleY = !isMotionAngleZero ? res.angleY : data.animation_angle.y;
-            res.motionAngleZ = !isMotionAngleZero ? res.angleZ : data.animation_angle.z;
+            bool enableMotionAngle = data.animation_angle != null && !QuestStartHelper.IsZero(data.animation_angle.x, data.animation_angle.y, data.animation_angle.z);
+            res.motionAngleX = !enableMotionAngle ? res.angleX : data.animation_angle.x;
+            res.motionAngleY = !enableMotionAngle ? res.angleY : data.animation_angle.y;
+            res.motionAngleZ = !enableMotionAngle ? res.angleZ : data.animation_angle.z;
             // Same rule for position: the motion position uses the static center unless a nonzero
             // animation position is sent.
-            bool isMotionPositionZero = data.animation_position != null && !QuestStartHelper.IsZero(data.animation_position.x, data.animation_position.y, data.animation_position.z);
-            res.motionPositionX = !isMotionPositionZero ? res.centerPositionX : data.animation_position.x;
-            res.motionPositionY = !isMotionPositionZero ? res.centerPositionY : data.animation_position.y;
-            res.motionPositionZ = !isMotionPositionZero ? res.centerPositionZ : data.animation_position.z;
+            bool enableMotionPosition = data.animation_position != null && !QuestStartHelper.IsZero(data.animation_position.x, data.animation_position.y, data.animation_position.z);
+            res.motionPositionX = !enableMotionPosition ? res.centerPositionX : data.animation_position.x;
+            res.motionPositionY = !enableMotionPosition ? res.centerPositionY : data.animation_position.y;
+            res.motionPositionZ = !enableMotionPosition ? res.centerPositionZ : data.animation_position.z;
             // The default resource is replaced only by a non-empty id; an empty string keeps the
             // default.
             if (!string.IsNullOrEmpty(data.resource_id))
