@@ -81,29 +81,29 @@ namespace Network
         }
 
         /// <summary>
-        /// The argument is in milliseconds despite its name: 90000 gives 1 minute, and anything
+        /// The argument is in milliseconds: 90000 gives 1 minute, and anything
         /// under 1000 gives an empty string.
         /// </summary>
-        public string GetRemainTime( ulong seconds )
+        public string GetRemainTime( ulong milliseconds )
         {
-            if (seconds >= _day)
+            if (milliseconds >= _day)
             {
-                ulong value = (seconds / _day);
+                ulong value = (milliseconds / _day);
                 return value.ToString() + Localize.Get("system.time.day");
             }
-            else if (seconds >= _hour)
+            else if (milliseconds >= _hour)
             {
-                ulong value = (seconds / _hour);
+                ulong value = (milliseconds / _hour);
                 return value.ToString() + Localize.Get("system.time.hour");
             }
-            else if (seconds >= _min)
+            else if (milliseconds >= _min)
             {
-                ulong value = (seconds / _min);
+                ulong value = (milliseconds / _min);
                 return value.ToString() + Localize.Get("system.time.minute");
             }
-            else if (seconds >= _seconds)
+            else if (milliseconds >= _seconds)
             {
-                ulong value = (seconds / _seconds);
+                ulong value = (milliseconds / _seconds);
                 return value.ToString() + Localize.Get("system.time.second");
             }
             else
