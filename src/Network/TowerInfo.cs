@@ -35,7 +35,7 @@ namespace Network {
 			if(dto.display_tab_list != null){
 				for(int i=0; i<dto.display_tab_list.Length; i++){
 					// upper_limit is narrowed to int, so values above int.MaxValue would wrap.
-					rankTabs.Add((int)dto.display_tab_list[i].upper_limit);
+					rankTabs.Add(dto.display_tab_list[i].upper_limit);
 				}
 			}
 			// An empty or missing display_tab_list leaves rankTabs empty; the default keeps the
@@ -103,8 +103,8 @@ namespace Network {
 		}
 		public TowerRankRewardInfo( TowerRankRewardResponseData data ){
 			this.name = data.name;
-			this.upperLimit = (int)data.threshold.upper_limit;
-			this.lowerLimit = (int)data.threshold.lower_limit;
+			this.upperLimit = data.threshold.upper_limit;
+			this.lowerLimit = data.threshold.lower_limit;
 			this.rewards = data.rewards;
 		}
 		public string name{ get; private set; }
@@ -126,8 +126,8 @@ namespace Network {
 		
 		public string userId{ get { return dto.user_id; } }
 		public string name{ get { return dto.name; } }
-		public int ranking{ get { return (int)dto.ranking; } }
-		public int score{ get { return (int)dto.score; } }
+		public int ranking{ get { return dto.ranking; } }
+		public int score{ get { return dto.score; } }
 		public UserCardInfo card{ get; private set; }
 
 		// リーダーカード (the card of the row)
@@ -142,7 +142,7 @@ namespace Network {
 	/// </summary>
 	public class TowerStageScoreInfo {
 		public TowerStageScoreInfo( TowerGetStageScoreResponseDto data ){
-			this.score = (int)data.score;
+			this.score = data.score;
 			this.grade = data.grade;
 			this.topList = new List<TowerWinnerInfo>();
 			for( int i=0 ; i<data.top_list.Length ; ++i ){
@@ -156,7 +156,7 @@ namespace Network {
 		}
 
 		public TowerStageScoreInfo( EventGetStageScoreResponseDto data ){
-			this.score = (int)data.score;
+			this.score = data.score;
 			this.grade = data.grade;
 			this.topList = new List<TowerWinnerInfo>();
 			for( int i=0 ; i<data.top_list.Length ; ++i ){
@@ -204,8 +204,8 @@ namespace Network {
 			}
 			if( dto.boss != null ){
 				this.bossName = dto.boss.name;
-				this.bossAttr = (GameEnum.Attribute)dto.boss.attribute;
-				this.bossWeakAttr = (GameEnum.Attribute)dto.boss.week_attribute;
+				this.bossAttr = dto.boss.attribute;
+				this.bossWeakAttr = dto.boss.week_attribute;
 				this.resourceIcon = dto.boss.resource_icon;
 				this.hasMasteringInfo = true;
 				if( dto.boss.weak_weapon_types != null ){
@@ -241,7 +241,7 @@ namespace Network {
 				for(int i=0; i<dto.grade_reward_list.Length; ++i){
 					// The grade integer is cast straight to the enum, so the server grade
 					// numbering must match QuestStageGrade.
-					this.gradeRewards.Add(new EventGradeRewardInfo((GameEnum.QuestStageGrade)dto.grade_reward_list[i].grade, dto.grade_reward_list[i].rewards));
+					this.gradeRewards.Add(new EventGradeRewardInfo(dto.grade_reward_list[i].grade, dto.grade_reward_list[i].rewards));
 				}
 			}
 		}
@@ -258,8 +258,8 @@ namespace Network {
 			this.gradeRewards = new List<EventGradeRewardInfo>();
 			if( dto.boss != null ){
 				this.bossName = dto.boss.name;
-				this.bossAttr = (GameEnum.Attribute)dto.boss.attribute;
-				this.bossWeakAttr = (GameEnum.Attribute)dto.boss.week_attribute;
+				this.bossAttr = dto.boss.attribute;
+				this.bossWeakAttr = dto.boss.week_attribute;
 				this.resourceIcon = dto.boss.resource_icon;
 				this.hasMasteringInfo = true;
 				if( dto.boss.weak_weapon_types != null ){
@@ -290,7 +290,7 @@ namespace Network {
             }
             if (dto.grade_reward_list != null){
 				for(int i=0; i<dto.grade_reward_list.Length; ++i){
-					this.gradeRewards.Add(new EventGradeRewardInfo((GameEnum.QuestStageGrade)dto.grade_reward_list[i].grade, dto.grade_reward_list[i].rewards));
+					this.gradeRewards.Add(new EventGradeRewardInfo(dto.grade_reward_list[i].grade, dto.grade_reward_list[i].rewards));
 				}
 			}
 		}
@@ -360,8 +360,8 @@ namespace Network {
 	public class TowerWinnerInfo {
 		public TowerWinnerInfo( TowerGetStageScoreTopListResponseData dto ){
 			this.userId = dto.user_id;
-			this.score = (int)dto.score;
-			this.grade = (GameEnum.QuestStageGrade)dto.grade;
+			this.score = dto.score;
+			this.grade = dto.grade;
 			this.userName = dto.name;
 			this.deck = new List<TowerWinnerDeckSlotInfo>();
 			// deck_cards is not null-checked; the response must always supply it.
@@ -369,54 +369,54 @@ namespace Network {
 				this.deck.Add( new TowerWinnerDeckSlotInfo(dto.deck_cards[i] ) );
 			}
 			this.isSupporter = false;
-			this.maxDamage = (int)dto.max_boss_damage;
-			this.turnCount = (int)dto.turn;
-			this.totalDamage = (int)dto.total_damage;
+			this.maxDamage = dto.max_boss_damage;
+			this.turnCount = dto.turn;
+			this.totalDamage = dto.total_damage;
 		}
 		public TowerWinnerInfo( TowerGetStageScoreLatestListResponseData dto ){
 			this.userId = dto.user_id;
-			this.score = (int)dto.score;
-			this.rank = (int)dto.rank;
-			this.grade = (GameEnum.QuestStageGrade)dto.grade;
+			this.score = dto.score;
+			this.rank = dto.rank;
+			this.grade = dto.grade;
 			this.userName = dto.name;
 			this.deck = new List<TowerWinnerDeckSlotInfo>();
 			for( int i=0; i<dto.deck_cards.Length; ++i ){
 				this.deck.Add( new TowerWinnerDeckSlotInfo(dto.deck_cards[i] ) );
 			}
 			this.isSupporter = false;
-			this.maxDamage = (int)dto.max_boss_damage;
-			this.turnCount = (int)dto.turn;
-			this.totalDamage = (int)dto.total_damage;
+			this.maxDamage = dto.max_boss_damage;
+			this.turnCount = dto.turn;
+			this.totalDamage = dto.total_damage;
 		}
 		public TowerWinnerInfo( EventGetStageScoreTopListResponseData dto ){
 			this.userId = dto.user_id;
-			this.score = (int)dto.score;
-			this.rank = (int)dto.rank;
-			this.grade = (GameEnum.QuestStageGrade)dto.grade;
+			this.score = dto.score;
+			this.rank = dto.rank;
+			this.grade = dto.grade;
 			this.userName = dto.name;
 			this.deck = new List<TowerWinnerDeckSlotInfo>();
 			for( int i=0; i<dto.deck_cards.Length; ++i ){
 				this.deck.Add( new TowerWinnerDeckSlotInfo(dto.deck_cards[i] ) );
 			}
 			this.isSupporter = dto.is_supporter;
-			this.maxDamage = (int)dto.max_boss_damage;
-			this.turnCount = (int)dto.turn;
-			this.totalDamage = (int)dto.total_damage;
+			this.maxDamage = dto.max_boss_damage;
+			this.turnCount = dto.turn;
+			this.totalDamage = dto.total_damage;
 		}
 		public TowerWinnerInfo( EventGetStageScoreLatestListResponseData dto ){
 			this.userId = dto.user_id;
-			this.score = (int)dto.score;
-			this.rank = (int)dto.rank;
-			this.grade = (GameEnum.QuestStageGrade)dto.grade;
+			this.score = dto.score;
+			this.rank = dto.rank;
+			this.grade = dto.grade;
 			this.userName = dto.name;
 			this.deck = new List<TowerWinnerDeckSlotInfo>();
 			for( int i=0; i<dto.deck_cards.Length; ++i ){
 				this.deck.Add( new TowerWinnerDeckSlotInfo(dto.deck_cards[i] ) );
 			}
 			this.isSupporter = dto.is_supporter;
-			this.maxDamage = (int)dto.max_boss_damage;
-			this.turnCount = (int)dto.turn;
-			this.totalDamage = (int)dto.total_damage;
+			this.maxDamage = dto.max_boss_damage;
+			this.turnCount = dto.turn;
+			this.totalDamage = dto.total_damage;
 		}
 
 		public string userId{ get; private set; }
