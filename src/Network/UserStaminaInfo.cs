@@ -13,7 +13,7 @@ namespace Network
 			this.data = data;
 			// Stale recovery times with stamina below max fall back to last_decreased as the
 			// recovery base.
-			if ( data.last_recovered < DalnomexDataManager.GetTimeInfo().Now - 300000ul && _lifecount < maxLifecount ) {
+			if ( data.last_recovered < DalnomexDataManager.GetTimeInfo().Now - GameDefine.LIFE_RECOVER_TIME && _lifecount < maxLifecount ) {
 				//最終更新時期から５分以上経過していてスタミナが全快でない場合はlast_decreasedを使う
 				lastRecoveredTime = lastDecreasedTime;
 			}
@@ -25,7 +25,7 @@ namespace Network
 				int recoveryQuantity = maxLifecount - _lifecount;
 				// Example: max 10, current 7, base 1000 gives full recovery at 1000 plus 3 times
 				// 300000, 901000.
-				lifeRecoverTime = lastRecoveredTime + ( UInt64 )( recoveryQuantity ) * 300000ul;
+				lifeRecoverTime = lastRecoveredTime + ( UInt64 )( recoveryQuantity ) * GameDefine.LIFE_RECOVER_TIME;
 			}
 		}
 
@@ -53,7 +53,7 @@ namespace Network
 					else {
 						// Example: max 10 with 400000 left gives 400000/300000 = 1, so 10 minus 1
 						// minus 1 = 8.
-						int recoveryQuantity = ( int )( remainTime / 300000ul );//スタミナの残り回復量
+						int recoveryQuantity = ( int )( remainTime / GameDefine.LIFE_RECOVER_TIME );//スタミナの残り回復量
 						return maxLifecount - recoveryQuantity - 1;
 					}
 				}
