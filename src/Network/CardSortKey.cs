@@ -8,8 +8,7 @@ namespace Network
 	{
 		public CardSortKey(UserCardInfo card)
 		{
-			var master = card.masterCard;
-			Set(master, card.level, card.create, card.GetParameter());
+			Set(card.masterCard, card.level, card.create, card.GetParameter());
 		}
 
 		public CardSortKey(CardInfo card)
