@@ -133,8 +133,8 @@ namespace Network
         {
             ulong now = Now;
             bool isStart = start == 0 || start <= now;
-            bool isEnd = end == 0 || end > now;
-            return isStart && isEnd;
+            bool isBeforeEnd = end == 0 || end > now;
+            return isStart && isBeforeEnd;
         }
 
         public bool IsTargetInside( ConditionTimeResponseData time )
