@@ -431,7 +431,7 @@ namespace Network
 			// 通信エラーのダイアログを表示しているときは優先順位を一番上にしたい
 			window.isShowCloseButton = false;
 
-			window.SetWindowSize(398, 348)
+			window.SetWindowSize(DalnomexCommonWindowBase.WINDOW_S_WIDTH, DalnomexCommonWindowBase.WINDOW_S_MIN_HEIGHT)
 			.SetTitle(title)
 			.SetMessage(message);
 			window.SetPanelDepth(3000);
