@@ -43,11 +43,11 @@ namespace Network
 			{
 				// A value of -1 is used for no continues allowed, and 0 for the default. Arena
 				// battles also set -1.
-				situation.continueLimit = -1;
+				situation.continueLimit = Game.BattleDefine.ContinueLimit.NO_CONTINUE;
 			}
 			else
 			{
-				situation.continueLimit = 0;
+				situation.continueLimit = Game.BattleDefine.ContinueLimit.FREE;
 			}
 		}
 
@@ -117,7 +117,7 @@ namespace Network
 			// a rival id.
 			result.stageId = rivalId;
 			result.situation.battleType = GameEnum.BattleType.ARENA;
-			result.situation.continueLimit = -1;
+			result.situation.continueLimit = Game.BattleDefine.ContinueLimit.NO_CONTINUE;
 			result.situation.canAutoMode = true;
 			result.situation.turnLimit = Game.BattleDefine.BattleParameter.ARENA_TURN_LIMIT;
 
