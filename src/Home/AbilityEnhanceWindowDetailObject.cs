@@ -243,7 +243,7 @@ namespace Home
             widget.transform.DOScale(baseScale, FADE_IN_TIME).SetEase(Ease.InCirc);
             DOTween.To(() => 0.0f, x => widget.alpha = x, 1.0f, FADE_IN_TIME).SetEase(Ease.InCirc);
             yield return new WaitForSeconds(FADE_IN_TIME);
-            var copy = (UIWidget)Instantiate(widget);
+            var copy = Instantiate(widget);
             AddChildWithLocalTransform(copy.gameObject, widget.gameObject);
             copy.transform.localPosition = Vector3.zero;
             copy.depth = widget.depth + 1;

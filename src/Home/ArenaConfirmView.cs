@@ -647,8 +647,8 @@ namespace Home
             // Two copies act as expanding echo rings above the mark, one and two depth steps
             // higher. They are children of the VS widget and are destroyed when the sequence
             // completes.
-            UIWidget effectWidget = GameObject.Instantiate(_vsWidget) as UIWidget;
-            UIWidget effectWidget2 = GameObject.Instantiate(_vsWidget) as UIWidget;
+            UIWidget effectWidget = GameObject.Instantiate(_vsWidget);
+            UIWidget effectWidget2 = GameObject.Instantiate(_vsWidget);
             effectWidget.alpha = 0;
             effectWidget2.alpha = 0;
             effectWidget.transform.localScale = Vector3.one * FADE_OUT_TIME;

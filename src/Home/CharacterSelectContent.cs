@@ -85,7 +85,7 @@ namespace Home
 
         protected T CreateCharacterCell<T>(Network.CharacterInfo cInfo, CharacterSelectCell.ViewType viewType = CharacterSelectCell.ViewType.INTIMACY, int favNum = -1) where T : MonoBehaviourExtend, ICharacterSelectCell
         {
-            GameObject cell = Instantiate(_cellPrefab) as GameObject;
+            GameObject cell = Instantiate(_cellPrefab);
             T c = cell.GetComponent<T>();
             if (cInfo != null)
             {

@@ -41,7 +41,7 @@ namespace Home
             _selectPopup.SetWindowSize<DalnomexCommonWindowBase>(DalnomexCommonWindowBase.WindowSize.SIZE_WEB)
                 .SetTitle<DalnomexCommonWindowBase>(Localize.Get("charaselectpopup.label.title"))
                 .AddButton<DalnomexCommonWindowBase>(DalnomexCommonWindowBase.ButtonType.SINGLE_CLOSE, _OnCancel);
-            _content = Instantiate(_contentPrefab) as CharacterSelectContent;
+            _content = Instantiate(_contentPrefab);
             // The content is parented to the popup's base sprite, which the team menu anchors to.
             _content.SetupCharacterList<CharacterSelectCell>(_selectPopup.baseSprite.gameObject, _OnSelect, viewtype, favList);
             _selectPopup.AddContents<DalnomexCommonWindowBase>(_content.gameObject);

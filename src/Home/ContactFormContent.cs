@@ -41,7 +41,7 @@ namespace Home
 
 		private void SetUpCell(ContactFormWindow window)
 		{
-			cellInstance = Instantiate(realCell) as ContactFormRealCell;
+			cellInstance = Instantiate(realCell);
 
 			this.cellInstance.SetWindow(window);
 			this.cellInstance.FixCenterPosition();

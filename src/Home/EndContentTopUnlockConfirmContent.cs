@@ -20,7 +20,7 @@ namespace Home
 		public static EndContentTopUnlockConfirmContent Create(GameObject parent)
 		{
 			var resource = Resources.Load<EndContentTopUnlockConfirmContent>("Prefabs/Window/EndContent/EndContentTopUnlockConfirmContent");
-			var obj = UnityEngine.Object.Instantiate(resource) as EndContentTopUnlockConfirmContent;
+			var obj = UnityEngine.Object.Instantiate(resource);
 			obj.MoveParentWithLocalTransform(parent);
 			obj.SetLayer(parent.layer);
 

@@ -17,7 +17,7 @@ namespace Home
 
 		public static IntimacyRewardRealCell Create(IntimacyRewardRealCell prefab)
 		{
-			IntimacyRewardRealCell cell = Instantiate(prefab) as IntimacyRewardRealCell;
+			IntimacyRewardRealCell cell = Instantiate(prefab);
 			return cell;
 		}
 		

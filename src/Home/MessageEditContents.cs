@@ -29,7 +29,7 @@ namespace Home
 
 		public static MessageEditContents Create(GameObject parent)
 		{
-			MessageEditContents contents = Instantiate(Resources.Load<MessageEditContents>(_PREFAB_PATH)) as MessageEditContents;
+			MessageEditContents contents = Instantiate(Resources.Load<MessageEditContents>(_PREFAB_PATH));
             contents.AddChildWithLocalTransform(contents.gameObject, parent);
 			contents.SetLayer(parent.layer);
 

@@ -19,7 +19,7 @@ namespace Home
 		{
 			// The window object only holds state; the visible frame comes from the common window
 			// created under the parent.
-			MessageEditWindow nameChangeWindow = Instantiate(Resources.Load<MessageEditWindow>(_PREFAB_PATH)) as MessageEditWindow;
+			MessageEditWindow nameChangeWindow = Instantiate(Resources.Load<MessageEditWindow>(_PREFAB_PATH));
 			nameChangeWindow._onFinished = onFinished;
 			nameChangeWindow._window = DalnomexCommonWindowBase.CreateCommonWindow(parent);
 			

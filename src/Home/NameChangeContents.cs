@@ -25,7 +25,7 @@ namespace Home
 
 	    public static NameChangeContents Create(GameObject parent)
 		{
-			NameChangeContents contents = Instantiate(Resources.Load<NameChangeContents>(_PREFAB_PATH)) as NameChangeContents;
+			NameChangeContents contents = Instantiate(Resources.Load<NameChangeContents>(_PREFAB_PATH));
             contents.AddChildWithLocalTransform(contents.gameObject, parent);
 			contents.SetLayer(parent.layer);
 

@@ -17,7 +17,7 @@ namespace Home
 
 	    public static NameChangeWindow Create(GameObject parent, string beforeEditName, Action<NameChangedInfo> onFinished = null)
 		{
-			NameChangeWindow nameChangeWindow = Instantiate(Resources.Load<NameChangeWindow>(_PREFAB_PATH)) as NameChangeWindow;
+			NameChangeWindow nameChangeWindow = Instantiate(Resources.Load<NameChangeWindow>(_PREFAB_PATH));
 			nameChangeWindow._onFinished = onFinished;
 			nameChangeWindow._window = DalnomexCommonWindowBase.CreateCommonWindow(parent);
 			

@@ -44,7 +44,7 @@ namespace Home
 
 		public static RewardListContent Create(GameObject parent)
 		{
-			var content = (RewardListContent)Instantiate(Resources.Load<RewardListContent>("Prefabs/Window/RewardList/RewardListContent"));
+			var content = Instantiate(Resources.Load<RewardListContent>("Prefabs/Window/RewardList/RewardListContent"));
 			content.MoveParentWithLocalTransform(parent);
 			content.SetLayer(parent.layer);
 

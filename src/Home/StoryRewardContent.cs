@@ -29,7 +29,7 @@ namespace Home
         
         public static StoryRewardContent Create(GameObject parent)
         {
-            StoryRewardContent Instance = (StoryRewardContent)Object.Instantiate(Resources.Load<StoryRewardContent>("Prefabs/Window/StoryReward/StoryRewardContent"));
+            StoryRewardContent Instance = Object.Instantiate(Resources.Load<StoryRewardContent>("Prefabs/Window/StoryReward/StoryRewardContent"));
             
             Instance.MoveParentWithLocalTransform(parent);
             Instance.SetLayer(parent.layer);

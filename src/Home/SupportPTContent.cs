@@ -36,7 +36,7 @@ namespace Home {
             } );
         }
         public static SupportPTContent Create(GameObject parent, Network.SupportPTInfo info) {
-            SupportPTContent supportPtContent = UnityEngine.Object.Instantiate( Resources.Load<SupportPTContent>( _PREFAB_PATH ) ) as SupportPTContent;
+            SupportPTContent supportPtContent = UnityEngine.Object.Instantiate( Resources.Load<SupportPTContent>( _PREFAB_PATH ) );
 
             // The content is placed under the window's base sprite and takes the parent's layer so
             // the UI camera renders it.

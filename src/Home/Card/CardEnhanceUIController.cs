@@ -180,7 +180,7 @@ namespace Home.Card
 			// later calls take the reuse branch.
 			if( baseCard == null )
 			{
-				var content = Instantiate( contentPrefab ) as EnhanceCardContent;
+				var content = Instantiate( contentPrefab );
 
 				content.MoveParentWithLocalTransform( baseHolder.gameObject );
 				content.UpdateCard( userCard );
@@ -326,7 +326,7 @@ namespace Home.Card
 				// existing slots keep their first position.
 				if( i + 1 > holderCards.Count )
 				{
-					var content = Instantiate( contentPrefab ) as EnhanceCardContent;
+					var content = Instantiate( contentPrefab );
 					content.MoveParentWithLocalTransform( selectCardHolder.gameObject );
 					content.UpdateCard( selectCards[ i ] );
 					content.thumbButton.onLongPress = () => { display.LongPressCard(content.card); };
@@ -396,7 +396,7 @@ namespace Home.Card
 					}
 					else
 					{
-						var view = Instantiate( contentPrefab ) as EnhanceCardContent;
+						var view = Instantiate( contentPrefab );
 						// Slot parents come from selectItemHolder, so the number of distinct items
 						// shown is bounded by that array's length.
 						view.MoveParentWithLocalTransform( selectItemHolder[ _selectedItemList.Count ] );

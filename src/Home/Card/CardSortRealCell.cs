@@ -78,7 +78,7 @@ namespace Home.Card
         {
             // Setup runs right after instantiation, so every field below is filled before the
             // caller sees the cell.
-            CardSortRealCell newObj = UnityEngine.Object.Instantiate(prefab) as CardSortRealCell;
+            CardSortRealCell newObj = UnityEngine.Object.Instantiate(prefab);
             newObj.Setup(sortParam, albumPattern);
             return newObj;
         }
@@ -95,12 +95,12 @@ namespace Home.Card
                 // The common order block is taller than the album one, and this height feeds
                 // straight into cellHeight below.
                 sort.height = COMMON_SORT_BASE_HEIGHT;
-                sortController = UnityEngine.Object.Instantiate(sortCommonPrefab) as CardSortCellSortController;
+                sortController = UnityEngine.Object.Instantiate(sortCommonPrefab);
             }
             else
             {
                 sort.height = ALBUM_SORT_BASE_HEIGHT;
-                sortController = UnityEngine.Object.Instantiate(sortAlbumPrefab) as CardSortCellSortController;
+                sortController = UnityEngine.Object.Instantiate(sortAlbumPrefab);
             }
 
             // The controller reads the current order from sortParam before it is parented under

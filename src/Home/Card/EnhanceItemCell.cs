@@ -134,7 +134,7 @@ namespace Home.Card
 		public static EnhanceItemRealCell Initialize( EnhanceItemRealCell obj, CardEnhanceDisplay disp,
 			OnTapItemQuantityAction callback )
 		{
-			var view = Instantiate( obj ) as EnhanceItemRealCell;
+			var view = Instantiate( obj );
 			view._callback = callback;
 			view.disp = disp;
 			return view;

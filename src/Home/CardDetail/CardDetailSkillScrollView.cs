@@ -155,7 +155,7 @@ namespace Home.CardDetail
 
                 var skillLevelData = skillInfo.skillLevelList[i + 1];
 
-                var text = Instantiate(skillLevelPrefab) as SkillLevelController;
+                var text = Instantiate(skillLevelPrefab);
 
                 text.MoveParentWithLocalTransform(skillLevelHolder.gameObject);
 

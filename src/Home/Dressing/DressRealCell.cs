@@ -210,7 +210,7 @@ namespace Home.Dressing
 		
 		private void _SetupOffThumb()
 		{
-			GameObject go	= Instantiate( _offPref ) as GameObject;
+			GameObject go	= Instantiate( _offPref );
 			go.transform.SetParent( transform, false );
 			
 			// Depth 1 draws the off sprite above depth-0 widgets on this cell.

@@ -241,7 +241,7 @@ namespace Home.EndContent
 			// list.
 			for(int i=0; i<CREATE_REAL_CELL_COUNT; i++)
 			{
-				_listDragArea.CellAdd(Instantiate(_realCellPrefab) as ListRealCellBase);
+				_listDragArea.CellAdd(Instantiate(_realCellPrefab));
 			}
 
 			_isReadyRealCell = true;

@@ -47,7 +47,7 @@ namespace Home.Event
 		/// <param name="titleStr">タイトル文字列</param>
 		public static BossInfoBox Create(GameObject parent, BossInfoBox prefab, string titleStr)
 		{
-			BossInfoBox result = Instantiate(prefab) as BossInfoBox;
+			BossInfoBox result = Instantiate(prefab);
 			result.MoveParentWithLocalTransform(parent);
 			result.SetLayer(parent.layer);
 

@@ -19,7 +19,7 @@ namespace Home.Gacha
             _iconList = new List<CarouselIcon>();
             foreach(var id in gachaIdList)
             {
-                var icon = Instantiate(_iconPrefab) as CarouselIcon;
+                var icon = Instantiate(_iconPrefab);
                 icon.MoveParentWithLocalTransform(gameObject);
                 icon.SetLayer(gameObject.layer);
 

@@ -31,7 +31,7 @@ namespace Home.Gacha
 
         public static GachaBanner Create(GameObject parent, GachaBanner prefab)
         {
-			var obj = Instantiate(prefab) as GachaBanner;
+			var obj = Instantiate(prefab);
 			obj.MoveParentWithLocalTransform(parent);
 			obj.SetLayer(parent.layer);
             return obj;

@@ -30,7 +30,7 @@ namespace Home.Gacha
             foreach(var bannerId in bannerList)
             {
                 var bannerInfo = helper.GetBannerInfo(bannerId);
-                var bnr = Instantiate(_bnrPrefab) as GachaBanner;
+                var bnr = Instantiate(_bnrPrefab);
                 bnr.SetBannerParam(bannerId, bannerInfo);
                 if(onClick != null)
                 {

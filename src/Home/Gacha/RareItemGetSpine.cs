@@ -53,7 +53,7 @@ namespace Home.Gacha
 
 		public static RareItemGetSpine Create(GameObject parent)
 		{
-			RareItemGetSpine rareItemGetSpine = (RareItemGetSpine)Instantiate(Resources.Load<RareItemGetSpine>(RAREITEMGET_PREFAB));
+			RareItemGetSpine rareItemGetSpine = Instantiate(Resources.Load<RareItemGetSpine>(RAREITEMGET_PREFAB));
 			rareItemGetSpine.MoveParentWithLocalTransform(parent);
 			rareItemGetSpine.SetLayer(parent.layer);
 			rareItemGetSpine.Initialize(parent);

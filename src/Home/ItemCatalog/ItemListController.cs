@@ -385,7 +385,7 @@ namespace Home.ItemCatalog
 
 		private ItemListRealCell _CreateItemModule()
 		{
-			return Instantiate(itemListRealCellPrefab) as ItemListRealCell;
+			return Instantiate(itemListRealCellPrefab);
 		}
 
 		// 項目スクロール制御

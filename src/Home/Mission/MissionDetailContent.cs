@@ -23,7 +23,7 @@ namespace Home.Mission
         /// </summary>
         public static MissionDetailContent Create(GameObject parent)
         {
-            MissionDetailContent detail = Instantiate(Resources.Load<MissionDetailContent>("Prefabs/Window/Mission/MissionDetailContent")) as MissionDetailContent;
+            MissionDetailContent detail = Instantiate(Resources.Load<MissionDetailContent>("Prefabs/Window/Mission/MissionDetailContent"));
             detail.MoveParentWithLocalTransform(parent);
             detail.SetLayer(parent.layer);
             return detail;

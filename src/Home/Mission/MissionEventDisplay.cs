@@ -188,7 +188,7 @@ namespace Home.Mission
 
 			// Each claim spawns its own copy of the loaded prefab; the copy is destroyed after the
 			// wait, so overlapping claims are kept out by _busy rather than by reuse.
-			SkeletonAnimation stamp = GameObject.Instantiate(_stampAnimation) as SkeletonAnimation;
+			SkeletonAnimation stamp = GameObject.Instantiate(_stampAnimation);
 			// A complete-type mission draws the stamp at depth 21 instead of 10, so it renders
 			// above more of the list.
 			stamp.GetComponent<UIUnityRenderer>().depth =  data.mission.detail.missionType != GameEnum.MissionType.complete ? 10 : 21;

@@ -32,7 +32,7 @@ namespace Home.Quest
 
 		public static QuestResultSupporterContent Create(GameObject parent)
 		{
-			var content = (QuestResultSupporterContent)GameObject.Instantiate(Resources.Load<QuestResultSupporterContent>("Prefabs/Window/Quest/QuestResultSupporterContent"));
+			var content = GameObject.Instantiate(Resources.Load<QuestResultSupporterContent>("Prefabs/Window/Quest/QuestResultSupporterContent"));
 			content.MoveParentWithLocalTransform(parent);
 			content.SetLayer(parent.layer);
 

@@ -48,7 +48,7 @@ namespace Home.Quest
 		/// </summary>
 		public static QuestSelectAreaRealCell Initialize(QuestSelectAreaRealCell prefab, Action<QuestSelectAreaVirtualCell, QuestAreaCellContainer> callback)
 		{
-			QuestSelectAreaRealCell area = Instantiate (prefab) as QuestSelectAreaRealCell;
+			QuestSelectAreaRealCell area = Instantiate (prefab);
 			area._callback = callback;
 			return area;
 		}

@@ -27,7 +27,7 @@ namespace Home.Quest
 
 		public static QuestShortStaminaContent Create(GameObject parent, QuestShortStaminaWindow window)
 		{
-			var content = (QuestShortStaminaContent)GameObject.Instantiate(Resources.Load<QuestShortStaminaContent>("Prefabs/Window/Quest/QuestShortStaminaContent"));
+			var content = GameObject.Instantiate(Resources.Load<QuestShortStaminaContent>("Prefabs/Window/Quest/QuestShortStaminaContent"));
 			content.MoveParentWithLocalTransform(parent);
 			content.SetLayer(parent.layer);
 			content.window = window;

@@ -14,7 +14,7 @@ namespace Home.Quest
 
 		public static QuestStageDropContent Create(GameObject parent)
 		{
-			var content = (QuestStageDropContent)GameObject.Instantiate(Resources.Load<QuestStageDropContent>("Prefabs/Window/Quest/QuestStageDropContent"));
+			var content = GameObject.Instantiate(Resources.Load<QuestStageDropContent>("Prefabs/Window/Quest/QuestStageDropContent"));
 			content.MoveParentWithLocalTransform(parent);
 			content.SetLayer(parent.layer);
 			return content;

@@ -18,7 +18,7 @@ namespace Home.Quest
 		public static QuestUserLevelupContent Create(GameObject parent)
 		{
 			QuestUserLevelupContent prefab        = Resources.Load<QuestUserLevelupContent>("Prefabs/Window/Quest/QuestUserLevelupContent");
-			QuestUserLevelupContent questLevelUpContent = (QuestUserLevelupContent)GameObject.Instantiate(prefab);
+			QuestUserLevelupContent questLevelUpContent = GameObject.Instantiate(prefab);
 			questLevelUpContent.MoveParentWithLocalTransform(parent);
 			questLevelUpContent.SetLayer(parent.layer);
 

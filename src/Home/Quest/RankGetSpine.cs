@@ -41,7 +41,7 @@ namespace Home.Quest
 
 		public static RankGetSpine Create(GameObject parent)
 		{
-			RankGetSpine rankGetSpine = (RankGetSpine)Instantiate(Resources.Load<RankGetSpine>(RANKGET_PREFAB));
+			RankGetSpine rankGetSpine = Instantiate(Resources.Load<RankGetSpine>(RANKGET_PREFAB));
 			rankGetSpine.MoveParentWithLocalTransform(parent);
 			rankGetSpine.SetLayer(parent.layer);
 			rankGetSpine.Initialize();

@@ -185,7 +185,7 @@ namespace Home.Training
         /// </summary>
         private void PlayAnimation(SkeletonAnimation pref, Vector3 pos, float existTime, int depth = -1)
         {
-            var anim = Instantiate(pref) as SkeletonAnimation;
+            var anim = Instantiate(pref);
             _animList.Add(anim);
             // Only positive depths override the renderer depth; the default -1 keeps the prefab's
             // depth.

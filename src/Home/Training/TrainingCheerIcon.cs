@@ -194,7 +194,7 @@ namespace Home.Training
         {
             if (_select == null)
             {
-                _select = (GameObject)Instantiate(_selectPref);
+                _select = Instantiate(_selectPref);
                 _select.transform.SetParent(this.transform, false);
             }
         }

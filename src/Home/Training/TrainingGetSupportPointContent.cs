@@ -34,7 +34,7 @@ namespace Home.Training
 		{
 			// Loads the prefab from Resources, parents it keeping local transform, and copies the
 			// parent's layer so the parent's camera renders it.
-			var content = (TrainingGetSupportPointContent)GameObject.Instantiate(Resources.Load<TrainingGetSupportPointContent>("Prefabs/Window/Training/TrainingGetSupportPointContent"));
+			var content = GameObject.Instantiate(Resources.Load<TrainingGetSupportPointContent>("Prefabs/Window/Training/TrainingGetSupportPointContent"));
 			content.MoveParentWithLocalTransform(parent);
 			content.SetLayer(parent.layer);
 

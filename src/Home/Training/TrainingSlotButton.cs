@@ -116,7 +116,7 @@ namespace Home.Training
             {
                 // Starts at scale zero; the tween below grows it to 100 over 0.1s each time it
                 // plays.
-                _finishAnimIns = Instantiate(_finishAnimPreb) as SkeletonAnimation;
+                _finishAnimIns = Instantiate(_finishAnimPreb);
                 _finishAnimIns.transform.SetParent(_animPanel.transform);
                 _finishAnimIns.transform.localScale = Vector3.zero;
                 _finishAnimIns.AnimationName = "finish";
