@@ -218,7 +218,7 @@ namespace Home
 			// Must run before any input resizes, because this value is the zero point for
 			// StretchSize.
 			this.defaultHeightSum = this.StretchHeightSum;
-			(this.buttonFrequency as DalnomexButtonBase).onClick = new System.Action(this.OnFrequencyClick);
+			this.buttonFrequency.onClick = new System.Action(this.OnFrequencyClick);
 			UIEventListener[] componentsInChildren = base.GetComponentsInChildren<UIEventListener>();
 			for (int i = 0; i < componentsInChildren.Length; i++)
 			{

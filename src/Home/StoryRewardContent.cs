@@ -134,7 +134,7 @@ namespace Home
             // Row height is the top margin, 70 for the item and the same margin below: 8 + 70 + 8
             // = 86.
             offset += 70;
-            offset += (int)StoryRewardVirtualCell.ITEM_POS_Y;
+            offset += StoryRewardVirtualCell.ITEM_POS_Y;
 
             _base.height = offset;
         }

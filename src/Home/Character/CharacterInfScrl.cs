@@ -76,7 +76,7 @@ namespace Home.Character
 
         void OnCreateCellObject(ScrollCellParam param)
         {
-            var cell = param.component as CharacterListCell;
+            var cell = param.component;
             cell.ClickAction = OnCellClick;
             cell.ReadAction  = OnReadBtnClick;
             cell.OnFirstImageLoaded = _OnFirstImageLoaded;
@@ -96,7 +96,7 @@ namespace Home.Character
             if( param == null)
                 return;
             CenterIndex = param.index;
-            var cell = param.component as CharacterListCell;
+            var cell = param.component;
             CenterCharacterId = cell.CharacterId;
         }
 
@@ -104,7 +104,7 @@ namespace Home.Character
         {
             if( param == null)
                 return;
-            var cell = param.component as CharacterListCell;
+            var cell = param.component;
             // Turns a cell index into a list index with wraparound. For example, with 10
             // characters, _charaIndex 8 and cell 3, index 11 becomes 1. This handles only one
             // wrap, so it relies on param.index being less than Count.

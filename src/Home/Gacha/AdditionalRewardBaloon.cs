@@ -148,7 +148,7 @@ namespace Home.Gacha
                         giftNum += item.count;
                     }
 
-                    _valueLabel.text = Localize.Get("common.frac", new object[] { (int)totalNum - giftNum, (int)totalNum });
+                    _valueLabel.text = Localize.Get("common.frac", new object[] { totalNum - giftNum, totalNum });
                     _boxDetailButton.gameObject.SetActive(true);
                     break;
                 default:

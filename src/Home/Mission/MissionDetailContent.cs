@@ -63,8 +63,7 @@ namespace Home.Mission
             // Only the first normal reward's name and quantity appear in the text; the thumbnail
             // gets the full reward set.
             string name = RewardHelper.FindRewardNameByFirst(mission.mission.rewards.normal);
-            // The quantity is cast to int for display, dropping any fractional part.
-            int count = (int)RewardHelper.FindRewardQuantityByFirst(mission.mission.rewards.normal);
+            int count = RewardHelper.FindRewardQuantityByFirst(mission.mission.rewards.normal);
             rewardLabel.text = Localize.Get("home.mission.clear_popup.reward_name", name, count);
 
             //画面情報取得

@@ -983,7 +983,7 @@ namespace Home.Mypage
                 {
                     CharacterModelController chara = CharacterManager.Instance.GetCharacterModel(param.modelIndex);
                     Vector3 p = chara.GetHumanBoneTransform(HumanBodyBones.Chest).position;
-                    return (float)p.y;
+                    return p.y;
                 }
             }
             return 0.0f;

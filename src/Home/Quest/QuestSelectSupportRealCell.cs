@@ -200,7 +200,7 @@ namespace Home.Quest
 
         private void ChangeUIColor(GameEnum.Attribute attr)
         {
-            changeColorWidgets.ForEach(ui => ui.color = (Color32)GameDefine.ATTRIBUTE_COLOR[attr]);
+            changeColorWidgets.ForEach(ui => ui.color = GameDefine.ATTRIBUTE_COLOR[attr]);
         }
 
         private void UpdateSkill(UserCardInfo userCard)

@@ -96,7 +96,7 @@ namespace Home.Quest
 
             // Shown gain is the raw difference of total experience, so it stays correct across
             // level-ups.
-            expLabel.text = string.Empty + ((int)userData.after.current - userData.before.current);
+            expLabel.text = string.Empty + (userData.after.current - userData.before.current);
             
             // Luna gain is the user's luna now minus the value captured before the quest ended.
             lunaLabel.text = Utility.ConvertLunaText(DalnomexDataManager.GetUser().luna - preData.luna);
@@ -304,7 +304,7 @@ namespace Home.Quest
         /// <param name="exp">表示する経験値.</param>
         void SetNextLevelExp(int exp)
         {
-            nextLevelExp.text = string.Empty + (int)exp;
+            nextLevelExp.text = string.Empty + exp;
             nextLevelExp.MakePixelPerfect();
             // Anchors the label left of its own printed width with 10 px gap so the number grows
             // leftward.

@@ -320,7 +320,7 @@ namespace Home.Training
                 tutorialController.OpenSpeak(Localize.Get("tutorial.dalnomex.text.25"), 0f, null, () => {
                     // The highlight is widened by 30 over the widget width, giving a margin around
                     // the item.
-                    tutorialController.OpenHighlight((int)(_tutorialCheerWidget.width + 30), _tutorialCheerWidget.height, tutorialController.Highlight.MaskTransform.localPosition, TutorialHighlight.ArrowType.NONE, TutorialHighlight.ArrowDirection.NONE);
+                    tutorialController.OpenHighlight(_tutorialCheerWidget.width + 30, _tutorialCheerWidget.height, tutorialController.Highlight.MaskTransform.localPosition, TutorialHighlight.ArrowType.NONE, TutorialHighlight.ArrowDirection.NONE);
                     tutorialController.SetActiveHighlightOutsideCollider(true);
                     tutorialController.StartMotionAssist(
                         startPos

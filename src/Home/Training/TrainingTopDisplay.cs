@@ -682,7 +682,7 @@ namespace Home.Training
                 count++;
                 Action finished = () => { count--; };
 
-                StartCoroutine(change((TrainingActiveParameter) parameter, finished));
+                StartCoroutine(change(parameter, finished));
             }
 
             last_count = count;

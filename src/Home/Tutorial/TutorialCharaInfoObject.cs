@@ -131,7 +131,7 @@ namespace Home.Tutorial
 					(isSuccess, mainAsset) => {
 						if(isSuccess)
 						{
-							lpMotion = (MotionDefine)mainAsset;
+							lpMotion = mainAsset;
 						}
 						// Counted whether or not loading succeeded, so the wait below always ends
 						// once both callbacks have run.

@@ -78,13 +78,13 @@ namespace Home.Tutorial
 		{
 			// Stops the screen from sleeping during a long download and restores the system
 			// setting afterwards.
-			Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+			Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
 			while (this._preAssetLoading.IsLoading == true)
 			{
 				yield return 0;
 			}
-			Screen.sleepTimeout = (int)SleepTimeout.SystemSetting;
+			Screen.sleepTimeout = SleepTimeout.SystemSetting;
 
 			this._preAssetLoading.gameObject.SetActive(false);
 			this._skipButton.gameObject.SetActive(true);

@@ -39,7 +39,7 @@ public class VRKaraokeBalloon : MonoBehaviourExtend
 
 		// The scroll area and its collider are sized to the description text, with the collider's
 		// top edge at the area's origin; for example, with a height of 200 the center y is -100.
-		_songDescriptionErea.height = (int)this._songDescription.height;
+		_songDescriptionErea.height = this._songDescription.height;
 
 		var collider = this._songDescriptionErea.GetComponent<BoxCollider>();
 		collider.size = new Vector3(collider.size.x, this._songDescription.height, collider.size.z);

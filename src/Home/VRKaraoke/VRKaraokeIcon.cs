@@ -80,9 +80,9 @@ namespace Home.VRKaraoke
 
 				// 深度設定
 				var depth = MAX_DEPTH - (int)(blurValue * DEPTH_RATE);
-				_loader.texture.depth = (int)depth;
+				_loader.texture.depth = depth;
 				// The NEW badge is drawn one depth above the icon.
-				_new.depth = (int)depth + 1;
+				_new.depth = depth + 1;
 			}
 		}
 	}
