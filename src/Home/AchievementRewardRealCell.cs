@@ -15,8 +15,7 @@ namespace Home
 		// セルを生成する.
 		public static AchievementRewardRealCell Create(AchievementRewardRealCell prefab)
 		{
-			AchievementRewardRealCell cell = GameObject.Instantiate (prefab);
-			return cell;
+			return GameObject.Instantiate (prefab);
 		}
 
 		// Lvのフォントタイプを変更

@@ -95,8 +95,7 @@ namespace Home
 		{
 			// The copy is returned bare; Awake on it builds the loader and the thumbnail
 			// controllers before the list first fills it.
-			var ret = UnityEngine.Object.Instantiate(obj);
-			return ret;
+			return UnityEngine.Object.Instantiate(obj);
 		}
 
 		/// <summary>

@@ -21,8 +21,7 @@ namespace Home
 
         public static GachaItemRewardListRealCell Create(GachaItemRewardListRealCell prefab)
         {
-            var obj = UnityEngine.Object.Instantiate(prefab);
-            return obj;
+            return UnityEngine.Object.Instantiate(prefab);
         }
 
         protected override void UpdateCellView(TalsaRa.ListVirtualCellBase newCellData)

@@ -17,8 +17,7 @@ namespace Home
 
 		public static IntimacyRewardRealCell Create(IntimacyRewardRealCell prefab)
 		{
-			IntimacyRewardRealCell cell = Instantiate(prefab);
-			return cell;
+			return Instantiate(prefab);
 		}
 		
 		protected override void UpdateCellView (ListVirtualCellBase newCellData) {

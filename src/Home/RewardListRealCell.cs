@@ -16,8 +16,7 @@ namespace Home
 
 		public static RewardListRealCell Create(RewardListRealCell prefab)
 		{
-			RewardListRealCell cell = Instantiate(prefab);
-			return cell;
+			return Instantiate(prefab);
 		}
 
 		/// <summary>

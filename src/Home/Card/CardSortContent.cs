@@ -60,8 +60,7 @@ namespace Home.Card
         /// </summary>
         public CardSortParameter GetParam()
         {
-            var sortParameter = cellInstance.GetSortParam();
-            return sortParameter;
+            return cellInstance.GetSortParam();
         }
     }
 }

@@ -32,8 +32,7 @@ namespace Home.Card
         /// </summary>
         public CardSortParameter GetParam()
         {
-            var result = _content.GetParam();
-            return result;
+            return _content.GetParam();
         }
     }
 }

@@ -67,8 +67,7 @@ namespace Home.Dressing
                 {
                     return null;
                 }
-                UserCharacterInfo result = DalnomexDataManager.GetUser().GetUserCharacter(_characterId);
-                return result;
+                return DalnomexDataManager.GetUser().GetUserCharacter(_characterId);
             }
         }
         public List<DressInfo> dressList { get; private set; }

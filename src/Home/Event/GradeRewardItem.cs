@@ -39,8 +39,7 @@ namespace Home.Event
 		}
 
 		public static GradeRewardItem Create(GradeRewardItem prefab) {
-			var inst = GradeRewardItem.Instantiate(prefab);
-			return inst;
+			return GradeRewardItem.Instantiate(prefab);
 		}
 
 		/// <summary>

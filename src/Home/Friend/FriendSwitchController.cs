@@ -23,8 +23,7 @@ namespace Home.Friend
 
         public IFriendListController CreateController()
         {
-            IFriendListController controller = Create();
-            return controller;
+            return Create();
         }
 
         protected abstract IFriendListController Create();

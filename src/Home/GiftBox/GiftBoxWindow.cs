@@ -427,8 +427,7 @@ namespace Home.GiftBox {
 			string[] abilityRarities = option.ConvertAbilityRaritiesToList();
 			// Order comes from _giftOrder, not from the option, so the order toggle survives
 			// filter changes.
-			Network.GiftSortListConnectionSetting connectSetting = new Network.GiftSortListConnectionSetting(limit, offset, option.giftSortType, option.giftType, _giftOrder, cardRarities, abilityRarities);
-			return connectSetting;
+			return new Network.GiftSortListConnectionSetting(limit, offset, option.giftSortType, option.giftType, _giftOrder, cardRarities, abilityRarities);
 		}
 
 		private void OnSortOrderBtn() {

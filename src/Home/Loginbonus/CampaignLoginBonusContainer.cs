@@ -51,8 +51,7 @@ namespace Home.Loginbonus {
 			var loginList = DalnomexDataManager.GetLoginbonusInfo();
 			// Returns null when no EVENT bonus exists; ChangeData would then fail reading its
 			// type.
-			var info = loginList.list.Find(loginbonus => loginbonus.loginbonusType == GameEnum.LoginBonusType.EVENT);
-			return info;
+			return loginList.list.Find(loginbonus => loginbonus.loginbonusType == GameEnum.LoginBonusType.EVENT);
 		}
 
 		public void Initialize() {

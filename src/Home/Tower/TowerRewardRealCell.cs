@@ -35,8 +35,7 @@ namespace Home.Tower
 
 		public static TowerRewardRealCell Create(TowerRewardRealCell prefab)
 		{
-			var cell = Instantiate(prefab);
-			return cell;
+			return Instantiate(prefab);
 		}
 
 		/// <summary>
