@@ -22,9 +22,9 @@ namespace Home.Gacha
 		/// </summary>
 		public void SetVerticalAnchor(Transform trans, int pos)
 		{
-			var dd = (float)pos * -1;
-			_base.topAnchor.Set(trans, 1, dd);
-			_base.bottomAnchor.Set(trans, 1, dd - BoxHeight);
+			var top = (float)pos * -1;
+			_base.topAnchor.Set(trans, 1, top);
+			_base.bottomAnchor.Set(trans, 1, top - BoxHeight);
 		}
 	}
 }

@@ -43,9 +43,9 @@ namespace Home.Gacha
 		/// </summary>
 		public void SetVerticalAnchor(Transform trans, int pos)
 		{
-			var dd = (float)pos * -1;
-			_widget.topAnchor.Set(trans, 1, dd);
-			_widget.bottomAnchor.Set(trans, 1, dd - ITEM_CELL_HEIGHT);
+			var top = (float)pos * -1;
+			_widget.topAnchor.Set(trans, 1, top);
+			_widget.bottomAnchor.Set(trans, 1, top - ITEM_CELL_HEIGHT);
 		}
 	}
 }
