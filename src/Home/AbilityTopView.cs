@@ -109,7 +109,7 @@ namespace Home
 			foreach (GameObject icon in this._icons)
 			{
 				DalnomexThumbnailController dalnomexThumbnailController = DalnomexThumbnailController.Create(icon, DalnomexThumbnailController.ThumbSize.SIZE_L);
-				dalnomexThumbnailController.SetDepth(15);
+				dalnomexThumbnailController.SetDepth(ICON_DEPTH);
 				dalnomexThumbnailController.button.longPressThresholdTime = GameDefine.CARD_LONG_PRESS_TIME;
 				this._iconController.Add(dalnomexThumbnailController);
 			}

@@ -28,7 +28,7 @@ namespace Home
 		{
 			// Once BPCount hits the maximum, polling stops entirely; the count only refreshes
 			// again if it drops below the maximum by some other path.
-			if (this.BPCount < DalnomexDataManager.GetUser().maxBpCount && Time.time - this._checkTime > 1f)
+			if (this.BPCount < DalnomexDataManager.GetUser().maxBpCount && Time.time - this._checkTime > CHECK_INTERVAL)
 			{
 				this.UpdateBPCount();
 				if (this.TimeEnable && this.BPCount < DalnomexDataManager.GetUser().maxBpCount)

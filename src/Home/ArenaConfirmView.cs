@@ -638,10 +638,10 @@ namespace Home
             Sequence seq = DOTween.Sequence();
             seq.AppendCallback(() =>
             {
-                _vsWidget.transform.DOScale(initialScale, 0.6f).SetEase(Ease.OutExpo);
+                _vsWidget.transform.DOScale(initialScale, FADE_IN_TIME).SetEase(Ease.OutExpo);
                 // The getter always returns 0, so the fade starts from zero whatever the current
                 // alpha is.
-                DOTween.To(() => { return 0; }, (x) => { _vsWidget.alpha = x; }, 1, 0.6f).SetEase(Ease.OutExpo);
+                DOTween.To(() => { return 0; }, (x) => { _vsWidget.alpha = x; }, 1, FADE_IN_TIME).SetEase(Ease.OutExpo);
             });
             seq.AppendInterval(0.5f);
             // Two copies act as expanding echo rings above the mark, one and two depth steps

@@ -103,7 +103,7 @@ namespace Home
 			{
 				// Fixed base height plus growth; e.g. stretch widgets summing 260 against a
 				// baseline of 200 give 1360.
-				return 1300f + this.StretchSize;
+				return DEFAULT_CELL_HEIGHT + this.StretchSize;
 			}
 		}
 

@@ -103,7 +103,7 @@ namespace Home.GachaAnimation
 					time = 7.050f;
 					break;
 				case 10:
-					time = 7.5f;
+					time = TEN_ANIMATION_TIME;
 					break;
 				default:
 					time = 1.0f;

@@ -265,7 +265,7 @@ namespace Home.Invitation
 				_alreadyInputNoticeLbl.topAnchor.absolute = -5;
 				_invitationInputBtn.Disable();
 				global::UIWidget component = _invitationInputBtn.GetComponent<global::UIWidget>();
-				component.alpha = 0.3f;
+				component.alpha = DISABLE_ALPHA;
 				component.bottomAnchor.absolute = -67;
 				component.topAnchor.absolute = -11;
 			}
@@ -277,7 +277,7 @@ namespace Home.Invitation
 				_alreadyInputNoticeLbl.topAnchor.absolute = 0;
 				_invitationInputBtn.Enabled();
 				global::UIWidget component2 = _invitationInputBtn.GetComponent<global::UIWidget>();
-				component2.alpha = 1f;
+				component2.alpha = ENABLE_ALPHA;
 				component2.bottomAnchor.absolute = -83;
 				component2.topAnchor.absolute = -27;
 			}

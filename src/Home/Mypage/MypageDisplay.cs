@@ -721,7 +721,7 @@ namespace Home.Mypage
             this._distanceList.Add(length);
             // Only the five most recent deltas are kept. This makes the release speed follow the
             // end of the swipe, not the whole gesture.
-            if (this._distanceList.Count > 5)
+            if (this._distanceList.Count > SPEED_STOCK_COUNT)
                 this._distanceList.RemoveAt(0);
             this._fromTouchPoint = v2.x;
         }

@@ -79,7 +79,7 @@ namespace Home.Quest
 				bottomLine.enabled = false;
 				// The line sits 8 units above the tab-mode bottom margin (288 - 8 = 280). It is
 				// hidden in this mode, but the anchor is still reset below.
-				bottomLine.topAnchor.absolute = 288 - 8;
+				bottomLine.topAnchor.absolute = BOTTOM_MARGIN_WITH_TAB - 8;
 				SetupTabList();		
 			} else {
 				ListAreaSizeChanger sizeChanger = new ListAreaSizeChanger(TOP_MARGIN, BOTTOM_MARGIN);

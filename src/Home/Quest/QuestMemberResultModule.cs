@@ -162,11 +162,11 @@ namespace Home.Quest
 				// The number spawns 20 units low and rises to 0. On fade-out it rises a further 20
 				// to mirror the entry.
 				this.addIntimacyLabel.transform.localPosition = this.FRY_TEXT_SPAWN_POSITION;
-				this.addIntimacyLabel.transform.DOLocalMoveY(0f, 0.4f, false);
+				this.addIntimacyLabel.transform.DOLocalMoveY(0f, FRY_TEXT_ANIMATION_DURATION, false);
 				DOTween.To(() => this.addIntimacyLabel.alpha, delegate(float a)
 				{
 					this.addIntimacyLabel.alpha = a;
-				}, 1f, 0.4f);
+				}, 1f, FRY_TEXT_ANIMATION_DURATION);
 			}
 			if (addExp > 0)
 			{
@@ -174,11 +174,11 @@ namespace Home.Quest
 				this.addExpLabel.alpha = 0f;
 				this.addExpLabel.enabled = true;
 				this.addExpLabel.transform.localPosition = this.FRY_TEXT_SPAWN_POSITION;
-				this.addExpLabel.transform.DOLocalMoveY(0f, 0.4f, false);
+				this.addExpLabel.transform.DOLocalMoveY(0f, FRY_TEXT_ANIMATION_DURATION, false);
 				DOTween.To(() => this.addExpLabel.alpha, delegate(float a)
 				{
 					this.addExpLabel.alpha = a;
-				}, 1f, 0.4f);
+				}, 1f, FRY_TEXT_ANIMATION_DURATION);
 			}
 			// Counts the gauge coroutines still running. Each completion callback decrements it,
 			// and the wait below resumes only when every started task has reported back. When
@@ -207,19 +207,19 @@ namespace Home.Quest
 			yield return new WaitUntil(() => taskCount == 0);
 			if (addIntimacy > 0)
 			{
-				this.addIntimacyLabel.transform.DOLocalMoveY(this.FRY_TEXT_SPAWN_POSITION.y * -1f, 0.4f, false).SetDelay(1f);
+				this.addIntimacyLabel.transform.DOLocalMoveY(this.FRY_TEXT_SPAWN_POSITION.y * -1f, FRY_TEXT_ANIMATION_DURATION, false).SetDelay(1f);
 				DOTween.To(() => this.addIntimacyLabel.alpha, delegate(float a)
 				{
 					this.addIntimacyLabel.alpha = a;
-				}, 0f, 0.4f).SetDelay(1f);
+				}, 0f, FRY_TEXT_ANIMATION_DURATION).SetDelay(1f);
 			}
 			if (addExp > 0)
 			{
-				this.addExpLabel.transform.DOLocalMoveY(this.FRY_TEXT_SPAWN_POSITION.y * -1f, 0.4f, false).SetDelay(1f);
+				this.addExpLabel.transform.DOLocalMoveY(this.FRY_TEXT_SPAWN_POSITION.y * -1f, FRY_TEXT_ANIMATION_DURATION, false).SetDelay(1f);
 				DOTween.To(() => this.addExpLabel.alpha, delegate(float a)
 				{
 					this.addExpLabel.alpha = a;
-				}, 0f, 0.4f).SetDelay(1f);
+				}, 0f, FRY_TEXT_ANIMATION_DURATION).SetDelay(1f);
 			}
 			if (callback != null)
 			{

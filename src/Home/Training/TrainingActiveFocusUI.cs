@@ -108,9 +108,9 @@ namespace Home.Training
                 this._intimacyView.gameObject.SetActive(false);
             }
             this.SetEnableTouch(false);
-            this._cheerButton.transform.localPosition = new Vector3(this._cheerButtonPos.x - 1000f, this._cheerButtonPos.y, 0f);
-            this._cancelButton.transform.localPosition = new Vector3(this._cancelButtonPos.x - 1000f, this._cancelButtonPos.y, 0f);
-            this._completeButton.transform.localPosition = new Vector3(this._completeButtonPos.x - 1000f, this._completeButtonPos.y, 0f);
+            this._cheerButton.transform.localPosition = new Vector3(this._cheerButtonPos.x - HIDE_DISTANCE, this._cheerButtonPos.y, 0f);
+            this._cancelButton.transform.localPosition = new Vector3(this._cancelButtonPos.x - HIDE_DISTANCE, this._cancelButtonPos.y, 0f);
+            this._completeButton.transform.localPosition = new Vector3(this._completeButtonPos.x - HIDE_DISTANCE, this._completeButtonPos.y, 0f);
         }
 
         public void SetEnableCheerItemDrop(bool enable)

@@ -60,7 +60,7 @@ namespace Home.VRKaraoke
 			var localPos = this.transform.localPosition;
 			// The parent's offset is added because the carousel scrolls by moving the parent.
 			var sumPosX	= localPos.x + this.parent.localPosition.x;
-			var offsetX = 0.0f - sumPosX;
+			var offsetX = DEFAULT_POSITION - sumPosX;
 			var blurValue = Mathf.Abs(offsetX) / ScreenManager.ScreenSize.x;
 			this.transform.localScale = Vector3.one * (1 / (blurValue * SCALE_RATE + 1.0f));
 
