@@ -295,7 +295,7 @@ namespace Home.Training
             yield break;
         }
 
-        public void WarmingUp(List<TrainingFrameInfo> list, float duration = 0.3f)
+        public void WarmingUp(List<TrainingFrameInfo> list, float duration = CONTENT_FADE_DURATION)
         {
             foreach (var data in list)
             {
