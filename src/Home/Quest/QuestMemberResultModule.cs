@@ -189,8 +189,7 @@ namespace Home.Quest
 				taskCount++;
 				base.StartCoroutine(this.ExecuteExp(member.card, member.expBefore, member.expAfter, delegate
 				{
-					int num = taskCount;
-					taskCount = num - 1;
+					taskCount--;
 				}));
 			}
 			if (addIntimacy > 0)
@@ -198,8 +197,7 @@ namespace Home.Quest
 				taskCount++;
 				base.StartCoroutine(this.ExecuteIntimacy(member.intimacyBefore, member.intimacyAfter, delegate
 				{
-					int num = taskCount;
-					taskCount = num - 1;
+					taskCount--;
 				}));
 			}
 			// The floating numbers fade out only after both gauges finish, after a further
