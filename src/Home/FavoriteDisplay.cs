@@ -247,7 +247,7 @@ namespace Home
             for(int i=0; i < _editCharacterInfoList.Count; i++) {
                 // A slot counts as edited if the entries are not equal, or if one side is null and
                 // the other is not.
-                if( (_editCharacterInfoList[i] != null && !_editCharacterInfoList[i].Equals(_initCharacterInfoList[i])) || (object)_editCharacterInfoList[i] != (object)_initCharacterInfoList[i]) {
+                if( (_editCharacterInfoList[i] != null && !_editCharacterInfoList[i].Equals(_initCharacterInfoList[i])) || _editCharacterInfoList[i] != _initCharacterInfoList[i]) {
                     edited = true;
                     break;
                 }
