@@ -79,9 +79,9 @@ namespace Home
 				{
 					if (current.ability.Values.Count > 0)
 					{
-						foreach (string current2 in current.ability.Values)
+						foreach (string abilityId in current.ability.Values)
 						{
-							dictionary.Add(current2, current.characterId);
+							dictionary.Add(abilityId, current.characterId);
 						}
 					}
 				}
@@ -94,10 +94,10 @@ namespace Home
 				List<UserAbilityInfo> list = AbilityHelper.FilterAndSortAbilities(userAbilities, this._sortParam);
 				int num = 0;
 				this._inputCells = new List<TalsaRa.ListVirtualCellBase>();
-				foreach (UserAbilityInfo current3 in list)
+				foreach (UserAbilityInfo userAbility in list)
 				{
-					string text = (!dictionary.ContainsKey(current3.abilityId)) ? null : dictionary[current3.abilityId];
-					AbilityListVirtualCell abilityListVirtualCell = new AbilityListVirtualCell(current3, text);
+					string text = (!dictionary.ContainsKey(userAbility.abilityId)) ? null : dictionary[userAbility.abilityId];
+					AbilityListVirtualCell abilityListVirtualCell = new AbilityListVirtualCell(userAbility, text);
 					// Subclass hook that can disable, mark or delete a cell before it is added.
 					if (this._changeCellParameterAction != null)
 					{

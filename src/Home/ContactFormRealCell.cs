@@ -119,14 +119,14 @@ namespace Home
 		{
 			get
 			{
-				int num = 0;
+				int sum = 0;
 				UIWidget[] array = this.stretchWidgets;
 				for (int i = 0; i < array.Length; i++)
 				{
 					UIWidget uIWidget = array[i];
-					num += uIWidget.height;
+					sum += uIWidget.height;
 				}
-				return num;
+				return sum;
 			}
 		}
 

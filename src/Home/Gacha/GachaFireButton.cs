@@ -166,11 +166,11 @@ namespace Home.Gacha
       }
 
       var gachaInfo = DalnomexDataManager.GetMaster().GetGachaSeriesInfo(slotStatus.gachaSeriesId);
-      var gachaInfo2 = DalnomexDataManager.GetMaster().GetGachaSlotInfo(slotStatus.gachaId);
+      var slotInfo = DalnomexDataManager.GetMaster().GetGachaSlotInfo(slotStatus.gachaId);
 
         // The master name is a format string; {0} takes the draw count, for example "{0} draws"
         // with 10 gives "10 draws".
-        _title.text = string.Format(gachaInfo2.name, slotStatus.drawCount);
+        _title.text = string.Format(slotInfo.name, slotStatus.drawCount);
       _title.MakePixelPerfect();
 
       _SetButtonRequireItem(slotStatus);
@@ -186,10 +186,10 @@ namespace Home.Gacha
 					_isActive = false;
 				}
 			} else {
-	      if(gachaInfo2.texts.Count > 0)
+	      if(slotInfo.texts.Count > 0)
 	      {
 					List<string> result = new List<string>();
-					foreach(var q in gachaInfo2.texts) {
+					foreach(var q in slotInfo.texts) {
 						// Only texts holding {0} are formatted, with the remaining draw count; the
 						// others are shown as they are.
 						result.Add(q.Contains("{0}") ? string.Format(q, slotStatus.drawRemainCount) : q);

@@ -309,20 +309,19 @@ namespace Home.Mypage
             {
                 if (this._distanceList != null && this._distanceList.Count > 0)
                 {
-                    float num1 = 0.0f;
+                    float sum = 0.0f;
                     using (List<float>.Enumerator enumerator = this._distanceList.GetEnumerator())
                     {
                         while (enumerator.MoveNext())
                         {
                             float current = enumerator.Current;
-                            num1 += current;
+                            sum += current;
                         }
                     }
                     // The average of the last few swipe deltas becomes the release speed. Deltas
                     // of 4, 6 and 8 px give a speed of 6. That is 0.6 rad of turn on the first
                     // inertial frame.
-                    float num2 = num1 / (float)this._distanceList.Count;
-                    this._cameraSpeed = num2;
+                    this._cameraSpeed = sum / (float)this._distanceList.Count;
                     this._distanceList.Clear();
                 }
                 this._cameraRotate = false;
@@ -337,7 +336,7 @@ namespace Home.Mypage
             List<CharacterTouchData> removingTouchedAllCharacterPartsData = MonoBehaviourExtendSingleton<CharacterManager>.Instance.GetTouchedAllCharacterPartsData(30f);
             if (removingTouchedAllCharacterPartsData != null)
             {
-                CharacterTouchData characterTouchData1 = null;
+                CharacterTouchData max = null;
                 using (List<CharacterTouchData>.Enumerator enumerator = removingTouchedAllCharacterPartsData.GetEnumerator())
                 {
                     while (enumerator.MoveNext())
@@ -346,11 +345,11 @@ namespace Home.Mypage
                         // The comparison is strict, so on a tie the first part in the list wins.
                         // Priority is HEAD 3, CHEST 2, BODY, ARM and any other type 1, and OTHER
                         // 0.
-                        if (characterTouchData1 == null || this._GetCtdPriority(current) > this._GetCtdPriority(characterTouchData1))
-                            characterTouchData1 = current;
+                        if (max == null || this._GetCtdPriority(current) > this._GetCtdPriority(max))
+                            max = current;
                     }
                 }
-                return characterTouchData1;
+                return max;
             }
             return null;
         }
@@ -728,9 +727,9 @@ namespace Home.Mypage
 
         public void CameraTransMove(InputManager.Direction direction, Vector2 v1, Vector2 v2)
         {
-            float num = this._fromTouchPoint - v2.x;
+            float length = this._fromTouchPoint - v2.x;
             Vector3 basePosition = GameCameraController.Instance.basePosition;
-            basePosition.z += num / 10f;
+            basePosition.z += length / 10f;
             GameCameraController.Instance.basePosition = basePosition;
             Debug.Log("カメラ位置: " + basePosition);
             this._fromTouchPoint = v2.x;
