@@ -333,11 +333,11 @@ namespace Home.Mypage
 
         private CharacterTouchData _GetTouchedCharacter()
         {
-            List<CharacterTouchData> removingTouchedAllCharacterPartsData = MonoBehaviourExtendSingleton<CharacterManager>.Instance.GetTouchedAllCharacterPartsData(30f);
-            if (removingTouchedAllCharacterPartsData != null)
+            List<CharacterTouchData> touchedParts = MonoBehaviourExtendSingleton<CharacterManager>.Instance.GetTouchedAllCharacterPartsData(30f);
+            if (touchedParts != null)
             {
                 CharacterTouchData max = null;
-                using (List<CharacterTouchData>.Enumerator enumerator = removingTouchedAllCharacterPartsData.GetEnumerator())
+                using (List<CharacterTouchData>.Enumerator enumerator = touchedParts.GetEnumerator())
                 {
                     while (enumerator.MoveNext())
                     {
