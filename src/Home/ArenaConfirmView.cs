@@ -638,17 +638,17 @@ namespace Home
             Sequence seq = DOTween.Sequence();
             seq.AppendCallback(() =>
             {
-                _vsWidget.transform.DOScale(initialScale, 0.6f).SetEase(Ease.OutExpo);
+                _vsWidget.transform.DOScale(initialScale, FADE_IN_TIME).SetEase(Ease.OutExpo);
                 // The getter always returns 0, so the fade starts from zero whatever the current
                 // alpha is.
-                DOTween.To(() => { return 0; }, (x) => { _vsWidget.alpha = x; }, 1, 0.6f).SetEase(Ease.OutExpo);
+                DOTween.To(() => { return 0; }, (x) => { _vsWidget.alpha = x; }, 1, FADE_IN_TIME).SetEase(Ease.OutExpo);
             });
             seq.AppendInterval(0.5f);
             // Two copies act as expanding echo rings above the mark, one and two depth steps
             // higher. They are children of the VS widget and are destroyed when the sequence
             // completes.
-            UIWidget effectWidget = GameObject.Instantiate(_vsWidget) as UIWidget;
-            UIWidget effectWidget2 = GameObject.Instantiate(_vsWidget) as UIWidget;
+            UIWidget effectWidget = GameObject.Instantiate(_vsWidget);
+            UIWidget effectWidget2 = GameObject.Instantiate(_vsWidget);
             effectWidget.alpha = 0;
             effectWidget2.alpha = 0;
             effectWidget.transform.localScale = Vector3.one * FADE_OUT_TIME;

@@ -103,7 +103,7 @@ namespace Home
 			{
 				// Fixed base height plus growth; e.g. stretch widgets summing 260 against a
 				// baseline of 200 give 1360.
-				return 1300f + this.StretchSize;
+				return DEFAULT_CELL_HEIGHT + this.StretchSize;
 			}
 		}
 
@@ -119,14 +119,14 @@ namespace Home
 		{
 			get
 			{
-				int num = 0;
+				int sum = 0;
 				UIWidget[] array = this.stretchWidgets;
 				for (int i = 0; i < array.Length; i++)
 				{
 					UIWidget uIWidget = array[i];
-					num += uIWidget.height;
+					sum += uIWidget.height;
 				}
-				return num;
+				return sum;
 			}
 		}
 
@@ -218,7 +218,7 @@ namespace Home
 			// Must run before any input resizes, because this value is the zero point for
 			// StretchSize.
 			this.defaultHeightSum = this.StretchHeightSum;
-			(this.buttonFrequency as DalnomexButtonBase).onClick = new System.Action(this.OnFrequencyClick);
+			this.buttonFrequency.onClick = new System.Action(this.OnFrequencyClick);
 			UIEventListener[] componentsInChildren = base.GetComponentsInChildren<UIEventListener>();
 			for (int i = 0; i < componentsInChildren.Length; i++)
 			{

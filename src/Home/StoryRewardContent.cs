@@ -29,7 +29,7 @@ namespace Home
         
         public static StoryRewardContent Create(GameObject parent)
         {
-            StoryRewardContent Instance = (StoryRewardContent)Object.Instantiate(Resources.Load<StoryRewardContent>("Prefabs/Window/StoryReward/StoryRewardContent"));
+            StoryRewardContent Instance = Object.Instantiate(Resources.Load<StoryRewardContent>("Prefabs/Window/StoryReward/StoryRewardContent"));
             
             Instance.MoveParentWithLocalTransform(parent);
             Instance.SetLayer(parent.layer);
@@ -134,7 +134,7 @@ namespace Home
             // Row height is the top margin, 70 for the item and the same margin below: 8 + 70 + 8
             // = 86.
             offset += 70;
-            offset += (int)StoryRewardVirtualCell.ITEM_POS_Y;
+            offset += StoryRewardVirtualCell.ITEM_POS_Y;
 
             _base.height = offset;
         }

@@ -23,7 +23,7 @@ namespace Home.Mission
         /// </summary>
         public static MissionDetailContent Create(GameObject parent)
         {
-            MissionDetailContent detail = Instantiate(Resources.Load<MissionDetailContent>("Prefabs/Window/Mission/MissionDetailContent")) as MissionDetailContent;
+            MissionDetailContent detail = Instantiate(Resources.Load<MissionDetailContent>("Prefabs/Window/Mission/MissionDetailContent"));
             detail.MoveParentWithLocalTransform(parent);
             detail.SetLayer(parent.layer);
             return detail;
@@ -63,8 +63,7 @@ namespace Home.Mission
             // Only the first normal reward's name and quantity appear in the text; the thumbnail
             // gets the full reward set.
             string name = RewardHelper.FindRewardNameByFirst(mission.mission.rewards.normal);
-            // The quantity is cast to int for display, dropping any fractional part.
-            int count = (int)RewardHelper.FindRewardQuantityByFirst(mission.mission.rewards.normal);
+            int count = RewardHelper.FindRewardQuantityByFirst(mission.mission.rewards.normal);
             rewardLabel.text = Localize.Get("home.mission.clear_popup.reward_name", name, count);
 
             //画面情報取得
