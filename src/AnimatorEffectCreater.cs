@@ -13,7 +13,7 @@ public class AnimatorEffectCreater : TalsaRa.MonoBehaviourExtend
 	public void Play(AnimationEvent e)
 	{
 		GameObject prefab = Resources.Load<GameObject>("Test/Star");
-		GameObject obj = Instantiate(prefab) as GameObject;
+		GameObject obj = Instantiate(prefab);
 		SetLayer(obj, gameObject.layer);
 		AddChildWithLocalTransform(obj);
 	}

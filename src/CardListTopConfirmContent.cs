@@ -69,7 +69,7 @@ public class CardListTopConfirmContent : MonoBehaviourExtend
 		int depth = _warnningText.depth;
 		for (int i = 0; i < cards.Count; i++)
 		{
-			CardThumbController thumb = Instantiate (_cardThumbPrefab) as CardThumbController;
+			CardThumbController thumb = Instantiate (_cardThumbPrefab);
 			thumb.UpdateCard (cards [i]);
 			thumb.transform.parent = _cardHolder;
 			thumb.SetDepth (++depth);

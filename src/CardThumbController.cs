@@ -86,7 +86,7 @@ public class CardThumbController : MonoBehaviourExtend, DalnomexThumbnailControl
         GameObject thumbBase
             = Resources.Load("Prefabs/CardThumbBase") as GameObject;
         CardThumbController controller
-            = (Instantiate(thumbBase) as GameObject).GetComponent<CardThumbController>();
+            = Instantiate(thumbBase).GetComponent<CardThumbController>();
         controller.MoveParentWithLocalTransform(parent);
 
         return controller;

@@ -46,7 +46,7 @@ public class ContractWindow : PartsBase
 		contractWindow._webView.SetTitle<DalnomexWebView>(Localize.Get("ui.menu.contact")).SetWebViewVerticalInset(72f, 186f).AddButton<DalnomexWebView>(DalnomexCommonWindowBase.ButtonType.SINGLE_CLOSE, new System.Action(contractWindow.CloseWindow));
 		// A page that fails to load closes the whole window, so no empty view is left.
 		contractWindow._webView.OnLoadError = new System.Action(contractWindow.CloseWindow);
-		contractWindow._menuPanel = (UnityEngine.Object.Instantiate(contractWindow._menuPrefab) as ContractMenu);
+		contractWindow._menuPanel = UnityEngine.Object.Instantiate(contractWindow._menuPrefab);
 		contractWindow.AddChildWithLocalTransform(contractWindow._menuPanel.gameObject, contractWindow._webView.baseSprite.gameObject);
 		contractWindow.SetLayer(contractWindow._menuPanel.gameObject, contractWindow._webView.baseSprite.gameObject.layer);
 		UIWidget uIWidget = contractWindow._menuPanel.WeakAddComponent<UIWidget>();

@@ -90,7 +90,7 @@ public class DalnomexUICarousel : TalsaRa.MonoBehaviourExtend {
 
 		_carousel = new List<UISprite>();
     for (int i = 0; i < num; i++) {
-			UISprite control = GameObject.Instantiate(_carouselPrefab) as UISprite;
+			UISprite control = GameObject.Instantiate(_carouselPrefab);
 			control.color = GetDotColor ( _dotColor );
 
       AddChildWithLocalTransform(control.gameObject, gameObject);

@@ -47,7 +47,7 @@ public class PartsBase : MonoBehaviourExtend
     {
         // The instance is placed under parent and given its layer, so it renders with the parent's
         // camera.
-        var parts = (T)Instantiate(prefab);
+        var parts = Instantiate(prefab);
 
         parts.parent = parent;
 

@@ -112,7 +112,7 @@ public class RecoverContent : MonoBehaviourExtend
 		//コンテンツ内容を生成
 		string prefabPath = type == GameEnum.ShopType.RECOVER_ARENA ? "Prefabs/Window/RecoverArena/RecoverArenaContent" : "Prefabs/Window/RecoverStamina/RecoverContent";
 		// The arena and stamina variants are separate prefabs that share this component.
-		RecoverContent instance = Instantiate(Resources.Load<RecoverContent>(prefabPath)) as RecoverContent;
+		RecoverContent instance = Instantiate(Resources.Load<RecoverContent>(prefabPath));
 				
 		//親に追加
 		instance.MoveParentWithLocalTransform(parent);

@@ -43,7 +43,7 @@ public class SerialNumberInputContent : MonoBehaviourExtend
 	/// </summary>
 	public static SerialNumberInputContent Create(GameObject parent)
 	{
-		SerialNumberInputContent go = (SerialNumberInputContent)Instantiate (Resources.Load<SerialNumberInputContent> (_PREFAB_PATH));
+		SerialNumberInputContent go = Instantiate (Resources.Load<SerialNumberInputContent> (_PREFAB_PATH));
 		go.AddChildWithLocalTransform (go.gameObject, parent);
 		go.SetLayer (parent.layer);
 		// Clearing here means a newly created form always starts empty, even if the prefab held

@@ -10,7 +10,7 @@ public class TapDisablePanel : MonoBehaviourExtend {
 	private UIPanel _panel;
 
 	public static TapDisablePanel Create ( GameObject parent ) {
-		TapDisablePanel panel = GameObject.Instantiate(Resources.Load<TapDisablePanel>("Prefabs/TapDisablePanel")) as TapDisablePanel;
+		TapDisablePanel panel = GameObject.Instantiate(Resources.Load<TapDisablePanel>("Prefabs/TapDisablePanel"));
 		panel.MoveParentWithLocalTransform( parent );
     // Matches the parent's layer so the parent's UI camera renders and raycasts the panel.
     panel.SetLayer( parent.layer );

@@ -26,7 +26,7 @@ public class ThumbDetailContent : MonoBehaviourExtend
 	public static ThumbDetailContent Create(GameObject parent)
 	{
 		//コンテンツ内容を生成
-		ThumbDetailContent instance = Instantiate(Resources.Load<ThumbDetailContent>(PREFAB_PATH)) as ThumbDetailContent;
+		ThumbDetailContent instance = Instantiate(Resources.Load<ThumbDetailContent>(PREFAB_PATH));
 		
 		//親に追加
 		instance.MoveParentWithLocalTransform(parent);

@@ -13,7 +13,7 @@ using System.Runtime.CompilerServices;
 /// </summary>
 public class TutorialTextSpeak : MonoBehaviourExtend {
 	public static TutorialTextSpeak Create(GameObject parent) {
-		TutorialTextSpeak speek = GameObject.Instantiate(Resources.Load<TutorialTextSpeak>("Prefabs/Tutorial/TutorialTextSpeak")) as TutorialTextSpeak;
+		TutorialTextSpeak speek = GameObject.Instantiate(Resources.Load<TutorialTextSpeak>("Prefabs/Tutorial/TutorialTextSpeak"));
 
 		speek.MoveParentWithLocalTransform(parent);
 

@@ -276,7 +276,7 @@ namespace Character
                     // リソースを作成
                     if (!_rootData.TryGetValue(resName, out resData))
                     {
-                        child = GameObject.Instantiate(res) as GameObject;
+                        child = GameObject.Instantiate(res);
                         AddChildWithLocalTransform(child);
                         child.name = CharacterModelDefine.BONE_ROOT_NAME;
                         rootCache = child.transform;

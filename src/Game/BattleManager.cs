@@ -433,13 +433,13 @@ namespace Game
 
         private void InitializeUserPlayer()
         {
-            BattleUserPlayer player = Instantiate(userPlayerPrefab) as BattleUserPlayer;
+            BattleUserPlayer player = Instantiate(userPlayerPrefab);
             InitializePlayer(player);
         }
 
         private void InitializeComputerPlayer()
         {
-            BattleComputerPlayer player = Instantiate(computerPlayerPrefab) as BattleComputerPlayer;
+            BattleComputerPlayer player = Instantiate(computerPlayerPrefab);
             InitializePlayer(player);
         }
 

@@ -108,7 +108,7 @@ namespace Game
 				var prefab = Resources.Load<Spine.Unity.SkeletonAnimation> (_SPINE_PREFAB_PATH);
 				if( prefab != null )
 				{
-					_soullinkSpine = (Spine.Unity.SkeletonAnimation)Object.Instantiate (prefab);
+					_soullinkSpine = Object.Instantiate (prefab);
 					// 再生終了でアニメーションを解除して非表示に
 					_soullinkSpine.state.End += ( state, trackIndex ) => {
 						_soullinkSpine.AnimationName = null;

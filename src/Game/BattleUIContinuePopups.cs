@@ -74,7 +74,7 @@ namespace Game
       }
 
       bool isYes = false;
-      Home.UseQuartzWindow firstContinuePopup = Instantiate(useQuartzWindowPrefab) as Home.UseQuartzWindow;
+      Home.UseQuartzWindow firstContinuePopup = Instantiate(useQuartzWindowPrefab);
       firstContinuePopup.MoveParentWithLocalTransform(gameObject);
       firstContinuePopup.OpenWindow(
         this.gameObject,
@@ -163,7 +163,7 @@ namespace Game
     private IEnumerator _ShopLinePopup(int currentQuartz, int price)
     {
       bool isYes = false;
-      Home.UseQuartzWindow shortQuartzPopup = Instantiate(useQuartzWindowPrefab) as Home.UseQuartzWindow;
+      Home.UseQuartzWindow shortQuartzPopup = Instantiate(useQuartzWindowPrefab);
       shortQuartzPopup.MoveParentWithLocalTransform(gameObject);
       shortQuartzPopup.OpenWindow(
         this.gameObject,

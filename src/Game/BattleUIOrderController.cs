@@ -108,7 +108,7 @@ namespace Game
 			//先頭から9個分アイコンを作成
 			for( int i = 0 ; i < ICON_COUNT ; ++i )
 			{
-				var newIcon = Instantiate( iconPrefab ) as BattleUITurnIcon;
+				var newIcon = Instantiate( iconPrefab );
 				this.AddChildWithLocalTransform( newIcon.gameObject, _orderRoot );
 				// Starts off to the right so the first PlayOrder can slide the icons in.
 				newIcon.transform.localPosition = this.GetIconPosition( 10 ); //起動時は隠れた場所に配置
