@@ -344,9 +344,9 @@ public class SROptions
 	}
 
 	/// <summary>
-	/// AttributeTargets.Class | AttributeTargets.Property
+	/// AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Method
 	/// </summary>
-	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Class)]
+	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Class | AttributeTargets.Method)]
 	public sealed class SortAttribute : Attribute
 	{
 		public readonly int SortPriority;
