@@ -175,6 +175,64 @@ public class EvviviaTests : IDisposable
         Assert.False(EvviviaManager.Caching.IsLatestAssetBundleCached("chara/002"));
     }
 
+    // A cache folder as the cache writes it: v1/<appId>/<last hex digit>/<bucket in hex>/ holds the file and its .meta;
+    // without the file (only the .meta), as a cleaned entry leaves it.
+    string CacheEntry(string bucket, string fileName, byte[] content)
+    {
+        var hex = string.Concat(System.Text.Encoding.UTF8.GetBytes(bucket).Select(b => b.ToString("x2")));
+        var dir = Path.Combine(Application.temporaryCachePath, "evvivia", "v1", _appId, hex.Substring(hex.Length - 1), hex);
+        Directory.CreateDirectory(dir);
+        if (content != null) File.WriteAllBytes(Path.Combine(dir, fileName), content);
+        File.WriteAllBytes(Path.Combine(dir, ".meta"), BitConverter.GetBytes(DateTime.Now.ToBinary()));
+        return dir;
+    }
+
+    static void WaitReady(Evvivia.Caching.EvviviaCaching caching)
+    {
+        var constructing = typeof(Evvivia.Caching.EvviviaBaseCaching).GetField("_isConstructing", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        var deadline = DateTime.UtcNow.AddSeconds(5);
+        while ((bool)constructing.GetValue(caching))
+        {
+            Assert.True(DateTime.UtcNow < deadline, "timed out");
+            Thread.Sleep(1);
+        }
+    }
+
+    // A cache that a start finds on disk answers at once, before its folders have been read, and books space.
+    [Fact]
+    public void AStartsCacheAnswersBeforeItsFoldersAreRead()
+    {
+        CacheEntry("assetbundle/chara/001", "md5a", new byte[] { 1, 2, 3, 4 });
+        for (int i = 0; i < 20; i++)
+        {
+            var caching = new Evvivia.Caching.EvviviaCaching(new EvviviaSettings { appId = _appId }, true);
+            Assert.Equal(Evvivia.Caching.CacheState.Latest, caching.IsCached("assetbundle/chara/001", "md5a", 4));
+            Assert.Equal(Evvivia.Caching.CacheState.None, caching.IsCached("assetbundle/chara/002", "md5b", 4));
+            Assert.True(caching.BookOccupied(10));
+            WaitReady(caching);
+            Assert.Equal(14L, caching.SpaceOccupied);
+        }
+    }
+
+    // A folder left with only its .meta (a cleaned entry's, at the next start) is dropped at the start; a clean then still
+    // deletes the cached files.
+    [Fact]
+    public void ACleanAfterARestartDeletesTheCache()
+    {
+        var kept = CacheEntry("assetbundle/chara/001", "md5a", new byte[] { 1, 2, 3, 4 });
+        var cleaned = CacheEntry("assetbundle/chara/002", "md5b", null);
+        var caching = new Evvivia.Caching.EvviviaCaching(new EvviviaSettings { appId = _appId }, true);
+        WaitReady(caching);
+        Assert.False(Directory.Exists(cleaned));
+        Assert.Equal(4L, caching.SpaceOccupied);
+
+        caching.CleanCache();
+
+        Assert.False(File.Exists(Path.Combine(kept, "md5a")));
+        Assert.Equal(0L, caching.SpaceOccupied);
+        Assert.Equal(Evvivia.Caching.CacheState.None, caching.IsCached("assetbundle/chara/001", "md5a", 4));
+    }
+
     /// <summary>
     /// Serves Files by path below Url; anything else is 404.
     /// </summary>

@@ -201,6 +201,9 @@ namespace Evvivia.Caching
 
 			PrepareDirectory();
 
+			_spaceOccupied = 0;
+			_storageDictionary = new Dictionary<string, Storage>(IntialCapacity);
+			_sortStorageList = new List<Storage>(IntialCapacity);
 			WaitCallback thread = ReadyThread;
 			ThreadPool.QueueUserWorkItem(thread);
 		}
@@ -249,9 +252,6 @@ namespace Evvivia.Caching
 		void ReadyThread(object state) {
 			var timer = Stopwatch.StartNew();
 			try {
-				_spaceOccupied = 0;
-				_storageDictionary = new Dictionary<string, Storage>(IntialCapacity);
-				_sortStorageList = new List<Storage>(IntialCapacity);
 				var di = new DirectoryInfo(_saveDirectory);
 				// If the folder is missing, _needToRetrieve stays true, and IsCached keeps reading
 				// folders on demand.
@@ -395,9 +395,9 @@ namespace Evvivia.Caching
 		/// Deletes from cache a given bucket.
 		/// </summary>
 		bool DeleteCache(Storage storage) {
-			// Locked entries are never deleted. Counters, list and dictionary change only when the
-			// file delete succeeds.
-			if(storage.state == Storage.State.Locked) return false;
+			// Locked entries, and entries that hold no file yet, are never deleted. Counters, list
+			// and dictionary change only when the file delete succeeds.
+			if(storage.state == Storage.State.Locked || storage.path == null) return false;
 			lock(this) {
 				if(FileUtil.FileDelete(storage.path)) {
 					_spaceOccupied -= storage.size;
@@ -439,7 +439,7 @@ namespace Evvivia.Caching
 			bool success = true;
 			lock(this) {
 				// The loop runs backward because DeleteCache removes items from the list. Any
-				// locked entry makes the result false.
+				// locked entry, or one that holds no file yet, makes the result false.
 				for(int i = _sortStorageList.Count - 1; i >= 0; i--) {
 					if(!DeleteCache(_sortStorageList[i]))
 						success = false;
