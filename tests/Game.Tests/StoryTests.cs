@@ -69,4 +69,31 @@ public class StoryTests
 
         Assert.Equal(new[] { "mid", "after", "n3" }, log);
     }
+
+    // spineplay with a delay: the animation's graphic is there when the command places it, hidden; it shows, placed, and
+    // plays once the delay has passed.
+    [Fact]
+    public void ADelayedSpineAnimationHasItsGraphicAtOnce()
+    {
+        var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        var engine = new GameObject("story").AddComponent<BareStoryEngine>();
+        var ui = engine.gameObject.AddComponent<UIManager>();
+        typeof(UIManager).GetField("foregroundLayer", flags).SetValue(ui, new GameObject("foreground").AddComponent<UIElement>());
+        var spine = engine.gameObject.AddComponent<SpineManager>();
+        typeof(SpineManager).GetField("skeletonGraphicPrefab", flags).SetValue(spine, new GameObject("spine").AddComponent<UISkeletonGraphic>());
+        var asset = ScriptableObject.CreateInstance<Spine.Unity.SkeletonDataAsset>();
+        asset.skeletonData = new Spine.SkeletonData();
+        asset.skeletonData.Animations.Add(new Spine.Animation("appear", 1f));
+
+        var data = engine.Spine.PlayAnimation("appear", asset, ImageManager.TargetLayer.Foreground, 0.5f, false, false);
+        data.Graphic.SetPosition(10f, 20f);
+
+        Assert.False(data.Graphic.IsActive);
+        Assert.Null(data.Entry);
+        Assert.True(EngineLoop.RunUntil(() => data.Entry != null, 30));
+        Assert.True(data.Graphic.IsActive);
+        Assert.Equal(new Vector2(10f, 20f), data.Graphic.GetPosition());
+        Assert.Equal("appear", data.Entry.Animation.Name);
+        Object.Destroy(engine.gameObject);
+    }
 }

@@ -61,9 +61,6 @@ namespace ScriptEngine.Story
 		}
 		private IEnumerator PlayAnimationAsync(SpineAnimationData data, SkeletonDataAsset skeletonDataAsset, ImageManager.TargetLayer layer, float delay, bool loop, bool delete)
 		{
-			if(delay > 0) {
-				yield return new WaitForSeconds(delay);
-			}
 			ExposedList<Spine.Animation> animations = skeletonDataAsset.GetAnimationStateData().SkeletonData.Animations;
 			// An asset with no animations removes its own entry instead of creating a graphic.
 			if(animations == null || animations.Count == 0) {
@@ -81,6 +78,13 @@ namespace ScriptEngine.Story
 				}
 			} else {
 				this.Engine.UI.BackgroundLayer.AddChild<UISkeletonGraphic>(data.Graphic);
+			}
+			// The graphic is made before the delay, so the caller can place it at once; it stays
+			// hidden until the delay has passed.
+			if(delay > 0) {
+				data.Graphic.SetActive(false);
+				yield return new WaitForSeconds(delay);
+				data.Graphic.SetActive(true);
 			}
 			// Only the first animation of the skeleton is played, on track 0.
 			data.Entry = data.Graphic.PlayAnimation(0, animations.Items[0], loop);

@@ -84,8 +84,9 @@ namespace ScriptEngine.Story
 					ExecutionRoutine = WaitForAnimation (animationData.Coroutine);
 				}
 			}
-			// When skipping, the track jumps to its end so the final pose shows at once.
-			if (Engine.IsSkip) {
+			// When skipping, the track jumps to its end so the final pose shows at once. A delayed
+			// animation has no track until its delay has passed.
+			if (Engine.IsSkip && animationData.Entry != null) {
 				animationData.Entry.Time = animationData.Entry.EndTime;
 			}
 		}
