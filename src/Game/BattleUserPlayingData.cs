@@ -19,6 +19,7 @@ namespace Game
 		public int skipSkillAnimationCount;
 		public int damageMax;
 		public int damageCount;
+		public int damageSum;
 		public int bossDamageMax;
 		public int bigBossDamageSum;
 		public int playerCommandCount;
@@ -58,6 +59,7 @@ namespace Game
 			checksumable.Check(this.atkPoint);
 			checksumable.Check(this.damageMax);
 			checksumable.Check(this.damageCount);
+			checksumable.Check(this.damageSum);
 			checksumable.Check(this.bossDamageMax);
 			checksumable.Check(this.bigBossDamageSum);
 			checksumable.Check(this.playerCommandCount);

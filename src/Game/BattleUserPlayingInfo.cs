@@ -84,14 +84,14 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Integer division of damageMax by damageCount; returns 0 when no player attacks were
-		/// recorded, avoiding division by zero.
+		/// Integer division of the summed damage by damageCount; returns 0 when no player attacks
+		/// were recorded, avoiding division by zero.
 		/// </summary>
 		public int damageAverage
 		{
 			get
 			{
-				return (this.damageCount != 0) ? (this.damageMax / this.damageCount) : 0;
+				return (this.damageCount != 0) ? (this._data.damageSum / this.damageCount) : 0;
 			}
 		}
 
@@ -111,12 +111,13 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Keeps only the largest single hit and counts every hit, including zero or negative
-		/// damage.
+		/// Keeps the largest single hit and the sum of all hits, and counts every hit, including
+		/// zero or negative damage.
 		/// </summary>
 		public void AddPlayerAttackDamage(int damage)
 		{
 			this._data.damageMax = Mathf.Max(this._data.damageMax, damage);
+			this._data.damageSum += damage;
 			this._data.damageCount++;
 		}
 

@@ -173,6 +173,26 @@ public class BattleTests
     }
 
     [Fact]
+    public void QuestEndsAverageDamageIsTheHitsTotalOverTheirCount()
+    {
+        var battle = StartBattle(
+            new[] { Unit("hero", GameEnum.Attribute.RED, 3000, 200, 100, 200) },
+            new[] { Unit("slime", GameEnum.Attribute.RED, 1000, 1, 100, 50) });
+        var manager = Skills(battle);
+        var hero = Find(battle, "hero");
+        var slime = Find(battle, "slime");
+        Act(manager, battle, hero);
+        Act(manager, battle, hero);
+        Act(manager, battle, hero);
+
+        // Three hits of about 150 each: the average is about 150, not the largest hit over three.
+        var playing = battle.executeInfo.userPlayingInfo;
+        Assert.Equal(3, playing.damageCount);
+        Assert.Equal((1000 - slime.currentHp) / 3, playing.damageAverage);
+        Assert.Equal(0, playing.GetZkStonePoint());
+    }
+
+    [Fact]
     public void AnAttackTakesAttackLessHalfTheDefenceWithinTheDamageRange()
     {
         var battle = StartBattle(
