@@ -5,7 +5,7 @@ using Dalnomex.Api;
 namespace Network
 {
 	/// <summary>
-	/// Character stories are always MAIN type and use the character id as their story id.
+	/// Character stories are always MAIN type and use their own character story id as story id.
 	/// </summary>
 	public class CharaStoryInfo : IStoryInfo
 	{
@@ -13,7 +13,7 @@ namespace Network
 		{
 			this.dto = dto;
 
-			storyId = dto.character_id;
+			storyId = dto.character_story_id;
 			type = GameEnum.StoryType.MAIN;
 		}
 

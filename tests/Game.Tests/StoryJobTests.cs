@@ -77,6 +77,9 @@ public class StoryJobTests
                 Assert.False((bool)server.State.Data["story"]["character_stories"]["miy"]["character_stories"][0]["is_new"]);
                 Assert.Equal(1505, (int)server.State.Data["user"]["quartz"]["earned"]);
             }
+            // Each of her stories in the master data keeps its own story id.
+            Assert.Equal("cs_miy_01", DalnomexDataManager.GetMaster().GetCharaStoryInfo("cs_miy_01").storyId);
+            Assert.Equal("cs_miy_02", DalnomexDataManager.GetMaster().GetCharaStoryInfo("cs_miy_02").storyId);
         }
         finally
         {
