@@ -129,9 +129,10 @@ namespace Network
 		public ReadOnlyCollection<GiftOpenedInfo> GetGiftOpenedInfoByRange(int startIndex, int endIndex)
 		{
 			if (GiftOpenListCount > 0) {
-				// GetRange takes a start and a count, so endIndex is passed as the number of
-				// entries. For example, (2, 3) returns entries 2, 3 and 4.
-				return _giftOpenedInfoList.GetRange(startIndex, endIndex).AsReadOnly ();
+				// GetRange takes a start and a count, so the count is endIndex - startIndex: the
+				// entries from startIndex up to endIndex, not including it. For example, (2, 5)
+				// returns entries 2, 3 and 4.
+				return _giftOpenedInfoList.GetRange(startIndex, endIndex - startIndex).AsReadOnly ();
 			} else {
 				return null;
 			}

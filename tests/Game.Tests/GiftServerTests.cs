@@ -34,13 +34,17 @@ public class GiftServerTests
             Assert.Equal(3, box.GiftBoxListCount);
             Assert.False(box.IsAllNotReceivable);
             Dalnomex.Api.GiftCountResponseDto left = null;
+            Network.GiftOpenListInfo got = null;
             var ids = new List<string>();
             foreach (var gift in box.GiftInfoList) ids.Add(gift.giftId);
-            var open = new Network.GiftOpenConnection(ids, (dto, dto2) => { left = dto2; return dto != null; });
+            var open = new Network.GiftOpenConnection(ids, (dto, dto2) => { left = dto2; got = new Network.GiftOpenListInfo(dto); return dto != null; });
             Assert.True(Player.RunUntil(() => !open.keepWaiting, 300) && open.IsSuccess);
             Assert.Equal(0, left.count);
             Assert.Equal(1650, DalnomexDataManager.GetUser().quartzInfo.all);
             Assert.Equal(4, DalnomexDataManager.GetUser().GetUserItem("item_stamina_01").quantity);
+            // What was opened, from the second entry to the end (the quartz and the drink: two entries).
+            Assert.Equal(2, got.GiftOpenListCount);
+            Assert.Equal(new[] { got.GetGiftOpenedInfoByIndex(1) }, got.GetGiftOpenedInfoByRange(1, 2));
             Dalnomex.Api.GiftHistoryResponseDto history = null;
             var past = new Network.GiftHistoryConnection(10, 0, dto => (history = dto) != null);
             Assert.True(Player.RunUntil(() => !past.keepWaiting, 300) && past.IsSuccess);
