@@ -50,6 +50,18 @@ public class CardServerTests
             Assert.True(Player.RunUntil(() => !set.keepWaiting, 300) && set.IsSuccess);
             Assert.Equal("uc0002", DalnomexDataManager.GetUser().GetUserDecks().userDecks[GameEnum.DeckType.DECK2].GetDeckLeaderInfo().id);
 
+            // The team recommendation's OK: the members and the swipe stay locked until the recommended deck is saved and
+            // drawn, so a swipe then leaves it on Team 1.
+            Assert.True(Player.RunUntil(() => StartTests.Find("_popupTutorialController/closeButton") != null, 300));
+            StartTests.Tap("_popupTutorialController/closeButton");
+            StartTests.Tap("teamRecommendButton");
+            Assert.True(StartTests.TapWhenTouchable(StartTests.Find("DalnomexWindowButton(Clone)#2")));
+            var member1 = StartTests.Find("member1Button").GetComponent<DalnomexButtonBase>();
+            Assert.False(member1.enabled);
+            Player.Drag(StartTests.Find("member2Button"), member1.gameObject);
+            Assert.True(Player.RunUntil(() => member1.enabled, 300));
+            Assert.Equal("Team 1", StartTests.Label("teamNumLabel"));
+
             // The card list's lock.
             var lockIt = new Network.CardChangeStatusConnection("uc0001", true);
             Assert.True(Player.RunUntil(() => !lockIt.keepWaiting, 300) && lockIt.IsSuccess);

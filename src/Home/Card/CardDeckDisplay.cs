@@ -510,9 +510,8 @@ namespace Home.Card
 			var popup = DeckRecommendWindow.Create(gameObject);
 			popup.SetContent(
 				(param) => {
-					// The busy lock is released before the recommended deck is saved and redrawn,
-					// so input is possible again during that save.
-					SetBusy(false);
+					// The busy lock is kept while the recommended deck is saved and redrawn;
+					// ChangeRecommendDeck releases it at its end.
 					StartCoroutine(ChangeRecommendDeck(param));
 				},
 				viewType == ViewType.DECK,
@@ -571,6 +570,7 @@ namespace Home.Card
 				yield return StartCoroutine(selectCardDisplay.Setup(newDeck, selectCardDisplay.index, selectCardDisplay.scrollPosition));
 				selectCardDisplay.PlaySlideInAnim();
 			}
+			SetBusy(false);
 		}
 
 		private IEnumerator ChangeRecommendAbility(Tuple<bool, bool> param)
