@@ -62,6 +62,18 @@ public class CardServerTests
             Assert.True(Player.RunUntil(() => member1.enabled, 300));
             Assert.Equal("Team 1", StartTests.Label("teamNumLabel"));
 
+            // The sort window's character not held: in the card book (the album) it takes a touch and can be picked, in
+            // the other lists it is frozen off.
+            var unheld = System.Linq.Enumerable.First(DalnomexDataManager.GetMaster().characterList, c => !user.HasCharacter(c.characterId));
+            var collider = typeof(Home.Card.CharacterSortButton).GetField("_collider", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            foreach (bool album in new[] { true, false })
+            {
+                var chara = Home.Card.CharacterSortButton.Create(unheld, album);
+                chara.SetStatus(true);
+                Assert.Equal(album, ((BoxCollider)collider.GetValue(chara)).enabled);
+                Assert.Equal(album, chara.active);
+            }
+
             // The card list's lock.
             var lockIt = new Network.CardChangeStatusConnection("uc0001", true);
             Assert.True(Player.RunUntil(() => !lockIt.keepWaiting, 300) && lockIt.IsSuccess);

@@ -47,8 +47,7 @@ namespace Home.Card
                 setString = "????";
                 // Turned off before SetFreeze, because once frozen SetStatus is ignored.
                 SetStatus(false);
-                // In the album the collider is enabled here, but SetFreeze below turns it off
-                // again.
+                // In the album the collider stays enabled and the button is not frozen.
                 _collider.enabled = isAlbum;
                 weaponIcon.enabled = false;
 
@@ -56,7 +55,10 @@ namespace Home.Card
                 charaThumb.texture.color = disableColor;
 
                 // 凍結処理
-                SetFreeze();
+                if(!isAlbum)
+                {
+                    SetFreeze();
+                }
             }
 
             charaName.text = setString;
