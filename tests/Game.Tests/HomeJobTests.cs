@@ -142,6 +142,19 @@ public class HomeJobTests
                 Assert.Equal(1650, (int)server.State.Data["user"]["quartz"]["earned"]);
                 Assert.Equal(4, (int)((JArray)server.State.Data["user"]["items"]).Single(i => (string)i["item_id"] == "item_stamina_01")["quantity"]);
             }
+
+            // The page selector offers the pages that the total label counts (pages of 100, as the pages' offsets go),
+            // whatever limit the server's answer names: 250 gifts are three pages.
+            const System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            var window = box.GetComponentInChildren<Home.GiftBox.GiftBoxWindow>();
+            typeof(Home.GiftBox.GiftBoxWindow).GetField("_giftBoxListInfo", hidden).SetValue(window, new Network.GiftSortListInfo(
+                new Dalnomex.Api.GiftSortListResponseDto { page = new Dalnomex.Api.GiftSortListPageResponseData { total = 250, limit = 50 } }));
+            // The page's label, as the game's prefab has it.
+            var item = (Transform)typeof(PagerContent).GetField("_pagerItemPrefab", hidden).GetValue(Resources.Load<PagerContent>("Prefabs/Window/PagerWindow/PagerContent"));
+            if (item.GetComponent<UILabel>() == null) item.gameObject.AddComponent<UILabel>();
+            typeof(Home.GiftBox.GiftBoxWindow).GetMethod("OnClickPageSelectorBtn", hidden).Invoke(window, null);
+            var pages = (Transform)typeof(PagerContent).GetField("_container", hidden).GetValue(UnityEngine.Object.FindObjectOfType<PagerContent>());
+            Assert.Equal(new[] { "1", "2", "3" }, pages.GetComponentsInChildren<UILabel>().Select(l => l.text));
         }
         finally
         {

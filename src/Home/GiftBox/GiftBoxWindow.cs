@@ -254,9 +254,9 @@ namespace Home.GiftBox {
 				return;
 			}
 
-			// Page count uses the limit returned by the server. Example: total 250 with limit 100
-			// gives 3 pages.
-			int maxPageCount = Mathf.CeilToInt((float)_giftBoxListInfo.GiftListInfoPage.total / (float)_giftBoxListInfo.GiftListInfoPage.limit);
+			// Page count uses the page size, as the total label and the page offsets do. Example:
+			// total 250 gives 3 pages.
+			int maxPageCount = Mathf.CeilToInt((float)_giftBoxListInfo.GiftListInfoPage.total / (float)MAX_VIEW_LIST_COUNT);
 			OpenPagerWindow(transform.root.gameObject, maxPageCount);
 			StopScroll();
 		}
