@@ -131,10 +131,10 @@ namespace Home.GiftBox {
 
 			yield return connection;
 
-			// On failure the info is rebuilt from null, so the list built next does not show the
-			// previous page's gifts.
+			// On failure the info is rebuilt from an empty page, so the list built next does not
+			// show the previous page's gifts.
 			if(!connection.IsSuccess) {
-				_giftBoxListInfo = new Network.GiftSortListInfo(null);
+				_giftBoxListInfo = new Network.GiftSortListInfo(new Dalnomex.Api.GiftSortListResponseDto { page = new Dalnomex.Api.GiftSortListPageResponseData() });
 				Debug.LogError("_FetchGiftBoxList connection.IsSuccess == false");
 			}
 		}
