@@ -131,10 +131,10 @@ namespace Home.GiftBox {
 
 			yield return connection;
 
-			// On failure the info is rebuilt from null, so the list built next does not show the
-			// previous page's gifts.
+			// On failure the info is rebuilt from an empty page, so the list built next does not
+			// show the previous page's gifts.
 			if(!connection.IsSuccess) {
-				_giftBoxListInfo = new Network.GiftSortListInfo(null);
+				_giftBoxListInfo = new Network.GiftSortListInfo(new Dalnomex.Api.GiftSortListResponseDto { page = new Dalnomex.Api.GiftSortListPageResponseData() });
 				Debug.LogError("_FetchGiftBoxList connection.IsSuccess == false");
 			}
 		}
@@ -254,9 +254,9 @@ namespace Home.GiftBox {
 				return;
 			}
 
-			// Page count uses the limit returned by the server. Example: total 250 with limit 100
-			// gives 3 pages.
-			int maxPageCount = Mathf.CeilToInt((float)_giftBoxListInfo.GiftListInfoPage.total / (float)_giftBoxListInfo.GiftListInfoPage.limit);
+			// Page count uses the page size, as the total label and the page offsets do. Example:
+			// total 250 gives 3 pages.
+			int maxPageCount = Mathf.CeilToInt((float)_giftBoxListInfo.GiftListInfoPage.total / (float)MAX_VIEW_LIST_COUNT);
 			OpenPagerWindow(transform.root.gameObject, maxPageCount);
 			StopScroll();
 		}
