@@ -40,12 +40,7 @@ public class MypageMessageWindow : MonoBehaviour
             var c = _coroutineList[i];
             if (c != null)
             {
-                // MoveNext advances the iterator by one step before it is stopped, which can run
-                // part of its body early.
-                if (c.MoveNext())
-                {
-                    StopCoroutine(c);
-                }
+                StopCoroutine(c);
             }
         }
         _coroutineList.Clear();

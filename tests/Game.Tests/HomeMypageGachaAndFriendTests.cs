@@ -188,4 +188,27 @@ public class HomeMypageGachaAndFriendTests
         field.SetValue(controller, new UserItemListInfo());
         Assert.False(controller.HasItemList);
     }
+
+    // My page's lines: a new line over one still up keeps the window shown, and the earlier line's timer does not hide
+    // the new one.
+    [Fact]
+    public void MypageMessageReplacedByANewOneStaysShown()
+    {
+        var window = UnityEngine.EngineHost.CreateSceneObject("message", typeof(UISprite), typeof(MypageMessageWindow)).GetComponent<MypageMessageWindow>();
+        var sprite = window.GetComponent<UISprite>();
+        var label = (UILabel)typeof(MypageMessageWindow).GetField("_myLabel", Private).GetValue(window);
+        UnityEngine.EngineLoop.RunFrame(0.1f);
+        window.StartMessage("Hello", 1f);
+        window.SetActive(true);
+        UnityEngine.EngineLoop.RunFrame(0.1f);
+
+        window.StartMessage("Bye", 5f);
+        Assert.Equal(1f, sprite.alpha);
+        Assert.Equal("B", label.text);
+        for (int i = 0; i < 15; i++) UnityEngine.EngineLoop.RunFrame(0.1f);
+        Assert.Equal("Bye", label.text);
+        Assert.Equal(1f, sprite.alpha);
+        UnityEngine.Object.Destroy(window.gameObject);
+    }
+
 }
