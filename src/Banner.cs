@@ -9,8 +9,7 @@ public class Banner : DalnomexButtonBase
     protected override bool isPressChangeColor { get { return false; } }
 
     /// <summary>
-    /// A click handler is replaced only when one is given; a null onClick keeps the earlier
-    /// handler.
+    /// A null onClick clears the earlier handler, so a recycled cell never runs another banner's.
     /// </summary>
     public void SetParam(int index, Texture2D texture, int imageWidth, int imageHeight, Action<int> onClick = null) {
         _texture.mainTexture = texture;
@@ -19,6 +18,8 @@ public class Banner : DalnomexButtonBase
         if (onClick != null) {
             // The index is captured so the callback receives the banner's own element index.
             _onClick = () => onClick(index);
+        } else {
+            _onClick = null;
         }
     }
 }

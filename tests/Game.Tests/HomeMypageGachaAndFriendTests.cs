@@ -211,4 +211,20 @@ public class HomeMypageGachaAndFriendTests
         UnityEngine.Object.Destroy(window.gameObject);
     }
 
+    // My page's banners: a cell turned to a banner with no action runs none, not the action of the banner it showed before.
+    [Fact]
+    public void RecycledBannerCellRunsOnlyItsOwnBannersAction()
+    {
+        var banner = UnityEngine.EngineHost.CreateSceneObject("banner", typeof(Banner)).GetComponent<Banner>();
+        var clicked = new System.Collections.Generic.List<int>();
+        banner.SetParam(0, null, 640, 200, i => clicked.Add(i));
+        banner.SetParam(1, null, 640, 200);
+
+        ((Action)typeof(DalnomexButtonBase).GetField("_onClick", Private).GetValue(banner))?.Invoke();
+        Assert.Empty(clicked);
+        banner.SetParam(2, null, 640, 200, i => clicked.Add(i));
+        ((Action)typeof(DalnomexButtonBase).GetField("_onClick", Private).GetValue(banner))?.Invoke();
+        Assert.Equal(new[] { 2 }, clicked);
+        UnityEngine.Object.Destroy(banner.gameObject);
+    }
 }
