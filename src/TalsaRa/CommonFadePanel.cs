@@ -71,8 +71,8 @@ public class CommonFadePanel : MonoBehaviourExtend
 
 	System.Collections.IEnumerator Start()
 	{
-		this._whiteTexure.alpha = waitAlpha;
 		this._whiteTexure.color = panelColor;
+		this._whiteTexure.alpha = waitAlpha;
 
 		// Sized 20% past the screen on each axis, e.g. 1280x720 gives 1536x864.
 		this._whiteTexure.width = (int)(ScreenManager.ScreenSize.x * 1.2f);

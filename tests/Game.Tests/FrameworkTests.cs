@@ -138,4 +138,26 @@ public class FrameworkTests
         EngineInput.SetMouseButton(0, false);
         EngineLoop.RunFrame(1f / 30f);
     }
+
+    // Fade panel: one held before its fade shows its colour at the hold's alpha, then fades in and out as usual.
+    [Fact]
+    public void HeldFadePanelShowsItsWaitAlphaUntilReleased()
+    {
+        var parent = new GameObject("fade parent");
+        var fade = CommonFadePanel.Create(parent, 3000);
+        fade.panelColor = Color.black;
+        fade.waitStart = true;
+        fade.waitAlpha = 0.4f;
+        var texture = (UITexture)typeof(CommonFadePanel).GetField("_whiteTexure", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(fade);
+
+        EngineLoop.RunFrame(1f / 30f);
+        EngineLoop.RunFrame(1f / 30f);
+        Assert.Equal(0.4f, texture.alpha, 3);
+        Assert.Equal(Color.black.r, texture.color.r);
+
+        fade.waitStart = false;
+        for (int i = 0; i < 40 && fade != null; i++) EngineLoop.RunFrame(1f / 30f);
+        Assert.True(fade == null);
+        Object.Destroy(parent);
+    }
 }
