@@ -247,6 +247,7 @@ public class TutorialInfoController : MonoBehaviourExtend
 	{
 		// The text group is set before the finger starts so the hint appears in its final layout.
 		_tutorialMotionAssist.SetTextGroupActive(showInfo);
+		_tutorialMotionAssist.SetInfoPosY(infoPosY);
 		_tutorialMotionAssist.StartMotionAssist(startPoint, endPoint);
 	}
 

@@ -147,4 +147,20 @@ public class TutorialJobTests
         }
         Assert.NotEqual(Home.HomeSceneManager.DisplayState.STORY_VIEW, home.currentState);
     }
+
+    // The motion assist's hint (the training's cheer: a drag with its text at -368) stands at the height the guide gives.
+    [Fact]
+    public void MotionAssistPutsItsHintAtTheGivenHeight()
+    {
+        var controller = EngineHost.CreateSceneObject("tutorial", typeof(TutorialInfoController)).GetComponent<TutorialInfoController>();
+        var start = new GameObject("start");
+        controller.StartMotionAssist(start.transform, new Vector2(0f, 300f), -368f, true);
+
+        var assist = (TutorialMotionAssist)typeof(TutorialInfoController).GetField("_tutorialMotionAssist", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(controller);
+        var info = (Transform)typeof(TutorialMotionAssist).GetField("_infoTransform", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(assist);
+        Assert.Equal(-368f, info.localPosition.y);
+        controller.EndMotionAssist();
+        Object.Destroy(controller.gameObject);
+        Object.Destroy(start);
+    }
 }
