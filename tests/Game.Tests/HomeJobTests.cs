@@ -149,9 +149,6 @@ public class HomeJobTests
             var window = box.GetComponentInChildren<Home.GiftBox.GiftBoxWindow>();
             typeof(Home.GiftBox.GiftBoxWindow).GetField("_giftBoxListInfo", hidden).SetValue(window, new Network.GiftSortListInfo(
                 new Dalnomex.Api.GiftSortListResponseDto { page = new Dalnomex.Api.GiftSortListPageResponseData { total = 250, limit = 50 } }));
-            // The page's label, as the game's prefab has it.
-            var item = (Transform)typeof(PagerContent).GetField("_pagerItemPrefab", hidden).GetValue(Resources.Load<PagerContent>("Prefabs/Window/PagerWindow/PagerContent"));
-            if (item.GetComponent<UILabel>() == null) item.gameObject.AddComponent<UILabel>();
             typeof(Home.GiftBox.GiftBoxWindow).GetMethod("OnClickPageSelectorBtn", hidden).Invoke(window, null);
             var pages = (Transform)typeof(PagerContent).GetField("_container", hidden).GetValue(UnityEngine.Object.FindObjectOfType<PagerContent>());
             Assert.Equal(new[] { "1", "2", "3" }, pages.GetComponentsInChildren<UILabel>().Select(l => l.text));
